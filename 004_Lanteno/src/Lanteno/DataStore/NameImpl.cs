@@ -1,0 +1,51 @@
+using System;
+using System.Runtime.Serialization;
+using System.Xml.Serialization;
+using Lanteno.HardwareApi;
+using Support.Runtime;
+
+
+namespace Lanteno.DataStore
+{
+    // impliments the INameKeyed interface
+    [DataContract]
+    public class NameImpl : NotifyPropertyChangingImpl, INameKeyed
+    {
+        [DataMember(Name ="Name")]
+        private String _name;
+
+        public NameImpl(String name)
+        {
+            if (null == name) { throw new ArgumentNullException("name must not be null"); }
+            if (name.Trim().Equals(String.Empty)) { throw new ArgumentException("Name must not be empty or contain all spaces"); }
+
+            _name = name;
+        }
+
+        static NameImpl()
+        {
+            Lanteno.Security.SignatureVerification.VerifyCaller();
+        }
+
+
+        public String Name
+        {
+            get
+            {
+                return _name;
+            }
+
+            set
+            {
+                if (!value.Equals(_name))
+                {
+                    RaisePropertyChanging("Name", value);
+                    _name = value;
+                    OnPropertyChanged(() => Name);
+                }
+            }
+        }
+
+
+    }
+}

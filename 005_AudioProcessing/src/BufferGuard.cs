@@ -1,0 +1,13 @@
+namespace AudioProcessing
+{
+    public struct BufferGuard
+    {
+        /// <summary>
+        /// Runs on first static member access or explicit constructor call.
+        /// </summary>
+        static BufferGuard()
+        {
+            Lanteno.Security.SignatureVerification.VerifyCaller();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+namespace AudioProcessing
+{
+public class BufferHelpers
+{
+static BufferHelpers()
+{
+Lanteno.Security.SignatureVerification.VerifyCaller();
+}
+
+public static SampledSignal ExtractFrame(SampledSignal signal, int frameLength)
+{
+return (new SampledSignal(ExtractFrame(signal.GetSamples(), frameLength, false), signal.SamplingRate));
+}
+
+/// <summary>
+/// Averages consecutive frames of frameLength samples. The divisor counts only whole frames after
+/// start; trailing partial data is ignored.
+/// </summary>
+public static unsafe float[] ExtractFrame(float[] samples, int frameLength, bool skipFirstFrame = false)
+{
+var frame = (new float[frameLength]);
+var start = ((skipFirstFrame ? frameLength : 0));
+// BlockCopy counts bytes, hence the factor of 4 per float.
+System.Buffer.BlockCopy(samples, ((start * 4)), frame, 0, ((frameLength * 4)));
+fixed (float* framePtr = frame)
+{
+fixed (float* samplesPtr = samples)
+{
+for(var position = ((start + frameLength)); position < samples.Length; position += frameLength)
+{
+IppLibrary.cb017b03816e89e8d95c1fbed4c35209d(samplesPtr + position, framePtr, frameLength);
+}
+IppLibrary.c42c88256ae572f933d97067a63773b63(((samples.Length - start) / frameLength), framePtr, frameLength);
+}
+}
+return frame;
+}
+
+/// <summary>
+/// Subtracts the averaged frame from each of the frameCount frames of the samples array, in place,
+/// and returns the same array.
+/// </summary>
+public static unsafe SampledSignal Deinterleave(ISignal<float> signal, int frameCount)
+{
+var samples = (signal.GetSamples());
+var frameLength = ((int)((signal.Length / frameCount)));
+var frame = (ExtractFrame(samples, frameLength, false));
+fixed (float* samplesPtr = samples, framePtr = frame)
+{
+for (var i = 0; i < frameCount; i++)
+{
+IppLibrary.ce3106ccbd970803123c324933c7c15f1(framePtr, samplesPtr + i * frameLength, frameLength);
+}
+}
+return new SampledSignal(samples, signal.SamplingRate);
+}
+}
+}

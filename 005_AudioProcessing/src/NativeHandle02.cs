@@ -1,0 +1,16 @@
+namespace AudioProcessing
+{
+	/// <summary>
+	/// Opaque type for native state, used only through pointers.
+	/// </summary>
+	public struct NativeHandle02
+	{
+		/// <summary>
+		/// Runs the caller check once, before the first use of this type.
+		/// </summary>
+		static NativeHandle02()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

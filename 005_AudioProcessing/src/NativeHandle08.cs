@@ -1,0 +1,10 @@
+namespace AudioProcessing
+{
+	public struct NativeHandle08
+	{
+		static NativeHandle08()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace AudioProcessing
+{
+	public struct NativeHandle10
+	{
+		static NativeHandle10()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace AudioProcessing
+{
+	public struct NativeHandle20
+	{
+		static NativeHandle20()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace AudioProcessing
+{
+	public struct NativeHandle31
+	{
+		static NativeHandle31()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace AudioProcessing
+{
+	public struct NativeHandle47
+	{
+		static NativeHandle47()
+		{
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+	}
+}

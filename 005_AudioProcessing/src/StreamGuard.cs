@@ -1,0 +1,13 @@
+namespace AudioProcessing
+{
+    public struct StreamGuard
+    {
+        /// <summary>
+        /// Runs on first static member access or explicit constructor call.
+        /// </summary>
+        static StreamGuard()
+        {
+            Lanteno.Security.SignatureVerification.VerifyCaller();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace AudioProcessing
+{
+    public struct TableGuard
+    {
+        /// <summary>
+        /// Runs on first static member access or explicit constructor call.
+        /// </summary>
+        static TableGuard()
+        {
+            Lanteno.Security.SignatureVerification.VerifyCaller();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace AudioProcessing {
+    using System.IO.Ports;
+    using System.Security;
+    using System.Security.Permissions;
+    using System.Xml.Serialization;
+
+    public partial class IppjLibrary
+    {
+        public static unsafe PackedRecord GetVersionInfo()
+        {
+            return new PackedRecord(GetLibVersion());
+        }
+
+        /// <summary>
+        /// Runs once, before GetVersionInfo's first call; if VerifyCaller throws, every later use
+        /// fails with TypeInitializationException.
+        /// </summary>
+        static IppjLibrary()
+        {
+            Lanteno.Security.SignatureVerification.VerifyCaller();
+        }
+    }
+}

@@ -1,0 +1,271 @@
+using System;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using Lanteno.Dsp2;
+using Lanteno.MeasurementCalculationPlugin;
+
+namespace Calibration
+{
+    internal partial class BoostCutFilter : SignalFilterBase<float, float>, FrequencyData<float>, IWeakEventSink, IFilterSource
+    {
+        private readonly Cluster cluster;
+
+        private readonly ScalableCurve correctionCurve;
+
+        private readonly LpcPredictor lpcPredictor;
+
+        private readonly ScalableCurve normalizedCurve;
+
+        private readonly ValueProvider normalizationLevel;
+
+        private readonly ValueProvider correctionLevel;
+
+        private readonly CutoffSource cutoffSource;
+
+        private readonly FilterConfig filterConfig;
+
+        private readonly BindableSource<float> lowFrequencySource;
+
+        private readonly TrackedList<PositionMeasurement> measurements;
+
+        private readonly ChannelFilter channelFilter;
+
+        private readonly FrequencyFunction frequencyFunction;
+
+        private readonly TargetResponse targetResponse;
+
+        private readonly CutoffHolder cutoffHolder;
+
+        private Lanteno.Dsp2.Cutoff protectionCutoff;
+
+        private readonly ChannelTracker channelTracker;
+
+        private int calculationLength;
+
+        /// <summary>
+        /// Copies only the cluster and the length. Other state is rebuilt by the cluster
+        /// constructor.
+        /// </summary>
+        public BoostCutFilter(BoostCutFilter other)
+            : this(other.cluster)
+        {
+            Length = other.Length;
+        }
+
+        /// <summary>
+        /// The defaults are +9 dB boost and -20 dB cut, stored as linear gains.
+        /// </summary>
+        private static float boostLimit = DecibelConversion.FromDecibels(9f);
+        private static float cutLimit = DecibelConversion.FromDecibels(-20f);
+
+        /// <summary>
+        /// The event is raised only when the value really changes. Instances copy the new value
+        /// into filterConfig from ReceiveWeakEvent.
+        /// </summary>
+        public static float BoostLimit
+        {
+            get
+            {
+                return boostLimit;
+            }
+            set
+            {
+                if (value != boostLimit)
+                {
+                    boostLimit = value;
+                    OnStaticPropertyChanged(() => BoostLimit);
+                }
+            }
+        }
+
+        public static float CutLimit
+        {
+            get
+            {
+                return cutLimit;
+            }
+            set
+            {
+                if (value != cutLimit)
+                {
+                    cutLimit = value;
+                    OnStaticPropertyChanged(() => CutLimit);
+                }
+            }
+        }
+
+        public TargetResponse TargetCurve
+        {
+            get
+            {
+                return targetResponse;
+            }
+        }
+
+        public Lanteno.Dsp2.Cutoff ProtectionCutoff
+        {
+            get
+            {
+                return protectionCutoff;
+            }
+            set
+            {
+                protectionCutoff = value;
+                cutoffHolder.Cutoff = (CutoffSetting)protectionCutoff;
+            }
+        }
+
+        public override BufferKind BufferType
+        {
+            get
+            {
+                return BufferKind.Small;
+            }
+        }
+
+        /// <summary>
+        /// Keeps the LPC predictor length equal to the calculation length. The predictor may be
+        /// null while construction is still running.
+        /// </summary>
+        public override int Length
+        {
+            get
+            {
+                return calculationLength;
+            }
+            set
+            {
+                calculationLength = value;
+                if (lpcPredictor != null)
+                {
+                    lpcPredictor.LpcLength = value;
+                }
+            }
+        }
+
+        internal PositionMeasurement FirstPositionMeasurement
+        {
+            get
+            {
+                return measurements.FirstOrDefault();
+            }
+        }
+
+        internal Lanteno.Dsp2.Cutoff Cutoff
+        {
+            get
+            {
+                return cutoffSource;
+            }
+        }
+
+        /// <summary>
+        /// Parses the first channel's tag as an integer. This throws if the cluster has no channels
+        /// or the tag is not numeric.
+        /// </summary>
+        internal int Channel
+        {
+            get
+            {
+                return int.Parse(cluster.Channels.FirstOrDefault().ChannelTag.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The taps are scaled by -BoostLimit dB, and the offset records that, so the highest
+        /// allowed boost stays at or below 0 dB. The sample rate is fixed at 48 kHz.
+        /// </summary>
+        internal Lanteno.MultEQ4.FIRFilter BuildFirFilter()
+        {
+            Lanteno.MultEQ4.FIRFilter fIRFilter = new Lanteno.MultEQ4.FIRFilter();
+            fIRFilter.designLength = Length;
+            fIRFilter.sampleRate = 48000;
+            fIRFilter.offset = -BoostLimit;
+            fIRFilter.taps = base.GetCoefficients();
+            ScalableCurve.Scale(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
+            return fIRFilter;
+        }
+
+        private void OnCutoffChanged(object sender, PropertyChangedEventArgs e)
+        {
+            filterConfig.CutoffFrequency = ((Lanteno.Dsp2.Cutoff)cutoffSource).Frequency;
+        }
+
+        private void OnCorrectionLevelChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // The scale factor is only applied if it moves the level by more than 0.01 dB.
+            // Otherwise the frequency function is switched off and on again to force a
+            // recalculation.
+            float value = 1f / correctionLevel.Value;
+            if (Math.Abs(DecibelConversion.ToDecibels(value)) > 0.01f)
+            {
+                correctionCurve.Scalar *= value;
+                return;
+            }
+            frequencyFunction.Enabled = false;
+            frequencyFunction.Enabled = true;
+        }
+
+        private void OnNormalizationLevelChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Scales by the inverse of the normalization level, then recombines the curves and
+            // tells listeners that the coefficients changed.
+            normalizedCurve.Scalar = 1f / normalizationLevel.Value;
+            base.CombineCurves();
+            base.NotifyCoefficientsChanged();
+        }
+
+        protected override float[] ComputeTaps(FrequencyData<float> data)
+        {
+            return normalizedCurve.GetCoefficients();
+        }
+
+        private void OnMeasurementsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // The low-frequency source follows the first measurement, and is cleared when the list
+            // is empty.
+            PositionMeasurement value = measurements.FirstOrDefault();
+            lowFrequencySource.Source = ((value == null) ? null : value.LowFrequency);
+        }
+
+        public static event EventHandler<PropertyChangedEventArgs> StaticPropertyChanged;
+
+        private static void OnStaticPropertyChanged<T>(System.Linq.Expressions.Expression<Func<T>> propertyExpression)
+        {
+            WeakEventHelper.OnStaticPropertyChanged(StaticPropertyChanged, propertyExpression, typeof(BoostCutFilter));
+        }
+
+        public override bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
+        {
+            if (managerType.Equals(typeof(PropertyChangedWeakManager)))
+            {
+                PropertyChangedEventArgs args = e as PropertyChangedEventArgs;
+                if (args != null)
+                {
+                    if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => BoostLimit)))
+                    {
+                        filterConfig.BoostLimit = boostLimit;
+                    }
+                    else if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => CutLimit)))
+                    {
+                        filterConfig.CutLimit = cutLimit;
+                    }
+                }
+            }
+
+            return base.ReceiveWeakEvent(managerType, sender, e);
+        }
+
+        private bool IsFirstPosition(PositionMeasurement measurement)
+        {
+            // A measurement counts as first only if it belongs to this cluster and has position
+            // index 0.
+            if (cluster.Channels.Contains(measurement.Channel))
+            {
+                return measurement.PositionIndex == 0;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Calibration {
+	public class FilterDesigner2 {
+		public FilterDesigner2() {
+		}
+
+		static FilterDesigner2() {
+			Lanteno.Security.SignatureVerification.VerifyCaller();
+		}
+
+		internal static float[] ResampleTaps(Lanteno.MultEQ4.FIRFilter filter, int sampleRate) {
+			int c = AudioMath.NextPowerOfTwo((int) ((float) filter.taps.Length * (float) sampleRate / filter.sampleRate));
+			return Resampler.Resample(filter.taps, (float) filter.sampleRate, (float) sampleRate, c, 1f);
+		}
+
+		internal static void ApplyResampledFilter
+			(Lanteno.MultEQ4.FIRFilter filter, int sampleRate, int designLength) {
+			filter.taps = ResampleTaps(filter, sampleRate);
+			filter.designLength = designLength;
+			filter.sampleRate = sampleRate;
+		}
+	}
+}

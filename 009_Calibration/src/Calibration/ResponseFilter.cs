@@ -1,0 +1,62 @@
+using System;
+using Lanteno.MultEQ4;
+using Lanteno.AudioServer.Technologies.Measurement;
+using Lanteno.MeasurementCalculationPlugin;
+using Lanteno.Dsp2;
+
+namespace Calibration
+{
+    public static class ResponseFilter
+    {
+        /// <summary>
+        /// Fills whichever of the room, measured and inverse arrays are non-null; each array's
+        /// length sets how many frequency points it gets between start and end frequency. The other
+        /// parameters are not read here.
+        /// </summary>
+        public static void ApplyFilters(float[] roomResponse, float[] inverseResponse, float[] targetCurve, float[] filterCurve, float[] measuredResponse, int channel, int position, int filterLength, float gain, float trim, float delay, float sampleRate, float startFrequency, float endFrequency, bool applyTarget, bool applyFilter)
+        {
+            ICurveData<float> impulseResponse_time;
+            // Position 32 selects the combined cluster response instead of a single measurement
+            // position.
+            if (position == 32)
+            {
+                Cluster cluster = ChannelMeasurements.GetCluster(channel);
+                impulseResponse_time = cluster.Combined;
+            }
+            else
+            {
+                AcousticMeasurement acousticMeasurement = ChannelMeasurements.GetMeasurement(channel, position);
+                impulseResponse_time = acousticMeasurement.Combined;
+            }
+            BoostCutFilter configuration_server = ChannelMeasurements.GetFilter(channel);
+            if (roomResponse != null)
+            {
+                FrequencyResponse roomResponse_Freq = new FrequencyResponse(impulseResponse_time, sampleRate);
+ // Evaluated into a fresh array and then copied, so the caller's buffer keeps its identity.
+ float[] roomResponse_freq = roomResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, roomResponse.Length), sampleRate);
+                FilterResultRecorder.Record(roomResponse_freq);
+                roomResponse_freq.CopyTo(roomResponse, 0);
+            }
+            // Built even when measuredResponse is null.
+            FrequencyCurve measuredResponse_Freq = new FrequencyCurve(configuration_server);
+            if (measuredResponse != null)
+            {
+                float[] measuredResponse_freq = measuredResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, measuredResponse.Length), sampleRate);
+                FilterResultRecorder.Record(measuredResponse_freq);
+                measuredResponse_freq.CopyTo(measuredResponse, 0);
+            }
+            if (inverseResponse != null)
+            {
+                // The FFT length comes from the impulse length, so the filter curve is sampled on
+                // a grid matching the impulse response.
+                int fftLength = FilterOrderHelper.GetFftLength(impulseResponse_time.Length, true);
+                // Combines the filter curve with the room impulse to give the corrected response.
+                ChannelTracker complexResponse_Freq = new ChannelTracker(new CombinedSeries(new ArrayConverter(configuration_server, fftLength)), impulseResponse_time);
+                FrequencyResponse inverseResponse_Freq = new FrequencyResponse(complexResponse_Freq, sampleRate);
+                float[] inverseResponse_freq = inverseResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, inverseResponse.Length), sampleRate);
+                FilterResultRecorder.Record(inverseResponse_freq);
+                inverseResponse_freq.CopyTo(inverseResponse, 0);
+            }
+        }
+    }
+}

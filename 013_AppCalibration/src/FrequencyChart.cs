@@ -1,0 +1,64 @@
+namespace App.Calibration {
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using System.Collections;
+
+    public class FrequencyChart : GraphPanel
+    {
+        protected ArrayList CurveList = new ArrayList();
+
+        public FrequencyChart()
+        {
+            // 0x19 is 25, so the axes span 20 Hz to 20 kHz and -40 to 25 dB.
+            base.SetAxisRange(20f, 20000f, -40f, 0x19);
+        }
+
+        public ArrayList Curves
+        {
+            get
+            {
+                return this.CurveList;
+            }
+            set
+            {
+                this.CurveList = value;
+            }
+        }
+
+        public void AddCurve(float[] values, Color color)
+        {
+            WaveformRenderer curve = new WaveformRenderer(values, color);
+            int num = this.CurveList.Add(curve);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            try
+            {
+                base.CalculateLayout();
+                Graphics graphics = e.Graphics;
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                base.DrawBackground(graphics);
+                base.DrawAxes(graphics);
+                Rectangle clip = base.PlotRectangle;
+                // Moving X left by 2 and widening by 2 extends the clip only leftward; the right
+                // edge stays put. Height grows by one pixel downward.
+                clip.X -= 2;
+                clip.Width += 2;
+                clip.Height++;
+                graphics.SetClip(clip);
+                // Curves paint in list order, later ones over earlier. A non-WaveformRenderer
+                // entry throws here, skipping all remaining curves.
+                foreach (WaveformRenderer curve in this.CurveList)
+                {
+                    curve.Draw(this, ref graphics);
+                }
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine(@"OnPaint exceptiion: ", exception);
+            }
+        }
+    }
+}
