@@ -515,7 +515,7 @@ namespace App.Xml
                 byte[] bytes = System.Convert.FromBase64String(text);
                 text = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(text);
-                stringTable = StreamHelper.ReadResource(97L, stream);
+                stringTable = StreamDecoder.DecodeWithFallback(97L, stream);
             }
         }
 

@@ -39,7 +39,7 @@ namespace AudioProcessing
             if (args.Name.StartsWith(resourceName))
             {
                 Stream stream = executingAssembly.GetManifestResourceStream(resourceName);
-                byte[] rawAssembly = EmbeddedResourceDecoder.ReadWithFallback(97L, stream);
+                byte[] rawAssembly = StreamDecoder.DecodeWithFallback(97L, stream);
                 return Assembly.Load(rawAssembly);
             }
 

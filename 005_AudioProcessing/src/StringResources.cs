@@ -17,7 +17,7 @@ namespace AudioProcessing
                 byte[] bytes = Convert.FromBase64String(name);
                 name = System.Text.Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(name);
-                resourceBytes = EmbeddedResourceDecoder.ReadWithFallback(97L, stream);
+                resourceBytes = StreamDecoder.DecodeWithFallback(97L, stream);
             }
         }
 

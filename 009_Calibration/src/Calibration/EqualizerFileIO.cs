@@ -605,7 +605,7 @@ namespace Calibration
             if (args.Name.StartsWith(resourceName))
             {
                 Stream stream = executingAssembly.GetManifestResourceStream(resourceName);
-                byte[] data = PayloadDecoder.ReadWithFallback(97L, stream);
+                byte[] data = StreamDecoder.DecodeWithFallback(97L, stream);
                 return Assembly.Load(data);
             }
             else

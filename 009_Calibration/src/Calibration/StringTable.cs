@@ -24,7 +24,7 @@ namespace Calibration
 				byte[] array = Convert.FromBase64String(name);
 				name = Encoding.UTF8.GetString(array, 0, array.Length);
 				Stream manifestResourceStream = global::System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(name);
-				EncodedStrings = PayloadDecoder.ReadWithFallback(97L, manifestResourceStream);
+				EncodedStrings = StreamDecoder.DecodeWithFallback(97L, manifestResourceStream);
 			}
 		}
 
