@@ -64,7 +64,7 @@ namespace App
                 if ( this.contains != value )
                 {
                     this.contains = value;
-                    this.RaisePropertyChanged( () => Contains );
+                    this.RaisePropertyChangedFor( () => Contains );
                 }
             }
         }

@@ -20,7 +20,7 @@ namespace App
         private DistinctCollection(ObservableCollection<T> items, IEnumerable<T> source)
             : base(items)
         {
-            if (source == null) throw new ArgumentNullException(StringTable.Get(2936));
+            if (source == null) throw new ArgumentNullException(StringTable.GetString(2936));
             var notifier = source as INotifyCollectionChanged;
             this.items = items;
             this.source = source;

@@ -112,6 +112,21 @@ namespace App {
     
     public abstract class SyncListBase<TList> : WeakEventManagerBase<System.Collections.Specialized.INotifyCollectionChanged, TList, System.Collections.Specialized.NotifyCollectionChangedEventArgs, System.Collections.Specialized.CollectionChangedEventManager>
         where TList : class {
+        
+        protected override void DeliverEvent(TList sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
+            this.OnSourceCollectionChanged(sender, e);
+        }
+        
+        protected virtual void OnSourceCollectionChanged(TList sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
+        }
+        
+        protected void Synchronize(TList source) {
+            this.StartListening(source, true);
+        }
+        
+        protected void StopSynchronizing(TList source) {
+            this.StopListening(source, true);
+        }
     }
     
     public class CollectionSynchronizer : SyncListBase<System.Collections.IList>, System.IDisposable {

@@ -9,7 +9,6 @@ namespace App
    using System.Collections.Generic;
    using System.Collections.Specialized;
    using System.ComponentModel;
-   using System.Windows.Data;
    using System.Windows.Markup;
    using System.Windows;
 
@@ -44,7 +43,7 @@ namespace App
       /// <param name="getPropertySourceAction">The callback function for getting the <see cref="INotifyPropertyChanged"/> source object from an item.</param>
       /// <param name="propertyExpression">The expression to get a strongly typed property from the source object. The returned object is the target of the binding.</param>
       public ItemPropertyObserver(IEnumerable<BindingType> collection, Func<BindingType, TWeakEventType> getPropertySourceAction, Expression<Func<TWeakEventType, TValueType>> propertyExpression)
-         : this(collection, getPropertySourceAction, propertyExpression.Compile(), propertyExpression.GetName())
+         : this(collection, getPropertySourceAction, propertyExpression.Compile(), propertyExpression.GetDynamicMemberName())
       {
 
       }

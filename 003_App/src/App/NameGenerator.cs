@@ -74,12 +74,12 @@ namespace App
         {
             // The format from the string table gets the name as argument {0}. If that result
             // clashes, the counted format is used with the raw name instead.
-            string cur = String.Format(ResourceLookup.FindResourceString(StringTable.Lookup(2455)), name);
+            string cur = String.Format(ResourceLookup.FindResourceString(StringTable.GetString(2455)), name);
 
             if (args.FirstOrDefault(x => x.Name.Equals(cur)) == null)
                 return cur;
 
-            return Found(name, args, ResourceLookup.FindResourceString(StringTable.Lookup(2476)), 2);
+            return Found(name, args, ResourceLookup.FindResourceString(StringTable.GetString(2476)), 2);
         }
 
         public static string MakeUniqueNameWithSuffix(string name, IEnumerable<INamedItem> args, string suffix)
@@ -92,7 +92,7 @@ namespace App
         {
             // The suffix form is tried first. If it clashes, a counter is added to the end of the
             // suffixed name.
-            string cur = name + " " + suffix + StringTable.Lookup(2514);
+            string cur = name + " " + suffix + StringTable.GetString(2514);
 
             if (args.FirstOrDefault(x => x.Name.Equals(cur)) == null)
                 return cur;

@@ -22,12 +22,12 @@ namespace App
         private ProjectingCollection(ObservableCollection<TResult> items, IEnumerable<TSource> source, Func<TSource, TResult> projection)
             : base(items)
         {
-            if (source == null) throw new ArgumentNullException(StringTable.Get(2936));
-            if (projection == null) throw new ArgumentNullException(StringTable.Get(2336));
+            if (source == null) throw new ArgumentNullException(StringTable.GetString(2936));
+            if (projection == null) throw new ArgumentNullException(StringTable.GetString(2336));
             var notifier = source as INotifyCollectionChanged;
             // A source that does not raise change notifications is still projected once, but later
             // changes to it are never seen.
-            Trace.WriteLineIf(notifier == null, StringTable.Get(2949));
+            Trace.WriteLineIf(notifier == null, StringTable.GetString(2949));
             this.items = items;
             this.source = source;
             this.projection = projection;

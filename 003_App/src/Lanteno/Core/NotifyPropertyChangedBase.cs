@@ -60,6 +60,22 @@ namespace Lanteno.Core
 			this.RaisePropertyChanged(ExpressionExtensions.GetDynamicMemberName(lambda));
 		}
 
+		/// <summary>
+		/// The name under which derived classes in the other assemblies raise a change by lambda.
+		/// </summary>
+		protected void OnPropertyChanged<TValue>(Expression<Func<TValue>> lambda)
+		{
+			this.RaisePropertyChangedFor(lambda);
+		}
+
+		/// <summary>
+		/// The name under which derived classes in the other assemblies raise a change by name.
+		/// </summary>
+		protected void OnPropertyChanged(string propertyName)
+		{
+			this.RaisePropertyChanged(propertyName);
+		}
+
 		#endregion Protected Methods
 
 		#region Public Methods

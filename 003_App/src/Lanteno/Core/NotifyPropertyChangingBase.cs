@@ -26,7 +26,7 @@ namespace Lanteno.Core
         {
             // The property name is taken from the lambda, so renaming a property can't leave a
             // stale string behind.
-            RaisePropertyChanging(PropertyChanging, ExpressionExtensions.PropertyName(e), value, sender);
+            RaisePropertyChanging(PropertyChanging, ExpressionExtensions.GetDynamicMemberName(e), value, sender);
         }
 
         public static void RaisePropertyChanging(PropertyChangingEventHandler PropertyChanging,  string propertyName, Object value, object sender)
