@@ -40,8 +40,8 @@ namespace MicrophoneStorage
 
             // The default entry goes in before any file is loaded.
             Register(new LantenoMic());
-            IEnumerable<string> files = Directory.GetFiles(microphoneFolder, Strings.Get(146))
-                .Concat(Directory.GetFiles(microphoneFolder, Strings.Get(157)));
+            IEnumerable<string> files = FileSystemHelper.GetFiles(microphoneFolder, Strings.Get(146))
+                .Concat(FileSystemHelper.GetFiles(microphoneFolder, Strings.Get(157)));
             foreach (string file in files)
             {
                 Register(new LantenoMic(file), false);
@@ -83,8 +83,8 @@ namespace MicrophoneStorage
         private static void MoveBundledFiles(string targetFolder)
         {
             string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            IEnumerable<string> files = Directory.GetFiles(baseDirectory, Strings.Get(146))
-                .Concat(Directory.GetFiles(baseDirectory, Strings.Get(157)));
+            IEnumerable<string> files = FileSystemHelper.GetFiles(baseDirectory, Strings.Get(146))
+                .Concat(FileSystemHelper.GetFiles(baseDirectory, Strings.Get(157)));
             foreach (string file in files)
             {
                 string target = Path.Combine(targetFolder, Path.GetFileName(file));
