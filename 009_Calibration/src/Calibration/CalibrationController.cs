@@ -455,7 +455,7 @@ namespace Calibration
         {
             // The stored name is matched as a file-name prefix. The first match wins, and null is
             // returned when none matches.
-            return MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName));
+            return MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName));
         }
 
         internal void SetRoomSize(int area, int height)
@@ -668,7 +668,7 @@ namespace Calibration
             try
             {
                 Stream stream = new FileStream(path, FileMode.Create);
-                stream = StreamDecorator.CreateKeyedWriteStream(stream);
+                stream = SecureSerializer.CreateKeyedWriteStream(stream);
                 writer = new StreamWriter(stream);
                 writer.Write(text.ToString());
             }
@@ -850,7 +850,7 @@ namespace Calibration
             int measurementStatus = 0;
 
             ChannelMeasurements.AddMeasurement(values, channel, position, speakerType, 128, session.SampleRate,
-                MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.Equals(StringTable.LookupString(18626))),
+                MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.Equals(StringTable.LookupString(18626))),
                 device.GetCustomNoiseProfile(speakerType), session.AdcLineup, 0f, session.BypassCut, measurementStatus);
 
             // positionCount covers the highest position seen. Adding position 2 makes it at least
@@ -1372,7 +1372,7 @@ namespace Calibration
                         ChannelMeasurements.AddMeasurement(impulse,
                             channelsToMeasure[i], positionCount,
                             speakerType, session.SystemDelay, session.SampleRate,
-                            MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName)),
+                            MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName)),
                             device.GetCustomNoiseProfile(speakerType),
                             session.AdcLineup,
                             session.LevelOffset, session.BypassCut,
@@ -3007,13 +3007,13 @@ namespace Calibration
             // The input matches only with the same channels in the same order at the same
             // locations.
             if (input.Channels != null &&
-                input.Locations != null &&
+                input.ChannelLocations != null &&
                 channels.Length == input.Channels.Length)
             {
                 for (int i = 0; i < channels.Length; i++)
                 {
                     if (channels[i] != input.Channels[i] ||
-                        input.Locations[i] != channelLocations[channels[i]])
+                        input.ChannelLocations[i] != channelLocations[channels[i]])
                     {
                         warnconf = false;
                         break;
@@ -3042,7 +3042,7 @@ namespace Calibration
                 bool notFound = true;
 
                 if (input.Channels != null &&
-                    input.Locations != null)
+                    input.ChannelLocations != null)
                 {
                     for (int i = 0; i < channels.Length; i++)
                     {

@@ -6,7 +6,7 @@ namespace Calibration {
 /// Saves and loads the speaker-to-channel connection table together with equaliser curve values,
 /// one text line per channel.
 /// </summary>
-public class SpeakerConnectionFile : DefaultValues {
+public class SpeakerConnectionFile : InstanceProvider {
     private int[][] channelConnections;
 
     static SpeakerConnectionFile() {
@@ -62,19 +62,19 @@ public class SpeakerConnectionFile : DefaultValues {
         writer.Close();
     }
 
-    protected override EqCurveData ParseData(System.IO.StreamReader reader) {
+    protected override EqCurveData ParseCurveData(System.IO.StreamReader reader) {
         var data = new ChannelConnectionData();
         string header = reader.ReadLine();
         // A first line without the expected prefix is taken as a bare channel count and marked as
         // format -1.
         if (!header.StartsWith(StringTable.LookupString(5774))) {
-            data.FormatVersion = -1;
+            data.FileVersion = -1;
             data.ChannelCount = int.Parse(header);
         } else if (header.Equals(StringTable.LookupString(1028))) {
-            data.FormatVersion = 0;
+            data.FileVersion = 0;
             data.ChannelCount = int.Parse(reader.ReadLine());
         } else if (header.Equals(StringTable.LookupString(5743))) {
-            data.FormatVersion = 1;
+            data.FileVersion = 1;
             data.ChannelCount = int.Parse(reader.ReadLine());
         } else {
             throw new System.IO.IOException(StringTable.LookupString(5791));
@@ -102,8 +102,8 @@ public class SpeakerConnectionFile : DefaultValues {
         return data;
     }
 
-    protected override void ValidateData(CalibrationController controller, System.IO.StreamReader reader, EqCurveData data) {
-        base.ValidateData(controller, reader, data);
+    protected override void ReadCurveValues(CalibrationController controller, System.IO.StreamReader reader, EqCurveData data) {
+        base.ReadCurveValues(controller, reader, data);
         if (data as ChannelConnectionData == null) {
             throw new ArgumentException(StringTable.LookupString(5991), StringTable.LookupString(6018));
         }

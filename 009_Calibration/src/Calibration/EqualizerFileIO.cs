@@ -499,7 +499,7 @@ namespace Calibration
                 channelIndex = 0;
                 for (int index = 0; (index < curveData.ChannelCount); index = (index + 1))
                 {
-                    if ((curveData.SpeakerTypes[index] != VSpeakerType.SPEAKER_NULL))
+                    if ((curveData.SpeakerTypes[index] != VSpeakerType.SPEAKER_UNDETECTED))
                     {
                         float[] values = new float[curveData.CurveLength];
                         CultureInfo culture = CultureInfo.InvariantCulture;

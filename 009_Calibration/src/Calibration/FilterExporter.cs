@@ -389,7 +389,7 @@ namespace Calibration
 				case SaveFormat.Lanteno_H:
 					builder.Append(StringTable.LookupString(6842));
 					break;
-				case SaveFormat.WelmeRio:
+				case SaveFormat.Lear_IXVIVAN:
 					builder.Append(StringTable.LookupString(6895));
 					break;
 				case SaveFormat.ALFC_XML:
@@ -1205,7 +1205,7 @@ namespace Calibration
 			// FilterIndex is 1-based and follows the order of the filter string built from the
 			// same array, so index 1 maps to formats[0].
 			SaveFormat saveFormat = formats[FilterExporter.saveDialog.FilterIndex - 1];
-			if (saveFormat == SaveFormat.WelmeRio)
+			if (saveFormat == SaveFormat.Lear_IXVIVAN)
 			{
 				string fileName = FilterExporter.saveDialog.FileName;
 				Stream file = null;

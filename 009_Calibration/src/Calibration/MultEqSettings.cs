@@ -152,7 +152,7 @@ namespace Calibration
 		{
 			get
 			{
-				return GetConfig<IMessageFormatter>(StringTable.LookupString(3387), DefaultValues.GetFormatter());
+				return GetConfig<IMessageFormatter>(StringTable.LookupString(3387), InstanceProvider.GetInstance());
 			}
 		}
 

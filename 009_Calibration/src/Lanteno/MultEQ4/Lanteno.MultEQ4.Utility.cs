@@ -12,7 +12,11 @@ namespace Lanteno.MultEQ4
         SPEAKER_UNDETECTED = 0,
         SPEAKER_SMALL   = 1,
         SUBWOOFER       = 2,
-        SPEAKER_LARGE   = 3
+        SPEAKER_LARGE   = 3,
+        /// <summary>
+        /// An LFE channel, written without connections in the speaker-connection file.
+        /// </summary>
+        ST_LFEc         = 4
     }
 
     /// <summary>
