@@ -13,6 +13,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Lanteno.Microphone;
+using LantenoMic = Lanteno.Microphone.LantenoMic;
 using Lanteno.MeasurementCalculationPlugin;
 
 

@@ -1,6 +1,7 @@
 using Lanteno.HardwareApi;
 using Lanteno.MeasurementCalculationPlugin;
 using Lanteno.Microphone;
+using LantenoMic = Lanteno.Microphone.LantenoMic;
 using Lanteno.MultEQ4;
 using Lanteno.AudioServer.Technologies.Measurement;
 using System.Runtime.Serialization;
