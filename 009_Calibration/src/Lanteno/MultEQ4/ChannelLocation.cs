@@ -80,5 +80,38 @@ public enum ChannelLocation
     FRONT_SUBWOOFER = 67110944,
     BACK_SUBWOOFER = 67111040,
     MAIN_SUBWOOFER = 69208064,
-    LFE_SUBWOOFER = 68159488
+    LFE_SUBWOOFER = 68159488,
+    /// <summary>
+    /// Front wide, height, top, surround-height, rear-height and Dolby-elevation speakers and the
+    /// numbered subwoofers, built from the same bits (values as the AV receivers number them).
+    /// </summary>
+    FWL = 0x61,
+    FWR = 0x64,
+    FHL = 0x421,
+    FHR = 0x424,
+    SHL = 0x441,
+    SHR = 0x444,
+    RHL = 0x481,
+    RHR = 0x484,
+    TFL = 0x1021,
+    TFC = 0x1022,
+    TFR = 0x1024,
+    TML = 0x1041,
+    TMR = 0x1044,
+    TRL = 0x1081,
+    TRC = 0x1082,
+    TRR = 0x1084,
+    FDEL = 0x2021,
+    FDER = 0x2024,
+    SDEL = 0x2041,
+    SDER = 0x2044,
+    SBDEL = 0x2081,
+    SBDER = 0x2084,
+    SW1 = 0x04000808,
+    SW2 = 0x04000810,
+    SW3 = 0x04000818,
+    SW5 = 0x04000809,
+    SW6 = 0x04000811,
+    SW7 = 0x0400080C,
+    SW8 = 0x04000814
 }
