@@ -1,4 +1,5 @@
 using System;
+using AudioProcessing;
 using Lanteno.Microphone;
 namespace Calibration;
 public static partial class AudioMath
@@ -9,11 +10,11 @@ public static partial class AudioMath
     /// </summary>
     public static float EstimateGainOffset(LantenoMic mic, global::Lanteno.MultEQ4.VSpeakerType speakerType)
     {
-        CurveSmoother config = new CurveSmoother(new FftTransform(mic.ResponseCurve, 16384));
+        CurveSmoother config = new CurveSmoother(new RealSpectrumTransform(mic.ResponseCurve, 16384));
         // Only SUBWOOFER gets the subwoofer weighting; every other speaker type is metered as full
         // range.
         SpeakerRole filterClass = ((speakerType != global::Lanteno.MultEQ4.VSpeakerType.SUBWOOFER) ? SpeakerRole.FullRange : SpeakerRole.Subwoofer);
-        LevelMeter levelMeter = new LevelMeter(config, filterClass);
+        NormalizedValueSource levelMeter = new NormalizedValueSource(config, filterClass);
         float num = PressureToLevel(levelMeter.Value);
         return 85f - num;
     }

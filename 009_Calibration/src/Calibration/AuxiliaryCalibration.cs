@@ -1,4 +1,5 @@
 using System;
+using AudioProcessing;
 using System.ComponentModel;
 using System.Linq;
 using Lanteno.AudioServer.Technologies.Measurement;
@@ -51,20 +52,20 @@ namespace Calibration
             GetFrequencyRange(crossoverRs.Cutoff.Frequency, crossoverCandidates.Max(), out firstStubFreq, out lastStubFreq);
             CrossoverEvaluator vectorScoreCalculator;
             BoostCutFilter cutoff = new BoostCutFilter(crossoverRs);
-            Cutoff protectionCutoff = new Cutoff();
+            ConfigurableIir protectionCutoff = new ConfigurableIir();
             cutoff.ProtectionCutoff = protectionCutoff;
             if (crossoverLs != null)
             {
                 AcousticMeasurement crossoverLc = crossoverLs.FirstPositionMeasurement;
                 // Only the later of the two paths is delayed, by the difference, so both line up
                 // on the earlier arrival, which is then passed as the shared delay.
-                DelayedResponse delayedMain = new DelayedResponse(cutoffCs.ImpulseResponse, Math.Max(0.0f, dCl - dCr));
-                DelayedResponse delayedExt = new DelayedResponse(crossoverLc.ImpulseResponse, Math.Max(0.0f, dCr - dCl));
-                ScalableCurve scaledMain = new ScalableCurve(delayedMain, refCl);
-                ScalableCurve scaledExt = new ScalableCurve(delayedExt, refCr);
-                ResponseSet responseSum = new ResponseSet(new ScalableCurve[] { scaledMain, scaledExt });
-                ResponseSet filterSet = new ResponseSet(new ICurveData<float>[] { cutoffFinal, crossoverLs });
-                vectorScoreCalculator = new CrossoverEvaluator(new ArrayConverter(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, crossoverCs.FrequencyResponse, cutoff, dRs, refRs);
+                DelayBuffer delayedMain = new DelayBuffer(cutoffCs.ImpulseResponse, Math.Max(0.0f, dCl - dCr));
+                DelayBuffer delayedExt = new DelayBuffer(crossoverLc.ImpulseResponse, Math.Max(0.0f, dCr - dCl));
+                ScalarBuffer scaledMain = new ScalarBuffer(delayedMain, refCl);
+                ScalarBuffer scaledExt = new ScalarBuffer(delayedExt, refCr);
+                SummedBuffer responseSum = new SummedBuffer(new ScalarBuffer[] { scaledMain, scaledExt });
+                SummedBuffer filterSet = new SummedBuffer(new ISignal<float>[] { cutoffFinal, crossoverLs });
+                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, crossoverCs.FrequencyResponse, cutoff, dRs, refRs);
             }
             else
             {
@@ -150,22 +151,22 @@ namespace Calibration
         private const float DEFTCROSFREQ = 80.0f;
         private readonly Biquad bqdLeft;
         private readonly Biquad bqdRight;
-        private readonly ScoreTracker scoreTracker;
-        private readonly FilterChain mainChain;
-        private readonly FilterChain subChain;
-        private readonly ICurveData<ComplexValue> lowPassResponse;
-        private readonly ICurveData<ComplexValue> highPassResponse;
-        private readonly ICurveData<ComplexValue> mainPath;
-        private readonly ICurveData<ComplexValue> subPath;
-        private readonly ICurveData<float> combinedCurve;
-        private readonly ICurveData<float> mainFilter;
-        private readonly ICurveData<float> subFilter;
-        private readonly ICurveData<ComplexValue> mainResponse;
-        private readonly ICurveData<ComplexValue> subResponse;
+        private readonly FrequencyBandValue scoreTracker;
+        private readonly PairedBuffer mainChain;
+        private readonly PairedBuffer subChain;
+        private readonly ISignal<ComplexValue> lowPassResponse;
+        private readonly ISignal<ComplexValue> highPassResponse;
+        private readonly ISignal<ComplexValue> mainPath;
+        private readonly ISignal<ComplexValue> subPath;
+        private readonly ISignal<float> combinedCurve;
+        private readonly ISignal<float> mainFilter;
+        private readonly ISignal<float> subFilter;
+        private readonly ISignal<ComplexValue> mainResponse;
+        private readonly ISignal<ComplexValue> subResponse;
         private bool notifyScore;
         private float crossoverFrequency = DEFTCROSFREQ;
 
-        public CrossoverEvaluator(ICurveData<ComplexValue> mainResponse, ICurveData<float> mainFilter, float mainDelay, float mainLevel, ICurveData<ComplexValue> subResponse, ICurveData<float> subFilter, float subDelay, float subLevel)
+        public CrossoverEvaluator(ISignal<ComplexValue> mainResponse, ISignal<float> mainFilter, float mainDelay, float mainLevel, ISignal<ComplexValue> subResponse, ISignal<float> subFilter, float subDelay, float subLevel)
         {
             this.mainFilter = mainFilter;
             this.subFilter = subFilter;
@@ -173,17 +174,17 @@ namespace Calibration
             this.subResponse = subResponse;
             bqdLeft = new Biquad(FilterType.LowPass, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
             bqdRight = new Biquad(FilterType.HighPass, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
-            mainChain = new FilterChain(mainResponse, new ScalableCurve(new DelayedResponse(mainFilter, mainDelay), mainLevel));
-            subChain = new FilterChain(subResponse, new ScalableCurve(new DelayedResponse(subFilter, subDelay), subLevel));
-            lowPassResponse = new ArrayConverter(new IirSection(bqdLeft, FilterOrderHelper.NormalizationLength(mainResponse.Length, mainResponse.IsEven)));
-            highPassResponse = new ArrayConverter(new IirSection(bqdRight, FilterOrderHelper.NormalizationLength(subResponse.Length, subResponse.IsEven)));
+            mainChain = new PairedBuffer(mainResponse, new ScalarBuffer(new DelayBuffer(mainFilter, mainDelay), mainLevel));
+            subChain = new PairedBuffer(subResponse, new ScalarBuffer(new DelayBuffer(subFilter, subDelay), subLevel));
+            lowPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdLeft, FilterOrderHelper.NormalizationLength(mainResponse.Length, mainResponse.IsEven)));
+            highPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdRight, FilterOrderHelper.NormalizationLength(subResponse.Length, subResponse.IsEven)));
             // The low-pass response is chained twice with itself on the main path, while the sub
             // path gets the high-pass once.
-            mainPath = new FilterChain(mainChain, new FilterChain(lowPassResponse, lowPassResponse));
-            subPath = new FilterChain(subChain, highPassResponse);
-            combinedCurve = new CombinedSeries(new SeriesPair(mainPath, subPath));
+            mainPath = new PairedBuffer(mainChain, new PairedBuffer(lowPassResponse, lowPassResponse));
+            subPath = new PairedBuffer(subChain, highPassResponse);
+            combinedCurve = new ComplexToRealTransform(new SameLengthCombiner(mainPath, subPath));
             // Combined main plus sub response is scored between 17 and 250 Hz.
-            scoreTracker = new ScoreTracker(combinedCurve, 17f, 250f);
+            scoreTracker = new FrequencyBandValue(combinedCurve, 17f, 250f);
             scoreTracker.PropertyChanged += new PropertyChangedEventHandler(OnScoreTrackerPropertyChanged);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using AudioProcessing;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
@@ -7,15 +8,15 @@ using Lanteno.MeasurementCalculationPlugin;
 
 namespace Calibration
 {
-    internal partial class BoostCutFilter : SignalFilterBase<float, float>, FrequencyData<float>, IWeakEventSink, IFilterSource
+    internal partial class BoostCutFilter : CachedBufferBase<float, float>, ISignal<float>, System.Windows.IWeakEventListener, IFilterSource
     {
         private readonly Cluster cluster;
 
-        private readonly ScalableCurve correctionCurve;
+        private readonly ScalarBuffer correctionCurve;
 
-        private readonly LpcPredictor lpcPredictor;
+        private readonly LpcBuffer lpcPredictor;
 
-        private readonly ScalableCurve normalizedCurve;
+        private readonly ScalarBuffer normalizedCurve;
 
         private readonly ValueProvider normalizationLevel;
 
@@ -37,7 +38,7 @@ namespace Calibration
 
         private readonly CutoffHolder cutoffHolder;
 
-        private Lanteno.Dsp2.Cutoff protectionCutoff;
+        private ConfigurableIir protectionCutoff;
 
         private readonly ChannelTracker channelTracker;
 
@@ -103,7 +104,7 @@ namespace Calibration
             }
         }
 
-        public Lanteno.Dsp2.Cutoff ProtectionCutoff
+        public ConfigurableIir ProtectionCutoff
         {
             get
             {
@@ -112,7 +113,7 @@ namespace Calibration
             set
             {
                 protectionCutoff = value;
-                cutoffHolder.Cutoff = (CutoffSetting)protectionCutoff;
+                cutoffHolder.Cutoff = (ICurveFilter)protectionCutoff;
             }
         }
 
@@ -152,7 +153,7 @@ namespace Calibration
             }
         }
 
-        internal Lanteno.Dsp2.Cutoff Cutoff
+        internal ConfigurableIir Cutoff
         {
             get
             {
@@ -183,13 +184,13 @@ namespace Calibration
             fIRFilter.sampleRate = 48000;
             fIRFilter.offset = -BoostLimit;
             fIRFilter.taps = base.GetCoefficients();
-            ScalableCurve.Scale(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
+            ScalarBuffer.FillBuffer(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
             return fIRFilter;
         }
 
         private void OnCutoffChanged(object sender, PropertyChangedEventArgs e)
         {
-            filterConfig.CutoffFrequency = ((Lanteno.Dsp2.Cutoff)cutoffSource).Frequency;
+            filterConfig.CutoffFrequency = ((ConfigurableIir)cutoffSource).Frequency;
         }
 
         private void OnCorrectionLevelChanged(object sender, PropertyChangedEventArgs e)
@@ -216,7 +217,7 @@ namespace Calibration
             base.NotifyCoefficientsChanged();
         }
 
-        protected override float[] ComputeTaps(FrequencyData<float> data)
+        protected override float[] BuildValues(ISignal<float> data)
         {
             return normalizedCurve.GetCoefficients();
         }
@@ -238,7 +239,7 @@ namespace Calibration
 
         public override bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
         {
-            if (managerType.Equals(typeof(PropertyChangedWeakManager)))
+            if (managerType.Equals(typeof(System.ComponentModel.PropertyChangedEventManager)))
             {
                 PropertyChangedEventArgs args = e as PropertyChangedEventArgs;
                 if (args != null)

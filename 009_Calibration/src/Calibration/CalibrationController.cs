@@ -1,4 +1,5 @@
 using Lanteno.MultEQ4;
+using AudioProcessing;
 using Lanteno.Security;
 using Lanteno.HardwareApi;
 using System;
@@ -1442,10 +1443,10 @@ namespace Calibration
                     pcut = cutoffTable[ActiveChannels[i]].FirstOrDefault(
                             candidate =>
                                 candidate.Frequency == newCrossovers[i]);
-                    ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new Lanteno.Dsp2.Cutoff(
+                    ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new ConfigurableIir(
                         pcut.BestFrequency,
                         (int)pcut.BestOrder,
-                        Lanteno.Dsp2.Cutoff.c7fa96514e6a48696a62a5c255fb2d0e0.Decay);
+                        ConfigurableIir.c7fa96514e6a48696a62a5c255fb2d0e0.Decay);
                 }
             }
         }
@@ -2121,7 +2122,7 @@ namespace Calibration
                                 taps[j] = 0;
                             }
 
-                            ComplexValue[] dftTaps = ArrayConverter.Fft(taps);
+                            ComplexValue[] dftTaps = RealSpectrumTransform.ComputeSpectrum(taps);
                             float[] tap_new = new float[nFFT / 2 + 1];
 
                             for (int j = 0; j < nFFT / 2 + 1; j++)
@@ -2595,7 +2596,7 @@ namespace Calibration
             int targetCurveIndex, float[] gains,
             int channel, int pointCount, float minFrequency, float maxFrequency)
         {
-            CutoffSetting computeOps = CreateTargetCurve(options,
+            ICurveFilter computeOps = CreateTargetCurve(options,
                 speakers, peqs, targetCurveIndex, gains,
                 channel);
             
@@ -2643,7 +2644,7 @@ namespace Calibration
             return null;
         }
 
-        private CutoffSetting CreateTargetCurve(FilterOptions[] options,
+        private ICurveFilter CreateTargetCurve(FilterOptions[] options,
             SpeakerSettings[] speakers,
             ChannelData[] peqs,
             int targetCurveIndex, float[] gains,
@@ -2661,7 +2662,7 @@ namespace Calibration
 
             // Parts are stacked in this order: base curve, modifiers, per-channel biquads, gains,
             // PEQ points, then the device's own curve. All are built at 48000 Hz.
-            List<CutoffSetting> parts = new List<CutoffSetting>();
+            List<ICurveFilter> parts = new List<ICurveFilter>();
             parts.Add(bt);
             parts.Add(new TargetCurveModifiers(ToModifierKinds(options), sampleRate));
             
@@ -2671,31 +2672,31 @@ namespace Calibration
                 // negative.
                 var biquads = speakers.Where(speaker => ((speaker.Index & (0x1 << channel)) != 0)
                     && speaker.SpeakerType >= 0).Select(speaker => new Lanteno.Dsp2.Biquad(speaker.SpeakerType,
-                    speaker.Distance, speaker.Level, DecibelConversion.FromDecibels(speaker.Gain), sampleRate)).Cast<CutoffSetting>();
+                    speaker.Distance, speaker.Level, DecibelConversion.FromDecibels(speaker.Gain), sampleRate)).Cast<ICurveFilter>();
                 parts.AddRange(biquads);
             }
 
             if (gains != null)
                 parts.Add(
-                    new FrequencyCurve(
-                        new SignalBuffer(gains, sampleRate)
+                    new ResponseCurve(
+                        new SampledSignal(gains, sampleRate)
                     ));
 
             if (peqs != null)
             {
                 var points = this.GetPeqPoints(peqs, channel);
                 if (points != null)
-                    parts.Add(new PointCurveWrapper(new Lanteno.Dsp2.PointCollection(points)));
+                    parts.Add(new ResponseCurve(new Lanteno.Dsp2.PointCollection(points)));
             }
 
             float[] customCurve = device.GetTargetCurve(targetCurveIndex, channel);
 
             if (customCurve != null)
             {
-                parts.Add(new FrequencyCurve(new SignalBuffer(customCurve, sampleRate)));
+                parts.Add(new ResponseCurve(new SampledSignal(customCurve, sampleRate)));
             }
 
-            return new ModifierCollection(parts.Cast<object>());
+            return new CompositeFunction(parts.Cast<object>());
         }
 
         internal void ApplyTargetCurves(FilterOptions[] options,
@@ -2750,8 +2751,8 @@ namespace Calibration
 
                     if (curve != null)
                     {
-                        filter.TargetCurve.CustomCurve = new CombinedSeries(
-                            new ArrayConverter(new SignalBuffer(curve, 48000f),
+                        filter.TargetCurve.CustomCurve = new ComplexToRealTransform(
+                            new RealSpectrumTransform(new SampledSignal(curve, 48000f),
                             16384));
                     }
                     else

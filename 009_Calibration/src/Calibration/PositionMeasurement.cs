@@ -1,4 +1,5 @@
 using Lanteno.HardwareApi;
+using AudioProcessing;
 using Lanteno.MeasurementCalculationPlugin;
 using Lanteno.Microphone;
 using LantenoMic = Lanteno.Microphone.LantenoMic;
@@ -41,13 +42,13 @@ namespace Calibration
         /// </summary>
         private PositionMeasurement(float[] impulseResponse, float fs, LantenoMic microphone, int position, int channel,
             float[] excitation):
-            base(new SignalBuffer(FilterOrderHelper.ToImpulse(TransformBuilder.Deconvolve(ArrayConverter.ToSpectrum(excitation), ArrayConverter.ToSpectrum(impulseResponse)), true), fs),
+            base(new SampledSignal(FilterOrderHelper.ToImpulse(TransformBuilder.Deconvolve(RealSpectrumTransform.ComputeSpectrum(excitation), RealSpectrumTransform.ComputeSpectrum(impulseResponse)), true), fs),
                                                 ChannelManager.GetChannels(ChannelManager.GetChannelsByTags(StringTable.LookupString(19099), StringTable.LookupString(19106), false)),
                                                 1,
                                                 microphone,
                                                 MicPosition.GetPosition(position.ToString()),
                                                 ChannelManager.GetChannels(ChannelManager.GetChannelsByTags(channel.ToString(), StringTable.LookupString(19139) + channel.ToString())),
-                                                new SignalBuffer(excitation, true, fs),
+                                                new SampledSignal(excitation, true, fs),
                                                 0f,
                                                 (Measurement)null,
                                                 default(MeasurementSignalType),
@@ -63,8 +64,8 @@ namespace Calibration
         public PositionMeasurement(float[] impulseResponse, float fs, LantenoMic microphone, int position, int channel,
             VSpeakerType speakerType,
             float trim, float preampGainFrom30dB, float bypassCut, int polarity, int index):
-           this(DelayedResponse.Shift(impulseResponse, 128 - index), fs, microphone, position, channel,
-               CurveFactory.CreateSweep(10f, fs / 2f, impulseResponse.Length, fs, 1f))
+           this(DelayBuffer.RotateArray(impulseResponse, 128 - index), fs, microphone, position, channel,
+               SweepGenerator.GenerateSweep(10f, fs / 2f, impulseResponse.Length, fs, 1f))
         {
             _channel = channel;
             _position = position;

@@ -1,4 +1,5 @@
 using System;
+using AudioProcessing;
 using Lanteno.MultEQ4;
 using Lanteno.AudioServer.Technologies.Measurement;
 using Lanteno.MeasurementCalculationPlugin;
@@ -15,7 +16,7 @@ namespace Calibration
         /// </summary>
         public static void ApplyFilters(float[] roomResponse, float[] inverseResponse, float[] targetCurve, float[] filterCurve, float[] measuredResponse, int channel, int position, int filterLength, float gain, float trim, float delay, float sampleRate, float startFrequency, float endFrequency, bool applyTarget, bool applyFilter)
         {
-            ICurveData<float> impulseResponse_time;
+            ISignal<float> impulseResponse_time;
             // Position 32 selects the combined cluster response instead of a single measurement
             // position.
             if (position == 32)
@@ -38,7 +39,7 @@ namespace Calibration
                 roomResponse_freq.CopyTo(roomResponse, 0);
             }
             // Built even when measuredResponse is null.
-            FrequencyCurve measuredResponse_Freq = new FrequencyCurve(configuration_server);
+            ResponseCurve measuredResponse_Freq = new ResponseCurve(configuration_server);
             if (measuredResponse != null)
             {
                 float[] measuredResponse_freq = measuredResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, measuredResponse.Length), sampleRate);
@@ -51,7 +52,7 @@ namespace Calibration
                 // a grid matching the impulse response.
                 int fftLength = FilterOrderHelper.GetFftLength(impulseResponse_time.Length, true);
                 // Combines the filter curve with the room impulse to give the corrected response.
-                ChannelTracker complexResponse_Freq = new ChannelTracker(new CombinedSeries(new ArrayConverter(configuration_server, fftLength)), impulseResponse_time);
+                ChannelTracker complexResponse_Freq = new ChannelTracker(new ComplexToRealTransform(new RealSpectrumTransform(configuration_server, fftLength)), impulseResponse_time);
                 FrequencyResponse inverseResponse_Freq = new FrequencyResponse(complexResponse_Freq, sampleRate);
                 float[] inverseResponse_freq = inverseResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, inverseResponse.Length), sampleRate);
                 FilterResultRecorder.Record(inverseResponse_freq);

@@ -1,8 +1,10 @@
 using System;
+using AudioProcessing;
 using System.Collections.Generic;
 using System.Linq;
 using Lanteno.AudioServer.Technologies.Measurement;
 using Lanteno.HardwareApi;
+using Channel = Lanteno.HardwareApi.Channel;
 using Lanteno.Security;
 
 namespace Calibration
@@ -117,7 +119,7 @@ namespace Calibration
         {
             float gain;
             if (measurement.MicrophoneCalibration != null)
-                gain = new FrequencyCurve((FrequencyData<float>)measurement.MicrophoneCalibration.Response).Interpolate(new[] { 1000f }, 0f)[0];
+                gain = new ResponseCurve((ISignal<float>)measurement.MicrophoneCalibration.Response).Interpolate(new[] { 1000f }, 0f)[0];
             else
                 gain = 1;
             return DecibelConversion.ToDecibels(gain);
