@@ -34,7 +34,7 @@ namespace Calibration
 
         private readonly FrequencyFunction frequencyFunction;
 
-        private readonly TargetResponse targetResponse;
+        private readonly Lanteno.Internal.TargetCurveSet targetResponse;
 
         private readonly CutoffHolder cutoffHolder;
 
@@ -96,7 +96,7 @@ namespace Calibration
             }
         }
 
-        public TargetResponse TargetCurve
+        public Lanteno.Internal.TargetCurveSet TargetCurve
         {
             get
             {

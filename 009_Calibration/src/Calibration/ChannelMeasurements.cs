@@ -51,7 +51,7 @@ namespace Calibration
                 trimCalculator.ReferenceSpl = referenceSpl;
                 trimCalculator.ReferenceFullScaleDecibels = referenceFullScaleDecibels;
                 trimCalculator.AllowShift = allowShift;
-                trimCalculator.Range = new Range<float, DecibelUnit>(minimum, maximum);
+                trimCalculator.Range = new Range<float, DecibelUnit>(minimum, maximum, 0.5f, 1f, new DecibelUnitSelector());
             }
         }
 
