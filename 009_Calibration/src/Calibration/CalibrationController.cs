@@ -665,6 +665,12 @@ namespace Calibration
             }
 
             text.Append(StringTable.LookupString(6398));
+            // The file name comes from the hidden string table, which reads blank here: with no
+            // name there is no file to write, and the caller's result stands.
+            if (path.Length == 0)
+            {
+                return;
+            }
             StreamWriter writer = null;
 
             try
