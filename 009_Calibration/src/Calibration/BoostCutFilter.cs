@@ -183,7 +183,7 @@ namespace Calibration
             fIRFilter.designLength = Length;
             fIRFilter.sampleRate = 48000;
             fIRFilter.offset = -BoostLimit;
-            fIRFilter.taps = base.GetCoefficients();
+            fIRFilter.taps = base.GetSamples();
             ScalarBuffer.FillBuffer(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
             return fIRFilter;
         }
@@ -213,13 +213,13 @@ namespace Calibration
             // Scales by the inverse of the normalization level, then recombines the curves and
             // tells listeners that the coefficients changed.
             normalizedCurve.Scalar = 1f / normalizationLevel.Value;
-            base.CombineCurves();
-            base.NotifyCoefficientsChanged();
+            base.ClearCache();
+            base.RaiseBufferChanged();
         }
 
         protected override float[] BuildValues(ISignal<float> data)
         {
-            return normalizedCurve.GetCoefficients();
+            return normalizedCurve.GetSamples();
         }
 
         private void OnMeasurementsChanged(object sender, NotifyCollectionChangedEventArgs e)
