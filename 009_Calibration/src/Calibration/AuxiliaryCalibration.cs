@@ -197,7 +197,7 @@ namespace Calibration
         {
             if (notifyScore)
             {
-                if (e.PropertyName.Equals(ExpressionNames.GetPropertyName(() => scoreTracker.Value)))
+                if (e.PropertyName.Equals(nameof(scoreTracker.Value)))
                 {
                     RaisePropertyChanged(() => Score);
                 }

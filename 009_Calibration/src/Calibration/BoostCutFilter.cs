@@ -18,17 +18,17 @@ namespace Calibration
 
         private readonly ScalarBuffer normalizedCurve;
 
-        private readonly ValueProvider normalizationLevel;
+        private readonly NormalizedValueSource normalizationLevel;
 
-        private readonly ValueProvider correctionLevel;
+        private readonly NormalizedValueSource correctionLevel;
 
         private readonly CutoffSource cutoffSource;
 
-        private readonly FilterConfig filterConfig;
+        private readonly Lanteno.Internal.ShelfFilterCurve filterConfig;
 
-        private readonly BindableSource<float> lowFrequencySource;
+        private readonly SwitchableBuffer<float> lowFrequencySource;
 
-        private readonly TrackedList<PositionMeasurement> measurements;
+        private readonly App.TrackedCollectionBase<PositionMeasurement> measurements;
 
         private readonly ChannelFilter channelFilter;
 
@@ -36,7 +36,7 @@ namespace Calibration
 
         private readonly Lanteno.Internal.TargetCurveSet targetResponse;
 
-        private readonly CutoffHolder cutoffHolder;
+        private readonly FallbackFrequencyFunction cutoffHolder;
 
         private ConfigurableIir protectionCutoff;
 
@@ -113,7 +113,7 @@ namespace Calibration
             set
             {
                 protectionCutoff = value;
-                cutoffHolder.Cutoff = (ICurveFilter)protectionCutoff;
+                cutoffHolder.Source = (ICurveFilter)protectionCutoff;
             }
         }
 
@@ -121,7 +121,7 @@ namespace Calibration
         {
             get
             {
-                return BufferKind.Small;
+                return BufferKind.Static;
             }
         }
 
@@ -244,11 +244,11 @@ namespace Calibration
                 PropertyChangedEventArgs args = e as PropertyChangedEventArgs;
                 if (args != null)
                 {
-                    if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => BoostLimit)))
+                    if (args.PropertyName.Equals(nameof(BoostLimit)))
                     {
                         filterConfig.BoostLimit = boostLimit;
                     }
-                    else if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => CutLimit)))
+                    else if (args.PropertyName.Equals(nameof(CutLimit)))
                     {
                         filterConfig.CutLimit = cutLimit;
                     }

@@ -6,6 +6,7 @@ using LantenoMic = Lanteno.Microphone.LantenoMic;
 using Lanteno.MultEQ4;
 using Lanteno.AudioServer.Technologies.Measurement;
 using System.Runtime.Serialization;
+using FilterKind = Lanteno.AudioServer.Technologies.Measurement.FilterKind;
 
 namespace Calibration
 {

@@ -32,7 +32,7 @@ namespace Calibration
             BoostCutFilter configuration_server = ChannelMeasurements.GetFilter(channel);
             if (roomResponse != null)
             {
-                FrequencyResponse roomResponse_Freq = new FrequencyResponse(impulseResponse_time, sampleRate);
+                DftFilter roomResponse_Freq = new DftFilter(impulseResponse_time);
  // Evaluated into a fresh array and then copied, so the caller's buffer keeps its identity.
  float[] roomResponse_freq = roomResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, roomResponse.Length), sampleRate);
                 FilterResultRecorder.Record(roomResponse_freq);
@@ -53,7 +53,7 @@ namespace Calibration
                 int fftLength = FilterOrderHelper.GetFftLength(impulseResponse_time.Length, true);
                 // Combines the filter curve with the room impulse to give the corrected response.
                 ChannelTracker complexResponse_Freq = new ChannelTracker(new ComplexToRealTransform(new RealSpectrumTransform(configuration_server, fftLength)), impulseResponse_time);
-                FrequencyResponse inverseResponse_Freq = new FrequencyResponse(complexResponse_Freq, sampleRate);
+                DftFilter inverseResponse_Freq = new DftFilter(complexResponse_Freq);
                 float[] inverseResponse_freq = inverseResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, inverseResponse.Length), sampleRate);
                 FilterResultRecorder.Record(inverseResponse_freq);
                 inverseResponse_freq.CopyTo(inverseResponse, 0);
