@@ -1,4 +1,5 @@
 using System;
+using AudioProcessing;
 
 namespace Analysis
 {
@@ -13,7 +14,7 @@ namespace Analysis
         internal static void EstimateDelay(
             float[] impulse,
             int noiseLength,
-            DetectionMode2 mode,
+            SpeakerRole mode,
             out float delay,
             out bool isPositive)
         {
@@ -37,9 +38,9 @@ namespace Analysis
                 impulse[n] -= mean;
             }
 
-            // Fine mode applies only to the default DetectionMode2 value. Every other value takes
+            // Fine mode applies only to the default SpeakerRole value (Speaker). Every other value takes
             // the coarse path.
-            bool fineMode = mode == default(DetectionMode2);
+            bool fineMode = mode == default(SpeakerRole);
             const int windowSize = 10;
             // Frames are 10 samples long and overlap. A hop of 3 or 6 samples sets the time
             // resolution of the envelope.

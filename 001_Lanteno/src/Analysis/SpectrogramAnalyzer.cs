@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using AudioProcessing;
 
 using Lanteno.Core;
 using Lanteno.HardwareApi;
@@ -12,7 +13,7 @@ namespace Analysis
     /// Splits the recorded signal into windowed slices at evenly spaced positions and computes one
     /// squared spectrum per slice.
     /// </summary>
-    public class SpectrogramAnalyzer : ResponseSource
+    public class SpectrogramAnalyzer : ISpectralProcessor
     {
         private ISignal<float> wavSignal;
         private bool traceInUse;
@@ -94,13 +95,13 @@ namespace Analysis
 
                 // Byte count of one row of floats, used as the row stride for Buffer.BlockCopy.
                 var cMemoryNeeded = stimulus.Length * 4;
-                var signal = wavSignal.GetContiguousData();
+                var signal = wavSignal.GetSamples();
                 var distortionTrace = new float[distortedStimulus.Length, stimulus.Length];
 
 
-                var window = new TukeyWindow(WindowType.Hann, WindowSize, 48000.0f);
+                var window = new WindowFunction(WindowType.Hann, WindowSize, 48000.0f);
                 window.Parameter = 0.4f;
-                var hanningWindow = window.GetContiguousData();
+                var hanningWindow = window.GetSamples();
 
                 // compute one spectrum per row of the result
                 for (int i = 0; i < distortedStimulus.Length; i++)
@@ -115,7 +116,7 @@ namespace Analysis
 
                     var windowData = WindowData(signal, hanningWindow, position, WindowSize);
 
-                    var magnitudes = SpectralTransform.FFT(stimulus, windowData, 48000.0f);
+                    var magnitudes = DftFilter.ComputeSpectrum(stimulus, windowData, 48000.0f);
 
                     SquaredSignal.Compute(magnitudes);
 
@@ -154,6 +155,21 @@ namespace Analysis
             {
                 stopTrace = true;
             }
+        }
+
+        float[,] ISpectralProcessor.Convolve(float[] signal, float[] kernel, float scale)
+        {
+            return ComputeSpectrogram(signal, kernel, scale);
+        }
+
+        float ISpectralProcessor.Coefficient
+        {
+            get { return DurationSeconds; }
+        }
+
+        void ISpectralProcessor.Reset()
+        {
+            RequestCancel();
         }
     }
    

@@ -4,6 +4,8 @@ using Analysis;
 using Lanteno.Dsp2;
 using Lanteno.HardwareApi;
 using Lanteno.Security;
+using AudioProcessing;
+using Channel = Lanteno.HardwareApi.Channel;
 
 namespace Lanteno.AudioServer.Technologies.Measurement
 {
@@ -27,7 +29,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         [DataMember(Name = "MicPosition")]
         private readonly MicPosition _micPosition;
         [DataMember(Name = "RecordedResponse")]
-        private readonly ImpulseResponse _recordedResponse;
+        private readonly SampledSignal _recordedResponse;
         [DataMember(Name = "NumberOfChirps")]
         private readonly int _numberOfChirps;
         [DataMember(Name = "NewMeasurement")]
@@ -58,7 +60,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         #region Constructor
 
         public Measurement
-            (ImpulseResponse recordedResponse, Channel inputChan, int numberOfChirps, Microphone.LantenoMic mic, MicPosition mp, int measurementRound)
+            (SampledSignal recordedResponse, Channel inputChan, int numberOfChirps, Microphone.LantenoMic mic, MicPosition mp, int measurementRound)
         {
             _recordedResponse = recordedResponse;
             _inputChannel = inputChan;
@@ -96,9 +98,9 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         }
 
         public MicPosition Position { get { return _micPosition; } }
-        public ImpulseResponse RecordedResponse { get { return _recordedResponse; } }
+        public SampledSignal RecordedResponse { get { return _recordedResponse; } }
         public int NumberOfChirps { get { return _numberOfChirps; } }
-        public virtual ResponseSource SignalSource { get { return null; } }
+        public virtual ISpectralProcessor SignalSource { get { return null; } }
 
         #endregion
 
@@ -153,25 +155,25 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         {
             if (_newMeasurement)
             {
-                var l_filter = new Cutoff(fLow, 2, Cutoff.FilterKind.HPF);
-                var h_filter = new Cutoff(fHigh, 2, Cutoff.FilterKind.LPF);
-                var envelope = new EnvelopeSignal(new SignalAdapter(RecordedResponse));
+                var l_filter = new ConfigurableIir(fLow, 2, Polarity.Negative);
+                var h_filter = new ConfigurableIir(fHigh, 2, Polarity.Positive);
+                var envelope = new ComplexToFloatFilter(new RealSpectrumTransform(RecordedResponse));
                 // Each cutoff appears twice, so two stages are cascaded at both band edges.
-                var filters = new IFilter[] { l_filter, l_filter, h_filter, h_filter };
+                var filters = new ICurveFilter[] { l_filter, l_filter, h_filter, h_filter };
                 // Dividing by the square root of the length normalizes for recording size. For
                 // example, 4096 samples divides the sum by 64.
-                var result = Statistics.ToDecibels(new WeightedSum(new FilteredSignal(envelope, new FilterBank(filters))).Value
+                var result = ArrayMath.ToDecibels(new FrequencyBandValue(new BinaryBuffer(envelope, new CompositeFunction(filters))).Value
                     / (float)Math.Sqrt(RecordedResponse.Length));
                 if (!(this is AcousticMeasurement))
                 {
                     // Only non-acoustic recordings such as noise get this correction. For example,
                     // 5 chirps subtracts ToDecibels(2); with 1 chirp the argument is zero.
-                    result -= Statistics.ToDecibels((float)Math.Sqrt(NumberOfChirps - 1));
+                    result -= ArrayMath.ToDecibels((float)Math.Sqrt(NumberOfChirps - 1));
                 }
                 return result;
             }
 
-            return new SignalLevel(new SquaredSignal(new EnvelopeSignal(new SignalAdapter(RecordedResponse))), fLow, fHigh).Value;
+            return new FrequencyBandValue(new SquaredSignal(new ComplexToFloatFilter(new RealSpectrumTransform(RecordedResponse))), fLow, fHigh).Value;
         }
 
         /// <summary>

@@ -2,6 +2,8 @@ using System.Runtime.Serialization;
 using Analysis;
 using Lanteno.HardwareApi;
 using Lanteno.Security;
+using AudioProcessing;
+using Channel = Lanteno.HardwareApi.Channel;
 
 namespace Lanteno.AudioServer.Technologies.Measurement
 {
@@ -24,7 +26,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         [DataMember(Name = "NoiseMeasurement")]
         private readonly Measurement _noiseMeasurement;
         [DataMember(Name = "ReferenceResponse")]
-        private readonly ImpulseResponse _referenceResponse;
+        private readonly SampledSignal _referenceResponse;
         [DataMember(Name = "MeasurementSignalType")]
         private readonly MeasurementSignalType _measurementSignalType;
         [DataMember(Name = "ChirpLevelDb")]
@@ -49,8 +51,8 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         /// fields are set here.
         /// </summary>
         public AcousticMeasurement
-            (ImpulseResponse recordedResponse, Channel inputChan, int numberOfChirps, Microphone.LantenoMic mic, MicPosition mp,
-            Channel outputChan, ImpulseResponse referenceResponse, float chirpLevelDb, Measurement noiseMeasurement,
+            (SampledSignal recordedResponse, Channel inputChan, int numberOfChirps, Microphone.LantenoMic mic, MicPosition mp,
+            Channel outputChan, SampledSignal referenceResponse, float chirpLevelDb, Measurement noiseMeasurement,
             MeasurementSignalType measurementSignalType, int measurementRound)
             : base(recordedResponse, inputChan, numberOfChirps, mic, mp, measurementRound)
         {
@@ -77,7 +79,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
 
         public Measurement NoiseMeasurement { get { return _noiseMeasurement; } }
 
-        public ImpulseResponse ReferenceResponse { get { return _referenceResponse; } }
+        public SampledSignal ReferenceResponse { get { return _referenceResponse; } }
 
         public MeasurementSignalType SignalType { get { return _measurementSignalType; } }
 

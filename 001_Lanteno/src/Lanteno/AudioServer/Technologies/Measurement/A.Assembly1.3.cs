@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Analysis;
+using AudioProcessing;
 
 namespace Lanteno.AudioServer.Technologies.Measurement
 {
@@ -33,7 +34,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         /// These signal chains are built on first access and then reused, so each chain wraps the
         /// one cached before it.
         /// </summary>
-        private ISignal<Sample> _combinedSignal;
+        private ISignal<ComplexValue> _combinedSignal;
         private ISignal<float> _scaledSignal;
         private ISignal<float> _envelopeSignal;
         private ISignal<float> _squaredSignal;
@@ -47,7 +48,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
 
         #region Properties
 
-        public ISignal<Sample> CombinedSignal
+        public ISignal<ComplexValue> CombinedSignal
         {
             get
             {
@@ -55,10 +56,10 @@ namespace Lanteno.AudioServer.Technologies.Measurement
                 {
                     // Pairs the reference with the recording, then adds the microphone correction
                     // curve only when a microphone is known.
-                    _combinedSignal = new SignalPair(new SignalAdapter(_referenceResponse), new SignalAdapter(RecordedResponse));
+                    _combinedSignal = new SignalPair(new RealSpectrumTransform(_referenceResponse), new RealSpectrumTransform(RecordedResponse));
                     if (Microphone != null)
                     {
-                        _combinedSignal = new SignalCombiner(_combinedSignal, new SignalAdapter(Microphone.CorrectionCurve, RecordedResponse.Length));
+                        _combinedSignal = new SameLengthCombiner(_combinedSignal, new RealSpectrumTransform(Microphone.CorrectionCurve, RecordedResponse.Length));
                     }
                 }
 
@@ -72,7 +73,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
             {
                 if (_scaledSignal == null)
                 {
-                    _scaledSignal = new ScaledSignal(CombinedSignal);
+                    _scaledSignal = new ComplexToRealTransform(CombinedSignal);
                 }
 
                 return _scaledSignal;
@@ -85,7 +86,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
             {
                 if (_envelopeSignal == null)
                 {
-                    _envelopeSignal = new EnvelopeSignal(CombinedSignal);
+                    _envelopeSignal = new ComplexToFloatFilter(CombinedSignal);
                 }
 
                 return _envelopeSignal;
@@ -118,7 +119,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
             }
         }
 
-        public override ResponseSource SignalSource
+        public override ISpectralProcessor SignalSource
         {
             get
             {
@@ -183,7 +184,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
                 float level;
                 bool isValid;
 
-                DelayEstimator.EstimateDelay(ScaledSignal.ToArray(), 128, DetectedType, out level, out isValid);
+                DelayEstimator.EstimateDelay(ScaledSignal.GetSamples(), 128, DetectedType, out level, out isValid);
 
                 return level;
             }
@@ -196,7 +197,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
                 float level;
                 bool isValid;
 
-                DelayEstimator.EstimateDelay(ScaledSignal.ToArray(), 128, DetectedType, out level, out isValid);
+                DelayEstimator.EstimateDelay(ScaledSignal.GetSamples(), 128, DetectedType, out level, out isValid);
 
                 return isValid;
             }
@@ -308,7 +309,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         /// Starts from a zero margin with no allowed boost, so only the result category is used
         /// here; the gain adjustment is discarded.
         /// </summary>
-        public virtual DetectionMode2 DetectedType
+        public virtual SpeakerRole DetectedType
         {
             get
             {
@@ -321,12 +322,12 @@ namespace Lanteno.AudioServer.Technologies.Measurement
                     case DetectionResult.SpeakerDetectedIdeal:
                     case DetectionResult.SpeakerDetectedInadequateSnr:
                     case DetectionResult.SpeakerDetectedMinimum:
-                        return DetectionMode2.Spk;
+                        return SpeakerRole.Speaker;
                     case DetectionResult.SubwooferDetectedIdeal:
                     case DetectionResult.SubwooferDetectedMinimum:
-                        return DetectionMode2.Sub;
+                        return SpeakerRole.Subwoofer;
                     default:
-                        return DetectionMode2.Other;
+                        return SpeakerRole.UnknownRole;
                 }
             }
         }
@@ -339,7 +340,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
             {
                 if (!_levelOffset.HasValue)
                 {
-                    _levelOffset = new LevelOffset(EnvelopeSignal, DetectedType).Value;
+                    _levelOffset = new NormalizedValueSource(EnvelopeSignal, DetectedType).Value;
                 }
 
                 return _levelOffset.Value;

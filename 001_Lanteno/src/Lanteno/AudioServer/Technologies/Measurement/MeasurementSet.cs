@@ -10,6 +10,7 @@ using Lanteno.Core;
 using Lanteno.HardwareApi;
 using Lanteno.Security;
 using Analysis;
+using App;
 
 namespace Lanteno.AudioServer.Technologies.Measurement
 {
@@ -70,7 +71,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
                 // Built once on first access and cached, so later reads reuse the same filtered
                 // view of LogChirp measurements.
                 return acousticMeasurements ?? (acousticMeasurements = 
-                    SequenceQueries.FilterToReadOnly(
+                    ObservableExtensions.FilterObservable(
                     this, x => x.SignalType == MeasurementSignalType.LogChirp));
             }
         }
@@ -101,7 +102,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
 
         private void RaisePropertyChanged<T>(Expression<Func<T>> propertyName)
         {
-            OnPropertyChanged(new PropertyChangedEventArgs(PropertyNames.GetPropertyName(propertyName)));
+            OnPropertyChanged(new PropertyChangedEventArgs(ExpressionExtensions.GetDynamicMemberName(propertyName)));
         }
 
 
