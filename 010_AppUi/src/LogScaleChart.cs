@@ -27,10 +27,10 @@ namespace App.Ui
 
         Pen majorGridPen = new Pen(Brushes.DarkGray, 1.0f);
         Pen minorGridPen = new Pen(Brushes.LightGray, 1.0f);
-        Font labelFont = new Font(StringTable.c6575b5b9a90505cf0add7172268b641d(166), 12);
+        Font labelFont = new Font(StringTable.GetString(166), 12);
         Brush labelBrush = Brushes.White;
         Brush marginBrush = Brushes.Gray;
-        Font smallLabelFont = new Font(StringTable.c6575b5b9a90505cf0add7172268b641d(166), 10);
+        Font smallLabelFont = new Font(StringTable.GetString(166), 10);
         Brush smallLabelBrush = Brushes.LightGray;
         bool drawLevelGrid = true;
         bool drawFrequencyGrid = true;
@@ -40,9 +40,9 @@ namespace App.Ui
         /// </summary>
         float levelStep = 5;
 
-        Font titleFont = new Font(StringTable.c6575b5b9a90505cf0add7172268b641d(197), 12);
+        Font titleFont = new Font(StringTable.GetString(197), 12);
         Color titleColor = Color.Gray;
-        string title = StringTable.c6575b5b9a90505cf0add7172268b641d(208);
+        string title = StringTable.GetString(208);
 
         public float MaxLevelDb
         {
@@ -203,19 +203,19 @@ namespace App.Ui
                     PointF rightLabel = new PointF(plotArea.Right, plotArea.Top);
                     PointF leftLabel = new PointF(plotArea.Left - 26, plotArea.Top);
                     if (leftMargin > 0)
-                        graphics.DrawString(StringTable.c6575b5b9a90505cf0add7172268b641d(1), labelFont, labelBrush, leftLabel);
+                        graphics.DrawString(StringTable.GetString(1), labelFont, labelBrush, leftLabel);
                     else
-                        graphics.DrawString(StringTable.c6575b5b9a90505cf0add7172268b641d(1), labelFont, labelBrush, rightLabel);
+                        graphics.DrawString(StringTable.GetString(1), labelFont, labelBrush, rightLabel);
 
                     // Centres the label vertically on the 0 dB line.
                     leftLabel.Y = pixel.Y - labelFont.GetHeight() / 2;
                     rightLabel.Y = leftLabel.Y;
                     if (rightMargin > 0)
-                        graphics.DrawString(StringTable.c6575b5b9a90505cf0add7172268b641d(6), labelFont, labelBrush, rightLabel);
+                        graphics.DrawString(StringTable.GetString(6), labelFont, labelBrush, rightLabel);
 
                     leftLabel.X = leftLabel.X + 10;
                     if (leftMargin > 0)
-                        graphics.DrawString(StringTable.c6575b5b9a90505cf0add7172268b641d(11), labelFont, labelBrush, leftLabel);
+                        graphics.DrawString(StringTable.GetString(11), labelFont, labelBrush, leftLabel);
 
                     leftLabel.X = leftLabel.X + 16;
 
@@ -240,7 +240,7 @@ namespace App.Ui
                         rightLabel.Y = rightLabel.Y - labelFont.GetHeight() / 2;
                         leftLabel.Y = rightLabel.Y;
 
-                        levelText = StringTable.c6575b5b9a90505cf0add7172268b641d(14) + level.ToString();
+                        levelText = StringTable.GetString(14) + level.ToString();
 
                         // Labels are drawn only when they clear the top edge of the plot area.
                         if (rightLabel.Y > plotArea.Top + labelFont.GetHeight() - 6)
@@ -268,7 +268,7 @@ namespace App.Ui
                         rightLabel.Y = rightLabel.Y - labelFont.GetHeight() / 2;
                         leftLabel.Y = rightLabel.Y;
 
-                        levelText = StringTable.c6575b5b9a90505cf0add7172268b641d(17) + level.ToString();
+                        levelText = StringTable.GetString(17) + level.ToString();
 
                         // Labels are drawn only when they stay clear of the bottom margin.
                         if (rightLabel.Y < plotArea.Bottom - bottomMargin)
@@ -297,7 +297,7 @@ namespace App.Ui
                     markLocation.X = plotArea.Left - 12;
                     markLocation.Y = plotArea.Bottom;
 
-                    graphics.DrawString(StringTable.c6575b5b9a90505cf0add7172268b641d(20), labelFont, labelBrush, markLocation);
+                    graphics.DrawString(StringTable.GetString(20), labelFont, labelBrush, markLocation);
                     for (int multiplier = 2; multiplier <= 10; multiplier++)
                         for (int frequency = multiplier * 10; frequency < x1; frequency *= 10)
                         {
@@ -323,9 +323,9 @@ namespace App.Ui
                                     markLocation.Y = plotArea.Bottom;
                                     string textToDraw = frequency.ToString();
                                     if (frequency == 1000)
-                                        textToDraw = StringTable.c6575b5b9a90505cf0add7172268b641d(31);
+                                        textToDraw = StringTable.GetString(31);
                                     if (frequency == 10000)
-                                        textToDraw = StringTable.c6575b5b9a90505cf0add7172268b641d(36);
+                                        textToDraw = StringTable.GetString(36);
                                     graphics.DrawString(textToDraw, labelFont, labelBrush, markLocation);
                                     break;
                                 default:
@@ -343,9 +343,9 @@ namespace App.Ui
 
                                     string midText = frequency.ToString();
                                     if (frequency == 5000)
-                                        midText = StringTable.c6575b5b9a90505cf0add7172268b641d(43);
+                                        midText = StringTable.GetString(43);
                                     if (frequency == 20000)
-                                        midText = StringTable.c6575b5b9a90505cf0add7172268b641d(48);
+                                        midText = StringTable.GetString(48);
 
                                     markLocation.X = xPos - 8;
                                     // Pushes the smaller font down by the difference in font
@@ -362,7 +362,7 @@ namespace App.Ui
             catch (Exception e)
             {
                 // An exception during painting is written to the console and not rethrown.
-                Console.WriteLine(StringTable.c6575b5b9a90505cf0add7172268b641d(55), e);
+                Console.WriteLine(StringTable.GetString(55), e);
             }
         }
         #endregion
@@ -394,7 +394,7 @@ namespace App.Ui
             }
             catch (Exception e)
             {
-                Console.WriteLine(StringTable.c6575b5b9a90505cf0add7172268b641d(92), e);
+                Console.WriteLine(StringTable.GetString(92), e);
             }
         }
         #endregion
@@ -443,7 +443,7 @@ namespace App.Ui
         private void InitializeComponent()
         {
             this.SuspendLayout();
-            this.Name = StringTable.c6575b5b9a90505cf0add7172268b641d(135);
+            this.Name = StringTable.GetString(135);
             this.SizeChanged += new System.EventHandler(ChartSizeChanged);
             this.ResumeLayout(false);
 

@@ -47,7 +47,7 @@ namespace App.Ui
             this.downArrowBox.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.downArrowBox.Location = new System.Drawing.Point(15, 175);
             this.downArrowBox.Margin = new System.Windows.Forms.Padding(4);
-            this.downArrowBox.Name = StringTable.Get(2192);
+            this.downArrowBox.Name = StringTable.GetString(2192);
             this.downArrowBox.Size = new System.Drawing.Size(64, 31);
             this.downArrowBox.TabIndex = 35;
             this.downArrowBox.TabStop = false;
@@ -57,7 +57,7 @@ namespace App.Ui
             this.upArrowBox.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.upArrowBox.Location = new System.Drawing.Point(18, 4);
             this.upArrowBox.Margin = new System.Windows.Forms.Padding(4);
-            this.upArrowBox.Name = StringTable.Get(2217);
+            this.upArrowBox.Name = StringTable.GetString(2217);
             this.upArrowBox.Size = new System.Drawing.Size(64, 32);
             this.upArrowBox.TabIndex = 33;
             this.upArrowBox.TabStop = false;
@@ -65,11 +65,11 @@ namespace App.Ui
             // levelLabel
             // 
             this.levelLabel.BackColor = System.Drawing.Color.Transparent;
-			this.levelLabel.Font = new System.Drawing.Font(StringTable.Get(197), 9.75F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.levelLabel.Font = new System.Drawing.Font(StringTable.GetString(197), 9.75F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.levelLabel.ForeColor = System.Drawing.Color.White;
 			this.levelLabel.Location = new System.Drawing.Point(0, 46);
 			this.levelLabel.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-			this.levelLabel.Name = StringTable.Get(2238);
+			this.levelLabel.Name = StringTable.GetString(2238);
 			this.levelLabel.Size = new System.Drawing.Size(88, 49);
 			this.levelLabel.TabIndex = 25;
 			this.levelLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
@@ -83,10 +83,10 @@ namespace App.Ui
             this.armCheckBox.FlatAppearance.CheckedBackColor = System.Drawing.Color.Blue;
 			this.armCheckBox.Location = new System.Drawing.Point(18, 151);
 			this.armCheckBox.Margin = new System.Windows.Forms.Padding(4);
-			this.armCheckBox.Name = StringTable.Get(2255);
+			this.armCheckBox.Name = StringTable.GetString(2255);
 			this.armCheckBox.Size = new System.Drawing.Size(61, 17);
 			this.armCheckBox.TabIndex = 32;
-			this.armCheckBox.Text = StringTable.Get(2278);
+			this.armCheckBox.Text = StringTable.GetString(2278);
 			this.armCheckBox.UseVisualStyleBackColor = true;
             this.armCheckBox.Visible = false;
             this.armCheckBox.CheckedChanged += new System.EventHandler(this.ArmCheckBox_CheckedChanged);
@@ -98,21 +98,21 @@ namespace App.Ui
 			this.meterPanel.Controls.Add(this.captionLabel);
 			this.meterPanel.Location = new System.Drawing.Point(3, 37);
 			this.meterPanel.Margin = new System.Windows.Forms.Padding(4);
-			this.meterPanel.Name = StringTable.Get(2293);
+			this.meterPanel.Name = StringTable.GetString(2293);
 			this.meterPanel.Size = new System.Drawing.Size(94, 111);
 			this.meterPanel.TabIndex = 34;
 			// 
 			// captionLabel
 			// 
 			this.captionLabel.BackColor = System.Drawing.Color.Transparent;
-			this.captionLabel.Font = new System.Drawing.Font(StringTable.Get(197), 9.75F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.captionLabel.Font = new System.Drawing.Font(StringTable.GetString(197), 9.75F, ((System.Drawing.FontStyle)((System.Drawing.FontStyle.Bold))), System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.captionLabel.ForeColor = System.Drawing.Color.White;
 			this.captionLabel.Location = new System.Drawing.Point(3, 15);
 			this.captionLabel.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-			this.captionLabel.Name = StringTable.Get(2310);
+			this.captionLabel.Name = StringTable.GetString(2310);
 			this.captionLabel.Size = new System.Drawing.Size(85, 31);
 			this.captionLabel.TabIndex = 25;
-			this.captionLabel.Text = StringTable.Get(2327);
+			this.captionLabel.Text = StringTable.GetString(2327);
 			this.captionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
 			// SignalIndicator
@@ -124,7 +124,7 @@ namespace App.Ui
 			this.Controls.Add(this.upArrowBox);
 			this.Controls.Add(this.armCheckBox);
 			this.Controls.Add(this.meterPanel);
-			this.Caption = StringTable.Get(2338);
+			this.Caption = StringTable.GetString(2338);
 			this.Size = new System.Drawing.Size(101, 210);
 			((System.ComponentModel.ISupportInitialize)(this.downArrowBox)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.upArrowBox)).EndInit();

@@ -128,7 +128,7 @@ namespace App.Ui
                 }
                 else
                 {
-                    throw new Exception(StringTable.Get(1988));
+                    throw new Exception(StringTable.GetString(1988));
                 }
             }
         }
@@ -298,7 +298,7 @@ namespace App.Ui
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
             RaiseStarted();
-            levelLabel.Text = StringTable.Get(1967);
+            levelLabel.Text = StringTable.GetString(1967);
 
             animating = true;
             // The loop runs at most seven steps of 300 ms, so one blink cycle lasts about 2.1 s
@@ -424,8 +424,8 @@ namespace App.Ui
         private void ShowLevelText()
         {
                 levelLabel.Text =
-                    level.ToString(StringTable.Get(2176)) + 
-                    StringTable.Get(2185);
+                    level.ToString(StringTable.GetString(2176)) + 
+                    StringTable.GetString(2185);
             
         }
 
@@ -466,14 +466,14 @@ namespace App.Ui
                         }
                         else
                         {
-                           levelLabel.Text = StringTable.Get(1);
+                           levelLabel.Text = StringTable.GetString(1);
                         }
                         break;
                     case SignalState.Idle:
                         levelLabel.Text = "";
                         break;
                     default:
-                        levelLabel.Text = StringTable.Get(1967);
+                        levelLabel.Text = StringTable.GetString(1967);
                         break;
                 }
             }
