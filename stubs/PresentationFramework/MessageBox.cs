@@ -44,7 +44,7 @@ namespace System.Windows
             System.Windows.Forms.MessageBoxDefaultButton defaultButton = System.Windows.Forms.MessageBoxDefaultButton.Button1;
             // WPF names the default by result; Windows Forms by position in the button row.
             if ((defaultResult == MessageBoxResult.Cancel && button == MessageBoxButton.OKCancel)
-                || (defaultResult == MessageBoxResult.No && button != MessageBoxButton.OK))
+                || (defaultResult == MessageBoxResult.No && (button == MessageBoxButton.YesNo || button == MessageBoxButton.YesNoCancel)))
                 defaultButton = System.Windows.Forms.MessageBoxDefaultButton.Button2;
             else if (defaultResult == MessageBoxResult.Cancel && button == MessageBoxButton.YesNoCancel)
                 defaultButton = System.Windows.Forms.MessageBoxDefaultButton.Button3;
