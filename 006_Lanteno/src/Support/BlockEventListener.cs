@@ -17,7 +17,7 @@ namespace Support {
         {
             // All listeners go through the single BlockEventListener manager returned by
             // GetManager, which holds them weakly.
-            WeakEventManagerBase.GetManager<BlockEventListener>().ProtectedAddListener(source, listener);
+            WeakEventManagerBase.GetCurrentManager<BlockEventListener>().ProtectedAddListener(source, listener);
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Support {
         /// </summary>
         public static void RemoveListener(IDataChangeNotifier source, IWeakEventListener listener)
         {
-            WeakEventManagerBase.GetManager<BlockEventListener>().ProtectedRemoveListener(source, listener);
+            WeakEventManagerBase.GetCurrentManager<BlockEventListener>().ProtectedRemoveListener(source, listener);
         }
 
         /// <summary>

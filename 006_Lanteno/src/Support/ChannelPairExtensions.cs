@@ -17,7 +17,7 @@ namespace Support
                     first =>
                         channels,
                         (first, second) => new { ch1 = first, ch2 = second })
-                .Where(pair => Channel.IsNotEqual(pair.ch1, pair.ch2) &&
+                .Where(pair => pair.ch1 != pair.ch2 &&
                                                             (channels.IndexOf(pair.ch1) <
                                                             channels.IndexOf(pair.ch2)))
                 .Select(pair =>

@@ -4,6 +4,7 @@ namespace Support
 {
     using System;
     using Lanteno.Core;
+    using App;
     using Lanteno.HardwareApi;
 
     public interface IRefreshable
@@ -242,7 +243,7 @@ namespace Support
             get;
         }
 
-        INameable BlockNameHolder
+        INamedItem BlockNameHolder
         {
             get;
         }

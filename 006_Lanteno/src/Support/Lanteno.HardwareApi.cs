@@ -253,6 +253,7 @@ namespace Lanteno.HardwareApi
 {
 	using Support;
 
+	using App;
 	[DataContractAttribute]
 	public class RangeDictionary : NameImpl
 	{
@@ -336,7 +337,7 @@ namespace Lanteno.HardwareApi
 
 			// The unit selector is rebuilt rather than shared, so the clone does not follow unit
 			// changes made on the source; only its selected unit is copied.
-			var constructor = ObjectCloner.GetDefaultConstructor(source._unitSelector);
+			var constructor = CloneExtensions.GetParameterlessConstructor(source._unitSelector);
 			// Cloning needs a parameterless selector type; without one the copy fails rather than
 			// silently sharing the source's selector.
 			if (constructor == null)

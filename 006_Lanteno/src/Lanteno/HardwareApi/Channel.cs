@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.Serialization;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     /// <summary>
@@ -66,8 +67,8 @@ namespace Lanteno.HardwareApi
         {
             // Both expressions resolve to "Name", so any Name change from either tag passes this
             // test; other property names are ignored.
-            if (e.PropertyName.Equals(ExpressionHelper.GetPropertyName(() => ConnectionPointTag.Name)) ||
-                e.PropertyName.Equals(ExpressionHelper.GetPropertyName(() => ChannelTag.Name)))
+            if (e.PropertyName.Equals(ExpressionExtensions.GetDynamicMemberName(() => ConnectionPointTag.Name)) ||
+                e.PropertyName.Equals(ExpressionExtensions.GetDynamicMemberName(() => ChannelTag.Name)))
             {
                 OnPropertyChanged(() => Name);
             }

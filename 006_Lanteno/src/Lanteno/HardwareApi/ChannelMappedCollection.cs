@@ -10,6 +10,7 @@ using System.Linq.Expressions;
 using System.Runtime.Serialization;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     [DataContract]
@@ -58,7 +59,7 @@ namespace Lanteno.HardwareApi
                         throw new ArgumentException("NewItemFactory DataFactory.ObjectType is not compatible with T");
 
                     _newItemFactory = value;
-                    NotifyDependentPropertyChanged(() => this.NewItemFactory);
+                    OnPropertyChanged(() => this.NewItemFactory);
                 }
             }
         }
@@ -159,7 +160,7 @@ namespace Lanteno.HardwareApi
             T clonedValue =
                   originalValue != null
                   ?
-                    (T)(ObjectCloner.GetCopyConstructor(originalValue)
+                    (T)(CloneExtensions.GetCopyConstructor(originalValue)
                                                 .Invoke(new object[] { originalValue }))
                   :
                     default(T);
@@ -172,7 +173,7 @@ namespace Lanteno.HardwareApi
             // Channels are copied only in None or Auto mode. In other modes the clone starts with
             // no channels, since an exact copy would overlap its source's tags and fail the
             // overlap check.
-            if (ChannelMappingMode == MappingMode.None 
+            if (ChannelMappingMode == MappingMode.Off 
                 || ChannelMappingMode == MappingMode.Auto)
                 newChannelCompObjToReturn.Channels.CloneChannelCollection(item.Channels);
 
@@ -190,7 +191,7 @@ namespace Lanteno.HardwareApi
                 // Being a member is not enough: a non-null value must also have a copy constructor
                 // for the item to count as cloneable.
                 if (asMember.Value != null)
-                    return ObjectCloner.GetCopyConstructor(asMember.Value) != null;
+                    return CloneExtensions.GetCopyConstructor(asMember.Value) != null;
                 else
                     return true;
             }
@@ -231,7 +232,7 @@ namespace Lanteno.HardwareApi
             RaiseValueChanged(this, new BlockChangeArgs(itemToRemove, this, BlockChangeArgs.ChangeKind.Added));
 
             if (previousCloneState != CanClone)
-                NotifyDependentPropertyChanged(() => this.CanClone);
+                OnPropertyChanged(() => this.CanClone);
             return true;
         }
 
@@ -268,7 +269,7 @@ namespace Lanteno.HardwareApi
             RaiseValueChanged(this, new BlockChangeArgs(itemToAdd, this, BlockChangeArgs.ChangeKind.Removed));
 
             if (previousCloneState != CanClone)
-                NotifyDependentPropertyChanged(() => this.CanClone);
+                OnPropertyChanged(() => this.CanClone);
         }
 
         protected override void OnItemValueChanged(object sender, ValueChangedEventArgs args)
@@ -331,7 +332,7 @@ namespace Lanteno.HardwareApi
 
         /// <summary>
         /// Checks an item's channel set against the mapping mode. It does nothing for a null set,
-        /// for Remove updates, or when the mode is MappingMode.None, because taking channels away
+        /// for Remove updates, or when the mode is MappingMode.Off, because taking channels away
         /// cannot create a conflict.
         /// </summary>
         protected virtual void UpdateChannels(ChannelCollection channelsForItem,
@@ -340,7 +341,7 @@ namespace Lanteno.HardwareApi
                                             ChannelUpdateKind action)
         {
 
-            if (channelsForItem == null || action == ChannelUpdateKind.Remove || ChannelMappingMode == MappingMode.None)
+            if (channelsForItem == null || action == ChannelUpdateKind.Remove || ChannelMappingMode == MappingMode.Off)
                 return;
 
             // Under Auto or Custom, one item may not match several channels at once.
@@ -389,10 +390,10 @@ namespace Lanteno.HardwareApi
                     // notify only when it really changes.
                     bool oldValue = this.CanClone;
                     _allowCloneCollection = value;
-                    NotifyDependentPropertyChanged(() => this.AllowCloneCollection);
+                    OnPropertyChanged(() => this.AllowCloneCollection);
 
                     if(oldValue != this.CanClone)
-                        NotifyDependentPropertyChanged(() => this.CanClone);
+                        OnPropertyChanged(() => this.CanClone);
                 }
             }
         }

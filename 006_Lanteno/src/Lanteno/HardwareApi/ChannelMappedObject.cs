@@ -91,7 +91,7 @@ namespace Lanteno.HardwareApi
                 }
 
                 this._dataManager = value;
-                NotifyPropertyChange<IDataManager>(
+                OnPropertyChanged<IDataManager>(
                     () =>
                     this.DataManager);
             }

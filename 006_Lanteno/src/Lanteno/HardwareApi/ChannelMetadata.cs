@@ -5,13 +5,14 @@ using System.Linq;
 using System.Runtime.Serialization;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     /// <summary>
     /// Channel metadata which include LeftToRight, FrontToBack, LocationModifier, and ChannelTagType
     /// </summary>
     [DataContract]
-    public class ChannelMetadata : NotifyPropertyChangingImpl, INameable
+    public class ChannelMetadata : NotifyPropertyChangingImpl, INamedItem
     {
         const string CcLeftToRightMetadataName = "Left to Right";
         const string CcFrontToBackMetadataName = "Front to Back";
@@ -191,6 +192,21 @@ namespace Lanteno.HardwareApi
         }
 
         /// <summary>
+        /// The value of this metadata named <paramref name="name"/>. A name the metadata does not
+        /// have yet is added as a new value, so the result is always one of <see cref="Values"/>.
+        /// </summary>
+        public MetadataValue ParseMetadataValue(string name)
+        {
+            MetadataValue value = FindValue(name);
+            if (value == null)
+            {
+                value = new MetadataValue(name);
+                _Add(value);
+            }
+            return value;
+        }
+
+        /// <summary>
         /// Add a new Metadata value to this Metadata.  FrontToBack and LeftToRight cannot have new values added.
         /// </summary>
         /// <param name="name">The name of the value to add</param>
@@ -298,7 +314,7 @@ namespace Lanteno.HardwareApi
 
                 var expr = System.Linq.Expressions.Expression.Lambda<Func<MetadataValue, string>>(System.Linq.Expressions.Expression.Property(def, typeof(NameBase).GetMethod("get_Name")), def);
 
-                MetadataValueName = expr.GetMemberName();
+                MetadataValueName = expr.GetDynamicMemberName();
             }
 
             protected override void InsertItem(int index, MetadataValue item)

@@ -7,12 +7,13 @@ namespace Lanteno.HardwareApi {
   using System.Runtime.Serialization;
   using Lanteno.Core;
   using Support;
+  using App;
   /// <summary>
   /// A channel is described by a name, a description and metadata values. Predefined instances are
   /// built once in the static constructor and cannot be edited afterwards.
   /// </summary>
   [DataContract]
-  public class ChannelTag : NotifyPropertyChangingImpl, IEquatable<ChannelTag>, INameable, INotifyPropertyChanged, INotifyPropertyChanging {
+  public class ChannelTag : NotifyPropertyChangingImpl, IEquatable<ChannelTag>, INamedItem, INotifyPropertyChanged, INotifyPropertyChanging {
     /// <summary>
     /// Sets how many numbered tuning microphone tags the static constructor creates.
     /// </summary>

@@ -6,13 +6,14 @@ using System.Collections.Generic;
 using System.Linq;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     /// <summary>
     /// A class used for category connection points.
     /// </summary>
     [DataContract()]
-    public class ConnectionPointTag : NotifyPropertyChangingImpl, IEquatable<ConnectionPointTag>, INameable
+    public class ConnectionPointTag : NotifyPropertyChangingImpl, IEquatable<ConnectionPointTag>, INamedItem
     {
         #region - Default property values -
 

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     /// <summary>
@@ -35,7 +36,7 @@ namespace Lanteno.HardwareApi
                 {
                     // Factory failures are wrapped so callers see one exception type from Load;
                     // the original stays as the inner exception.
-                    T newInstance = (T)_dataFactory.CreateNew();
+                    T newInstance = (T)_dataFactory.CreateNewDataObject();
                     RegisterItem(newInstance);
                     return newInstance;
                 }
@@ -55,7 +56,7 @@ namespace Lanteno.HardwareApi
         }
 
         /// <summary>
-        /// Only items this manager owns can be cloned; ICloneCapability decides when present,
+        /// Only items this manager owns can be cloned; IDeepCloneable decides when present,
         /// otherwise implementing ICloneable is enough.
         /// </summary>
         public virtual bool Validate(IDataChangeNotifier original)
@@ -64,13 +65,13 @@ namespace Lanteno.HardwareApi
             {
                 return false;
             }
-            if (original as ICloneCapability == null)
+            if (original as IDeepCloneable == null)
             {
                 return (original is ICloneable);
             }
             else
             {
-                return ((ICloneCapability)original).CanClone;
+                return ((IDeepCloneable)original).CanClone;
             }
         }
 
@@ -84,7 +85,7 @@ namespace Lanteno.HardwareApi
             // The double cast throws InvalidCastException if the item reports CanClone but does
             // not implement ICloneable.
             ICloneable asCloneable = ((ICloneable)(T)original);
-            newClone = (T)ObjectCloner.LocalMemberwiseClone(asCloneable);
+            newClone = (T)CloneExtensions.DeepClone(asCloneable);
             RegisterItem(newClone);
             return newClone;
         }
@@ -192,7 +193,7 @@ namespace Lanteno.HardwareApi
             // mismatched factory fails construction.
             _dataFactory = dataFactory;
             CheckFactoryType();
-            _newDataType = (_dataFactory != null ? _dataFactory.CreatedType : typeof(T));
+            _newDataType = (_dataFactory != null ? _dataFactory.ObjectType : typeof(T));
             _canCreateNew = (_dataFactory != null || _newDataType.GetConstructor(new Type[0]) != null);
             // Null when the created type lacks a constructor taking itself, which makes Evaluate
             // always false.
@@ -204,7 +205,7 @@ namespace Lanteno.HardwareApi
         {
             if (_dataFactory != null)
             {
-                if (!typeof(T).IsAssignableFrom(_dataFactory.CreatedType))
+                if (!typeof(T).IsAssignableFrom(_dataFactory.ObjectType))
                 {
                     throw new ArgumentException(string.Format("The created type of the data factory is not assignable to the managed type: {0}", typeof(T).Name));
                 }

@@ -10,6 +10,7 @@ namespace Lanteno.HardwareApi {
 	
 	using Support;
 
+		using App;
 	/// <summary>
 	/// Describes the minimal API for a hardware device connected to the system.
 	/// </summary>
@@ -23,7 +24,7 @@ namespace Lanteno.HardwareApi {
 		/// Name of the data property of a processing block.
 		/// </summary>
 		private static readonly string DataPropertyName
-			= ExpressionHelper.GetPropertyName<IConnectionModel, IDataChangeNotifier>(block => block.Data);
+			= ExpressionExtensions.GetDynamicMemberName((IConnectionModel block) => block.Data);
 
 		/// <summary>
 		/// Set to true if the device is available on the system.
@@ -36,7 +37,7 @@ namespace Lanteno.HardwareApi {
 				// the state properties below.
 				if (_isAvailable != value) {
 					_isAvailable = value;
-					NotifyPropertyChanged(() => this.IsAvailable);
+					OnPropertyChanged(() => this.IsAvailable);
 				}
 			}
 		} private bool _isAvailable = true;
@@ -50,7 +51,7 @@ namespace Lanteno.HardwareApi {
 			protected set {
 				if (_isOnline != value) {
 					_isOnline = value;
-					NotifyPropertyChanged(() => this.IsOnline);
+					OnPropertyChanged(() => this.IsOnline);
 				}
 			}
 		} private bool _isOnline = false;
@@ -64,7 +65,7 @@ namespace Lanteno.HardwareApi {
 			protected set {
 				if (_isAudioControllable != value) {
 					_isAudioControllable = value;
-					NotifyPropertyChanged(() => this.IsAudioControllable);
+					OnPropertyChanged(() => this.IsAudioControllable);
 				}
 			}
 		} [DataMember(Name = "IsAudioControllable")] private bool _isAudioControllable = false;
@@ -83,7 +84,7 @@ namespace Lanteno.HardwareApi {
 			protected set {
 				if (value != _isAudioRunnable) {
 					_isAudioRunnable = value;
-					NotifyPropertyChanged(() => this.IsAudioRunnable);
+					OnPropertyChanged(() => this.IsAudioRunnable);
 				}
 			}
 		} private bool _isAudioRunnable = false;
@@ -99,7 +100,7 @@ namespace Lanteno.HardwareApi {
 			protected set {
 				if (value != _isAudioRunning) {
 					_isAudioRunning = value;
-					NotifyPropertyChanged(() => this.IsAudioRunning);
+					OnPropertyChanged(() => this.IsAudioRunning);
 				}
 			}
 		} private bool _isAudioRunning = false;
@@ -263,7 +264,7 @@ namespace Lanteno.HardwareApi {
 					}
 
 					_processingDiagram = value;
-					NotifyPropertyChanged(() => this.ProcessingDiagram);
+					OnPropertyChanged(() => this.ProcessingDiagram);
 
 					if (_processingDiagram != null) {
 						_processingDiagram.DataChanged += this.HandleProcessingDiagramDataChanged;

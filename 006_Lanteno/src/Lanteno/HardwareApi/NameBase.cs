@@ -5,8 +5,9 @@ namespace Lanteno.HardwareApi
     using System.Runtime.Serialization;
     using Support;
 
+    using App;
     [DataContract]
-    public class NameBase : NotifyPropertyChangingImpl, INameable
+    public class NameBase : NotifyPropertyChangingImpl, INamedItem
     {
         /// <summary>
         /// Serialized under the contract name "Name".

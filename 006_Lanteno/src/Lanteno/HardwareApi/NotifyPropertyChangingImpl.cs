@@ -5,6 +5,7 @@ namespace Lanteno.HardwareApi
     using Lanteno.Core;
     using Support;
 
+    using App;
     [ DataContract() ]
     public class NotifyPropertyChangingImpl : NotifyPropertyChangedBase, INotifyPropertyChanging {
         /// <summary>
@@ -15,7 +16,14 @@ namespace Lanteno.HardwareApi
             // null invocation.
             var changing = PropertyChanging;
 
-            if (changing != null) changing(this, new PropertyChangingArgs(propertyname, newvalue));
+            if (changing != null) changing(this, new PropertyChangingValueArgs(propertyname, newvalue));
+        }
+
+        /// <summary>
+        /// The same, with the property named by a lambda.
+        /// </summary>
+        protected void OnPropertyChanging<T>(System.Linq.Expressions.Expression<System.Func<T>> property, object newvalue) {
+            OnPropertyChanging(ExpressionExtensions.GetDynamicMemberName(property), newvalue);
         }
 
         public event PropertyChangingEventHandler PropertyChanging;

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
     /// <summary>
@@ -10,7 +11,7 @@ namespace Lanteno.HardwareApi
     /// value.
     /// </summary>
     [DataContract]
-    public class Parameter<T> : NotifyValueChangedImpl, IParameter<T>, IEquatable<Parameter<T>>, ICloneCapability, ICloneable
+    public class Parameter<T> : NotifyValueChangedImpl, IParameter<T>, IEquatable<Parameter<T>>, IDeepCloneable, ICloneable
         where T : struct, IComparable
     {
         [DataMember(Name = "Value")]
@@ -132,7 +133,7 @@ namespace Lanteno.HardwareApi
             return base.GetHashCode();
         }
         #endregion object overrides
-        #region ICloneCapability
+        #region IDeepCloneable
         /// <summary>
         /// Reflection checks the runtime type, so a subclass must declare its own copy constructor
         /// to be cloneable.
@@ -160,6 +161,6 @@ namespace Lanteno.HardwareApi
             // producing a base Parameter.
             return cons.Invoke(new object[] { this });
         }
-        #endregion ICloneCapability
+        #endregion IDeepCloneable
     }
 }

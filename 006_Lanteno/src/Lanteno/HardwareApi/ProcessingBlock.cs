@@ -54,7 +54,7 @@ namespace Lanteno.HardwareApi
                 if(value != _refuseConnectionPointTagPropagation)
                 {
                     _refuseConnectionPointTagPropagation = value;
-                    FirePropertyChanged(() => RefuseConnectionPointTagPropagation);
+                    OnPropertyChanged(() => RefuseConnectionPointTagPropagation);
                 }                
             }            
         }
@@ -100,7 +100,7 @@ namespace Lanteno.HardwareApi
                 if(value != _refuseChannelTagPropagation)
                 {
                     _refuseChannelTagPropagation = value;
-                    FirePropertyChanged(() => RefuseChannelTagPropagation);
+                    OnPropertyChanged(() => RefuseChannelTagPropagation);
                 }
             }
         }
@@ -165,7 +165,7 @@ namespace Lanteno.HardwareApi
                         // Find the index at which to insert the new channel tag, based upon the 
                         // previous non-redundant channel.
 
-                        int insertIndex = Channel.IsEqual(previousChannel, null)
+                        int insertIndex = previousChannel == null
                                               ? 0
                                               : BackingAvailableChannels.IndexOf(previousChannel) + 1;
 

@@ -151,7 +151,7 @@ namespace Lanteno.HardwareApi
 				if(value != this._isEditable)
 				{
 					this._isEditable = value;
-					this.RaisePropertyChanged(() => this.IsEditable);
+					this.OnPropertyChanged(() => this.IsEditable);
 				}
 			}
 		}
@@ -469,7 +469,7 @@ namespace Lanteno.HardwareApi
 						throw new ArgumentNullException();
 					}
 					this._dataManager = value;
-					this.RaisePropertyChanged(() => this.DataManager);
+					this.OnPropertyChanged(() => this.DataManager);
 				}
 				else
 				{

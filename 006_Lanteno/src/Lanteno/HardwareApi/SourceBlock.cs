@@ -36,7 +36,7 @@ namespace Lanteno.HardwareApi
             // The source sees the channels through a read-only wrapper, so later changes to the
             // caller's collection show through it. The channels are also passed to
             // AddSourceConnectionPoint.
-            this.AddSourceConnectionPoint(new ProcessingBlockBase.ProcessingBlockSourceConnectionPoint(new ReadOnlyObservableCollectionS<ChannelTag>(channels), this.SourceMaxConnections, owner, this), channels);
+            this.AddSourceConnectionPointAndSourceTags(new ProcessingBlockBase.ProcessingBlockSourceConnectionPoint(new ReadOnlyObservableCollectionS<ChannelTag>(channels), this.SourceMaxConnections, owner, this), channels);
         }
     } // class SourceBlock
 } // namespace Lanteno.HardwareApi

@@ -8,6 +8,7 @@ using System.Runtime.Serialization.Formatters;
 using Lanteno.Core;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
 	/// <summary>
@@ -95,13 +96,13 @@ namespace Lanteno.HardwareApi
 			{
 				// The exact type is cloned item by item, so every item must be cloneable. A
 				// subclass instead needs a copy constructor, found by
-				// ObjectCloner.GetCopyConstructor.
+				// CloneExtensions.GetCopyConstructor.
 				if (this.GetType().Equals(typeof(ValueCollection<T>)))
 				{
 					// An empty collection can be cloned, because Any over no items is false.
-					return !this.BackingCollection.Any(stateChannelValue => !ObjectCloner.CanClone(stateChannelValue));
+					return !this.BackingCollection.Any(stateChannelValue => !CloneExtensions.CanDeepClone(stateChannelValue));
 				}
-				return ObjectCloner.GetCopyConstructor(this) != null;
+				return CloneExtensions.GetCopyConstructor(this) != null;
 			}
 		}
 
@@ -122,13 +123,13 @@ namespace Lanteno.HardwareApi
 				// InvalidCastException here.
 				foreach (ICloneable cloneableItem in this)
 				{
-					item.Add((T)ObjectCloner.Clone(cloneableItem));
+					item.Add((T)CloneExtensions.DeepClone(cloneableItem));
 				}
 				return item;
 			}
 			// A subclass is copied through its own copy constructor, so the copy has the
 			// subclass's runtime type.
-			return ObjectCloner.GetCopyConstructor(this).Invoke(new object[] { this });
+			return CloneExtensions.GetCopyConstructor(this).Invoke(new object[] { this });
 		}
 	} // class ValueCollection
 } // namespace Lanteno.HardwareApi

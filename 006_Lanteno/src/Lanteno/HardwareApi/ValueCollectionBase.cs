@@ -10,10 +10,11 @@ using System.Timers;
 using Lanteno.Core;
 using Support;
 
+using App;
 namespace Lanteno.HardwareApi
 {
   [DataContract]
-  public abstract class ValueCollectionBase : NotifyPropertyChangedBase, INotifyCollectionChanged, IDataChangeNotifier, IEnumerable<IDataChangeNotifier>, System.Collections.IEnumerable, IRefreshable, ICloneCapability, ICloneable, IWeakEventListener
+  public abstract class ValueCollectionBase : NotifyPropertyChangedBase, INotifyCollectionChanged, IDataChangeNotifier, IEnumerable<IDataChangeNotifier>, System.Collections.IEnumerable, IRefreshable, IDeepCloneable, ICloneable, IWeakEventListener
   {
     [DataMember(Name = "BackingCollection")]
     ObservableCollection<IDataChangeNotifier> _backingCollection;
