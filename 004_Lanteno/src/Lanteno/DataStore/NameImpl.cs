@@ -3,13 +3,14 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Lanteno.HardwareApi;
 using Support.Runtime;
+using App;
 
 
 namespace Lanteno.DataStore
 {
-    // impliments the INameKeyed interface
+    // impliments the INamedItem interface
     [DataContract]
-    public class NameImpl : NotifyPropertyChangingImpl, INameKeyed
+    public class NameImpl : NotifyPropertyChangingImpl, INamedItem
     {
         [DataMember(Name ="Name")]
         private String _name;
@@ -39,7 +40,7 @@ namespace Lanteno.DataStore
             {
                 if (!value.Equals(_name))
                 {
-                    RaisePropertyChanging("Name", value);
+                    OnPropertyChanging("Name", value);
                     _name = value;
                     OnPropertyChanged(() => Name);
                 }

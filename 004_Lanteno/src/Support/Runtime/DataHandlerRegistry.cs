@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using Lanteno.DataStore;
 using Lanteno.Security;
+using App;
 
 namespace Support.Runtime
 {
@@ -16,12 +17,12 @@ namespace Support.Runtime
         static DataHandlerRegistry()
         {
             LoadDataStoreAdapter = new Dictionary<Type, Action<NamedData, Lanteno.DataStore.DataStore>>();
-            TryRegister(typeof(INameable), AddNamedData);
+            TryRegister(typeof(INamedItem), AddNamedData);
         }
 
         public static void AddNamedData(NamedData namedData, Lanteno.DataStore.DataStore dt)
         {
-            namedData.Name = NameComposer.GetNewDataName(namedData.Name, dt);
+            namedData.Name = NameGenerator.MakeUniqueName(namedData.Name, dt);
             dt.Add(namedData);
         }
 
