@@ -1,5 +1,6 @@
 using System;
 using Lanteno.Core;
+using AudioProcessing;
 namespace Lanteno.Internal
 {
 	/// <summary>
@@ -18,7 +19,7 @@ namespace Lanteno.Internal
 		/// The three points are built from the arguments before this body runs, so the stored
 		/// fields match them only because the same values are copied here.
 		/// </summary>
-		public ShelfFilterCurve(Curve<float> source, IFrequencyFunction frequencyFunction, float boostLimit, float cutLimit, float cutoffFrequency) : 
+		public ShelfFilterCurve(ISignal<float> source, ICurveFilter frequencyFunction, float boostLimit, float cutLimit, float cutoffFrequency) : 
 				this(source, new Point(GetStartFrequency(cutoffFrequency), 1), new Point(GetEndFrequency(cutoffFrequency), boostLimit), new Point(GetPlateauFrequency(cutLimit), cutLimit), frequencyFunction)
 		{
 			this.cutLimit = cutLimit;
@@ -46,7 +47,7 @@ namespace Lanteno.Internal
 		{
 			// Never below 20 Hz; the plateau only moves up when the cut limit is under 1 (a
 			// negative decibel value), e.g. -10 dB gives 35 Hz.
-			return System.Math.Max(20f, 20f - (1.5f) * DecibelConverter.ToDecibels(limit));
+			return System.Math.Max(20f, 20f - (1.5f) * ArrayMath.ToDecibels(limit));
 		}
 		
 		

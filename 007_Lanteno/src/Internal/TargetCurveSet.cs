@@ -1,4 +1,5 @@
 using Lanteno.Core;
+using AudioProcessing;
 namespace Lanteno.Internal
 {
 	public class TargetCurveSet : TargetCurveBase
@@ -6,7 +7,7 @@ namespace Lanteno.Internal
 		/// <summary>
 		/// Points from this curve take precedence over all other points.
 		/// </summary>
-		private CurveSource<float> customCurveSource;	// custom curve, has point which overrides all other points
+		private SwitchableBuffer<float> customCurveSource;	// custom curve, has point which overrides all other points
 		private Lanteno.MeasurementCalculationPlugin.DolbyElevationTargetCurve dolbyElevation;
 		private readonly Lanteno.MeasurementCalculationPlugin.BaseTargetCurve baseTargetCurve;	// interpolated base curve
 		private readonly Lanteno.MeasurementCalculationPlugin.TargetCurveModifiers targetCurveModifiers;	// editable target curve modifiers from UI
@@ -23,7 +24,7 @@ namespace Lanteno.Internal
 		/// <summary>
 		/// Sets A source with custom points
 		/// </summary>
-		public Curve<float> CustomCurve
+		public ISignal<float> CustomCurve
 		{
 			set
 			{

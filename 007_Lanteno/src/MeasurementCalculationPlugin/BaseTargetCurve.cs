@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Lanteno.Dsp2;
+using AudioProcessing;
 using Lanteno.Internal;
 namespace Lanteno.MeasurementCalculationPlugin
 {
@@ -12,7 +13,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         /// from _baseTargetCurveType by Initialize or the property setter.
         /// </summary>
         private FirFilter _filter7;
-        private SeriesFrequencyFunction _filterCombiner;
+        private CompositeFunction _filterCombiner;
 
         /// <summary>
         /// Only the curve type is persisted; every filter field is derived from it after load, so
@@ -57,7 +58,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         private void Initialize()
         {
             _filter7 = Select(_baseTargetCurveType);
-            _filterCombiner = new SeriesFrequencyFunction(_filter7);
+            _filterCombiner = new CompositeFunction(_filter7);
         }
 
         /// <summary>
@@ -72,8 +73,8 @@ namespace Lanteno.MeasurementCalculationPlugin
             {
                 _baseTargetCurveType = value;
                 _filter7 = Select(value);
-                _filterCombiner = new SeriesFrequencyFunction(_filter7);
-                OnCurveAdjustRange();
+                _filterCombiner = new CompositeFunction(_filter7);
+                OnChanged();
             }
         }
 

@@ -11,21 +11,24 @@ namespace Lanteno.MeasurementCalculationPlugin
     using Lanteno.HardwareApi;
     using Lanteno.Internal;
     using Lanteno.Security;
+    using App;
+    using AudioProcessing;
+    using Channel = Lanteno.HardwareApi.Channel;
     /// <summary>
     /// Holds a collection of <see cref="AcousticMeasurement"/>s to be
     /// analyzed.
     /// </summary>
     [DataContract]
-    public class Cluster
+    public partial class Cluster
     {
-        private ReadOnlyObservableCollection<Curve<float>> _weightedCurves;
+        private ReadOnlyObservableCollection<ISignal<float>> _weightedCurves;
 
-        private CurveCollection _curves;
+        private AveragedBuffer _curves;
 
         private ReadOnlyObservableCollection<AcousticMeasurement>
                     _matchingMeasurements;
 
-        private ReadOnlyObservableCollection<Curve<float>> _normalizedCurves;
+        private ReadOnlyObservableCollection<ISignal<float>> _normalizedCurves;
 
         private ClusterSummary _summary;
 
@@ -106,38 +109,38 @@ namespace Lanteno.MeasurementCalculationPlugin
             // The stages are chained in a fixed order: wrap, filter by channel match, unwrap, drop
             // exclusions, weight, then normalize. Each stage observes the one before it, so
             // changes to the measurement set flow through to the curves.
-            var input = BiquadEnumerableExtensions.ObservableSelect(
+            var input = ObservableExtensions.ProjectObservable(
                             this.Measurements.AcousticMeasurements,
                             i => new MeasurementWrapper<AcousticMeasurement>
                                 (i.IsCalculated, this._channels, i));
             // Only wrappers whose Matches value is true for this cluster's channels pass through.
             // The filter watches Matches, so a wrapper can enter or leave when that value changes.
-            var matching = BiquadEnumerableExtensions.ObservableWhere(
+            var matching = ObservableExtensions.FilterObservable(
                                input,
                                i => i,
                                i => i.Matches,
                                value => (bool)value);
             this._matchingMeasurements =
-                    BiquadEnumerableExtensions.ObservableSelect(
+                    ObservableExtensions.ProjectObservable(
                         matching, i => i.Data);
             // Exclusion only removes measurements from the weighted and normalized curves.
             // Excluded measurements still count as matching, so they still affect Status.
-            var included = BiquadEnumerableExtensions.ObservableExcept(
+            var included = ObservableExtensions.WeakItemsObservable(
                                this._matchingMeasurements,
                                this._excludedMeasurements);
             // Each included measurement is weighted by the inverse of its primary position count,
             // so a measurement with 4 positions gets a weight of 0.25. With float division, a
             // count of zero gives a weight of positive infinity.
             this._weightedCurves =
-                    BiquadEnumerableExtensions.ObservableSelect
-                        <AcousticMeasurement, Curve<float>>(
+                    ObservableExtensions.ProjectObservable
+                        <AcousticMeasurement, ISignal<float>>(
                         included,
-                        i => new WeightedCurve
+                        i => new ScalarBuffer
                                  (i.Summary, 1f / i.PrimaryPositions,
                                  true));
             this._normalizedCurves =
-                    BiquadEnumerableExtensions.ObservableSelect
-                        <Curve<float>, Curve<float>>(
+                    ObservableExtensions.ProjectObservable
+                        <ISignal<float>, ISignal<float>>(
                         this._weightedCurves,
                         i => new NormalizedCurve(new CurveAdapter(i)));
             ((INotifyCollectionChanged)this.Measurements.AcousticMeasurements).CollectionChanged +=
@@ -159,7 +162,7 @@ namespace Lanteno.MeasurementCalculationPlugin
                         }
                     }
                ;
-            this._curves  = new CurveCollection(this._normalizedCurves);
+            this._curves  = new AveragedBuffer(BufferKind.Static, this._normalizedCurves);
             // Status is read once here and its value is passed in. The summary is built over a
             // read-only projection of the combined normalized curves.
             this._summary = new ClusterSummary
@@ -209,7 +212,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         /// <summary>
         /// Gets the result of this cluster.
         /// </summary>
-        public Curve<float> Summary
+        public ISignal<float> Summary
         {
             get
             {
@@ -220,7 +223,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         /// <summary>
         /// Gets the average of this cluster.
         /// </summary>
-        public Curve<float> Average
+        public ISignal<float> Average
         {
             get;
             private set;

@@ -10,6 +10,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
 	using System.Runtime.Serialization;
+	using App;
 	
 	
 	[DataContractAttribute()]
@@ -28,9 +29,9 @@ namespace Lanteno.MeasurementCalculationPlugin
 		[DataMemberAttribute(Name = "CustomClusters")]
 		private readonly ObservableCollection<Cluster> _customClusters = new ObservableCollection<Cluster>();
 
-		private ItemSequence<Cluster> autoClusterSequence;
-		private ItemSequence<Cluster> allClusters;
-		private ConvertingList<Channel, Channel> channelConverter;
+		private TrackedCollectionBase<Cluster> autoClusterSequence;
+		private TrackedCollectionBase<Cluster> allClusters;
+		private SyncConvertingList<Channel, Channel> channelConverter;
 		private ObservableCollection<Channel> channelList;
 		private ReadOnlyObservableCollectionS<Channel> channels;
 
@@ -76,7 +77,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 					{
 						// Each channel forms its own cluster; the live selection follows later
 						// changes to the measurement set's channels.
-						this.autoClusterSequence = BiquadEnumerableExtensions.SelectLive<Channel, Cluster>(_measurementSet.Channels, (Channel channel) =>
+						this.autoClusterSequence = ObservableExtensions.ProjectObservable<Channel, Cluster>(_measurementSet.Channels, (Channel channel) =>
 							{
 								return new Cluster(this.MeasurementSet, channel);
 							});
@@ -87,16 +88,16 @@ namespace Lanteno.MeasurementCalculationPlugin
 						{
 							// Every channel is compared with every other one, so cost grows with
 							// the square of the channel count.
-							pairs = BiquadEnumerableExtensions.SelectManyLive<Channel, Channel[]>(_measurementSet.Channels, (Channel reference) =>
+							pairs = ObservableExtensions.FlattenObservable<Channel, Channel[]>(_measurementSet.Channels, (Channel reference) =>
 								{
-									return BiquadEnumerableExtensions.SelectLive<Channel, Channel[]>(BiquadEnumerableExtensions.WhereLive<Channel>(this._measurementSet.Channels, (other) =>
+									return ObservableExtensions.ProjectObservable<Channel, Channel[]>(ObservableExtensions.FilterObservable<Channel>(this._measurementSet.Channels, (other) =>
 										{
 											// Only the ordered direction is kept, so each pair
 											// appears once, with the lower tag first, and a
 											// channel never pairs with itself.
 											if ((reference.ChannelTag.CompareTo(other.ChannelTag) < 0))
 											{
-												return ChannelTag.IsPair(reference.ChannelTag, other.ChannelTag);
+												return ChannelTag.HasSameLeftRightMetadata(reference.ChannelTag, other.ChannelTag);
 											}
 											return false;
 										}), (other) =>
@@ -109,7 +110,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 								});
 							// Any clustering mode other than single channels or pairs leaves the
 							// sequence null, and null is returned.
-							this.autoClusterSequence = BiquadEnumerableExtensions.SelectLive<Channel[], Cluster>(pairs, (pair) =>
+							this.autoClusterSequence = ObservableExtensions.ProjectObservable<Channel[], Cluster>(pairs, (pair) =>
 								{
 									return new Cluster(this.MeasurementSet, (IEnumerable<Channel>)pair);
 								});
@@ -128,14 +129,14 @@ namespace Lanteno.MeasurementCalculationPlugin
 			}
 		}
 		
-		public ItemSequence<Cluster> AllClusters
+		public TrackedCollectionBase<Cluster> AllClusters
 		{
 			get
 			{
 				if ((allClusters == null))
 				{
 					// Custom clusters come first in the combined sequence.
-					allClusters = BiquadEnumerableExtensions.ConcatLive<Cluster>(this.CustomClusters, this.AutoClusters);
+					allClusters = ObservableExtensions.ConcatObservable<Cluster>(this.CustomClusters, this.AutoClusters);
 				}
 				return this.allClusters;
 			}
@@ -149,13 +150,13 @@ namespace Lanteno.MeasurementCalculationPlugin
 				{
 					// Channels are flattened from all clusters, so a channel in both a custom and
 					// an auto cluster appears twice.
-					ReadOnlyObservableCollection<Channel> allChannels = BiquadEnumerableExtensions.SelectManyLive<Cluster, Channel>(this.AllClusters, (cluster) =>
+					ReadOnlyObservableCollection<Channel> allChannels = ObservableExtensions.FlattenObservable<Cluster, Channel>(this.AllClusters, (cluster) =>
 						{
 							return cluster.Channels;
 						});
 					this.channelList = new ObservableCollection<Channel>(allChannels);
 					// The converter keeps channelList in step with the live flattened sequence.
-					this.channelConverter = new ConvertingList<Channel, Channel>(allChannels, this.channelList, (channel) =>
+					this.channelConverter = new SyncConvertingList<Channel, Channel>(allChannels, this.channelList, (channel) =>
 						{
 							return channel;
 						}, null);
@@ -169,7 +170,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 		{
 			// Clearing the cache makes the next read of Channels rebuild the list.
 			this.channels = null;
-			this.MarkDirty(StringTable.ReadPackedString(225));
+			this.RaisePropertyChanged(StringTable.ReadPackedString(225));
 			return true;
 		}
 	}

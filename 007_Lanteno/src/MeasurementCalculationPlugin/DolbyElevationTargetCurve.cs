@@ -1,20 +1,21 @@
 using Lanteno.Dsp2;
+using AudioProcessing;
 using Lanteno.Core;
 using Lanteno.Internal;
 namespace Lanteno.MeasurementCalculationPlugin
 {
 	[System.Runtime.Serialization.DataContractAttribute()]
-	public class DolbyElevationTargetCurve : CurveBase<float>
+	public class DolbyElevationTargetCurve : SourceSelector<float>
 	{
-		private static CurveHolder elevationResponse;
+		private static InterpolatingFunction elevationResponse;
 		
 		/// <summary>
 		/// The transform reads the static response, which the static constructor fills before any
 		/// instance is created.
 		/// </summary>
-		public DolbyElevationTargetCurve(Curve<float> source) : 
-				base(new SampledCurve(1f, source.Length, source.SamplingRate, source.BufferType
-						, source.IsEven, true), new CurveTransform((IFrequencyFunction)elevationResponse, source))
+		public DolbyElevationTargetCurve(ISignal<float> source) : 
+				base(new SignalBuffer(1f, source.Length, source.SamplingRate, source.BufferType
+						, source.IsEven, true), new SampledFunction((ICurveFilter)elevationResponse, source))
 		{
 		}
 		
@@ -55,7 +56,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 					new Point(20000d, 1.068562675d),
 					new Point(24000d, 1.083926914d)};
 			Lanteno.Dsp2.PointCollection elevationCollection = new Lanteno.Dsp2.PointCollection(elevationPoints);
-			elevationResponse = new CurveHolder(elevationCollection);
+			elevationResponse = new InterpolatingFunction(elevationCollection);
 		}
 		
 		
@@ -74,7 +75,7 @@ namespace Lanteno.MeasurementCalculationPlugin
 				if ((value != SelectSource2))
 				{
 					SelectSource2 = value;
-					MarkDirty(() => IsEnabled);
+					RaisePropertyChangedFor(() => IsEnabled);
 				}
 			}
 		}

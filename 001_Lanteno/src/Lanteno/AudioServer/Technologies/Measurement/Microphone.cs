@@ -8,6 +8,8 @@ using Lanteno.HardwareApi;
 using Lanteno.Microphone;
 using Lanteno.Security;
 using Analysis;
+using AudioProcessing;
+using Channel = Lanteno.HardwareApi.Channel;
 
 namespace Lanteno.AudioServer.Technologies.Measurement
 {
@@ -31,7 +33,7 @@ namespace Lanteno.AudioServer.Technologies.Measurement
         internal bool _polarityIsInverted;
 
         [DataMember(Name = "TimeData")]
-        internal ImpulseResponse _timeData;
+        internal SampledSignal _timeData;
 
 
         // not serialized

@@ -1,0 +1,37 @@
+using AudioProcessing;
+using Lanteno.Core;
+
+namespace Lanteno.Internal
+{
+    /// <summary>
+    /// An FIR filter evaluated as a frequency response (the DFT of its taps).
+    /// </summary>
+    public class FirFilter : DftFilter
+    {
+        /// <param name="taps">The filter's impulse response.</param>
+        /// <param name="samplingRate">Its sampling rate, in Hz.</param>
+        /// <param name="isPeriodic">Whether the response is periodic.</param>
+        /// <param name="copyTaps">Whether the taps are copied (they always are here).</param>
+        public FirFilter(float[] taps, int samplingRate, bool isPeriodic, bool copyTaps)
+            : base(new SampledSignal(taps, isPeriodic, samplingRate))
+        {
+        }
+
+        /// <summary>
+        /// A pass-through filter: a unit impulse followed by <paramref name="length"/> - 1 zeros.
+        /// </summary>
+        public static FirFilter GetHrirFilter(int length, int samplingRate)
+        {
+            float[] taps = new float[length];
+            taps[0] = 1f;
+            return new FirFilter(taps, samplingRate, false, false);
+        }
+    }
+
+    /// <summary>
+    /// The base of the target curve sets.
+    /// </summary>
+    public abstract class TargetCurveBase : NotifyPropertyChangedBase
+    {
+    }
+}
