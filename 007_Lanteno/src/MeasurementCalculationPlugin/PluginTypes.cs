@@ -155,7 +155,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         /// </summary>
         public bool Matches
         {
-            get { return isCalculated && channels.Contains(data.OutputChannel); }
+            get { return isCalculated && channels.Matches(data.OutputChannel); }
         }
     }
 
