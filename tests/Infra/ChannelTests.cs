@@ -8,6 +8,11 @@ using Xunit;
 
 namespace Lanteno.Tests
 {
+    /// <summary>
+    /// ChannelManager.CurrentInstance is one for the process: tests that set it (or start code
+    /// that does) belong to this collection, so they do not run at the same time.
+    /// </summary>
+    [Collection("ChannelManager.CurrentInstance")]
     public class ChannelTests
     {
         [Fact]
