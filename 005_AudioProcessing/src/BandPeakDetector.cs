@@ -49,7 +49,7 @@ namespace AudioProcessing
                 if (value != this.lowFrequency)
                 {
                     this.lowFrequency = value;
-                    RaisePropertyChanged(property);
+                    RaisePropertyChangedFor(property);
                     Invalidate();
                 }
             }
@@ -63,7 +63,7 @@ namespace AudioProcessing
                 if (value != this.highFrequency)
                 {
                     this.highFrequency = value;
-                    RaisePropertyChanged(property);
+                    RaisePropertyChangedFor(property);
                     Invalidate();
                 }
             }
@@ -96,7 +96,7 @@ namespace AudioProcessing
         {
             cachedValue = null;
             Expression<Func<float>> property = () => Value;
-            RaisePropertyChanged(property);
+            RaisePropertyChangedFor(property);
         }
 
         public float Value

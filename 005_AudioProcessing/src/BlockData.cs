@@ -34,7 +34,7 @@ namespace AudioProcessing
                 if (value != delayMs)
                 {
                     delayMs = value;
-                    RaisePropertyChanged(() => DelayMS);
+                    RaisePropertyChangedFor(() => DelayMS);
                 }
             }
         }
@@ -110,9 +110,9 @@ namespace AudioProcessing
             set
             {
                 downsampleFactor = value;
-                RaisePropertyChanged(() => DownsampleFactor);
+                RaisePropertyChangedFor(() => DownsampleFactor);
                 RaiseBufferChanged();
-                RaisePropertyChanged(() => Length);
+                RaisePropertyChangedFor(() => Length);
             }
         }
 

@@ -45,7 +45,7 @@ namespace AudioProcessing {
             }
             fixed (ComplexValue* complexSample = buffer) {
                 fixed (float* complexSample2 = other) {
-                    SignatureGuard18* pValue;
+                    FftSpec* pValue;
                     // The spec is sized by the real output length, not the number of bins.
                     IppLibrary.CreateFftSpec(&pValue, bufferSize, 2, Layout.Planar);
                     IppLibrary.InverseRealFft(((float*)(complexSample)), complexSample2, pValue, null);

@@ -50,7 +50,7 @@ namespace AudioProcessing
                     // setting; it must happen before listeners are notified.
                     _cascade = null;
                     UpdateCoefficients();
-                    OnPropertyChanged(StringResources.GetString(2310));
+                    RaisePropertyChanged(StringResources.GetString(2310));
                 }
             }
         }
@@ -65,7 +65,7 @@ namespace AudioProcessing
                     _order = value;
                     _cascade = null;
                     UpdateCoefficients();
-                    OnPropertyChanged(StringResources.GetString(2329));
+                    RaisePropertyChanged(StringResources.GetString(2329));
                 }
             }
         }
@@ -80,7 +80,7 @@ namespace AudioProcessing
                     _polarity = value;
                     _cascade = null;
                     UpdateCoefficients();
-                    OnPropertyChanged(StringResources.GetString(2340));
+                    RaisePropertyChanged(StringResources.GetString(2340));
                 }
             }
         }

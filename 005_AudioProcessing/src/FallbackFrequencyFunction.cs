@@ -63,7 +63,7 @@ namespace AudioProcessing
 				return source.Evaluate(frequencies, sampleRate);
 			}
 			// Allocates a fresh array of ones matching the frequency count.
-			return VectorFactory.Create(1f, frequencies.Length);
+			return SignalBuffer.ToArray(1f, frequencies.Length);
 		}
 	}
 

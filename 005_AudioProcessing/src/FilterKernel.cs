@@ -33,11 +33,11 @@ namespace AudioProcessing
                     var even = IsEven;
 
                     samplingRate = value;
-                    OnBufferChanged("SamplingRate");
-                    OnBufferChanged("Length");
+                    RaisePropertyChanged("SamplingRate");
+                    RaisePropertyChanged("Length");
 
                     if (IsEven != even)
-                        OnBufferChanged("IsEven");
+                        RaisePropertyChanged("IsEven");
 
                     RaiseBufferChanged();
                 }

@@ -14,7 +14,7 @@ namespace AudioProcessing {
 		/// </summary>
 		const float ConvergenceThreshold = 0.00001F; //Smallest decrease of the objective that keeps the iteration going
 
-		readonly IObservableList<float[]> bufferSamples;
+		readonly App.TrackedCollectionBase<float[]> bufferSamples;
 		float[] combinedSamples;
 
 		float samplingRate;
@@ -41,7 +41,7 @@ namespace AudioProcessing {
 
 			// Samples are read through GetBufferSamples as the projection builds its entries; the
 			// exemplar fixes Length, but later buffers are not checked against it.
-			bufferSamples = ObservableProjection.Project<ISignal<float>, float[]>(buffers, GetBufferSamples);
+			bufferSamples = App.ObservableExtensions.ProjectObservable<ISignal<float>, float[]>(buffers, GetBufferSamples);
 			// Weak subscription, so the source list does not keep this buffer alive.
 			CollectionChangedEventManager.AddListener((INotifyCollectionChanged)bufferSamples, this);
 		}

@@ -1,5 +1,6 @@
 namespace AudioProcessing
 {
+    using App;
     using Lanteno.Core;
     using Lanteno.Dsp2;
     using Lanteno.Security;
@@ -13,7 +14,7 @@ namespace AudioProcessing
     public class CompositeFunction : FrequencyFunctionBase, IWeakEventListener
     {
         private IEnumerable<object> sources;
-        private IEnumerable<FunctionProxy> proxies;
+        private IEnumerable<AdaptedFrequencyFunction> proxies;
 
         /// <summary>
         /// When the source collection is observable, proxies are a live projection of it, so
@@ -25,13 +26,13 @@ namespace AudioProcessing
             this.sources = functions;
             if (functions is INotifyCollectionChanged)
             {
-                IObservableList<FunctionProxy> observableProxies = ObservableProjection.Select<object, FunctionProxy>(this.sources, item => new FunctionProxy(AdaptedFrequencyFunction.ResolveAdapter(item)));
+                TrackedCollectionBase<AdaptedFrequencyFunction> observableProxies = ObservableExtensions.ProjectObservable<object, AdaptedFrequencyFunction>(this.sources, item => new AdaptedFrequencyFunction(AdaptedFrequencyFunction.ResolveAdapter(item)));
                 this.proxies = observableProxies;
                 CollectionChangedEventManager.AddListener((INotifyCollectionChanged) observableProxies, this);
             }
             else
             {
-                this.proxies = this.sources.Select<object, FunctionProxy>(item => new FunctionProxy(AdaptedFrequencyFunction.ResolveAdapter(item))).ToArray<FunctionProxy>();
+                this.proxies = this.sources.Select<object, AdaptedFrequencyFunction>(item => new AdaptedFrequencyFunction(AdaptedFrequencyFunction.ResolveAdapter(item))).ToArray<AdaptedFrequencyFunction>();
             }
             foreach (ICurveFilter proxy in this.proxies)
             {
@@ -47,12 +48,12 @@ namespace AudioProcessing
         {
             ICurveFilter[] sourceArray = new ICurveFilter[functions.Length];
             this.sources = sourceArray;
-            FunctionProxy[] proxyArray = new FunctionProxy[functions.Length];
+            AdaptedFrequencyFunction[] proxyArray = new AdaptedFrequencyFunction[functions.Length];
             this.proxies = proxyArray;
             for (int i = 0; i < functions.Length; i++)
             {
                 sourceArray[i] = functions[i];
-                proxyArray[i] = new FunctionProxy(functions[i]);
+                proxyArray[i] = new AdaptedFrequencyFunction(functions[i]);
                 WeakListenerManager.AddListener(proxyArray[i], this);
             }
         }
@@ -353,7 +354,7 @@ namespace AudioProcessing
             {
                 fixed (double* tapsPtr = destination)
                 {
-                    SignatureGuard63* state;
+                    BiquadState* state;
                     // The order passed is length - 1, so the taps array must hold exactly 2 *
                     // (order + 1) values in numerator-then-denominator layout.
                     ErrorCode initStatus = IppLibrary.IirInitAlloc(&state, tapsPtr, length - 1, null);

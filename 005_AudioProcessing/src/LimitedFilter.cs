@@ -125,7 +125,7 @@ namespace AudioProcessing
                     // Cached values were clipped with the old limit, so they are discarded before
                     // listeners are told.
                     this.RefreshLimits();
-                    this.OnPropertyChanged(StringResources.GetString(1611));
+                    this.RaisePropertyChanged(StringResources.GetString(1611));
                 }
             }
         }
@@ -161,7 +161,7 @@ namespace AudioProcessing
                     }
 
                     this.RefreshLimits();
-                    this.OnPropertyChanged(StringResources.GetString(1632));
+                    this.RaisePropertyChanged(StringResources.GetString(1632));
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace AudioProcessing
                     // Switching the priority changes the result only where the limits cross, but
                     // the whole cache is still rebuilt.
                     this.RefreshLimits();
-                    this.OnPropertyChanged(StringResources.GetString(1653));
+                    this.RaisePropertyChanged(StringResources.GetString(1653));
                 }
             }
         }

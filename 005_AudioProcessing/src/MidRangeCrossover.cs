@@ -12,7 +12,7 @@ Lanteno.Security.SignatureVerification.VerifyCaller();
 /// <summary>
 /// Mid-range band: a third-order pair of cutoffs at 500 Hz and 2 kHz.
 /// </summary>
-public MidRangeCrossover():base(new ICurveFilter[]{new Cutoff(500f, 3, Cutoff.c7fa96514e6a48696a62a5c255fb2d0e0.c3de6523469aa402d8f8cb6e065e5cda7), new Cutoff(2000f, 3, Cutoff.c7fa96514e6a48696a62a5c255fb2d0e0.c2cc7c786e9adad4e36574125c1da5161)})
+public MidRangeCrossover():base(new ICurveFilter[]{new ConfigurableIir(500f, 3, Polarity.Negative), new ConfigurableIir(2000f, 3, Polarity.Positive)})
 {
 }
 }

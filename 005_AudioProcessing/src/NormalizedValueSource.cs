@@ -26,7 +26,7 @@ namespace AudioProcessing {
         /// <param name="series">The series.</param>
         /// <param name="filter">The reference curve.</param>
         public NormalizedValueSource(ISignal<float> series, ICurveFilter filter) : 
-                this(series, new SampledFunction(filter, series.Length, series.SamplingRate)) {
+                this(series, (ISignal<float>)new SampledFunction(filter, series.Length, series.SamplingRate)) {
         }
         
         /// <summary>
@@ -70,7 +70,7 @@ namespace AudioProcessing {
         /// Forwards changes of the band value as a change of Value, so listeners re-read the ratio.
         /// </summary>
         private void _PeakValley_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
-            this.OnPropertyChanged("Value");
+            this.RaisePropertyChanged("Value");
         }
         
         /// <summary>

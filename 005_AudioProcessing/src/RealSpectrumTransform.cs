@@ -90,7 +90,7 @@ namespace AudioProcessing {
             }
             fixed (float* complexSample = buffer) {
                 fixed (ComplexValue* complexSample2 = other) {
-                    SignatureGuard18* pValue;
+                    FftSpec* pValue;
                     // The spec is created for the exact buffer length and released right after the
                     // single forward transform.
                     IppLibrary.CreateFftSpec(&pValue, buffer.Length, 2, Layout.Planar);

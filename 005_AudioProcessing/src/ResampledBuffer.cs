@@ -44,7 +44,7 @@ namespace AudioProcessing
             set
             {
                 mLength = value;
-                OnPropertyChanged("Length");
+                RaisePropertyChanged("Length");
                 RaiseBufferChanged();
             }
         }

@@ -31,7 +31,7 @@ namespace AudioProcessing
                     {
                         fixed (float* bufferPointer = buffer)
                         {
-                            SignatureGuard18* spec;
+                            FftSpec* spec;
                             ErrorCode initStatus = IppLibrary.DftInitAlloc(&spec, first.Length, 1, Layout.Planar);
                             ErrorCode forwardStatus = IppLibrary.DftForward(firstPointer, bufferPointer, spec, null);
                             ErrorCode forwardStatus_bis = IppLibrary.DftForward(secondPointer, (float*)resultPointer, spec, null);

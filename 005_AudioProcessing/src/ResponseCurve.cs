@@ -301,5 +301,16 @@ namespace AudioProcessing
         {
             InterpolateSegment(values, start, count, frequencies[index - 1], frequencies[index], magnitudes[index - 1], magnitudes[index], target);
         }
+
+        /// <summary>
+        /// Writes target[start..start+count) from values lying between (x0, y0) and (x1, y1); by
+        /// default on the straight line through them.
+        /// </summary>
+        public virtual void InterpolateSegment(float[] values, int start, int count, float x0, float x1, float y0, float y1, float[] target)
+        {
+            var slope = (y1 - y0) / (x1 - x0);
+            for (var i = start; i < start + count; i++)
+                target[i] = y0 + slope * (values[i] - x0);
+        }
     }
 }

@@ -96,7 +96,7 @@ namespace AudioProcessing {
             get { return samplingRate; }
             private set {
                 samplingRate = value;
-                this.OnPropertyChanged("SamplingRate");
+                this.RaisePropertyChanged("SamplingRate");
             }
         }
         /// <summary>
@@ -112,7 +112,7 @@ namespace AudioProcessing {
             get { return isPeriodic; }
             private set {
                 isPeriodic = value;
-                this.OnPropertyChanged("IsPeriodic");
+                this.RaisePropertyChanged("IsPeriodic");
             }
         }
 

@@ -56,7 +56,7 @@ namespace AudioProcessing
                         ClearCache();
 
                         // notify subscribers
-                        OnPropertyChanged("Scalar");
+                        RaisePropertyChanged("Scalar");
 
                         // notify changes
                         RaiseBufferChanged();

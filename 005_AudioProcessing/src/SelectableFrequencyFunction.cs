@@ -135,7 +135,7 @@ namespace AudioProcessing
 			}
 			// With no active filter the result is a flat curve of 1 at every frequency, for
 			// example 512 ones for 512 frequencies.
-			return VectorFactory.Create(1f, frequencies.Length);
+			return SignalBuffer.ToArray(1f, frequencies.Length);
 		}
 	}
 

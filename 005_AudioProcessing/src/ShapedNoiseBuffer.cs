@@ -123,7 +123,7 @@ namespace AudioProcessing
 				while (true)
 				{
 					IppLibrary.RandomUniform(samplesPtr, this.Length, -1f, 1f, &seed);
-					RealSpectrumTransform.CopyPaddedToComplexBuffer(samples, spectrum);
+					RealSpectrumTransform.ComputeSpectrum(samples, spectrum);
 					ComplexToFloatFilter.ConvertToFloat(spectrum, samples);
 					IppLibrary.Min(samplesPtr, binCount, &minimum);
 					ComplexToRealTransform.ToRealSamplesInto(spectrum, samples, this.IsEven);
@@ -161,7 +161,7 @@ namespace AudioProcessing
 										}
 									}
 								}
-								RealSpectrumTransform.CopyPaddedToComplexBuffer(samples, spectrum);
+								RealSpectrumTransform.ComputeSpectrum(samples, spectrum);
 								ComplexToFloatFilter.ConvertToFloat(spectrum, samples);
 								IppLibrary.Min(samplesPtr, binCount, &minimum);
 								if (minimum < minimumLevel)

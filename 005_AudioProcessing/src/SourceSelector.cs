@@ -50,7 +50,7 @@ namespace AudioProcessing
                 if (value != mSelectSource2)
                 {
                     mSelectSource2 = value;
-                    OnPropertyChanged("SelectSource2");
+                    RaisePropertyChanged("SelectSource2");
                     RaiseBufferChanged();
                 }
             }

@@ -27,13 +27,13 @@ namespace AudioProcessing
             {
                 this.upsampleFactor = value;
                 Expression<Func<int>> property = () => UpsampleFactor;
-                RaisePropertyChanged(property);
+                RaisePropertyChangedFor(property);
                 // A new factor changes the samples, Length and SamplingRate, so cached values are
                 // discarded and Length is announced as well.
                 RaiseBufferChanged();
 
                 property = () => Length;
-                RaisePropertyChanged(property);
+                RaisePropertyChangedFor(property);
             }
         }
         protected override float[] BuildValues(ISignal<float> source)

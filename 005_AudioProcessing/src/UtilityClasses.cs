@@ -51,7 +51,7 @@ namespace AudioProcessing
         {
             // NaN marks the cached value as stale. Value recomputes it on the next read.
             mValue = float.NaN;
-            OnPropertyChanged("Value");
+            RaisePropertyChanged("Value");
 
             return true;
         }

@@ -664,7 +664,7 @@ namespace AudioProcessing
         {
             int sampleIndex = 0;
             int offset = 0;
-            if ( this.symmetryMode == SymmetryMode.Half )
+            if ( this.symmetryMode == SymmetryMode.Asymmetric )
             {
                 offset = 0;
                 // Half mode starts at the window centre, so the buffer holds the centre point

@@ -56,7 +56,7 @@ namespace AudioProcessing
         public bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e)
         {
             // notify value changes, which are time dependant
-            OnPropertyChanged(StringResources.GetString(304));
+            RaisePropertyChanged(StringResources.GetString(304));
             return true;
         }
 

@@ -6,6 +6,9 @@ namespace AudioProcessing {
 
     public partial class IppjLibrary
     {
+        [System.Runtime.InteropServices.DllImport("ippj-7.1.dll", EntryPoint = "ippjGetLibVersion"), SuppressUnmanagedCodeSecurity]
+        public static extern unsafe int* GetLibVersion();
+
         public static unsafe PackedRecord GetVersionInfo()
         {
             return new PackedRecord(GetLibVersion());

@@ -68,7 +68,7 @@ namespace Lanteno.Dsp2
 				{
 					_type = value;
 					UpdateCoefficients();
-					OnPropertyChanged(() => Type);
+					RaisePropertyChangedFor(() => Type);
 				}
 			}
 		}
@@ -80,7 +80,7 @@ namespace Lanteno.Dsp2
 			{
 				_frequency = value;
 				UpdateCoefficients();
-				OnPropertyChanged(() => Frequency);
+				RaisePropertyChangedFor(() => Frequency);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace Lanteno.Dsp2
 				{
 					_q = value;
 					UpdateCoefficients();
-					OnPropertyChanged(() => Q);
+					RaisePropertyChangedFor(() => Q);
 				}
 			}
 		}
@@ -105,7 +105,7 @@ namespace Lanteno.Dsp2
 			{
 				_gain = value;
 				UpdateCoefficients();
-				OnPropertyChanged(() => Gain);
+				RaisePropertyChangedFor(() => Gain);
 			}
 		}
 
@@ -118,7 +118,7 @@ namespace Lanteno.Dsp2
 			set 
 			{
 				_useAnalogRange = value;
-				OnPropertyChanged(() => UseAnalogRange);
+				RaisePropertyChangedFor(() => UseAnalogRange);
 			}
 		}
 

@@ -78,7 +78,7 @@ namespace Lanteno.Dsp2
             {
                 this._coefficients = value;
                 // Property-change listeners are notified before Changed subscribers.
-                this.OnPropertyChanged(ExpressionUtility.GetPropertyName(() => this.Coefficients));
+                this.RaisePropertyChangedFor(() => this.Coefficients);
                 this.OnDataChanged();
             }
         }
