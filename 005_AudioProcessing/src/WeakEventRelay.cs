@@ -26,14 +26,14 @@ namespace AudioProcessing {
 		public static void AddListener(IChangeNotifier source, IWeakEventListener listener) {
 			// CurrentManager returns the single manager registered for this type, so all listeners
 			// share one subscription per source.
-			CurrentManager<WeakEventRelay>().ProtectedAddListener(source, listener);
+			GetCurrentManager<WeakEventRelay>().ProtectedAddListener(source, listener);
 		}
 
 		/// <summary>
 		/// Removes a listener.
 		/// </summary>
 		public static void RemoveListener(IChangeNotifier source, IWeakEventListener listener) {
-			CurrentManager<WeakEventRelay>().ProtectedRemoveListener(source, listener);
+			GetCurrentManager<WeakEventRelay>().ProtectedRemoveListener(source, listener);
 		}
 
 		/// <summary>

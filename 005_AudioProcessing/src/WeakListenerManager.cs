@@ -14,11 +14,11 @@ namespace AudioProcessing {
 		}
 
 		public static void AddListener(ICurveFilter source, IWeakEventListener listener) {
-			CurrentManager<WeakListenerManager>().ProtectedAddListener(source, listener);
+			GetCurrentManager<WeakListenerManager>().ProtectedAddListener(source, listener);
 		}
 
 		public static void RemoveListener(ICurveFilter source, IWeakEventListener listener) {
-			CurrentManager<WeakListenerManager>().ProtectedRemoveListener(source, listener);
+			GetCurrentManager<WeakListenerManager>().ProtectedRemoveListener(source, listener);
 		}
 
 		protected override void StartListening(object source) {
