@@ -10,10 +10,10 @@ public static partial class AudioMath
     /// </summary>
     public static float EstimateGainOffset(LantenoMic mic, global::Lanteno.MultEQ4.VSpeakerType speakerType)
     {
-        CurveSmoother config = new CurveSmoother(new RealSpectrumTransform(mic.ResponseCurve, 16384));
+        SmoothedCurve config = new SmoothedCurve(new ComplexToFloatFilter(new RealSpectrumTransform(mic.ResponseCurve, 16384)));
         // Only SUBWOOFER gets the subwoofer weighting; every other speaker type is metered as full
         // range.
-        SpeakerRole filterClass = ((speakerType != global::Lanteno.MultEQ4.VSpeakerType.SUBWOOFER) ? SpeakerRole.FullRange : SpeakerRole.Subwoofer);
+        SpeakerRole filterClass = ((speakerType != global::Lanteno.MultEQ4.VSpeakerType.SUBWOOFER) ? SpeakerRole.Speaker : SpeakerRole.Subwoofer);
         NormalizedValueSource levelMeter = new NormalizedValueSource(config, filterClass);
         float num = PressureToLevel(levelMeter.Value);
         return 85f - num;
@@ -72,6 +72,18 @@ public static partial class AudioMath
     public static ComplexValue[] DesignFilters(float[] amplitudes)
     {
         return DesignFilters(amplitudes, amplitudes.Length);
+    }
+    /// <summary>
+    /// The minimum-phase spectrum whose magnitudes are the first filterSize amplitudes (zero past
+    /// the end of the array).
+    /// </summary>
+    public static ComplexValue[] DesignFilters(float[] amplitudes, int filterSize)
+    {
+        float[] magnitudes = new float[filterSize];
+        Array.Copy(amplitudes, magnitudes, Math.Min(filterSize, amplitudes.Length));
+        ComplexValue[] spectrum = new ComplexValue[filterSize];
+        ComplexBuffer.FillComplex(magnitudes, spectrum);
+        return MinimumPhaseFilter.BuildMinimumPhase(spectrum, true);
     }
     /// <summary>
     /// e.g. 480 samples at 48000 Hz gives 10 ms; a zero sample rate gives infinity or NaN rather

@@ -59,17 +59,17 @@ namespace Calibration
                 AcousticMeasurement crossoverLc = crossoverLs.FirstPositionMeasurement;
                 // Only the later of the two paths is delayed, by the difference, so both line up
                 // on the earlier arrival, which is then passed as the shared delay.
-                DelayBuffer delayedMain = new DelayBuffer(cutoffCs.ImpulseResponse, Math.Max(0.0f, dCl - dCr));
-                DelayBuffer delayedExt = new DelayBuffer(crossoverLc.ImpulseResponse, Math.Max(0.0f, dCr - dCl));
+                DelayBuffer delayedMain = new DelayBuffer(cutoffCs.Combined, Math.Max(0.0f, dCl - dCr));
+                DelayBuffer delayedExt = new DelayBuffer(crossoverLc.Combined, Math.Max(0.0f, dCr - dCl));
                 ScalarBuffer scaledMain = new ScalarBuffer(delayedMain, refCl);
                 ScalarBuffer scaledExt = new ScalarBuffer(delayedExt, refCr);
                 SummedBuffer responseSum = new SummedBuffer(new ScalarBuffer[] { scaledMain, scaledExt });
                 SummedBuffer filterSet = new SummedBuffer(new ISignal<float>[] { cutoffFinal, crossoverLs });
-                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, crossoverCs.FrequencyResponse, cutoff, dRs, refRs);
+                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
             }
             else
             {
-                vectorScoreCalculator = new CrossoverEvaluator(cutoffCs.FrequencyResponse, cutoffFinal, dCl, refCl, crossoverCs.FrequencyResponse, cutoff, dRs, refRs);
+                vectorScoreCalculator = new CrossoverEvaluator(cutoffCs.CombinedSignal, cutoffFinal, dCl, refCl, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
             }
             CrossoverCandidate[] candidates = crossoverCandidates.Select(f => new CrossoverCandidate(f)).ToArray();
             for (int c = 0; c < candidates.Length; c++)
@@ -172,12 +172,12 @@ namespace Calibration
             this.subFilter = subFilter;
             this.mainResponse = mainResponse;
             this.subResponse = subResponse;
-            bqdLeft = new Biquad(FilterType.LowPass, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
-            bqdRight = new Biquad(FilterType.HighPass, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
+            bqdLeft = new Biquad((Glyph)MPEQ_TYPE.BUTTER_LOW_2, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
+            bqdRight = new Biquad((Glyph)MPEQ_TYPE.BUTTER_HIGH_2, DEFTCROSFREQ, 0f, 1.0f, mainResponse.SamplingRate);
             mainChain = new PairedBuffer(mainResponse, new ScalarBuffer(new DelayBuffer(mainFilter, mainDelay), mainLevel));
             subChain = new PairedBuffer(subResponse, new ScalarBuffer(new DelayBuffer(subFilter, subDelay), subLevel));
-            lowPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdLeft, FilterOrderHelper.NormalizationLength(mainResponse.Length, mainResponse.IsEven)));
-            highPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdRight, FilterOrderHelper.NormalizationLength(subResponse.Length, subResponse.IsEven)));
+            lowPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdLeft, ComplexToRealTransform.GetRealLength(mainResponse.Length, mainResponse.IsEven)));
+            highPassResponse = new RealSpectrumTransform(new IirImpulseBuffer(bqdRight, ComplexToRealTransform.GetRealLength(subResponse.Length, subResponse.IsEven)));
             // The low-pass response is chained twice with itself on the main path, while the sub
             // path gets the high-pass once.
             mainPath = new PairedBuffer(mainChain, new PairedBuffer(lowPassResponse, lowPassResponse));
@@ -199,7 +199,7 @@ namespace Calibration
             {
                 if (e.PropertyName.Equals(nameof(scoreTracker.Value)))
                 {
-                    RaisePropertyChanged(() => Score);
+                    OnPropertyChanged(() => Score);
                 }
             }
         }
@@ -212,7 +212,7 @@ namespace Calibration
                 if (value != crossoverFrequency)
                 {
                     crossoverFrequency = value;
-                    RaisePropertyChanged(() => CrossoverFrequency);
+                    OnPropertyChanged(() => CrossoverFrequency);
                     // Score notifications are suppressed while only the low-pass has moved, so
                     // listeners see one Score change after both biquads share the new frequency.
                     notifyScore = false;

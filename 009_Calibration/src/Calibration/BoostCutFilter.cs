@@ -57,8 +57,8 @@ namespace Calibration
         /// <summary>
         /// The defaults are +9 dB boost and -20 dB cut, stored as linear gains.
         /// </summary>
-        private static float boostLimit = DecibelConversion.FromDecibels(9f);
-        private static float cutLimit = DecibelConversion.FromDecibels(-20f);
+        private static float boostLimit = ArrayMath.DecibelsToLinear(9f);
+        private static float cutLimit = ArrayMath.DecibelsToLinear(-20f);
 
         /// <summary>
         /// The event is raised only when the value really changes. Instances copy the new value
@@ -184,7 +184,7 @@ namespace Calibration
             fIRFilter.sampleRate = 48000;
             fIRFilter.offset = -BoostLimit;
             fIRFilter.taps = base.GetSamples();
-            ScalarBuffer.FillBuffer(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
+            ScalarBuffer.FillBuffer(fIRFilter.taps, ArrayMath.DecibelsToLinear(-BoostLimit));
             return fIRFilter;
         }
 
@@ -199,7 +199,7 @@ namespace Calibration
             // Otherwise the frequency function is switched off and on again to force a
             // recalculation.
             float value = 1f / correctionLevel.Value;
-            if (Math.Abs(DecibelConversion.ToDecibels(value)) > 0.01f)
+            if (Math.Abs(ArrayMath.ToDecibels(value)) > 0.01f)
             {
                 correctionCurve.Scalar *= value;
                 return;
@@ -262,7 +262,7 @@ namespace Calibration
         {
             // A measurement counts as first only if it belongs to this cluster and has position
             // index 0.
-            if (cluster.Channels.Contains(measurement.Channel))
+            if (cluster.Channels.Contains(measurement.OutputChannel))
             {
                 return measurement.PositionIndex == 0;
             }

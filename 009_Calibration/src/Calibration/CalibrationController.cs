@@ -1438,7 +1438,7 @@ namespace Calibration
                 MessageBoxResult foo = MessageBoxHelper.Show(DescribeError(err), errorCaption, err);
             }
 
-            CrossoverCandidate pcut = null;
+            CrossoverCandidate pcut = default(CrossoverCandidate);
             // The protection cutoff is updated even when the device rejected the crossovers.
             for (int i = 0; i < newCrossovers.Length; i++)
             {
@@ -1452,7 +1452,7 @@ namespace Calibration
                     ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new ConfigurableIir(
                         pcut.BestFrequency,
                         (int)pcut.BestOrder,
-                        ConfigurableIir.c7fa96514e6a48696a62a5c255fb2d0e0.Decay);
+                        Polarity.Negative);
                 }
             }
         }
@@ -1732,7 +1732,7 @@ namespace Calibration
                                 float[] floats = new float[filterSize];
                                 for (int pos = 0; pos < positionCount; pos++)
                                 {
-                                    ChannelMeasurements.GetMeasurement(id, pos).c3279ea02e99abc7fd4e65d97a849ea8c.c22fd9a1be834056ab049ff2421b8c2a9(floats);
+                                    ChannelMeasurements.GetMeasurement(id, pos).Combined.SetSamples22222222222222222222222222222222(floats);
                                     Buffer.BlockCopy(floats, 0, bytes, 0, bytes.Length);
                                     mem.Write(bytes, 0, bytes.Length);
                                 }
@@ -1761,10 +1761,10 @@ namespace Calibration
                             {
                                 str = null;
                                 Cluster clust = ChannelMeasurements.GetCluster(channels[i]);
-                                ComplexValue[] cmp = new ComplexValue[clust.ce7b32bb07a6f36579cdb6b0dec2b1d31.Length];
-                                ccaa3257aa87eac1fff1ac0145712c2e5.c6238d1ee17f31b04e6de11479fc79f59(clust.ce7b32bb07a6f36579cdb6b0dec2b1d31.c22fd9a1be834056ab049ff2421b8c2a9(), cmp);
+                                ComplexValue[] cmp = new ComplexValue[clust.Summary.Length];
+                                ComplexBuffer.FillComplex(clust.Summary.GetSamples(), cmp);
 
-                                cmp = InverseTransform.Transform(cmp, true);
+                                cmp = MinimumPhaseFilter.BuildMinimumPhase(cmp, true);
                                 float[] mags = FilterOrderHelper.ToMagnitudes(cmp, DecibelConversion.GetBinFrequencies(filterSize));
                                 byte[] bmag = new byte[mags.Length * sizeof(float)];
 
@@ -2503,13 +2503,13 @@ namespace Calibration
             if (this.settings.ShowAdvancedOptions)
                 this.cutoffTable[ch] = CrossoverOptimizer.FindBestCrossovers(cfg2,
                     this.GetDelay(lo, 0, DelayUnit.MILLISECONDS),
-                    DecibelConversion.FromDecibels(this.GetAverageTrim(lo)),
+                    ArrayMath.DecibelsToLinear(this.GetAverageTrim(lo)),
                     cfg3,
                     hi == -1 ? 0f : this.GetDelay(hi, 0, DelayUnit.MILLISECONDS),
-                    hi == -1 ? 1f : DecibelConversion.FromDecibels(this.GetAverageTrim(hi)),
+                    hi == -1 ? 1f : ArrayMath.DecibelsToLinear(this.GetAverageTrim(hi)),
                     cfg1,
                     this.GetDelay(ch, 0, DelayUnit.MILLISECONDS),
-                    DecibelConversion.FromDecibels(this.GetAverageTrim(ch)),
+                    ArrayMath.DecibelsToLinear(this.GetAverageTrim(ch)),
                     xos, s);
             else
                 this.cutoffTable[ch] = new CrossoverCandidate[] {
@@ -2644,7 +2644,7 @@ namespace Calibration
                     .FirstOrDefault(data => ((data.ChannelIndex
                         & 0x1 << channel) != 0));
                 if (peq != null)
-                    return peq.Coefficients.Select((frequency, i) => new Lanteno.Core.Point(frequency, DecibelConversion.FromDecibels(peq.Response[i])));
+                    return peq.Coefficients.Select((frequency, i) => new Lanteno.Core.Point(frequency, ArrayMath.DecibelsToLinear(peq.Response[i])));
             }
 
             return null;
@@ -2663,7 +2663,7 @@ namespace Calibration
 
             BaseTargetCurve bt = new BaseTargetCurve()
             {
-                BaseTargetCurveType = (BaseCurveType)effectiveTargetCurveIndex
+                BaseTargetCurveType = (PositionSlot)effectiveTargetCurveIndex
             };
 
             // Parts are stacked in this order: base curve, modifiers, per-channel biquads, gains,
@@ -2677,14 +2677,14 @@ namespace Calibration
                 // A speaker entry applies when bit channel of its Index is set and its type is not
                 // negative.
                 var biquads = speakers.Where(speaker => ((speaker.Index & (0x1 << channel)) != 0)
-                    && speaker.SpeakerType >= 0).Select(speaker => new Lanteno.Dsp2.Biquad(speaker.SpeakerType,
-                    speaker.Distance, speaker.Level, DecibelConversion.FromDecibels(speaker.Gain), sampleRate)).Cast<ICurveFilter>();
+                    && speaker.SpeakerType >= 0).Select(speaker => new Lanteno.Dsp2.Biquad((Glyph)speaker.SpeakerType,
+                    speaker.Distance, speaker.Level, ArrayMath.DecibelsToLinear(speaker.Gain), sampleRate)).Cast<ICurveFilter>();
                 parts.AddRange(biquads);
             }
 
             if (gains != null)
                 parts.Add(
-                    new ResponseCurve(
+                    new SegmentProcessor(
                         new SampledSignal(gains, sampleRate)
                     ));
 
@@ -2692,14 +2692,14 @@ namespace Calibration
             {
                 var points = this.GetPeqPoints(peqs, channel);
                 if (points != null)
-                    parts.Add(new ResponseCurve(new Lanteno.Dsp2.PointCollection(points)));
+                    parts.Add(new SegmentProcessor(new Lanteno.Dsp2.PointCollection(points)));
             }
 
             float[] customCurve = device.GetTargetCurve(targetCurveIndex, channel);
 
             if (customCurve != null)
             {
-                parts.Add(new ResponseCurve(new SampledSignal(customCurve, sampleRate)));
+                parts.Add(new SegmentProcessor(new SampledSignal(customCurve, sampleRate)));
             }
 
             return new CompositeFunction(parts.Cast<object>());
@@ -2796,7 +2796,7 @@ namespace Calibration
                                 frequency = (float)System.Math.Pow(10d, r.NextDouble() * System.Math.Log10(20d) + System.Math.Log10(500d));
                             }
 
-                            cfg.TargetCurve.InterpolatedCurve.PointCollection.Add(new Lanteno.Core.Point(frequency, DecibelConversion.FromDecibels(gain)));
+                            cfg.TargetCurve.InterpolatedCurve.PointCollection.Add(new Lanteno.Core.Point(frequency, ArrayMath.DecibelsToLinear(gain)));
                         }
                     }
                 }
@@ -2930,7 +2930,7 @@ namespace Calibration
                 // Subwoofers keep their own base curve.
                 if (!ChannelMeasurements.IsSubwoofer(i))
                 {
-                    filter.TargetCurve.BaseTargetCurve.BaseTargetCurveType = (BaseCurveType)eTargetCurveIndex;
+                    filter.TargetCurve.BaseTargetCurve.BaseTargetCurveType = (PositionSlot)eTargetCurveIndex;
                 }
 
                 filters[i] = filter.BuildFirFilter();

@@ -91,7 +91,7 @@ namespace Calibration
 
                 if (!clusters.ContainsKey(channel))
                 {
-                    Cluster cluster = new Cluster(measurementSet, measurement.Channel);
+                    Cluster cluster = new Cluster(measurementSet, measurement.OutputChannel);
                     clusters[channel] = cluster;
                     filters[channel] = new BoostCutFilter(cluster);
                 }
@@ -236,7 +236,7 @@ namespace Calibration
                 total = 0f;
                 MicPosition micPosition = measurements.Values
                     .Where(positions => positions.ContainsKey(position))
-                    .Select(positions => positions[position].MicPosition)
+                    .Select(positions => positions[position].Position)
                     .FirstOrDefault();
                 if (micPosition == null)
                 {
@@ -249,7 +249,7 @@ namespace Calibration
                 {
                     PositionMeasurement measurement = GetMeasurement(channels[i], position);
                     float trim;
-                    if (measurement != null && trims.TryGetValue(measurement.Channel, out trim))
+                    if (measurement != null && trims.TryGetValue(measurement.OutputChannel, out trim))
                     {
                         result[i] = trim;
                     }

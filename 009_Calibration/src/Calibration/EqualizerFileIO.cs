@@ -322,7 +322,7 @@ namespace Calibration
                     if (ChannelMeasurements.IsChannelActive(channel))
                     {
                         PositionMeasurement measurement = ChannelMeasurements.GetMeasurement(channel, position);
-                        float[] values = measurement.Curve.GetValues();
+                        float[] values = measurement.Curve.GetSamples();
                         for (int g = 0; (g < values.Length); g = (g + 1))
                         {
                             writer.WriteLine(values[g].ToString(CultureInfo.InvariantCulture));

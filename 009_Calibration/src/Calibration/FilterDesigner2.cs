@@ -9,7 +9,7 @@ namespace Calibration {
 
 		internal static float[] ResampleTaps(Lanteno.MultEQ4.FIRFilter filter, int sampleRate) {
 			int c = AudioMath.NextPowerOfTwo((int) ((float) filter.taps.Length * (float) sampleRate / filter.sampleRate));
-			return ResampledBuffer.ResampleWithFft(filter.taps, (float) filter.sampleRate, (float) sampleRate, c, 1f);
+			return AudioProcessing.ResampledBuffer.ResampleWithFft(filter.taps, (float) filter.sampleRate, (float) sampleRate, c, 1f);
 		}
 
 		internal static void ApplyResampledFilter

@@ -240,7 +240,7 @@ namespace Calibration
                 outputLength = required;
                 return;
             }
-            ArrayHelper.Fill(0f, output, output.Length);
+            Array.Clear(output, 0, output.Length);
             outputLength = required;
             float[] phase = new float[coefLength];
             Array.Copy(coefs, phase, coefLength);
@@ -299,7 +299,7 @@ namespace Calibration
                 }
             }
             Array.Copy(input, head, headLength);
-            ArrayHelper.Fill(0f, decimated, decimatedLength);
+            Array.Clear(decimated, 0, decimatedLength);
             // Half of a Hann window fades the head out after the overlap; the offset below picks
             // the falling half.
             int taperLength = 2 * (headLength - overlap) + 3;

@@ -36,6 +36,8 @@ namespace Calibration
         private float _preampGainFrom30dB;
         [DataMember(Name = "BypassCut")]
         private float _bypassCut;
+        [DataMember(Name = "Curve")]
+        private readonly SampledSignal _curve;
 
         /// <summary>
         /// The stored impulse is the excitation spectrum deconvolved from the recorded response.
@@ -43,11 +45,11 @@ namespace Calibration
         /// </summary>
         private PositionMeasurement(float[] impulseResponse, float fs, LantenoMic microphone, int position, int channel,
             float[] excitation):
-            base(new SampledSignal(FilterOrderHelper.ToImpulse(TransformBuilder.Deconvolve(RealSpectrumTransform.ComputeSpectrum(excitation), RealSpectrumTransform.ComputeSpectrum(impulseResponse)), true), fs),
+            base(new SampledSignal(ComplexToRealTransform.ToRealSamples(TransformBuilder.Deconvolve(RealSpectrumTransform.ComputeSpectrum(excitation), RealSpectrumTransform.ComputeSpectrum(impulseResponse)), true), fs),
                                                 ChannelManager.GetChannels(ChannelManager.GetChannelsByTags(StringTable.LookupString(19099), StringTable.LookupString(19106), false)),
                                                 1,
                                                 microphone,
-                                                MicPosition.GetPosition(position.ToString()),
+                                                MicPosition.GetOrCreate(position.ToString()),
                                                 ChannelManager.GetChannels(ChannelManager.GetChannelsByTags(channel.ToString(), StringTable.LookupString(19139) + channel.ToString())),
                                                 new SampledSignal(excitation, true, fs),
                                                 0f,
@@ -70,10 +72,11 @@ namespace Calibration
         {
             _channel = channel;
             _position = position;
+            _curve = new SampledSignal(DelayBuffer.RotateArray(impulseResponse, 128 - index), fs);
             // Sensitivity in dB is mic sensitivity minus trim in dB plus preamp gain, then turned
             // back to linear. For example, a trim of 1 (0 dB) leaves mic sensitivity plus preamp
             // gain.
-            base.InputSensitivity = DecibelConversion.FromDecibels(microphone.Sensitivity - DecibelConversion.ToDecibels(trim) + preampGainFrom30dB);
+            base.InputSensitivity = ArrayMath.DecibelsToLinear(microphone.Sensitivity - ArrayMath.ToDecibels(trim) + preampGainFrom30dB);
             _speakerType = speakerType;
             _polarity = polarity;
 
@@ -140,6 +143,18 @@ namespace Calibration
             get
             {
                 return _bypassCut;
+            }
+        }
+
+        /// <summary>
+        /// The response as recorded, shifted so that time zero is at sample 128: what a measurement
+        /// file stores, and what measuring it again from the file starts from.
+        /// </summary>
+        public ISignal<float> Curve
+        {
+            get
+            {
+                return _curve;
             }
         }
 

@@ -39,7 +39,7 @@ namespace Calibration
                 roomResponse_freq.CopyTo(roomResponse, 0);
             }
             // Built even when measuredResponse is null.
-            ResponseCurve measuredResponse_Freq = new ResponseCurve(configuration_server);
+            DftFilter measuredResponse_Freq = new DftFilter(configuration_server);
             if (measuredResponse != null)
             {
                 float[] measuredResponse_freq = measuredResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, measuredResponse.Length), sampleRate);
@@ -50,7 +50,7 @@ namespace Calibration
             {
                 // The FFT length comes from the impulse length, so the filter curve is sampled on
                 // a grid matching the impulse response.
-                int fftLength = FilterOrderHelper.GetFftLength(impulseResponse_time.Length, true);
+                int fftLength = AudioMath.NextPowerOfTwo(impulseResponse_time.Length);
                 // Combines the filter curve with the room impulse to give the corrected response.
                 ChannelTracker complexResponse_Freq = new ChannelTracker(new ComplexToRealTransform(new RealSpectrumTransform(configuration_server, fftLength)), impulseResponse_time);
                 DftFilter inverseResponse_Freq = new DftFilter(complexResponse_Freq);

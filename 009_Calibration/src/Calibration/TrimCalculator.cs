@@ -70,8 +70,8 @@ namespace Calibration
 
             // Takes at most one measurement per channel, in channel order, and drops channels not
             // measured at this position.
-            var measurements = set.Channels.Select(channel => set.FirstOrDefault(measurement => measurement.Channel.Equals(channel) && measurement.MicPosition.Equals(micPosition))).Where(measurement => measurement != null).ToArray();
-            var measuredLevels = measurements.Select(measurement => DecibelConversion.ToDecibels(measurement.Level)).ToArray();
+            var measurements = set.Channels.Select(channel => set.FirstOrDefault(measurement => measurement.OutputChannel.Equals(channel) && measurement.Position.Equals(micPosition))).Where(measurement => measurement != null).ToArray();
+            var measuredLevels = measurements.Select(measurement => ArrayMath.ToDecibels(measurement.Level)).ToArray();
 
             float[] levels = null;
 
@@ -92,7 +92,7 @@ namespace Calibration
                 // adjustments and measuredLevels are indexed by the same position as measurements,
                 // so all three arrays must keep the same order.
                 var llist =
-                    measurements.Select(measurement => DecibelConversion.ToDecibels(measurement.InputSensitivity.Value) + referenceOffset)
+                    measurements.Select(measurement => ArrayMath.ToDecibels(measurement.InputSensitivity.Value) + referenceOffset)
                         .Select((value, n) => value + adjustments[n]);
                 levels = llist.Select((value, n) => value - measuredLevels[n])
                               .ToArray();
@@ -111,18 +111,18 @@ namespace Calibration
 
             var calculations = new Dictionary<Channel, float>();
             for (int i = 0; i < measurements.Count(); ++i)
-                calculations.Add(measurements[i].Channel, levels[i]);
+                calculations.Add(measurements[i].OutputChannel, levels[i]);
             return calculations;
         }
 
         static float MicrophoneAdjustment(AcousticMeasurement measurement)
         {
             float gain;
-            if (measurement.MicrophoneCalibration != null)
-                gain = new ResponseCurve((ISignal<float>)measurement.MicrophoneCalibration.Response).Interpolate(new[] { 1000f }, 0f)[0];
+            if (measurement.Microphone != null)
+                gain = new DftFilter(measurement.Microphone.ResponseCurve).Evaluate(new[] { 1000f }, 0f)[0];
             else
                 gain = 1;
-            return DecibelConversion.ToDecibels(gain);
+            return ArrayMath.ToDecibels(gain);
         }
 
         float[] Clipped(float[] trims, Range<float, DecibelUnit> range)
