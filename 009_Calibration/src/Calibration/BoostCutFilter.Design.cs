@@ -17,8 +17,9 @@ namespace Calibration
 
         /// <summary>
         /// Designs the correction of a cluster. The cluster's averaged magnitude response, divided by
-        /// the target curve (with the protection high-pass once one is set), is limited to the boost
-        /// and cut limits around the speaker's own cutoff, and linear prediction of that curve gives
+        /// the target curve (with the protection high-pass once one is set) and brought to 1 in the
+        /// speaker's band, is limited to the boost and cut limits around the speaker's own cutoff
+        /// (FilterConfig), and linear prediction of that curve gives
         /// the minimum-phase taps that undo it. The taps are scaled until the corrected response of
         /// the cluster has the level of the target, and the result is normalized to the level of the
         /// filter's own band.
@@ -36,9 +37,8 @@ namespace Calibration
             cutoffSource = new CutoffSource(lowFrequencySource, role == SpeakerRole.Subwoofer);
             targetResponse = new Lanteno.Internal.TargetCurveSet(cluster.Summary);
             cutoffHolder = new FallbackFrequencyFunction(null);
-            ICurveFilter wanted = new CompositeFunction(new object[] { targetResponse, cutoffHolder });
-            channelFilter = new ChannelFilter(cluster.Summary, wanted);
-            filterConfig = new Lanteno.Internal.ShelfFilterCurve(channelFilter, wanted, boostLimit, cutLimit, cutoffSource.Frequency);
+            channelFilter = new ChannelFilter(cluster.Summary, new BinaryBuffer(targetResponse.Curve, (ISignal<float>)new SampledFunction(cutoffHolder, cluster.Summary)));
+            filterConfig = new FilterConfig(new InverseScalarBuffer(channelFilter, role), boostLimit, cutLimit, cutoffSource.Frequency);
             lpcPredictor = new LpcBuffer(filterConfig, calculationLength);
             correctionCurve = new ScalarBuffer(lpcPredictor, 1f);
             channelTracker = new ChannelTracker(correctionCurve, cluster.Combined);

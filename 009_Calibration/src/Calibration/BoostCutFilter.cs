@@ -24,7 +24,7 @@ namespace Calibration
 
         private readonly CutoffSource cutoffSource;
 
-        private readonly Lanteno.Internal.ShelfFilterCurve filterConfig;
+        private readonly FilterConfig filterConfig;
 
         private readonly SwitchableBuffer<float> lowFrequencySource;
 

@@ -4,13 +4,13 @@ namespace Calibration
 {
     /// <summary>
     /// What the correction of a channel has to undo: the channel's magnitude response divided, bin
-    /// by bin, by the response wanted there (the target curve sampled on the same bins). Where the
-    /// wanted response is zero the bin is left at the response itself.
+    /// by bin, by the response wanted there (on the same bins). Where the wanted response is zero
+    /// the bin is left at the response itself.
     /// </summary>
     internal class ChannelFilter : BinaryBufferBase<float, float, float>, ISignal<float>, IBufferDescriptor, IChangeNotifier
     {
-        public ChannelFilter(ISignal<float> response, ICurveFilter wanted)
-            : base(response, new SampledFunction(wanted, response))
+        public ChannelFilter(ISignal<float> response, ISignal<float> wanted)
+            : base(response, wanted)
         {
         }
 

@@ -71,7 +71,7 @@ namespace Calibration
             // Takes at most one measurement per channel, in channel order, and drops channels not
             // measured at this position.
             var measurements = set.Channels.Select(channel => set.FirstOrDefault(measurement => measurement.OutputChannel.Equals(channel) && measurement.Position.Equals(micPosition))).Where(measurement => measurement != null).ToArray();
-            var measuredLevels = measurements.Select(measurement => ArrayMath.ToDecibels(measurement.Level)).ToArray();
+            var measuredLevels = measurements.Select(measurement => ArrayMath.ToDecibels(measurement.LevelOffset)).ToArray();
 
             float[] levels = null;
 
