@@ -1,0 +1,202 @@
+// Stand-in for the room and the loudspeakers behind the processor hardware (no hardware here).
+// It reads the room file that ships beside StandInProcessor.dll and computes what the processor's
+// microphone input records when a channel plays the engine's test sweep: the sweep passed through
+// the speaker's band, the room's resonances, the channel's level and the time of flight (plus the
+// processor's own latency). The sweep repeats, so the recording is the circular convolution that
+// 009's PositionMeasurement undoes by spectral division.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Numerics;
+using Lanteno.MultEQ4;
+
+namespace StandInProcessor
+{
+    /// <summary>
+    /// One processor channel of the room file: where the speaker stands, what it is, how far it
+    /// is from the first listening position, how loud it arrives and its band (second-order
+    /// corners).
+    /// </summary>
+    public sealed class RoomChannel
+    {
+        public ChannelLocation Location;
+        public VSpeakerType SpeakerType;
+        public double DistanceMeters;
+        public double LevelDb;
+        public double LowCornerHz;
+        public double HighCornerHz;
+    }
+
+    /// <summary>
+    /// The room file: channels in channel order, a distance offset per listening position and
+    /// the room's resonances.
+    /// </summary>
+    public sealed class SimulatedRoom
+    {
+        /// <summary>
+        /// Metres per second, the speed the engine converts with (0.3432 m per ms).
+        /// </summary>
+        public const double SpeedOfSound = 343.2;
+
+        public readonly List<RoomChannel> Channels = new List<RoomChannel>();
+        public readonly List<double> PositionOffsets = new List<double>();
+        private readonly List<double[]> modes = new List<double[]>();
+
+        public static SimulatedRoom Load(string path)
+        {
+            SimulatedRoom room = new SimulatedRoom();
+            foreach (string line in File.ReadAllLines(path))
+            {
+                string[] f = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length == 0 || f[0].StartsWith("#"))
+                    continue;
+                switch (f[0])
+                {
+                    case "channel":
+                        room.Channels.Add(new RoomChannel
+                        {
+                            Location = (ChannelLocation)Enum.Parse(typeof(ChannelLocation), f[1]),
+                            SpeakerType = (VSpeakerType)Enum.Parse(typeof(VSpeakerType), f[2]),
+                            DistanceMeters = Number(f[3]),
+                            LevelDb = Number(f[4]),
+                            LowCornerHz = Number(f[5]),
+                            HighCornerHz = Number(f[6])
+                        });
+                        break;
+                    case "position":
+                        room.PositionOffsets.Add(Number(f[1]));
+                        break;
+                    case "mode":
+                        room.modes.Add(new[] { Number(f[1]), Number(f[2]), Number(f[3]) });
+                        break;
+                    default:
+                        throw new FormatException("Unknown room file line: " + line);
+                }
+            }
+            return room;
+        }
+
+        private static double Number(string text)
+        {
+            return double.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Distance in metres from the channel's speaker to the given position.
+        /// </summary>
+        public double GetDistance(int channel, int position)
+        {
+            double offset = PositionOffsets.Count > 0 ? PositionOffsets[position % PositionOffsets.Count] : 0.0;
+            return Channels[channel].DistanceMeters + offset;
+        }
+
+        /// <summary>
+        /// The recording of one play of the engine's sweep (linear, 10 Hz to half the rate,
+        /// amplitude 1, as long as the response) on the channel, heard at the position.
+        /// </summary>
+        public float[] Record(int channel, int position, int length, int sampleRate, int systemDelay)
+        {
+            RoomChannel speaker = Channels[channel];
+            Complex[] spectrum = new Complex[length];
+            float[] sweep = CreateSweep(10.0, sampleRate / 2.0, length, sampleRate);
+            for (int n = 0; n < length; n++)
+                spectrum[n] = sweep[n];
+            Fft(spectrum, false);
+
+            double delay = systemDelay + GetDistance(channel, position) / SpeedOfSound * sampleRate;
+            double gain = Math.Pow(10.0, speaker.LevelDb / 20.0);
+            for (int k = 0; k <= length / 2; k++)
+            {
+                Complex s = new Complex(0.0, 2.0 * Math.PI * k * sampleRate / length);
+                Complex h = gain * Complex.Exp(new Complex(0.0, -2.0 * Math.PI * k * delay / length))
+                    * HighPass(s, speaker.LowCornerHz) * LowPass(s, speaker.HighCornerHz);
+                foreach (double[] mode in modes)
+                    h *= Peak(s, mode[0], mode[1], mode[2]);
+                // The bins at 0 and half the rate of a real signal are real.
+                if (k == 0 || k == length / 2)
+                    h = h.Real;
+                spectrum[k] *= h;
+                if (k != 0 && k != length / 2)
+                    spectrum[length - k] = Complex.Conjugate(spectrum[k]);
+            }
+
+            Fft(spectrum, true);
+            float[] recording = new float[length];
+            for (int n = 0; n < length; n++)
+                recording[n] = (float)(spectrum[n].Real / length);
+            return recording;
+        }
+
+        /// <summary>
+        /// Linear sweep: phase(t) = 2π·f0·t + π·k·t², k = (f1 − f0)/duration, duration = (length − 1)/rate.
+        /// </summary>
+        private static float[] CreateSweep(double startFrequency, double endFrequency, int length, double samplingRate)
+        {
+            double duration = (length - 1) / samplingRate;
+            double sweepRate = (endFrequency - startFrequency) / duration;
+            float[] signal = new float[length];
+            for (int n = 0; n < length; n++)
+            {
+                double t = n / samplingRate;
+                signal[n] = (float)Math.Sin(2.0 * Math.PI * startFrequency * t + Math.PI * sweepRate * t * t);
+            }
+            return signal;
+        }
+
+        private static Complex HighPass(Complex s, double cornerHz)
+        {
+            double w = 2.0 * Math.PI * cornerHz;
+            return s * s / (s * s + Math.Sqrt(2.0) * w * s + w * w);
+        }
+
+        private static Complex LowPass(Complex s, double cornerHz)
+        {
+            double w = 2.0 * Math.PI * cornerHz;
+            return w * w / (s * s + Math.Sqrt(2.0) * w * s + w * w);
+        }
+
+        private static Complex Peak(Complex s, double frequency, double gainDb, double q)
+        {
+            double w = 2.0 * Math.PI * frequency;
+            double a = Math.Pow(10.0, gainDb / 40.0);
+            return (s * s + s * (a / q) * w + w * w) / (s * s + s * w / (a * q) + w * w);
+        }
+
+        /// <summary>
+        /// In-place radix-2 FFT; the length must be a power of two. The inverse is not scaled.
+        /// </summary>
+        private static void Fft(Complex[] a, bool inverse)
+        {
+            int n = a.Length;
+            for (int i = 1, j = 0; i < n; i++)
+            {
+                int bit = n >> 1;
+                for (; (j & bit) != 0; bit >>= 1)
+                    j ^= bit;
+                j ^= bit;
+                if (i < j)
+                {
+                    Complex t = a[i];
+                    a[i] = a[j];
+                    a[j] = t;
+                }
+            }
+            for (int len = 2; len <= n; len <<= 1)
+            {
+                double angle = 2.0 * Math.PI / len * (inverse ? 1 : -1);
+                for (int i = 0; i < n; i += len)
+                {
+                    for (int k = 0; k < len / 2; k++)
+                    {
+                        Complex w = Complex.FromPolarCoordinates(1.0, angle * k);
+                        Complex u = a[i + k];
+                        Complex v = a[i + k + len / 2] * w;
+                        a[i + k] = u + v;
+                        a[i + k + len / 2] = u - v;
+                    }
+                }
+            }
+        }
+    }
+}
