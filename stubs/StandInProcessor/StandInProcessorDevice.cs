@@ -196,17 +196,17 @@ namespace StandInProcessor
             int[] sampleRates = { SampleRate };
             int[][] taps = { new[] { 1024 } };
             ChannelInfo[] infos = room.Channels.Select(channel => new ChannelInfo(
-                true,                                           // Level0Switchable
-                false,                                          // Level1Switchable
-                true,                                           // isActiveSpeaker
-                null,                                           // supportedZones: every zone
-                null,                                           // sampleRates: the device's
-                null,                                           // supportedTaps: the device's
-                null,                                           // ALFCSampleRates
-                null,                                           // ALFCSupportedTaps
-                null,                                           // not used
+                true,                   // level0Switchable
+                false,                  // level1Switchable
+                true,                   // isActiveSpeaker
+                null,                   // bassManagementFrequencies: the device's
+                null,                   // sampleRates: the device's
+                null,                   // supportedTaps: the device's
+                null,                   // ALFCSampleRates
+                null,                   // ALFCSupportedTaps
+                null,                   // supportedZones: every zone
                 new[] { channel.Location },
-                0)).ToArray();
+                0)).ToArray();          // defaultLocationIndex
             return new DeviceCapabilities(infos.Length,
                 new[] { 40, 60, 80, 90, 100, 110, 120, 150, 200, 250 },
                 sampleRates, taps, null, null,
