@@ -73,14 +73,16 @@ IPPAPI(IppStatus) ippsCeil_32f(const Ipp32f* pSrc, Ipp32f* pDst, int len)
 }
 
 /* Splits each value into its integer part (pDst1) and fractional part (pDst2), both with the
- * value's sign. */
+ * value's sign. The fractional part is stored last, so when pDst1 and pDst2 are the same array (as
+ * 005's sweep generator passes them) it keeps the fractional parts. */
 IPPAPI(IppStatus) ippsModf_64f(const Ipp64f* pSrc, Ipp64f* pDst1, Ipp64f* pDst2, int len)
 {
     IPP_CHECK_PTR(pSrc); IPP_CHECK_PTR(pDst1); IPP_CHECK_PTR(pDst2); IPP_CHECK_LEN(len);
     for (int i = 0; i < len; i++) {
         double ip;
-        pDst2[i] = modf(pSrc[i], &ip);
+        const double fp = modf(pSrc[i], &ip);
         pDst1[i] = ip;
+        pDst2[i] = fp;
     }
     return ippStsNoErr;
 }
