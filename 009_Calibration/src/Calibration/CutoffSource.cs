@@ -9,7 +9,8 @@ namespace Calibration
     /// response and followed as that response changes. The level of the speaker's own band (40-80 Hz
     /// for a subwoofer, 200-2000 Hz for other speakers) is the reference; the cutoff is the first
     /// frequency below that band where the response, averaged over a third of an octave, falls 3 dB
-    /// under the reference; the order is the slope of the octave below the cutoff in 6 dB steps
+    /// under the reference and is still under it half an octave lower (so a dip is not taken for
+    /// the roll-off); the order is the slope of the octave below the cutoff in 6 dB steps
     /// (1 to 4).
     /// </summary>
     internal class CutoffSource : ConfigurableIir, IWeakEventListener
@@ -45,7 +46,8 @@ namespace Calibration
             float frequency = lowest;
             for (float f = bandLow; f >= lowest; f /= 1.0293022f)
             {
-                if (GetLevel(magnitudes, binWidth, f / 1.122462f, f * 1.122462f) < reference - 3f)
+                if (GetLevel(magnitudes, binWidth, f / 1.122462f, f * 1.122462f) < reference - 3f
+                    && GetLevel(magnitudes, binWidth, f / 1.587401f, f / 1.259921f) < reference - 3f)
                 {
                     frequency = f;
                     break;
