@@ -36,7 +36,9 @@ namespace Lanteno.Tests
 
             Win32Error result = controller.Initialize(device, serial => "a licence text");
 
-            Assert.Equal(Win32Error.e_LANTENO_BAD_LICENSE, result);
+            // The refusal is reported as the system-time error: the hidden text that failure
+            // messages are compared with is blank, so every message starts with it.
+            Assert.Equal(Win32Error.e_LANTENO_SYSTEM_TIME, result);
             Assert.False(controller.IsLicensed);
             Assert.False(device.InCalibrationMode);
         }
@@ -102,6 +104,59 @@ namespace Lanteno.Tests
             CalibrationController controller = Start(Unlicensed());
 
             Assert.Equal(4, controller.GetTargetCurveNames().Length);
+        }
+
+        [Fact]
+        public void ApplyCutoffs_SendsTheChosenCrossoversOfTheSpeakers()
+        {
+            StandInProcessorDevice device = Unlicensed();
+            CalibrationController controller = Start(device);
+            controller.RunSpeakerDetection();
+
+            controller.BuildCutoffs();
+            int[] chosen = controller.ActiveChannels
+                .Select(channel => controller.CutoffTable[channel] == null ? 0 : (int)controller.CutoffTable[channel][0].Frequency)
+                .ToArray();
+            controller.ApplyCutoffs(chosen);
+
+            // The subwoofer (channel 5) gets no table and keeps its crossover (NaN).
+            Assert.Null(controller.CutoffTable[5]);
+            Assert.Equal(chosen.Take(5).Select(frequency => (float)frequency), device.Crossovers.Take(5));
+            Assert.True(float.IsNaN(device.Crossovers[5]));
+        }
+
+        [Fact]
+        public void TransferFilters_SendsADesignedFilterForEveryChannel()
+        {
+            StandInProcessorDevice device = Unlicensed();
+            CalibrationController controller = Start(device);
+            controller.RunSpeakerDetection();
+            controller.ApplyTargetCurves(new FilterOptions[0], null, null, 0, null);
+
+            controller.TransferFilters();
+
+            Assert.Equal(controller.ActiveChannels, device.TransferredFilters.Select(filter => filter.Key));
+            Assert.All(device.TransferredFilters, filter =>
+            {
+                Assert.Equal(1024, filter.Value.taps.Length);
+                Assert.True(filter.Value.taps.Count(tap => tap != 0f) > 1);
+            });
+            Assert.False(device.InCalibrationMode);
+        }
+
+        [Fact]
+        public void CommitCalibration_CommitsTheFiltersOfADeviceWithoutLicensing()
+        {
+            StandInProcessorDevice device = Unlicensed();
+            CalibrationController controller = Start(device);
+            controller.RunSpeakerDetection();
+            controller.ApplyTargetCurves(new FilterOptions[0], null, null, 0, null);
+            MessageBoxHelper.SetHandler((owner, text, caption, buttons, icon, defaultResult, error) => System.Windows.MessageBoxResult.OK);
+
+            controller.CommitCalibration();
+
+            Assert.Equal(device.GetDeviceCapabilities().numChannels, device.CommittedFilters.Length);
+            Assert.True(device.CalibrationSaved);
         }
 
         [Fact]

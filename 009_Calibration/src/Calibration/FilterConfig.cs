@@ -8,7 +8,8 @@ namespace Calibration
     /// the wanted response, normalized to 1 in the speaker's band); the correction (its inverse) is
     /// kept between the cut limit and the boost limit, and the boost allowed falls from the boost
     /// limit at 2.83 times the cutoff to none (0 dB) at half the cutoff and below, evenly in dB over
-    /// log frequency, so that what the speaker cannot play is not boosted. Limits are linear gains.
+    /// log frequency, so that what the speaker cannot play is not boosted. Limits are in dB (the cut
+    /// limit negative), as the device gives them.
     /// </summary>
     internal class FilterConfig : CachedBufferBase<float, float>, ISignal<float>, IBufferDescriptor, IChangeNotifier
     {
@@ -56,14 +57,13 @@ namespace Calibration
             float binWidth = ArrayMath.GetBinSpacing(values.Length, source.SamplingRate);
             float start = cutoffFrequency / 2f;
             float end = cutoffFrequency * 2.828427f;
-            float boostDecibels = ArrayMath.ToDecibels(boostLimit);
             for (int i = 0; i < values.Length; i++)
             {
                 float frequency = i * binWidth;
                 float boost;
                 if (frequency <= start)
                 {
-                    boost = 1f;
+                    boost = 0f;
                 }
                 else if (frequency >= end)
                 {
@@ -71,9 +71,9 @@ namespace Calibration
                 }
                 else
                 {
-                    boost = ArrayMath.DecibelsToLinear(boostDecibels * (float)(Math.Log(frequency / start) / Math.Log(end / start)));
+                    boost = boostLimit * (float)(Math.Log(frequency / start) / Math.Log(end / start));
                 }
-                values[i] = Math.Min(Math.Max(values[i], 1f / boost), 1f / cutLimit);
+                values[i] = Math.Min(Math.Max(values[i], ArrayMath.DecibelsToLinear(-boost)), ArrayMath.DecibelsToLinear(-cutLimit));
             }
             return values;
         }

@@ -5,7 +5,8 @@ namespace Calibration
     /// <summary>
     /// A licence for one device serial, valid from IssueDate until ExpiryDate. The key that signs
     /// licence texts is not part of this tree, so no text can be verified: Parse refuses every text,
-    /// and CalibrationController.CheckLicense turns that into e_LANTENO_BAD_LICENSE.
+    /// and CalibrationController.CheckLicense turns that into a licence error (e_LANTENO_BAD_LICENSE,
+    /// or e_LANTENO_SYSTEM_TIME while the hidden texts read blank).
     /// </summary>
     internal sealed class LicenseInfo
     {
