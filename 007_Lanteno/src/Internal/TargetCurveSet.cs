@@ -2,7 +2,7 @@ using Lanteno.Core;
 using AudioProcessing;
 namespace Lanteno.Internal
 {
-	public class TargetCurveSet : TargetCurveBase
+	public partial class TargetCurveSet : TargetCurveBase
 	{
 		/// <summary>
 		/// Points from this curve take precedence over all other points.
