@@ -29,7 +29,7 @@ namespace Lanteno.Tests
             return values.Select(v => v / mean).ToArray();
         }
 
-        [Fact(Skip = "Needs the native IPP stand-in (stubs/ipp), not built yet")]
+        [Fact]
         public void ClusterOfOneChannelAveragesItsNormalizedResponses()
         {
             if (ChannelManager.CurrentInstance == null)

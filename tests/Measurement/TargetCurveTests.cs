@@ -13,7 +13,7 @@ namespace Lanteno.Tests
             return (float)(20 * Math.Log10(curve.Evaluate(new[] { frequency }, 48000f)[0]));
         }
 
-        [Fact(Skip = "Needs the native IPP stand-in (stubs/ipp), not built yet")]
+        [Fact]
         public void PresetsAreFlatInTheBassAndRollOffInOrder()
         {
             BaseTargetCurve curve = new BaseTargetCurve();
@@ -34,7 +34,7 @@ namespace Lanteno.Tests
             Assert.InRange(at10k[2], -7.3f, -7.0f);
         }
 
-        [Fact(Skip = "Needs the native IPP stand-in (stubs/ipp), not built yet")]
+        [Fact]
         public void ElevationCurvePeaksNearSevenAndDipsNearElevenKilohertz()
         {
             ISignal<float> grid = new SignalBuffer(1f, 4097, 48000f, BufferKind.Static, true, true);
