@@ -34,4 +34,30 @@ namespace Lanteno.Internal
     public abstract class TargetCurveBase : NotifyPropertyChangedBase
     {
     }
+
+    /// <summary>
+    /// A curve made from a source curve: rebuilt when the source changes, or when the modifier
+    /// itself calls OnLimitsChanged.
+    /// </summary>
+    public abstract class CurveModifierBase : CachedBufferBase<float, float>, ISignal<float>, IBufferDescriptor, IChangeNotifier
+    {
+        protected CurveModifierBase(ISignal<float> source)
+            : base(source)
+        {
+        }
+
+        /// <summary>
+        /// Never constant, even on a constant source: the modifier's own limits can change.
+        /// </summary>
+        public override bool IsConstant
+        {
+            get { return false; }
+        }
+
+        protected void OnLimitsChanged(object sender, System.EventArgs e)
+        {
+            ClearCache();
+            RaiseBufferChanged();
+        }
+    }
 }
