@@ -57,7 +57,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-                          /*location*/	new ChannelLocation[] { ChannelLocation.FRONT_LEFT, ChannelLocation.FRONT_RIGHT, ChannelLocation.FRONT_CENTER, ChannelLocation.NONE },
+                          /*location*/	new ChannelLocation[] { ChannelLocation.LEFT_FRONT, ChannelLocation.RIGHT_FRONT, ChannelLocation.CENTER_FRONT, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_RIGHT = 1
@@ -70,7 +70,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-                          /*location*/	new ChannelLocation[] { ChannelLocation.FRONT_CENTER, ChannelLocation.FRONT_RIGHT, ChannelLocation.FRONT_LEFT, ChannelLocation.NONE },
+                          /*location*/	new ChannelLocation[] { ChannelLocation.CENTER_FRONT, ChannelLocation.RIGHT_FRONT, ChannelLocation.LEFT_FRONT, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_CENTER = 2
@@ -83,7 +83,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-                          /*location*/	new ChannelLocation[] { ChannelLocation.FRONT_RIGHT, ChannelLocation.FRONT_LEFT, ChannelLocation.FRONT_CENTER, ChannelLocation.NONE },
+                          /*location*/	new ChannelLocation[] { ChannelLocation.RIGHT_FRONT, ChannelLocation.LEFT_FRONT, ChannelLocation.CENTER_FRONT, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_LFE = 3
@@ -96,7 +96,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-								new ChannelLocation[] { ChannelLocation.SURROUND_BACK_RIGHT, ChannelLocation.NONE },
+								new ChannelLocation[] { ChannelLocation.RIGHT_BACK, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_SURROUND_LEFT = 4
@@ -109,7 +109,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-								new ChannelLocation[] { ChannelLocation.SURROUND_RIGHT, ChannelLocation.NONE },
+								new ChannelLocation[] { ChannelLocation.RIGHT_SURROUND, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_SURROUND_RIGHT = 5
@@ -122,7 +122,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-								new ChannelLocation[] { ChannelLocation.SURROUND_LEFT, ChannelLocation.NONE },
+								new ChannelLocation[] { ChannelLocation.LEFT_SURROUND, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_SURROUND_BACK_LEFT = 6
@@ -135,7 +135,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-                          /*location*/	new ChannelLocation[] { ChannelLocation.SURROUND_BACK_LEFT, ChannelLocation.NONE },
+                          /*location*/	new ChannelLocation[] { ChannelLocation.LEFT_BACK, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 
 				new ChannelInfo(//CHANNEL_SURROUND_BACK_RIGHT = 7
@@ -148,7 +148,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-								new ChannelLocation[] { ChannelLocation.SUBWOOFER_2, ChannelLocation.SUBWOOFER_FRONT, ChannelLocation.SUBWOOFER_LEFT, ChannelLocation.SUBWOOFER_1, ChannelLocation.NONE },
+								new ChannelLocation[] { ChannelLocation.SUBWOOFER | ChannelLocation.SPEAKER_B, ChannelLocation.FRONT_SUBWOOFER, ChannelLocation.LEFT_SUBWOOFER, ChannelLocation.SUBWOOFER | ChannelLocation.SPEAKER_A, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 			});
 	

@@ -211,25 +211,25 @@ namespace PHASE.DP4000.MultEQPro
                     MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
                     // Polarity 0 means success. Any other polarity gives the reversed-polarity
                     // code -2147220980.
-                    mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)-2147220980);
+                    mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)(-2147220980));
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
                 {
-                    mresult = unchecked((Win32Error)-2147220989);
+                    mresult = unchecked((Win32Error)(-2147220989));
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.Noise2HI)
                 {
-                    mresult = unchecked((Win32Error)-2147220991);
+                    mresult = unchecked((Win32Error)(-2147220991));
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.SpeakerNotConnected)
                 {
-                    mresult = unchecked((Win32Error)-2147220986);
+                    mresult = unchecked((Win32Error)(-2147220986));
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.SpeakerConnectedNoise2HI)
                 {
                     // In detection, a connected speaker with too much noise gets the same code as
                     // Noise2HI. Calibration gives it a different code.
-                    mresult = unchecked((Win32Error)-2147220991);
+                    mresult = unchecked((Win32Error)(-2147220991));
                 }
 
                 // Cancellation is checked only after detection has finished. The position is
@@ -243,7 +243,7 @@ namespace PHASE.DP4000.MultEQPro
                     {
                         _positionNumber--;
                     }
-                    return unchecked((Win32Error)-2147220984);
+                    return unchecked((Win32Error)(-2147220984));
                 }
 
                 // With an inverted microphone, the polarity verdict is flipped: 0 and -2147220980
@@ -256,7 +256,7 @@ namespace PHASE.DP4000.MultEQPro
                     }
                     else if (mresult == (Win32Error)0)
                     {
-                        mresult = unchecked((Win32Error)-2147220980);
+                        mresult = unchecked((Win32Error)(-2147220980));
                     }
                 }
 
@@ -276,13 +276,13 @@ namespace PHASE.DP4000.MultEQPro
                     // 2.2.9.1 Detection Results
                     if (detecResult == MEQ_SpeakerDetectionResult.SatelliteDetected)
                     {
-                        speakerType = VSpeakerType.satellite;
+                        speakerType = VSpeakerType.SPEAKER_SMALL;
                     }
                     else if (detecResult == MEQ_SpeakerDetectionResult.SubwoofeDetected)
                     {
-                        speakerType = VSpeakerType.woofer;
+                        speakerType = VSpeakerType.SUBWOOFER;
                     }
-                    else if (detecResult == MEQ_SpeakerDetectionResult.NoSpeakerDetected)
+                    else if (detecResult == MEQ_SpeakerDetectionResult.NotDetected)
                     {
                         speakerType = 0;
                     }
@@ -293,7 +293,7 @@ namespace PHASE.DP4000.MultEQPro
             catch
             {
                 // Any exception during detection is returned as this code instead of being thrown.
-                return unchecked((Win32Error)-2147220979);
+                return unchecked((Win32Error)(-2147220979));
             }
         }
 
@@ -314,25 +314,25 @@ namespace PHASE.DP4000.MultEQPro
             if (sc == MEQ_SpeakerConnectionStatus.SpeakerDetected)
             {
                 MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
-                mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)-2147220980);
+                mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)(-2147220980));
             }
             else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
             {
-                mresult = unchecked((Win32Error)-2147220989);
+                mresult = unchecked((Win32Error)(-2147220989));
             }
             else if (sc == MEQ_SpeakerConnectionStatus.Noise2HI)
             {
-                mresult = unchecked((Win32Error)-2147220991);
+                mresult = unchecked((Win32Error)(-2147220991));
             }
             else if (sc == MEQ_SpeakerConnectionStatus.SpeakerNotConnected)
             {
-                mresult = unchecked((Win32Error)-2147220986);
+                mresult = unchecked((Win32Error)(-2147220986));
             }
             else if (sc == MEQ_SpeakerConnectionStatus.SpeakerConnectedNoise2HI)
             {
                 // A connected speaker with too much noise gets a code of its own here. In
                 // detection it shares the Noise2HI code.
-                mresult = unchecked((Win32Error)-2147220982);
+                mresult = unchecked((Win32Error)(-2147220982));
             }
 
             // Cancellation is handled the same way as in detection: the position is stepped back
@@ -345,7 +345,7 @@ namespace PHASE.DP4000.MultEQPro
                 {
                     _positionNumber--;
                 }
-                return unchecked((Win32Error)-2147220984);
+                return unchecked((Win32Error)(-2147220984));
             }
 
             if (_lantenoMic.GetPolarityInverted() == true)
@@ -356,7 +356,7 @@ namespace PHASE.DP4000.MultEQPro
                 }
                 else if (mresult == (Win32Error)0)
                 {
-                    mresult = unchecked((Win32Error)-2147220980);
+                    mresult = unchecked((Win32Error)(-2147220980));
                 }
             }
 

@@ -61,6 +61,8 @@ namespace PHASE.DP4000.MultEQPro.PA
         }
     }
 
+// Left out of the build: PA/DSPContext.cs defines these enums once for the whole block set (see README).
+#if PA_FILE_ENUMS
     /// <summary>
     /// DEC gamma numbers of DECODE beta class.
     /// </summary>     
@@ -241,4 +243,5 @@ namespace PHASE.DP4000.MultEQPro.PA
         /// </summary>
         Pcm8 = 0x0A
     }
+#endif
 }

@@ -22,6 +22,8 @@ namespace PHASE.DP4000.MultEQPro.PA
         }
     }
 
+// Left out of the build: PA/DSPContext.cs defines these enums once for the whole block set (see README).
+#if PA_FILE_ENUMS
     /// <summary>
     /// IB gamma numbers of IB beta class.
     /// </summary>    
@@ -64,4 +66,5 @@ namespace PHASE.DP4000.MultEQPro.PA
         /// </summary>
         FS192 = 0x03        
     }
+#endif
 }

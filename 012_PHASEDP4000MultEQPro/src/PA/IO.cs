@@ -28,6 +28,8 @@ namespace PHASE.DP4000.MultEQPro.PA
         }
     }
 
+// Left out of the build: PA/DSPContext.cs defines this enum once for the whole block set (see README).
+#if PA_FILE_ENUMS
     /// <summary>
     /// IO Shortcut value of IO beta class.
     /// </summary>
@@ -123,4 +125,5 @@ namespace PHASE.DP4000.MultEQPro.PA
 
         OutAnalogStereo384 = 0xE3,      
     }
+#endif
 }
