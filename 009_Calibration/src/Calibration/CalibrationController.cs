@@ -1,4 +1,5 @@
 using Lanteno.MultEQ4;
+using AudioProcessing;
 using Lanteno.Security;
 using Lanteno.HardwareApi;
 using System;
@@ -13,6 +14,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using Lanteno.Microphone;
+using LantenoMic = Lanteno.Microphone.LantenoMic;
 using Lanteno.MeasurementCalculationPlugin;
 
 
@@ -455,7 +457,7 @@ namespace Calibration
         {
             // The stored name is matched as a file-name prefix. The first match wins, and null is
             // returned when none matches.
-            return MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName));
+            return MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName));
         }
 
         internal void SetRoomSize(int area, int height)
@@ -663,12 +665,18 @@ namespace Calibration
             }
 
             text.Append(StringTable.LookupString(6398));
+            // The file name comes from the hidden string table, which reads blank here: with no
+            // name there is no file to write, and the caller's result stands.
+            if (path.Length == 0)
+            {
+                return;
+            }
             StreamWriter writer = null;
 
             try
             {
                 Stream stream = new FileStream(path, FileMode.Create);
-                stream = StreamDecorator.CreateKeyedWriteStream(stream);
+                stream = SecureSerializer.CreateKeyedWriteStream(stream);
                 writer = new StreamWriter(stream);
                 writer.Write(text.ToString());
             }
@@ -850,7 +858,7 @@ namespace Calibration
             int measurementStatus = 0;
 
             ChannelMeasurements.AddMeasurement(values, channel, position, speakerType, 128, session.SampleRate,
-                MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.Equals(StringTable.LookupString(18626))),
+                MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.Equals(StringTable.LookupString(18626))),
                 device.GetCustomNoiseProfile(speakerType), session.AdcLineup, 0f, session.BypassCut, measurementStatus);
 
             // positionCount covers the highest position seen. Adding position 2 makes it at least
@@ -1372,7 +1380,7 @@ namespace Calibration
                         ChannelMeasurements.AddMeasurement(impulse,
                             channelsToMeasure[i], positionCount,
                             speakerType, session.SystemDelay, session.SampleRate,
-                            MicrophoneRegistry.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName)),
+                            MicrophoneStorage.MicrophoneLibrary.Microphones.FirstOrDefault(mic => mic.FileName.StartsWith(microphoneName)),
                             device.GetCustomNoiseProfile(speakerType),
                             session.AdcLineup,
                             session.LevelOffset, session.BypassCut,
@@ -1441,10 +1449,10 @@ namespace Calibration
                     pcut = cutoffTable[ActiveChannels[i]].FirstOrDefault(
                             candidate =>
                                 candidate.Frequency == newCrossovers[i]);
-                    ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new Lanteno.Dsp2.Cutoff(
+                    ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new ConfigurableIir(
                         pcut.BestFrequency,
                         (int)pcut.BestOrder,
-                        Lanteno.Dsp2.Cutoff.c7fa96514e6a48696a62a5c255fb2d0e0.Decay);
+                        ConfigurableIir.c7fa96514e6a48696a62a5c255fb2d0e0.Decay);
                 }
             }
         }
@@ -2120,7 +2128,7 @@ namespace Calibration
                                 taps[j] = 0;
                             }
 
-                            ComplexValue[] dftTaps = ArrayConverter.Fft(taps);
+                            ComplexValue[] dftTaps = RealSpectrumTransform.ComputeSpectrum(taps);
                             float[] tap_new = new float[nFFT / 2 + 1];
 
                             for (int j = 0; j < nFFT / 2 + 1; j++)
@@ -2594,7 +2602,7 @@ namespace Calibration
             int targetCurveIndex, float[] gains,
             int channel, int pointCount, float minFrequency, float maxFrequency)
         {
-            CutoffSetting computeOps = CreateTargetCurve(options,
+            ICurveFilter computeOps = CreateTargetCurve(options,
                 speakers, peqs, targetCurveIndex, gains,
                 channel);
             
@@ -2642,7 +2650,7 @@ namespace Calibration
             return null;
         }
 
-        private CutoffSetting CreateTargetCurve(FilterOptions[] options,
+        private ICurveFilter CreateTargetCurve(FilterOptions[] options,
             SpeakerSettings[] speakers,
             ChannelData[] peqs,
             int targetCurveIndex, float[] gains,
@@ -2660,7 +2668,7 @@ namespace Calibration
 
             // Parts are stacked in this order: base curve, modifiers, per-channel biquads, gains,
             // PEQ points, then the device's own curve. All are built at 48000 Hz.
-            List<CutoffSetting> parts = new List<CutoffSetting>();
+            List<ICurveFilter> parts = new List<ICurveFilter>();
             parts.Add(bt);
             parts.Add(new TargetCurveModifiers(ToModifierKinds(options), sampleRate));
             
@@ -2670,31 +2678,31 @@ namespace Calibration
                 // negative.
                 var biquads = speakers.Where(speaker => ((speaker.Index & (0x1 << channel)) != 0)
                     && speaker.SpeakerType >= 0).Select(speaker => new Lanteno.Dsp2.Biquad(speaker.SpeakerType,
-                    speaker.Distance, speaker.Level, DecibelConversion.FromDecibels(speaker.Gain), sampleRate)).Cast<CutoffSetting>();
+                    speaker.Distance, speaker.Level, DecibelConversion.FromDecibels(speaker.Gain), sampleRate)).Cast<ICurveFilter>();
                 parts.AddRange(biquads);
             }
 
             if (gains != null)
                 parts.Add(
-                    new FrequencyCurve(
-                        new SignalBuffer(gains, sampleRate)
+                    new ResponseCurve(
+                        new SampledSignal(gains, sampleRate)
                     ));
 
             if (peqs != null)
             {
                 var points = this.GetPeqPoints(peqs, channel);
                 if (points != null)
-                    parts.Add(new PointCurveWrapper(new Lanteno.Dsp2.PointCollection(points)));
+                    parts.Add(new ResponseCurve(new Lanteno.Dsp2.PointCollection(points)));
             }
 
             float[] customCurve = device.GetTargetCurve(targetCurveIndex, channel);
 
             if (customCurve != null)
             {
-                parts.Add(new FrequencyCurve(new SignalBuffer(customCurve, sampleRate)));
+                parts.Add(new ResponseCurve(new SampledSignal(customCurve, sampleRate)));
             }
 
-            return new ModifierCollection(parts.Cast<object>());
+            return new CompositeFunction(parts.Cast<object>());
         }
 
         internal void ApplyTargetCurves(FilterOptions[] options,
@@ -2749,8 +2757,8 @@ namespace Calibration
 
                     if (curve != null)
                     {
-                        filter.TargetCurve.CustomCurve = new CombinedSeries(
-                            new ArrayConverter(new SignalBuffer(curve, 48000f),
+                        filter.TargetCurve.CustomCurve = new ComplexToRealTransform(
+                            new RealSpectrumTransform(new SampledSignal(curve, 48000f),
                             16384));
                     }
                     else
@@ -3007,13 +3015,13 @@ namespace Calibration
             // The input matches only with the same channels in the same order at the same
             // locations.
             if (input.Channels != null &&
-                input.Locations != null &&
+                input.ChannelLocations != null &&
                 channels.Length == input.Channels.Length)
             {
                 for (int i = 0; i < channels.Length; i++)
                 {
                     if (channels[i] != input.Channels[i] ||
-                        input.Locations[i] != channelLocations[channels[i]])
+                        input.ChannelLocations[i] != channelLocations[channels[i]])
                     {
                         warnconf = false;
                         break;
@@ -3042,7 +3050,7 @@ namespace Calibration
                 bool notFound = true;
 
                 if (input.Channels != null &&
-                    input.Locations != null)
+                    input.ChannelLocations != null)
                 {
                     for (int i = 0; i < channels.Length; i++)
                     {
