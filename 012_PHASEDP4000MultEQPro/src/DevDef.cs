@@ -148,7 +148,7 @@ namespace PHASE.DP4000.MultEQPro
 								null,		// stepReferenceIndex
 								null,		// decayReferenceIndex
 								null,		// outputLength
-								new ChannelLocation[] { ChannelLocation.SUBWOOFER | ChannelLocation.SPEAKER_B, ChannelLocation.FRONT_SUBWOOFER, ChannelLocation.LEFT_SUBWOOFER, ChannelLocation.SUBWOOFER | ChannelLocation.SPEAKER_A, ChannelLocation.POSITION_UNUSED },
+								new ChannelLocation[] { ChannelLocation.SW2, ChannelLocation.FRONT_SUBWOOFER, ChannelLocation.LEFT_SUBWOOFER, ChannelLocation.SW1, ChannelLocation.POSITION_UNUSED },
 								0),			// diracDelayInSamples
 			});
 	
