@@ -229,7 +229,7 @@ namespace SydaTo
 		/// </summary>
 		public Win32Error CheckCrossoverConfiguration(System.Array[] allScores, System.Collections.ArrayList[] choices, int[] crossoverSelections, int channelChanged, ChannelLocation[] channelLocations, int[] crossoverFrequenciesReference, float[] cutoffs)
 		{
-			Win32Error retVal = MultEQDefine.S_OK;		// 戻り値
+			Win32Error retVal = Win32Error.s_OK;		// 戻り値
 
 			// The outer array is copied, and each row is then replaced by a new float array, so
 			// the caller's score arrays are never changed.
@@ -299,7 +299,7 @@ namespace SydaTo
 				// out of the allPreset test and out of the pair lookups that search locs.
 				if (cutoffs[i] == 0)
 				{
-					locs[i] = ChannelLocation.LOUDSPEAKER_LOCATION_NULL;
+					locs[i] = ChannelLocation.POSITION_UNUSED;
 				}
 				else
 				{
@@ -309,18 +309,18 @@ namespace SydaTo
 				ChannelLocation cl = locs[i];
 				switch(cl)
 				{
-					case ChannelLocation.LOUDSPEAKER_LOCATION_SIDE_L:
-					case ChannelLocation.LOUDSPEAKER_LOCATION_C:
-					case ChannelLocation.LOUDSPEAKER_LOCATION_SIDE_R:
-					case ChannelLocation.LOUDSPEAKER_LOCATION_SBL:	//ｻﾗｳﾝﾄﾞﾊﾞｯｸ左
-					case ChannelLocation.LOUDSPEAKER_LOCATION_HEIGHT_L:		//トップフロント左(Height1 Left)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_HEIGHT_R:		//トップフロント右(Height1 Right)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_REAR_SIDE_L:	//トップミドル左(Height22 Left)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_REAR_SIDE_R:	//トップミドル右(Height22 Right)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_BACK_L:		//トップリア左(Height3 Left)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_BACK_R:		//トップリア右(Height3 Right)
-					case ChannelLocation.LOUDSPEAKER_LOCATION_REAR_HEIGHT_L:	//リアハイト左
-					case ChannelLocation.LOUDSPEAKER_LOCATION_REAR_HEIGHT_R:	//リアハイト右
+					case ChannelLocation.LEFT_SURROUND:
+					case ChannelLocation.CENTER_FRONT:
+					case ChannelLocation.RIGHT_SURROUND:
+					case ChannelLocation.LEFT_BACK:	//ｻﾗｳﾝﾄﾞﾊﾞｯｸ左
+					case ChannelLocation.TFL:		//トップフロント左(Height1 Left)
+					case ChannelLocation.TFR:		//トップフロント右(Height1 Right)
+					case ChannelLocation.TML:	//トップミドル左(Height22 Left)
+					case ChannelLocation.TMR:	//トップミドル右(Height22 Right)
+					case ChannelLocation.TRL:		//トップリア左(Height3 Left)
+					case ChannelLocation.TRR:		//トップリア右(Height3 Right)
+					case ChannelLocation.RHL:	//リアハイト左
+					case ChannelLocation.RHR:	//リアハイト右
 						// A single present channel at any of these locations is enough to switch
 						// every channel to the score-ranked lists further down.
 						allPreset = true;
@@ -334,8 +334,8 @@ namespace SydaTo
 			int indexL, indexR;
 			// The front L/R pair is looked up in channelLocations, not locs, so it is paired even
 			// when its cutoff is zero. Every later pair uses locs.
-			indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_L, channelLocations);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_R, channelLocations);
+			indexL = GetChannelIndex(ChannelLocation.LEFT_FRONT, channelLocations);
+          	indexR = GetChannelIndex(ChannelLocation.RIGHT_FRONT, channelLocations);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	// When one side of a pair was the channel that changed, its selection is copied to
@@ -347,8 +347,8 @@ namespace SydaTo
 	          	if(channelChanged == indexR)
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
-           	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FDEL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FDER, locs);
+           	indexL = GetChannelIndex(ChannelLocation.FDEL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.FDER, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -358,8 +358,8 @@ namespace SydaTo
 	          	if(channelChanged == indexR)
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
-           	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SDEL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SDER, locs);
+           	indexL = GetChannelIndex(ChannelLocation.SDEL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.SDER, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -370,8 +370,8 @@ namespace SydaTo
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
 
-           	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FHL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FHR, locs);
+           	indexL = GetChannelIndex(ChannelLocation.FHL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.FHR, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -381,8 +381,8 @@ namespace SydaTo
 	          	if(channelChanged == indexR)
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
-           	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_BDEL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_BDER, locs);
+           	indexL = GetChannelIndex(ChannelLocation.SBDEL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.SBDER, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -392,8 +392,8 @@ namespace SydaTo
 	          	if(channelChanged == indexR)
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
-           	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FWL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FWR, locs);
+           	indexL = GetChannelIndex(ChannelLocation.FWL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.FWR, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -404,8 +404,8 @@ namespace SydaTo
 	     				crossoverSelections[indexL] = crossoverSelections[indexR];
 			}
 			
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.LEFT_SURROUND, locs);
+	       indexR = GetChannelIndex(ChannelLocation.RIGHT_SURROUND, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -416,8 +416,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TFL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TFR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.TFL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.TFR, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -428,8 +428,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TML, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TMR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.TML, locs);
+	       indexR = GetChannelIndex(ChannelLocation.TMR, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -440,8 +440,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TRL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_TRR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.TRL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.TRR, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -452,8 +452,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SHL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SHR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.SHL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.SHR, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -464,8 +464,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_RHL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_RHR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.RHL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.RHR, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
            	 SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -476,8 +476,8 @@ namespace SydaTo
 		 		 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FDL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FDR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.FDEL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.FDER, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -488,8 +488,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SDL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SDR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.SDEL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.SDER, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -500,8 +500,8 @@ namespace SydaTo
 				 crossoverSelections[indexL] = crossoverSelections[indexR];
 	       }
 
-	       indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_BDL, locs);
-	       indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_BDR, locs);
+	       indexL = GetChannelIndex(ChannelLocation.SBDEL, locs);
+	       indexR = GetChannelIndex(ChannelLocation.SBDER, locs);
 	       if(indexL != -1 && indexR != -1)
 	       {
 	          SetChannelPair(indexL, indexR, channelChanged, cpyTempScores, forceSmallTo12db, forceSmallTo20db, forceSmallTo20db2, cpyCutOffs);
@@ -533,8 +533,8 @@ namespace SydaTo
 
 				if (cutoffs[i] != 0)
 				{
-					if (locs[i] == ChannelLocation.LOUDSPEAKER_LOCATION_L
-						|| locs[i] == ChannelLocation.LOUDSPEAKER_LOCATION_R)
+					if (locs[i] == ChannelLocation.LEFT_FRONT
+						|| locs[i] == ChannelLocation.RIGHT_FRONT)
 					{
 						// Without any preset location, front L and R are fixed to the single -1
 						// entry.
@@ -732,14 +732,14 @@ namespace SydaTo
 				}
 			}
 			//--- 2013/10/24
-         	indexL = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FHL, locs);
-          	indexR = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FHR, locs);
+         	indexL = GetChannelIndex(ChannelLocation.FHL, locs);
+          	indexR = GetChannelIndex(ChannelLocation.FHR, locs);
           	if(indexL != -1 && indexR != -1)
 			{
 	           	// The choices of the front height pair depend on the FDEL and SDEL selections. It
 	           	// must run after the selections above are final, because it reads them.
-	           	int indexHeightF = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_FDEL, locs);
-	           	int indexHeightM = GetChannelIndex(ChannelLocation.LOUDSPEAKER_LOCATION_SDEL, locs);
+	           	int indexHeightF = GetChannelIndex(ChannelLocation.FDEL, locs);
+	           	int indexHeightM = GetChannelIndex(ChannelLocation.SDEL, locs);
 	           	if(indexHeightF != -1 && indexHeightM != -1)
 				{
 		           	if((int)choices[indexHeightF][crossoverSelections[indexHeightF]] == -1 

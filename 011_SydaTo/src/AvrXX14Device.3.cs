@@ -19,7 +19,7 @@ namespace SydaTo
             SpkResult res = new SpkResult(false, false, false);		// = 相関チェック判定用データ
             int i;
             
-            Win32Error win32Err = Win32Error.ERROR_SUCCESS;			// = 戻り値用
+            Win32Error win32Err = Win32Error.s_OK;			// = 戻り値用
 
             // 相関チェック用の情報セット
             // --------------------
@@ -185,9 +185,9 @@ namespace SydaTo
             }
 
             if (res.SatChanged) {
-                win32Err = Win32Error.ERROR_CHANGE_REQUIRED;
+                win32Err = Win32Error.s_FALSE;
             } else {
-                win32Err = Win32Error.ERROR_SUCCESS;
+                win32Err = Win32Error.s_OK;
             }
 
             #endregion
@@ -215,7 +215,7 @@ namespace SydaTo
             // Parameters are committed with false before any filter goes out, so a failure here
             // throws before the COM port is opened.
             eRes = CommitParameters(false);
-            if (eRes != eRESULT.NOERROR) {
+            if (eRes != eRESULT.OK) {
                 throw new TimeoutException("Communication timeout error.");
             }
 
@@ -527,7 +527,7 @@ namespace SydaTo
 
                                 sendBuf = AlphaCommandSet(sendData);
                                 eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
-                                if (eRes != eRESULT.NOERROR)
+                                if (eRes != eRESULT.OK)
                                 {
                                     // On cancel, the port is closed before measurement mode is
                                     // restored. Earlier chunks stay on the receiver, and flash is
@@ -536,7 +536,7 @@ namespace SydaTo
                                     {
                                         btrx.CloseComPort();
                                         eRes = RequestInitMeasure();
-                                        if (eRes != eRESULT.NOERROR) {
+                                        if (eRes != eRESULT.OK) {
                                             throw new TimeoutException("Communication timeout error.");
                                         }
                                         blInitMeasure = true;
@@ -600,11 +600,11 @@ namespace SydaTo
 
             sendBuf = AlphaCommandSet(sendData);
             eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
-            if (eRes != eRESULT.NOERROR) {
+            if (eRes != eRESULT.OK) {
                 if (eRes == eRESULT.CANCEL) {
                     btrx.CloseComPort();
                     eRes = RequestInitMeasure();
-                    if (eRes != eRESULT.NOERROR) {
+                    if (eRes != eRESULT.OK) {
                         throw new TimeoutException("Communication timeout error.");
                     }
                     blInitMeasure = true;
@@ -626,11 +626,11 @@ namespace SydaTo
 
             sendBuf = AlphaCommandSet(sendData);
             eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
-            if (eRes != eRESULT.NOERROR) {
+            if (eRes != eRESULT.OK) {
                 if (eRes == eRESULT.CANCEL) {
                     btrx.CloseComPort();
                     eRes = RequestInitMeasure();
-                    if (eRes != eRESULT.NOERROR) {
+                    if (eRes != eRESULT.OK) {
                         throw new TimeoutException("Communication timeout error.");
                     }
                     blInitMeasure = true;
@@ -663,11 +663,11 @@ namespace SydaTo
                     // checked.
                     eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
                     eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
-                    if (eRes != eRESULT.NOERROR) {
+                    if (eRes != eRESULT.OK) {
                         if (eRes == eRESULT.CANCEL) {
                             btrx.CloseComPort();
                             eRes = RequestInitMeasure();
-                            if (eRes != eRESULT.NOERROR) {
+                            if (eRes != eRESULT.OK) {
                                 throw new TimeoutException("Communication timeout error.");
                             }
                             blInitMeasure = true;
@@ -716,11 +716,11 @@ namespace SydaTo
             sw = 0;
             do {
                 eRes = btrx.AlphaTxRx(ComNum, BPSSPEED115200, sendBuf, AvrXX14Device.SENDTO2000MS, 1, m_statusService,0);
-                if (eRes != eRESULT.NOERROR) {
+                if (eRes != eRESULT.OK) {
                     if (eRes == eRESULT.CANCEL) {
                         btrx.CloseComPort();
                         eRes = RequestInitMeasure();
-                        if (eRes != eRESULT.NOERROR) {
+                        if (eRes != eRESULT.OK) {
                             throw new TimeoutException("Communication timeout error.");
                         }
                         blInitMeasure = true;
@@ -801,42 +801,42 @@ namespace SydaTo
             if (saveResults == true) {
 
                 eRes = StoreSPInfo();
-                if (eRes != eRESULT.NOERROR)
+                if (eRes != eRESULT.OK)
                 {
                     ct.OutputException(eRes);
                     return;
                 }
 
                 eRes = StoreEQDisplay(41);
-                if (eRes != eRESULT.NOERROR)
+                if (eRes != eRESULT.OK)
                 {
                     ct.OutputException(eRes);
                     return;
                 }
 
                 eRes = StoreEQDisplay(42);
-                if (eRes != eRESULT.NOERROR)
+                if (eRes != eRESULT.OK)
                 {
                     ct.OutputException(eRes);
                     return;
                 }
 
                 eRes = CommitParameters(true);
-                if (eRes != eRESULT.NOERROR)
+                if (eRes != eRESULT.OK)
                 {
                     ct.OutputException(eRes);
                     return;
                 }
 
                 eRes = MultEQVersionSend();
-                if (eRes != eRESULT.NOERROR)
+                if (eRes != eRESULT.OK)
                 {
                     ct.OutputException(eRes);
                     return;
                 }
 
                 eRes = ICLVersionSend();
-                if (eRes != eRESULT.NOERROR) 
+                if (eRes != eRESULT.OK) 
                 {
                     ct.OutputException(eRes);
                     return;
@@ -846,7 +846,7 @@ namespace SydaTo
             // The disconnect is attempted even without saving. A failure is reported as
             // DISCONNECT_ERROR, but the flags below are still cleared.
             eRes = RequestDisconnect();
-            if (eRes != eRESULT.NOERROR)
+            if (eRes != eRESULT.OK)
             {
                 ct.OutputException(eRESULT.DISCONNECT_ERROR);
             }
@@ -970,7 +970,7 @@ namespace SydaTo
             }
             else if (name.Equals("Mrate3 Configuration Choice"))
             {
-                if (mdl.rXT32Support == true) return Mrate3ConfigChoice.MRATE3_HIGH188k; else return Mrate3ConfigChoice.MRATE3_NOHIGH;
+                if (mdl.rXT32Support == true) return Mrate3ConfigChoice.Mrate3MultEQEXT32; else return Mrate3ConfigChoice.Mrate3HomeTheaterEXT;
             }
             else if (name.Equals("Not support load measurement"))
             {
@@ -1089,19 +1089,16 @@ namespace SydaTo
             DelayUnit unit = timeUnit;
             switch (unit)
             {
-                case DelayUnit.Foot:
+                case DelayUnit.FEET:
                     return 0.1f;
 
-                case DelayUnit.Meter:
+                case DelayUnit.METERS:
                     return 1f;
 
-                case DelayUnit.Inch:
-                    return 0.1f;
-
-                case DelayUnit.Centimeter:
+                case DelayUnit.CENTIMETERS:
                     return 0.01f;
 
-                case DelayUnit.Milisecond:
+                case DelayUnit.MILLISECONDS:
                     return 1f;
             }
             return 0.1f;
@@ -1110,7 +1107,7 @@ namespace SydaTo
         public DelayUnit GetDelayUnits()
         {
             // Delays are always reported in centimetres, whose resolution above is 0.01.
-            return DelayUnit.Centimeter;
+            return DelayUnit.CENTIMETERS;
         }
     }
 }

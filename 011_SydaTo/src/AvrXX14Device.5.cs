@@ -22,8 +22,8 @@ namespace SydaTo
 
                 // These two screens share a null result. This means "no guidance text", not an
                 // error.
-                case MultEQProScreen.SPK_TBL_AMP:
-                case MultEQProScreen.MESSAGE_DIALOG:
+                case MultEQProScreen.AmplifierGainMatching:
+                case MultEQProScreen.Unknown:
                     return null;
 
                // All the shared RTF headers follow the same layout. "\fs16" is in half-points, so
@@ -31,7 +31,7 @@ namespace SydaTo
                // bullet hangs by 0.25 inch with a tab stop at the same place. "\'b7" printed in
                // font f0 (Symbol) is the bullet glyph, and "\f1" switches back to Arial for the
                // sentence.
-               case MultEQProScreen.SPEAKER_CONFIG:
+               case MultEQProScreen.ZoneConfiguration:
                     // This is a regular (non-verbatim) literal, so every RTF backslash has to be
                     // doubled. Text pasted from a verbatim @"" segment must have its backslashes
                     // doubled here, and the reverse applies when moving text into a verbatim
@@ -41,11 +41,11 @@ namespace SydaTo
 
                 // The wording on this screen does not mention amp assignment. It is kept as
                 // written because the caller shows whatever string this case returns.
-                case MultEQProScreen.AMP_ASSIGN:
+                case MultEQProScreen.RoomDimensions:
                     return "{\\rtf1\\ansi\\ansicpg932\\deff0\\deflang1033\\deflangfe1041{\\fonttbl{\\f0\\froman\\fprq2\\fcharset2 Symbol;}{\\f1\\fswiss\\fprq2\\fcharset0 Arial;}{\\f2\\froman\\fprq1\\fcharset128 \\'82\\'6c\\'82\\'72 \\'82\\'6f\\'83\\'53\\'83\\'56\\'83\\'62\\'83\\'4e;}}{\\colortbl ;\\red0\\green0\\blue0;}\\viewkind4\\uc1\\pard\\fi-360\\li360\\tx360\\cf0\\f0\\fs16\\'b7\\tab\\f1 Enter the dimensions of your customer\\rquote s room.\\par\\f0\\'b7\\tab\\f1 Your customer\\rquote s room information can be saved to your account on the Lanteno Installer Web Site. Visit \\ul installer.lanteno.com\\ulnone  or see the \\ldblquote Installation Manual\\rdblquote  for more details.\\par" +
                     "\\f0\\'b7\\tab\\f1 Enter the dimensions of your customer\\rquote s room.\\par\\par}";
 
-                case MultEQProScreen.ROOM_DIM:
+                case MultEQProScreen.EquipmentInfo:
                     return "{\\rtf1\\ansi\\ansicpg932\\deff0\\deflang1033\\deflangfe1041{\\fonttbl{\\f0\\froman\\fprq2\\fcharset2 Symbol;}{\\f1\\fswiss\\fprq2\\fcharset0 Arial;}{\\f2\\froman\\fprq1\\fcharset128 \\'82\\'6c\\'82\\'72 \\'82\\'6f\\'83\\'53\\'83\\'56\\'83\\'62\\'83\\'4e;}}{\\colortbl ;\\red0\\green0\\blue0;}\\viewkind4\\uc1\\pard\\fi-360\\li360\\tx360\\cf0\\f0\\fs16\\'b7\\tab\\f1 Enter information about your customer's equipment.\\par" +
                     "\\f0\\'b7\\tab\\f1 Your customer\\rquote s equipment information can be saved to your account on the Lanteno Installer Web Site. Visit \\ul installer.lanteno.com\\ulnone  or see the \\ldblquote Installation Manual\\rdblquote  for more details.\\par" +
                             "\\f0\\'b7\\tab\\f1 Equipment information doesn't influence the calculation results.\\par\\par}";
@@ -54,7 +54,7 @@ namespace SydaTo
                 // Only the connector wording differs across this block. The three listed models
                 // get "rear panel" and every other model gets "front panel". Apart from that, the
                 // bullets are identical.
-                case MultEQProScreen.SPK_TBL_TFL:
+                case MultEQProScreen.InputConfiguration:
 
                     {
                         // The model match is an exact, case-sensitive string comparison. A short
@@ -103,7 +103,7 @@ namespace SydaTo
                 // The header here declares code page 1252 and omits "\deflangfe1041", while the
                 // other screens declare code page 932. The rest of the layout matches. It adds an
                 // unindented "Before beginning measurements..." line before the bullets.
-                case MultEQProScreen.SPEAKER_CALIB:
+                case MultEQProScreen.Measurement:
 
                     {
                         // As on the earlier screen, only "rear panel" versus "front panel" differs
@@ -176,7 +176,7 @@ namespace SydaTo
 
                 // This text does not vary by model or LFC support. It is one regular literal, so
                 // all backslashes are doubled.
-                case MultEQProScreen.SPEAKER_XOVER:
+                case MultEQProScreen.DetectionResults:
 
                     return "{\\rtf1\\ansi\\ansicpg932\\deff0\\deflang1033\\deflangfe1041{\\fonttbl{\\f0\\froman\\fprq2\\fcharset2 Symbol;}{\\f1\\fswiss\\fprq2\\fcharset0 Arial;}{\\f2\\froman\\fprq1\\fcharset128 \\'82\\'6c\\'82\\'72 \\'82\\'6f\\'83\\'53\\'83\\'56\\'83\\'62\\'83\\'4e;}}{\\colortbl ;\\red0\\green0\\blue0;}\\viewkind4\\uc1\\pard\\fi-360\\li360\\tx360\\cf0\\f0\\fs16\\'b7\\tab\\f1 The crossovers are listed in the order of  recommendation.\\par\\f0\\'b7\\tab\\f1 Your customer\\rquote s \\ldblquote Dist\\rdblquote , \\ldblquote Trim\\rdblquote  and \\ldblquote Crossover\\rdblquote  information can be saved to your account on the Lanteno Installer Web Site. You can also create customer certificates that display this information. Visit installer.lanteno.com or see the \\ldblquote Installation Manual\\rdblquote  for more details.\\par\\par}";
 
@@ -184,7 +184,7 @@ namespace SydaTo
                 // use single backslashes. The room-volume thresholds in the text are 2500 and 5000
                 // cu. ft. They split the three curves into under 2500, 2500 to 5000, and over
                 // 5000.
-                case MultEQProScreen.SPK_TBL_SBL:
+                case MultEQProScreen.FilterOptions:
 
                     // The second quote around "Target Curve" is "\ldblquote", so both quotes
                     // render as opening quotes. The string is left as written.
@@ -198,7 +198,7 @@ namespace SydaTo
                 // This screen tells the user to unplug the mic and then save permanently. The
                 // "Save Permanently to" label embeds mdl.rMdlShortName, so the button caption
                 // quoted here follows the model's short name.
-                case MultEQProScreen.SPK_TBL_SLA:
+                case MultEQProScreen.SaveResults:
                     // The comparison "== false" treats only an explicit false as "no LFC". Any
                     // true value takes the else branch, which has the extra containment bullet.
                     if (mdl.rLFCSupport == false)
@@ -222,7 +222,7 @@ namespace SydaTo
 
                 // This screen describes the Dynamic Volume sliders. The text says "all three
                 // sliders" no matter how many presets the model exposes.
-                case MultEQProScreen.SPK_TBL_TFR:
+                case MultEQProScreen.DynamicVolume:
 
                     // This is the same LFC split as the previous screen. Only the trailing
                     // containment bullet differs between the two branches.

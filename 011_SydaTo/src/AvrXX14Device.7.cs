@@ -28,7 +28,7 @@ namespace SydaTo
                 // the caller gave. For example, LARGE with an 80 Hz crossover is stored as SMALL.
                 if (crossovers[j] >= 40.0)
                 {
-                    SpTypes[j] = VSpeakerType.SMALL;
+                    SpTypes[j] = VSpeakerType.SPEAKER_SMALL;
                 }
 
                 // Presence is decided from the caller's speakerTypes, not the SMALL-forced
@@ -36,47 +36,47 @@ namespace SydaTo
                 // other type leaves its detectionResult slot unchanged.
                 switch (locs[j])
                 {
-                    case ChannelLocation.FL:
+                    case ChannelLocation.LEFT_FRONT:
                         // Speaker channels are marked with 1 and subwoofer slots with 2.
                         // StoreSPInfo only tests for non-zero, so either value sets the presence
                         // bit.
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[0] = 1;
                         }
                         break;
-                    case ChannelLocation.FR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.RIGHT_FRONT:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[1] = 1;
                         }
                         break;
-                    case ChannelLocation.C:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.CENTER_FRONT:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[2] = 1;
                         }
                         break;
-                    case ChannelLocation.SL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.LEFT_SURROUND:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[SPK_TBL_SL] = 1;
                         }
                         break;
-                    case ChannelLocation.SR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.RIGHT_SURROUND:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[3] = 1;
                         }
                         break;
-                    case ChannelLocation.BSL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.LEFT_BACK:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[8] = 1;
                         }
                         break;
-                    case ChannelLocation.BSR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                    case ChannelLocation.RIGHT_BACK:
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[7] = 1;
                         }
@@ -116,133 +116,133 @@ namespace SydaTo
                         }
                         break;
                     case ChannelLocation.FWL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SHL)] = 1;
                         }
                         break;
                     case ChannelLocation.FWR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_RHR)] = 1;
                         }
                         break;
                     case ChannelLocation.TFL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[SPK_TBL_TML] = 1;
                         }
                         break;
                     case ChannelLocation.TFC:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_TRL)] = 1;
                         }
                         break;
                     case ChannelLocation.TFR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_RHL)] = 1;
                         }
                         break;
                     case ChannelLocation.TML:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_BDER)] = 1;
                         }
                         break;
                     case ChannelLocation.TMR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_FDEL)] = 1;
                         }
                         break;
                     case ChannelLocation.TRL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_TMR)] = 1;
                         }
                         break;
                     case ChannelLocation.TRC:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SHR)] = 1;
                         }
                         break;
                     case ChannelLocation.TRR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_TRR)] = 1;
                         }
                         break;
                     case ChannelLocation.FHL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SLA)] = 1;
                         }
                         break;
                     case ChannelLocation.FHR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(4)] = 1;
                         }
                         break;
                     case ChannelLocation.SHL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SBL)] = 1;
                         }
                         break;
                     case ChannelLocation.SHR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(5)] = 1;
                         }
                         break;
                     case ChannelLocation.RHL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(9)] = 1;
                         }
                         break;
                     case ChannelLocation.RHR:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(6)] = 1;
                         }
                         break;
                     case ChannelLocation.FDEL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_BDEL)] = 1;
                         }
                         break;
                     case ChannelLocation.FDER:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_FDER)] = 1;
                         }
                         break;
                     case ChannelLocation.SDEL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SDER)] = 1;
                         }
                         break;
                     case ChannelLocation.SDER:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SDEL)] = 1;
                         }
                         break;
                     case ChannelLocation.SBDEL:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SDER)] = 1;
                         }
                         break;
                     case ChannelLocation.SBDER:
-                        if (speakerTypes[j] == VSpeakerType.LARGE || speakerTypes[j] == VSpeakerType.SMALL)
+                        if (speakerTypes[j] == VSpeakerType.SPEAKER_LARGE || speakerTypes[j] == VSpeakerType.SPEAKER_SMALL)
                         {
                             detectionResult[NumForCalc(SPK_TBL_SDEL)] = 1;
                         }
@@ -252,7 +252,7 @@ namespace SydaTo
 
 
 
-            return Win32Error.SUCCESS;
+            return Win32Error.s_OK;
         }
 
         /// <summary>
@@ -676,22 +676,22 @@ namespace SydaTo
                 speakerTypes[NumForCalc(GetInternalChannel(i))] = SpTypes[i];
             }
 
-            if (speakerTypes[0] == VSpeakerType.LARGE) this.SpConfig1 |= 0x02;
-            if (speakerTypes[1] == VSpeakerType.LARGE) this.SpConfig1 |= 0x08;
-            if (speakerTypes[SPK_TBL_SL] == VSpeakerType.LARGE) this.SpConfig1 |= 0x20;
-            if (speakerTypes[8] == VSpeakerType.LARGE) this.SpConfig2 |= 0x08;
-            if (speakerTypes[SPK_TBL_TML] == VSpeakerType.LARGE) this.SpConfig3 |= 0x02;
-            if (speakerTypes[NumForCalc(SPK_TBL_SHL)] == VSpeakerType.LARGE) this.SpConfig3 |= 0x08;
-            if (speakerTypes[SPK_TBL_SLA] == VSpeakerType.LARGE) this.SpConfig4 |= 0x02;
-            if (speakerTypes[SPK_TBL_SBL] == VSpeakerType.LARGE) this.SpConfig4 |= 0x08;
-            if (speakerTypes[9] == VSpeakerType.LARGE) this.SpConfig4 |= 0x20;
-            if (speakerTypes[SPK_TBL_TMR] == VSpeakerType.LARGE) this.SpConfig4 |= 0x80;
-            if (speakerTypes[SPK_TBL_BDEL] == VSpeakerType.LARGE) this.SpConfig5 |= 0x02;
-            if (speakerTypes[SPK_TBL_SDER] == VSpeakerType.LARGE) this.SpConfig5 |= 0x08;
-            if (speakerTypes[SPK_TBL_SDER] == VSpeakerType.LARGE) this.SpConfig5 |= 0x20;
-            if (speakerTypes[SPK_TBL_BDER] == VSpeakerType.LARGE) this.SpConfig5 |= 0x80;
-            if (speakerTypes[SPK_TBL_TRL] == VSpeakerType.LARGE) this.SpConfig6 |= 0x02;
-            if (speakerTypes[SPK_TBL_SHR] == VSpeakerType.LARGE) this.SpConfig6 |= 0x08;
+            if (speakerTypes[0] == VSpeakerType.SPEAKER_LARGE) this.SpConfig1 |= 0x02;
+            if (speakerTypes[1] == VSpeakerType.SPEAKER_LARGE) this.SpConfig1 |= 0x08;
+            if (speakerTypes[SPK_TBL_SL] == VSpeakerType.SPEAKER_LARGE) this.SpConfig1 |= 0x20;
+            if (speakerTypes[8] == VSpeakerType.SPEAKER_LARGE) this.SpConfig2 |= 0x08;
+            if (speakerTypes[SPK_TBL_TML] == VSpeakerType.SPEAKER_LARGE) this.SpConfig3 |= 0x02;
+            if (speakerTypes[NumForCalc(SPK_TBL_SHL)] == VSpeakerType.SPEAKER_LARGE) this.SpConfig3 |= 0x08;
+            if (speakerTypes[SPK_TBL_SLA] == VSpeakerType.SPEAKER_LARGE) this.SpConfig4 |= 0x02;
+            if (speakerTypes[SPK_TBL_SBL] == VSpeakerType.SPEAKER_LARGE) this.SpConfig4 |= 0x08;
+            if (speakerTypes[9] == VSpeakerType.SPEAKER_LARGE) this.SpConfig4 |= 0x20;
+            if (speakerTypes[SPK_TBL_TMR] == VSpeakerType.SPEAKER_LARGE) this.SpConfig4 |= 0x80;
+            if (speakerTypes[SPK_TBL_BDEL] == VSpeakerType.SPEAKER_LARGE) this.SpConfig5 |= 0x02;
+            if (speakerTypes[SPK_TBL_SDER] == VSpeakerType.SPEAKER_LARGE) this.SpConfig5 |= 0x08;
+            if (speakerTypes[SPK_TBL_SDER] == VSpeakerType.SPEAKER_LARGE) this.SpConfig5 |= 0x20;
+            if (speakerTypes[SPK_TBL_BDER] == VSpeakerType.SPEAKER_LARGE) this.SpConfig5 |= 0x80;
+            if (speakerTypes[SPK_TBL_TRL] == VSpeakerType.SPEAKER_LARGE) this.SpConfig6 |= 0x02;
+            if (speakerTypes[SPK_TBL_SHR] == VSpeakerType.SPEAKER_LARGE) this.SpConfig6 |= 0x08;
             #endregion
 
 

@@ -62,7 +62,7 @@ namespace SydaTo
 				ci.supportedLocations = new ChannelLocation[]
 				{
 					(ChannelLocation)8324,
-					ChannelLocation.NONE
+					ChannelLocation.POSITION_UNUSED
 				};
 			}
 
@@ -113,7 +113,7 @@ namespace SydaTo
 				ci.supportedLocations = new ChannelLocation[]
 				{
 					(ChannelLocation)1089,
-					ChannelLocation.NONE
+					ChannelLocation.POSITION_UNUSED
 				};
 			}
 			return ci;
@@ -163,7 +163,7 @@ namespace SydaTo
 				ci.supportedLocations = new ChannelLocation[]
 				{
 					(ChannelLocation)1092,
-					ChannelLocation.NONE
+					ChannelLocation.POSITION_UNUSED
 				};
 			}
 			return ci;
@@ -213,7 +213,7 @@ namespace SydaTo
 				ci.supportedLocations = new ChannelLocation[]
 				{
 					(ChannelLocation)1058,
-					ChannelLocation.NONE
+					ChannelLocation.POSITION_UNUSED
 				};
 			}
 			return ci;
@@ -263,7 +263,7 @@ namespace SydaTo
 				ci.supportedLocations = new ChannelLocation[]
 				{
 					(ChannelLocation)1154,
-					ChannelLocation.NONE
+					ChannelLocation.POSITION_UNUSED
 				};
 			}
 			return ci;
@@ -445,14 +445,14 @@ namespace SydaTo
 		/// <param name="choices">Array of the supported type</param>
 		Win32Error ProcessCrossoverConfiguration(ArrayList[] choices, int[] crossoverSelections, int indexLeft, int indexRight, int channelChanged)
 		{
-			Win32Error error = Win32Error.NOERROR;
+			Win32Error error = Win32Error.s_OK;
 
 			// When X over is not the same of L and R, make the same
 			if (MakeChoicesTheSame(choices[indexLeft], choices[indexRight]) == true)
 			{
 				// NOERROR_DATA tells the caller that the lists or selections were modified and
 				// should be re-read. NOERROR means nothing changed.
-				error = Win32Error.NOERROR_DATA; // add
+				error = Win32Error.s_FALSE; // add
 			}
 
 			int j;
@@ -465,7 +465,7 @@ namespace SydaTo
 				if (j != crossoverSelections[indexLeft])
 				{
 					crossoverSelections[indexLeft] = j;
-					error = Win32Error.NOERROR_DATA; // add
+					error = Win32Error.s_FALSE; // add
 				}
 			}
 			else
@@ -474,7 +474,7 @@ namespace SydaTo
 				if (j != crossoverSelections[indexRight])
 				{
 					crossoverSelections[indexRight] = j;
-					error = Win32Error.NOERROR_DATA; // add
+					error = Win32Error.s_FALSE; // add
 				}
 			}
 
@@ -557,11 +557,11 @@ namespace SydaTo
 				case 3:
 					if( f.SRA == 1 && f.SLA == 0 )
 					{
-						loc[4] = ChannelLocation.NONE;							// None
+						loc[4] = ChannelLocation.POSITION_UNUSED;							// None
 					}
 					else if( f.SRA == 0 && f.SLA == 1 )
 					{
-						loc[4] = ChannelLocation.SURROUND_RIGHT;				// Surround R
+						loc[4] = ChannelLocation.RIGHT_SURROUND;				// Surround R
 					}
 					else
 					{
@@ -574,11 +574,11 @@ namespace SydaTo
 				case 4:
 					if( f.SRA == 1 && f.SLA == 0 )
 					{
-						loc[3] = ChannelLocation.SURROUND_BACK_LEFT;			// Surround Back L
+						loc[3] = ChannelLocation.LEFT_BACK;			// Surround Back L
 					}
 					else if( f.SRA == 0 && f.SLA == 1 )
 					{
-						loc[3] = ChannelLocation.NONE;							// None
+						loc[3] = ChannelLocation.POSITION_UNUSED;							// None
 					}
 					else
 					{
@@ -613,7 +613,7 @@ namespace SydaTo
 					}
 					else if( f.SRA == 0 && f.SLA == 1 )
 					{
-						locations[4] = ChannelLocation.SURROUND_RIGHT;			// Surround R
+						locations[4] = ChannelLocation.RIGHT_SURROUND;			// Surround R
 					}
 					else
 					{
@@ -626,7 +626,7 @@ namespace SydaTo
 				case 4:
 					if( f.SRA == 1 && f.SLA == 0 )
 					{
-						locations[3] = ChannelLocation.SURROUND_BACK_LEFT;		// Surround Back L
+						locations[3] = ChannelLocation.LEFT_BACK;		// Surround Back L
 					}
 					else if( f.SRA == 0
 						  && (f.SLA == 1 ||	f.SBL == 1 || f.SBR == 1 ||
@@ -668,7 +668,7 @@ namespace SydaTo
 					}
 					else if( f.SBR == 1 && f.SBL == 0 )
 					{
-						locations[5] = ChannelLocation.SURROUND_BACK_RIGHT; // Surround Back R
+						locations[5] = ChannelLocation.RIGHT_BACK; // Surround Back R
 					}
 					else
 					{
@@ -700,7 +700,7 @@ namespace SydaTo
 					}
 					else if( f.SRA == 0 && f.SLA == 1 )
 					{
-						locations[4] = ChannelLocation.SURROUND_RIGHT;			// Surround R
+						locations[4] = ChannelLocation.RIGHT_SURROUND;			// Surround R
 					}
 					else
 					{
@@ -713,7 +713,7 @@ namespace SydaTo
 				case 4:
 					if( f.SRA == 1 && f.SLA == 0 )
 					{
-						locations[3] = ChannelLocation.SURROUND_BACK_LEFT;		// Surround Back L
+						locations[3] = ChannelLocation.LEFT_BACK;		// Surround Back L
 					}
 					else if( f.SRA == 0
 						  && (f.SLA == 1 || f.WL == 1 || f.WR == 1 ||
@@ -738,7 +738,7 @@ namespace SydaTo
 					{
 						// Only one side is on here, so the opposite slot is set to NONE or to the
 						// lone wide position that is present.
-						locations[6] = ChannelLocation.NONE;						// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;						// None
 					}
 					else if( f.WR == 0 && f.WL == 1 )
 					{
@@ -763,7 +763,7 @@ namespace SydaTo
 					}
 					else if( f.WR == 0 && f.WL == 1 )
 					{
-						locations[5] = ChannelLocation.NONE; 						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED; 						// None
 					}
 					else
 					{
@@ -796,7 +796,7 @@ namespace SydaTo
 					}
 					else if( f.SRA == 0 && f.SLA == 1 )
 					{
-						locations[4] = ChannelLocation.SURROUND_RIGHT;			// Surround R
+						locations[4] = ChannelLocation.RIGHT_SURROUND;			// Surround R
 					}
 					else
 					{
@@ -809,7 +809,7 @@ namespace SydaTo
 				case 4:
 					if( f.SRA == 1 && f.SLA == 0 )
 					{
-						locations[3] = ChannelLocation.SURROUND_BACK_LEFT;		// Surround Back L
+						locations[3] = ChannelLocation.LEFT_BACK;		// Surround Back L
 					}
 					else if (f.SRA == 0 && (f.SLA == 1 || f.FHL == 1 || f.FHR == 1 ||
 											 f.FHL == 1 && f.FHR == 1))
@@ -874,7 +874,7 @@ namespace SydaTo
 					}
 					else if (f.FHR == 1 && f.FHL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.FHR == 0 && f.FHL == 1)
 					{
@@ -883,7 +883,7 @@ namespace SydaTo
 
 					else if (f.TFR == 1 && f.TFL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.TFR == 0 && f.TFL == 1)
 					{
@@ -892,7 +892,7 @@ namespace SydaTo
 
 					else if (f.TMR == 1 && f.TML == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.TMR == 0 && f.TML == 1)
 					{
@@ -901,7 +901,7 @@ namespace SydaTo
 
 					else if (f.TRR == 1 && f.TRL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.TRR == 0 && f.TRL == 1)
 					{
@@ -910,7 +910,7 @@ namespace SydaTo
 
 					else if (f.RHR == 1 && f.RHL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.RHR == 0 && f.RHL == 1)
 					{
@@ -919,7 +919,7 @@ namespace SydaTo
 
 					else if (f.FDER == 1 && f.FDEL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.FDER == 0 && f.FDEL == 1)
 					{
@@ -928,7 +928,7 @@ namespace SydaTo
 
 					else if (f.SDER == 1 && f.SDEL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.SDER == 0 && f.SDEL == 1)
 					{
@@ -937,7 +937,7 @@ namespace SydaTo
 
 					else if (f.BDER == 1 && f.BDEL == 0)
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if (f.BDER == 0 && f.BDEL == 1)
 					{
@@ -946,7 +946,7 @@ namespace SydaTo
 
 					else if( f.SHR == 1 && f.SHL == 0 )
 					{
-						locations[6] = ChannelLocation.NONE;					// None
+						locations[6] = ChannelLocation.POSITION_UNUSED;					// None
 					}
 					else if( f.SHR == 0 && f.SHL == 1 )
 					{
@@ -972,7 +972,7 @@ namespace SydaTo
 					}
 					else if (f.FHR == 0 && f.FHL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 					}
 					else if (f.TFR == 1 && f.TFL == 0)
 					{
@@ -980,7 +980,7 @@ namespace SydaTo
 					}
 					else if (f.TFR == 0 && f.TFL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.TMR == 1 && f.TML == 0)
@@ -989,7 +989,7 @@ namespace SydaTo
 					}
 					else if (f.TMR == 0 && f.TML == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.TRR == 1 && f.TRL == 0)
@@ -999,7 +999,7 @@ namespace SydaTo
 
 					else if (f.TRR == 0 && f.TRL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.RHR == 1 && f.RHL == 0)
@@ -1008,7 +1008,7 @@ namespace SydaTo
 					}
 					else if (f.RHR == 0 && f.RHL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.FDER == 1 && f.FDEL == 0)
@@ -1017,7 +1017,7 @@ namespace SydaTo
 					}
 					else if (f.FDER == 0 && f.FDEL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.SDER == 1 && f.SDEL == 0)
@@ -1026,7 +1026,7 @@ namespace SydaTo
 					}
 					else if (f.SDER == 0 && f.SDEL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.BDER == 1 && f.BDEL == 0)
@@ -1035,7 +1035,7 @@ namespace SydaTo
 					}
 					else if (f.BDER == 0 && f.BDEL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 
 					}
 					else if (f.SHR == 1 && f.SHL == 0)
@@ -1044,7 +1044,7 @@ namespace SydaTo
 					}
 					else if (f.SHR == 0 && f.SHL == 1)
 					{
-						locations[5] = ChannelLocation.NONE;						// None
+						locations[5] = ChannelLocation.POSITION_UNUSED;						// None
 					}
 					else
 					{

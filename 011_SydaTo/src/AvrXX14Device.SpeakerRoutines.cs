@@ -23,7 +23,7 @@ namespace SydaTo
                     if (f.SRA == 1 && f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 3, 6);
                     else if (f.SRA == 0 && f.SLA == 1)
-                        locations[4] = ChannelLocation.AVR_SURROUND_RIGHT;
+                        locations[4] = ChannelLocation.RIGHT_SURROUND;
                     else
                     {
                         // No flag combination matched, so nothing was written. Returning here
@@ -38,7 +38,7 @@ namespace SydaTo
                     // This mirrors case 3: with only the right surround on, the left slot is given
                     // its surround-left location instead of clearing the block.
                     if (f.SRA == 1 && f.SLA == 0)
-                        locations[3] = ChannelLocation.AVR_SURROUND_LEFT;
+                        locations[3] = ChannelLocation.LEFT_SURROUND;
                     else if (f.SRA == 0 && (f.SLA == 1 ||
                                                 f.SBL == 1 || f.SBR == 1 ||
                                                 f.WL == 1 || f.WR == 1))
@@ -57,7 +57,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -69,7 +69,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[5] = ChannelLocation.AVR_SURROUND_BACK_LEFT;
+                        locations[5] = ChannelLocation.LEFT_BACK;
                     else
                     {
                         ret.SatChanged = false;
@@ -84,9 +84,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[8] = ChannelLocation.AVR_FRONT_WIDE_RIGHT;
+                        locations[8] = ChannelLocation.FWR;
                     else
                     {
                         ret.SatChanged = false;
@@ -98,9 +98,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[7] = ChannelLocation.AVR_FRONT_WIDE_LEFT;
+                        locations[7] = ChannelLocation.FWL;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -128,7 +128,7 @@ namespace SydaTo
                     if (f.SRA == 1 && f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 3, 6);
                     else if (f.SRA == 0 && f.SLA == 1)
-                        locations[4] = ChannelLocation.AVR_SURROUND_RIGHT;
+                        locations[4] = ChannelLocation.RIGHT_SURROUND;
                     else
                     {
                         ret.SatChanged = false;
@@ -141,7 +141,7 @@ namespace SydaTo
                     // for this layout. Adding a new height family to the layout means adding its
                     // flags here, or its slots survive a surround removal.
                     if (f.SRA == 1 && f.SLA == 0)
-                        locations[3] = ChannelLocation.AVR_SURROUND_LEFT;
+                        locations[3] = ChannelLocation.LEFT_SURROUND;
                     else if (f.SRA == 0 && (f.SLA == 1 ||
                                                 f.SBL == 1 || f.SBR == 1 ||
                                                 f.FHL == 1 || f.FHR == 1 ||
@@ -165,7 +165,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -177,7 +177,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[5] = ChannelLocation.AVR_SURROUND_BACK_LEFT;
+                        locations[5] = ChannelLocation.LEFT_BACK;
                     else
                     {
                         ret.SatChanged = false;
@@ -192,41 +192,41 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.FHR == 1 && f.FHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FHR == 0 && f.FHL == 1)
-                        locations[8] = ChannelLocation.AVR_FRONT_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.FHR;
                     else if (f.TFR == 1 && f.TFL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TFR == 0 && f.TFL == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_FRONT_RIGHT;
+                        locations[8] = ChannelLocation.TFR;
                     else if (f.TMR == 1 && f.TML == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TMR == 0 && f.TML == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_MIDDLE_RIGHT;
+                        locations[8] = ChannelLocation.TMR;
                     else if (f.TRR == 1 && f.TRL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TRR == 0 && f.TRL == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_REAR_RIGHT;
+                        locations[8] = ChannelLocation.TRR;
                     else if (f.RHR == 1 && f.RHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.RHR == 0 && f.RHL == 1)
-                        locations[8] = ChannelLocation.AVR_REAR_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.RHR;
                     else if (f.FDER == 1 && f.FDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FDER == 0 && f.FDEL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_FRONT_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.FDER;
                     else if (f.SDER == 1 && f.SDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SDER == 0 && f.SDEL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.SDER;
                     else if (f.BDER == 1 && f.BDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.BDER == 0 && f.BDEL == 1)
-                        locations[8] = ChannelLocation.AVR_REAR_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.SBDER;
                     else if (f.SHR == 1 && f.SHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SHR == 0 && f.SHL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.SHR;
                     else
                     {
                         ret.SatChanged = false;
@@ -238,41 +238,41 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.FHR == 1 && f.FHL == 0)
-                        locations[7] = ChannelLocation.AVR_FRONT_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.FHL;
                     else if (f.FHR == 0 && f.FHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TFR == 1 && f.TFL == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_FRONT_LEFT;
+                        locations[7] = ChannelLocation.TFL;
                     else if (f.TFR == 0 && f.TFL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TMR == 1 && f.TML == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_MIDDLE_LEFT;
+                        locations[7] = ChannelLocation.TML;
                     else if (f.TMR == 0 && f.TML == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TRR == 1 && f.TRL == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_REAR_LEFT;
+                        locations[7] = ChannelLocation.TRL;
                     else if (f.TRR == 0 && f.TRL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.RHR == 1 && f.RHL == 0)
-                        locations[7] = ChannelLocation.AVR_REAR_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.RHL;
                     else if (f.RHR == 0 && f.RHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FDER == 1 && f.FDEL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_FRONT_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.FDEL;
                     else if (f.FDER == 0 && f.FDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SDER == 1 && f.SDEL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.SDEL;
                     else if (f.SDER == 0 && f.SDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.BDER == 1 && f.BDEL == 0)
-                        locations[7] = ChannelLocation.AVR_REAR_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.SBDEL;
                     else if (f.BDER == 0 && f.BDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SHR == 1 && f.SHL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.SHL;
                     else if (f.SHR == 0 && f.SHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -298,7 +298,7 @@ namespace SydaTo
                     if (f.SRA == 1 && f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 3, 6);
                     else if (f.SRA == 0 && f.SLA == 1)
-                        locations[4] = ChannelLocation.AVR_SURROUND_RIGHT;
+                        locations[4] = ChannelLocation.RIGHT_SURROUND;
                     else
                     {
                         ret.SatChanged = false;
@@ -310,7 +310,7 @@ namespace SydaTo
                     // The wide flags appear in this list because wides now occupy slots 5-6, which
                     // sit inside the cleared block 3..8.
                     if (f.SRA == 1 && f.SLA == 0)
-                        locations[3] = ChannelLocation.AVR_SURROUND_LEFT;
+                        locations[3] = ChannelLocation.LEFT_SURROUND;
                     else if (f.SRA == 0 && (f.SLA == 1 ||
                                                 f.FHL == 1 || f.FHR == 1 ||
                                                 f.TFL == 1 || f.TFR == 1 ||
@@ -336,41 +336,41 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.FHR == 1 && f.FHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FHR == 0 && f.FHL == 1)
-                        locations[8] = ChannelLocation.AVR_FRONT_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.FHR;
                     else if (f.TFR == 1 && f.TFL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TFR == 0 && f.TFL == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_FRONT_RIGHT;
+                        locations[8] = ChannelLocation.TFR;
                     else if (f.TMR == 1 && f.TML == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TMR == 0 && f.TML == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_MIDDLE_RIGHT;
+                        locations[8] = ChannelLocation.TMR;
                     else if (f.TRR == 1 && f.TRL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TRR == 0 && f.TRL == 1)
-                        locations[8] = ChannelLocation.AVR_TOP_REAR_RIGHT;
+                        locations[8] = ChannelLocation.TRR;
                     else if (f.RHR == 1 && f.RHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.RHR == 0 && f.RHL == 1)
-                        locations[8] = ChannelLocation.AVR_REAR_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.RHR;
                     else if (f.FDER == 1 && f.FDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FDER == 0 && f.FDEL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_FRONT_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.FDER;
                     else if (f.SDER == 1 && f.SDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SDER == 0 && f.SDEL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.SDER;
                     else if (f.BDER == 1 && f.BDEL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.BDER == 0 && f.BDEL == 1)
-                        locations[8] = ChannelLocation.AVR_REAR_DIVERGE_RIGHT;
+                        locations[8] = ChannelLocation.SBDER;
                     else if (f.SHR == 1 && f.SHL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SHR == 0 && f.SHL == 1)
-                        locations[8] = ChannelLocation.AVR_SURROUND_HEIGHT_RIGHT;
+                        locations[8] = ChannelLocation.SHR;
                     else
                     {
                         ret.SatChanged = false;
@@ -382,41 +382,41 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.FHR == 1 && f.FHL == 0)
-                        locations[7] = ChannelLocation.AVR_FRONT_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.FHL;
                     else if (f.FHR == 0 && f.FHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TFR == 1 && f.TFL == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_FRONT_LEFT;
+                        locations[7] = ChannelLocation.TFL;
                     else if (f.TFR == 0 && f.TFL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TMR == 1 && f.TML == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_MIDDLE_LEFT;
+                        locations[7] = ChannelLocation.TML;
                     else if (f.TMR == 0 && f.TML == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.TRR == 1 && f.TRL == 0)
-                        locations[7] = ChannelLocation.AVR_TOP_REAR_LEFT;
+                        locations[7] = ChannelLocation.TRL;
                     else if (f.TRR == 0 && f.TRL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.RHR == 1 && f.RHL == 0)
-                        locations[7] = ChannelLocation.AVR_REAR_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.RHL;
                     else if (f.RHR == 0 && f.RHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.FDER == 1 && f.FDEL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_FRONT_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.FDEL;
                     else if (f.FDER == 0 && f.FDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SDER == 1 && f.SDEL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.SDEL;
                     else if (f.SDER == 0 && f.SDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.BDER == 1 && f.BDEL == 0)
-                        locations[7] = ChannelLocation.AVR_REAR_DIVERGE_LEFT;
+                        locations[7] = ChannelLocation.SBDEL;
                     else if (f.BDER == 0 && f.BDEL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else if (f.SHR == 1 && f.SHL == 0)
-                        locations[7] = ChannelLocation.AVR_SURROUND_HEIGHT_LEFT;
+                        locations[7] = ChannelLocation.SHL;
                     else if (f.SHR == 0 && f.SHL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -430,9 +430,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[6] = ChannelLocation.AVR_FRONT_WIDE_RIGHT;
+                        locations[6] = ChannelLocation.FWR;
                     else
                     {
                         ret.SatChanged = false;
@@ -444,9 +444,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[5] = ChannelLocation.AVR_FRONT_WIDE_LEFT;
+                        locations[5] = ChannelLocation.FWL;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[5] = ChannelLocation.CENTER_WIDTH;
+                        locations[5] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -483,7 +483,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -495,7 +495,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[5] = ChannelLocation.AVR_SURROUND_BACK_LEFT;
+                        locations[5] = ChannelLocation.LEFT_BACK;
                     else
                     {
                         ret.SatChanged = false;
@@ -509,9 +509,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[8] = ChannelLocation.CENTER_WIDTH;
+                        locations[8] = ChannelLocation.POSITION_UNUSED;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[8] = ChannelLocation.AVR_FRONT_WIDE_RIGHT;
+                        locations[8] = ChannelLocation.FWR;
                     else
                     {
                         ret.SatChanged = false;
@@ -523,9 +523,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 7, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[7] = ChannelLocation.AVR_FRONT_WIDE_LEFT;
+                        locations[7] = ChannelLocation.FWL;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[7] = ChannelLocation.CENTER_WIDTH;
+                        locations[7] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -553,7 +553,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;
@@ -565,7 +565,7 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.SBR == 1 && f.SBL == 0)
-                        locations[5] = ChannelLocation.AVR_SURROUND_BACK_LEFT;
+                        locations[5] = ChannelLocation.LEFT_BACK;
                     else
                     {
                         ret.SatChanged = false;
@@ -589,9 +589,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[6] = ChannelLocation.CENTER_WIDTH;
+                        locations[6] = ChannelLocation.POSITION_UNUSED;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[6] = ChannelLocation.AVR_FRONT_WIDE_RIGHT;
+                        locations[6] = ChannelLocation.FWR;
                     else
                     {
                         ret.SatChanged = false;
@@ -606,9 +606,9 @@ namespace SydaTo
                     if (f.SRA == 0 || f.SLA == 0)
                         Array.Copy(unusedClearArray, 0, locations, 5, 2);
                     else if (f.WR == 1 && f.WL == 0)
-                        locations[5] = ChannelLocation.AVR_FRONT_WIDE_LEFT;
+                        locations[5] = ChannelLocation.FWL;
                     else if (f.WR == 0 && f.WL == 1)
-                        locations[5] = ChannelLocation.CENTER_WIDTH;
+                        locations[5] = ChannelLocation.POSITION_UNUSED;
                     else
                     {
                         ret.SatChanged = false;

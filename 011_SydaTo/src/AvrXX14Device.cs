@@ -338,7 +338,7 @@ namespace SydaTo
                     // result other than SUCCESS ends the whole transfer; only the block reads
                     // below are retried.
                     eRESULT eRESULT = this.btrx.AlphaTxRx(this.ComNum, 115200, sendData, 2000, 1, this.m_statusService, 100);
-                    if (eRESULT != eRESULT.SUCCESS)
+                    if (eRESULT != eRESULT.OK)
                     {
                         if (eRESULT == eRESULT.CANCEL)
                         {
@@ -373,7 +373,7 @@ namespace SydaTo
                 for (int i = 0; i < 3; i++)
                 {
                     eRESULT eRESULT2 = this.btrx.AlphaTxRx(this.ComNum, 115200, sendData2, 2000, 1, this.m_statusService, 100);
-                    if (eRESULT2 == eRESULT.SUCCESS)
+                    if (eRESULT2 == eRESULT.OK)
                     {
                         // A reply is only accepted when bytes 13 and 14 are both 1, byte 15 echoes
                         // the requested block number and byte 16 is 16. Otherwise the same request
