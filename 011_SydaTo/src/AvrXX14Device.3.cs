@@ -1092,10 +1092,10 @@ namespace SydaTo
                 case DelayUnit.FEET:
                     return 0.1f;
 
-                case DelayUnit.METERS:
+                case DelayUnit.CENTIMETERS:
                     return 1f;
 
-                case DelayUnit.CENTIMETERS:
+                case DelayUnit.METERS:
                     return 0.01f;
 
                 case DelayUnit.MILLISECONDS:
@@ -1106,8 +1106,8 @@ namespace SydaTo
 
         public DelayUnit GetDelayUnits()
         {
-            // Delays are always reported in centimetres, whose resolution above is 0.01.
-            return DelayUnit.CENTIMETERS;
+            // Delays are always reported in metres, whose resolution above is 0.01 (SetDelays caps them at 18 m).
+            return DelayUnit.METERS;
         }
     }
 }
