@@ -193,9 +193,12 @@ namespace SydaTo
             return mdl.rPTblAlign[channel, 1];
         }
 
+        /// <summary>
+        /// The location's name, for the status line.
+        /// </summary>
         private string GetLocationString(ChannelLocation location)
         {
-            return location.ToString();
+            return Enum.GetName(typeof(ChannelLocation), location) ?? location.ToString();
         }
 
         /// <summary>

@@ -24,25 +24,24 @@ namespace DspBoxPeer
     {
         public const int ResponseLength = 16384;
         public const int SampleRate = 48000;
-        /// <summary>
-        /// The box's own latency in samples, as 012 reports it (GetSystemDelay).
-        /// </summary>
-        public const int SystemDelay = 900;
 
         /// <summary>
-        /// The box's channel numbers (CH_Ind, RW_CH) of its outputs 0..7, the room file's
+        /// The DSP box's channel numbers (CH_Ind, RW_CH) of its outputs 0..7, the room file's
         /// channel order.
         /// </summary>
-        public static readonly int[] OutputChannels = { 8, 5, 1, 7, 0, 2, 6, 11 };
+        public static readonly int[] BoxChannels = { 8, 5, 1, 7, 0, 2, 6, 11 };
 
         private const byte BetaMEQ = 0x06;
         private const byte BetaSYS = 0x20;
         private const int OPMode = 6, CH_Ind = 7, RW_CH = 12, RW_BLK = 13, MuteDAC = 17;
-        private const int Detect_Report = 28, Detc_Done = 29, Calb_Done = 30, CalcPercent = 0x1F;
+        private const int Detect_Report = 28, Detc_Done = 29, Calb_Done = 30, CalcPercent = 0x1F, Flash_Done = 32, FlashErr = 33;
         private const int Spkr_Detc = 48, Pol_Switch = 50, Mrate_Delay = 78, Version = 0x70, Filt_Coef_Blk = 0x80;
         private const int BlockFloats = 62;
 
         private readonly SimulatedRoom room;
+        private readonly int[] outputChannels;
+        private readonly int systemDelay;
+        private readonly bool recordOnStart;
         private readonly List<byte> input = new List<byte>();
         private readonly Queue<byte> output = new Queue<byte>();
         private readonly Queue<byte> reply = new Queue<byte>();
@@ -52,10 +51,26 @@ namespace DspBoxPeer
         private int runningMode;
         private bool recorded;
 
+        /// <summary>
+        /// The DSP box: the room of DspBoxPeer.room.txt, 900 samples of latency (012's
+        /// GetSystemDelay), the test signal played when the host unmutes.
+        /// </summary>
         public DspBox()
+            : this(Path.Combine(Path.GetDirectoryName(typeof(DspBox).Assembly.Location), "DspBoxPeer.room.txt"), BoxChannels, 900, false)
         {
-            room = SimulatedRoom.Load(Path.Combine(
-                Path.GetDirectoryName(typeof(DspBox).Assembly.Location), "DspBoxPeer.room.txt"));
+        }
+
+        /// <summary>
+        /// A processor with these channel numbers for the room file's channels in order, this
+        /// latency (samples), and recording as soon as a detection or calibration starts when it
+        /// has no MCU mute (recordOnStart).
+        /// </summary>
+        public DspBox(string roomFile, int[] outputChannels, int systemDelay, bool recordOnStart)
+        {
+            room = SimulatedRoom.Load(roomFile);
+            this.outputChannels = outputChannels;
+            this.systemDelay = systemDelay;
+            this.recordOnStart = recordOnStart;
             Reset();
         }
 
@@ -77,6 +92,21 @@ namespace DspBoxPeer
         public readonly List<ushort> Shortcuts = new List<ushort>();
 
         public int BytesToRead { get { return output.Count; } }
+
+        /// <summary>
+        /// How many times the filters were written to flash (OPMode 19).
+        /// </summary>
+        public int FlashWrites { get; private set; }
+
+        /// <summary>
+        /// The recording of a channel (by its channel number), or null.
+        /// </summary>
+        public float[] Response(int channel)
+        {
+            float[] response;
+            responses.TryGetValue(channel, out response);
+            return response;
+        }
 
         public byte ReadByte() { return output.Dequeue(); }
 
@@ -139,7 +169,7 @@ namespace DspBoxPeer
             Muted = false;
             // SYS channel configuration request: one bit per output that has a speaker.
             uint configuration = 0;
-            for (int i = 0; i < room.Channels.Count && i < OutputChannels.Length; i++)
+            for (int i = 0; i < room.Channels.Count && i < outputChannels.Length; i++)
             {
                 if (room.Channels[i].SpeakerType != VSpeakerType.SPEAKER_UNDETECTED)
                 {
@@ -164,7 +194,7 @@ namespace DspBoxPeer
                     Muted = frame[3] == 0;
                     if (!Muted)
                     {
-                        Unmuted();
+                        PlayTestSignal();
                     }
                     break;
                 case 0x02:
@@ -192,18 +222,35 @@ namespace DspBoxPeer
             {
                 output.Enqueue(b);
             }
+            byte[] r = Execute(p);
+            if (r != null)
+            {
+                reply.Clear();
+                reply.Enqueue((byte)r.Length);
+                foreach (byte b in r)
+                {
+                    reply.Enqueue(b);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs one command payload (PA/StdProtocol.cs layout) and returns the reply of a read,
+        /// in wire order, or null.
+        /// </summary>
+        public byte[] Execute(byte[] p)
+        {
             if (p.Length == 3)
             {
                 Shortcuts.Add((ushort)(p[1] | (p[2] << 8)));
-                return;
+                return null;
             }
             byte beta = p[1];
             byte alpha = p[2];
             switch (alpha & 0x0F)
             {
                 case 0x2: // read type2: [4, beta, alpha, 0, offset]
-                    Reply(new byte[] { beta, (byte)(alpha + 8), Block(beta)[p[4]], p[4] });
-                    break;
+                    return new byte[] { beta, (byte)(alpha + 8), Block(beta)[p[4]], p[4] };
                 case 0x3: // read type3: [4, beta, alpha, offLo, offHi]
                 case 0x4: // read type4
                     int offset = p[3] | (p[4] << 8);
@@ -214,8 +261,7 @@ namespace DspBoxPeer
                     r[2] = p[3];
                     r[3] = p[4];
                     Array.Copy(Block(beta), offset, r, 4, size);
-                    Reply(r);
-                    break;
+                    return r;
                 case 0x6: // read type6: [4, beta, alpha, count, offset]
                     byte[] r6 = new byte[4 + p[3]];
                     r6[0] = beta;
@@ -223,34 +269,23 @@ namespace DspBoxPeer
                     r6[2] = p[3];
                     r6[3] = p[4];
                     Array.Copy(Block(beta), p[4], r6, 4, p[3]);
-                    Reply(r6);
-                    break;
+                    return r6;
                 case 0xA: // write type2: [4, beta, alpha, value, offset]
                     Written(beta, p[4], new byte[] { p[3] });
-                    break;
+                    return null;
                 case 0xB: // write type3: [6, beta, alpha, offLo, offHi, vLo, vHi]
                     Written(beta, p[3] | (p[4] << 8), new byte[] { p[5], p[6] });
-                    break;
+                    return null;
                 case 0xC: // write type4: [8, beta, alpha, offLo, offHi, v1Lo, v1Hi, v2Lo, v2Hi]
                     Written(beta, p[3] | (p[4] << 8), new byte[] { p[5], p[6], p[7], p[8] });
-                    break;
+                    return null;
                 case 0xE: // write type6: [4+n, beta, alpha, n, offset, data...]
                     byte[] data = new byte[p[3]];
                     Array.Copy(p, 5, data, 0, data.Length);
                     Written(beta, p[4], data);
-                    break;
+                    return null;
                 default:
                     throw new InvalidDataException("Unknown alpha " + alpha.ToString("X2"));
-            }
-        }
-
-        private void Reply(byte[] r)
-        {
-            reply.Clear();
-            reply.Enqueue((byte)r.Length);
-            foreach (byte b in r)
-            {
-                reply.Enqueue(b);
             }
         }
 
@@ -290,17 +325,25 @@ namespace DspBoxPeer
                     meq[Detc_Done] = 0;
                     meq[Calb_Done] = 0;
                     meq[MuteDAC] = 1;
+                    if (recordOnStart)
+                    {
+                        PlayTestSignal();
+                    }
                     break;
                 case 12: // load response block
                     int blockNumber = BitConverter.ToUInt16(meq, Mrate_Delay) * 256 + meq[RW_BLK];
-                    float[] response;
-                    responses.TryGetValue(meq[RW_CH], out response);
+                    float[] response = Response(meq[RW_CH]);
                     for (int i = 0; i < BlockFloats; i++)
                     {
                         int n = blockNumber * BlockFloats + i;
                         float value = response != null && n < response.Length ? response[n] : 0f;
                         Put(BetaMEQ, Filt_Coef_Blk + i * 4, BitConverter.GetBytes(value));
                     }
+                    break;
+                case 19: // write the filters to flash
+                    meq[Flash_Done] = 1;
+                    meq[FlashErr] = 0;
+                    FlashWrites++;
                     break;
                 case 21: // calculation
                     meq[CalcPercent] = 100;
@@ -312,7 +355,7 @@ namespace DspBoxPeer
         /// The test signal plays while the outputs are unmuted: the first unmute of a detection
         /// or calibration records the channel and reports.
         /// </summary>
-        private void Unmuted()
+        private void PlayTestSignal()
         {
             if (runningMode == 0 || recorded)
             {
@@ -321,7 +364,7 @@ namespace DspBoxPeer
             recorded = true;
             byte[] meq = Block(BetaMEQ);
             int channel = meq[CH_Ind];
-            int output = Array.IndexOf(OutputChannels, channel);
+            int output = Array.IndexOf(outputChannels, channel);
             bool present = output >= 0 && output < room.Channels.Count
                 && room.Channels[output].SpeakerType != VSpeakerType.SPEAKER_UNDETECTED;
             if (present)
@@ -329,7 +372,7 @@ namespace DspBoxPeer
                 int position;
                 measurementCounts.TryGetValue(channel, out position);
                 measurementCounts[channel] = position + 1;
-                responses[channel] = room.Record(output, position, ResponseLength, SampleRate, SystemDelay);
+                responses[channel] = room.Record(output, position, ResponseLength, SampleRate, systemDelay);
                 meq[Detect_Report] = 1;
                 meq[Spkr_Detc] = (byte)(room.Channels[output].SpeakerType == VSpeakerType.SUBWOOFER ? 2 : 1);
                 meq[Pol_Switch] = 0;
