@@ -1,0 +1,23 @@
+using System.Linq;
+using Calibration;
+using Xunit;
+
+namespace Lanteno.Tests
+{
+    /// <summary>
+    /// The program's device selection: DeviceFactory finds the drivers in the program folder.
+    /// </summary>
+    public class DriverDiscoveryTests
+    {
+        [Fact]
+        public void CreateAllDevices_ListsTheReceiversAndTheDspBox()
+        {
+            string[] names = DeviceFactory.CreateAllDevices().Select(d => d.GetType().FullName).ToArray();
+
+            Assert.Contains("SydaTo.AvrXX14Device", names);
+            Assert.Contains("SydaTo.AvrXX15Device", names);
+            Assert.Contains("SydaTo.SelbebexDevice16", names);
+            Assert.Contains("PHASE.DP4000.MultEQPro.DevMultEQDevice", names);
+        }
+    }
+}
