@@ -115,7 +115,7 @@ namespace SydaTo
 
         /// <summary>
         /// Sends one alpha command, with value (if not negative) as the word at offset 6, and
-        /// waits for its acknowledgement; three tries.
+        /// waits for its acknowledgement.
         /// </summary>
         private eRESULT SendAlphaCommand(COMMAND_TYPE type, int value)
         {
@@ -124,31 +124,28 @@ namespace SydaTo
             {
                 btrx.ConvACmdParts(buf, 6, value);
             }
-            byte[] pbuf = AlphaCommandSet(buf);
-            for (int retry = 0; retry < RETRY_NUM_MAX; retry++)
-            {
-                eRESULT eRet = btrx.AlphaTxRx(ComNum, BPSSPEED115200, pbuf, SENDTO2000MS, WAIT_DATA);
-                if (eRet != eRESULT.OK)
-                {
-                    return eRet;
-                }
-                if (btrx.binaryRecvData[0] == 0xAA && btrx.binaryRecvData[1] == 0x53 && btrx.binaryRecvData[2] == 0x03)
-                {
-                    return eRESULT.OK;
-                }
-            }
-            return eRESULT.RETRY_OVER;
+            return AlphaExchange(buf, r => r[0] == 0xAA && r[1] == 0x53 && r[2] == 0x03);
         }
 
         /// <summary>
         /// Sends a read command and takes the value word of the answer (03 00 06 FA|FB gamma
-        /// value), which must repeat the command's gamma; three tries.
+        /// value), which must repeat the command's gamma.
         /// </summary>
         private eRESULT ReadAlphaValue(COMMAND_TYPE type, out int value)
         {
             byte[] buf = cmd.GenCom(type);
-            byte[] pbuf = AlphaCommandSet(buf);
-            value = 0;
+            eRESULT eRet = AlphaExchange(buf, r => r[ALPHASTART] == 3 && r[ALPHASTART + 4] == buf[4] && r[ALPHASTART + 5] == buf[5]);
+            byte[] answer = btrx.binaryRecvData;
+            value = eRet == eRESULT.OK ? answer[ALPHASTART + 6] | (answer[ALPHASTART + 7] << 8) : 0;
+            return eRet;
+        }
+
+        /// <summary>
+        /// Sends an alpha command until the answer is accepted; three tries.
+        /// </summary>
+        private eRESULT AlphaExchange(byte[] command, Func<byte[], bool> accepted)
+        {
+            byte[] pbuf = AlphaCommandSet(command);
             for (int retry = 0; retry < RETRY_NUM_MAX; retry++)
             {
                 eRESULT eRet = btrx.AlphaTxRx(ComNum, BPSSPEED115200, pbuf, SENDTO2000MS, WAIT_DATA);
@@ -156,10 +153,8 @@ namespace SydaTo
                 {
                     return eRet;
                 }
-                byte[] r = btrx.binaryRecvData;
-                if (r[ALPHASTART] == 3 && r[ALPHASTART + 4] == buf[4] && r[ALPHASTART + 5] == buf[5])
+                if (accepted(btrx.binaryRecvData))
                 {
-                    value = r[ALPHASTART + 6] | (r[ALPHASTART + 7] << 8);
                     return eRESULT.OK;
                 }
             }

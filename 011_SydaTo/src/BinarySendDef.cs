@@ -20,32 +20,14 @@ namespace SydaTo
     /// did not match, so the host sends it again. A 530-byte reply is 13 + 4 (block header) + 512
     /// + 1.
     /// </summary>
-    public class BinarySendDef
+    public class BinarySendDef : SerialLink
     {
         public const int HEADERSIZE = AvrXX14Device.ALPHASTART;
         public const byte KIND_ALPHA = 0x53;
         public const byte KIND_ACK = 0x41;
         public const byte KIND_NACK = 0x4E;
 
-        public ComPort bcom = new ComPort();
         public byte[] binaryRecvData = new byte[AvrXX14Device.RECVPACKETSIZE];
-
-        /// <summary>
-        /// Opens the link unless it is open; returns -1 when it cannot be opened.
-        /// </summary>
-        public int InitComPort(short comNum, int baudRate)
-        {
-            if (bcom.IsOpen)
-            {
-                return AvrXX14Device.PORT_OPEN_OK;
-            }
-            return bcom.Open(comNum, baudRate);
-        }
-
-        public void CloseComPort()
-        {
-            bcom.Close();
-        }
 
         /// <summary>
         /// Builds a packet as described above.

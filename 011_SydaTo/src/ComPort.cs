@@ -98,4 +98,29 @@ namespace SydaTo
             }
         }
     }
+
+    /// <summary>
+    /// A link over a ComPort that the driver opens and closes: BinarySendDef and StringCom.
+    /// </summary>
+    public abstract class SerialLink
+    {
+        public ComPort bcom = new ComPort();
+
+        /// <summary>
+        /// Opens the link unless it is open; returns -1 when it cannot be opened.
+        /// </summary>
+        public int InitComPort(short comNum, int baudRate)
+        {
+            if (bcom.IsOpen)
+            {
+                return AvrXX14Device.PORT_OPEN_OK;
+            }
+            return bcom.Open(comNum, baudRate);
+        }
+
+        public void CloseComPort()
+        {
+            bcom.Close();
+        }
+    }
 }

@@ -8,24 +8,8 @@ namespace SydaTo
     /// the receiver's model answer does ("SYMOAVR-X7200WUSA\r", AvrBrandInfo.cs). The tree holds
     /// no command texts; the ones the driver sends are chosen once in AvrXX14Device.Link.cs.
     /// </summary>
-    public class StringCom
+    public class StringCom : SerialLink
     {
-        public ComPort bcom = new ComPort();
-
-        public int InitComPort(short comNum, int baudRate)
-        {
-            if (bcom.IsOpen)
-            {
-                return AvrXX14Device.PORT_OPEN_OK;
-            }
-            return bcom.Open(comNum, baudRate);
-        }
-
-        public void CloseComPort()
-        {
-            bcom.Close();
-        }
-
         /// <summary>
         /// Sends command + CR and returns the answer up to and including its CR, or null when
         /// none comes within timeoutMs.
