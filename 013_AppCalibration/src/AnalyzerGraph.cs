@@ -27,17 +27,17 @@ namespace App.Calibration
 		{
 			m_curveEditor = curveEditor;
 		}
-		public void Draw(GraphPanel parent, ref System.Drawing.Graphics g)
+		public void Draw(App.Ui.LogScaleChart parent, ref System.Drawing.Graphics g)
 		{
             try
             {
             
-                Rectangle rect = parent.GraphRect;
+                Rectangle rect = parent.PlotArea;
                 float maxFreq;
                 float minFreq;
                 float minDb;
                 float maxDb;
-                parent.GetDbScale(out maxFreq, out minFreq, out minDb, out maxDb);
+                parent.GetRange(out minFreq, out maxFreq, out minDb, out maxDb);
 			    PointF[] screenPoints = new PointF[rect.Width];
 			    // Y = (maxDb - sample) * pixelsPerDb, so maxDb maps to 0 and minDb to rect.Height.
 			    // For example, height 200 over -60..0 dB gives 3.33 px/dB, and -30 dB lands at
@@ -49,7 +49,7 @@ namespace App.Calibration
 			    float step = (float)m_points.Length/(float)rect.Width;
 			    float i = 0;
                 PointF origin = new PointF(0, 0);
-                parent.GetOrigin(ref origin); 
+                parent.LogToPixel(ref origin); 
 			    for (int j = 0; j < rect.Width; ++j)
 			    {
 				    int k = (int) System.Math.Floor(i);
@@ -85,7 +85,7 @@ namespace App.Calibration
             {
                 // An empty Samples array, or a rect under two pixels wide, throws before drawing.
                 // It is caught here, so no curve is drawn.
-                System.Console.WriteLine(Strings.getString("Exception_Graphs"),e);
+                System.Console.WriteLine(App.ResourceLookup.FindResourceString("Exception_Graphs"),e);
             }
 
 		}

@@ -497,7 +497,7 @@ namespace App.Calibration
             this.mOutputModeLbl.Name = "mOutputModeLbl";
             this.mOutputModeLbl.Size = new System.Drawing.Size(35, 16);
             this.mOutputModeLbl.TabIndex = 27;
-            this.mOutputModeLbl.Text = StringTable.Get(6979);
+            this.mOutputModeLbl.Text = StringTable.GetString(6979);
             // 
             // mDynVolExpLELFPanel
             // 
@@ -563,10 +563,10 @@ namespace App.Calibration
             this.mSpeakerConfigHighpassCombo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.mSpeakerConfigHighpassCombo.FormattingEnabled = true;
             this.mSpeakerConfigHighpassCombo.Items.AddRange(new object[] {
-            StringTable.Get(7065),
-            StringTable.Get(7074),
-            StringTable.Get(7085),
-            StringTable.Get(7098)});
+            StringTable.GetString(7065),
+            StringTable.GetString(7074),
+            StringTable.GetString(7085),
+            StringTable.GetString(7098)});
             this.mSpeakerConfigHighpassCombo.Location = new System.Drawing.Point(233, 3);
             this.mSpeakerConfigHighpassCombo.Name = "mSpeakerConfigHighpassCombo";
             this.mSpeakerConfigHighpassCombo.Size = new System.Drawing.Size(93, 21);
@@ -642,7 +642,7 @@ namespace App.Calibration
             this.mDynVolLbl.Name = "mDynVolLbl";
             this.mDynVolLbl.Size = new System.Drawing.Size(115, 16);
             this.mDynVolLbl.TabIndex = 24;
-            this.mDynVolLbl.Text = StringTable.Get(7277);
+            this.mDynVolLbl.Text = StringTable.GetString(7277);
             // 
             // mSpeakerConfigLowpassCombo
             // 
@@ -663,7 +663,7 @@ namespace App.Calibration
             this.mSpeakerConfigLowpassLbl.Name = "mSpeakerConfigLowpassLbl";
             this.mSpeakerConfigLowpassLbl.Size = new System.Drawing.Size(38, 13);
             this.mSpeakerConfigLowpassLbl.TabIndex = 31;
-            this.mSpeakerConfigLowpassLbl.Text = StringTable.Get(7370);
+            this.mSpeakerConfigLowpassLbl.Text = StringTable.GetString(7370);
             // 
             // mHeaderPanel
             // 
@@ -693,7 +693,7 @@ namespace App.Calibration
             this.mOnHeaderLbl.Name = "mOnHeaderLbl";
             this.mOnHeaderLbl.Size = new System.Drawing.Size(22, 14);
             this.mOnHeaderLbl.TabIndex = 25;
-            this.mOnHeaderLbl.Text = StringTable.Get(7403);
+            this.mOnHeaderLbl.Text = StringTable.GetString(7403);
             // 
             // mOffHeaderLbl
             // 
@@ -705,7 +705,7 @@ namespace App.Calibration
             this.mOffHeaderLbl.Name = "mOffHeaderLbl";
             this.mOffHeaderLbl.Size = new System.Drawing.Size(27, 14);
             this.mOffHeaderLbl.TabIndex = 26;
-            this.mOffHeaderLbl.Text = StringTable.Get(7421);
+            this.mOffHeaderLbl.Text = StringTable.GetString(7421);
             // 
             // mEqPanel
             // 
@@ -760,7 +760,7 @@ namespace App.Calibration
             this.mEqLbl.Name = "mEqLbl";
             this.mEqLbl.Size = new System.Drawing.Size(53, 16);
             this.mEqLbl.TabIndex = 22;
-            this.mEqLbl.Text = StringTable.Get(7486);
+            this.mEqLbl.Text = StringTable.GetString(7486);
             // 
             // mDynVolTableLbl
             // 
@@ -817,7 +817,7 @@ namespace App.Calibration
             this.mDynVolTableInfoLbl.Name = "mDynVolTableInfoLbl";
             this.mDynVolTableInfoLbl.Size = new System.Drawing.Size(124, 13);
             this.mDynVolTableInfoLbl.TabIndex = 22;
-            this.mDynVolTableInfoLbl.Text = StringTable.Get(7626);
+            this.mDynVolTableInfoLbl.Text = StringTable.GetString(7626);
             this.mDynVolTableInfoLbl.Visible = false;
             // 
             // CalibrationForm
@@ -860,12 +860,12 @@ namespace App.Calibration
 
         public override string GetSubtitle()
         {
-            return StringTable.Get(35690);
+            return StringTable.GetString(35690);
         }
 
         public override Lanteno.MultEQ4.MultEQProScreen GetScreen()
         {
-            return Lanteno.MultEQ4.MultEQProScreen.CALIBRATION;
+            return Lanteno.MultEQ4.MultEQProScreen.Measurement;
         }
 
         /// <summary>
@@ -972,9 +972,9 @@ namespace App.Calibration
             if (ChangeTracker.mResetPending)
             {
                 runButton.Text = "Calibrate Sub: " +
-                    Context.mDevice.GetShortName();
+                    Context.Device.GetShortName();
                 startButton.Text = "Dynamic Volume: " +
-                    Context.mDevice.GetShortName();
+                    Context.Device.GetShortName();
 
                 mSetupDoneButton.Visible = Context.mResults.CanSave();
                 runButton.Visible = Context.DefaultValues.mCanCalibrate;
@@ -1037,7 +1037,7 @@ namespace App.Calibration
                     }
                     else
                     {
-                        throw new Exception(StringTable.Get(5020));
+                        throw new Exception(StringTable.GetString(5020));
                     }
 
                     if (!Context.DefaultValues.mDynEqReferenceEnable)
@@ -1176,7 +1176,7 @@ namespace App.Calibration
                 OnCancelClick(null, null);
             }
 
-            MessageBox.Show(StringTable.Get(22158), StringTable.Get(22338));
+            MessageBox.Show(StringTable.GetString(22158), StringTable.GetString(22338));
 
             // Wait until the running calibration has stopped.
             while (mExitPending)
@@ -1290,7 +1290,7 @@ namespace App.Calibration
             }
             catch (Exception ex)
             {
-                string message = string.Format(StringTable.Get(35415), ex.Message, Environment.NewLine);
+                string message = string.Format(StringTable.GetString(35415), ex.Message, Environment.NewLine);
                 MessageBox.Show(message);
             }
 
@@ -1476,7 +1476,7 @@ namespace App.Calibration
                     }
                     catch (Exception reportError)
                     {
-                        string message = string.Format(StringTable.Get(35601), reportError.Message, Environment.NewLine);
+                        string message = string.Format(StringTable.GetString(35601), reportError.Message, Environment.NewLine);
                         MessageBox.Show(message);
                     }
                 }
@@ -1654,7 +1654,7 @@ namespace App.Calibration
             {
                 if (!isUpdatingUi)
                 {
-                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.ON;
+                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.On;
                 }
 
                 // When dynamic volume is turned on with no profile chosen, the second profile is
@@ -1672,7 +1672,7 @@ namespace App.Calibration
             {
                 if (mDynVolOffRadioButton.Checked)
                 {
-                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.NONE;
+                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.Off;
                 }
             }
         }
@@ -1750,7 +1750,7 @@ namespace App.Calibration
             switch (mSpeakerConfigLowpassCombo.SelectedIndex)
             {
                 case 0:
-                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.LIGHT;
+                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.Light;
                     break;
 
                 case 1:
@@ -1758,16 +1758,16 @@ namespace App.Calibration
                     // index 1 is the last one and maps to HEAVY.
                     if (profileCount > 2)
                     {
-                        Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.MEDIUM;
+                        Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.Medium;
                     }
                     else
                     {
-                        Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.HEAVY;
+                        Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.Heavy;
                     }
                     break;
 
                 case 2:
-                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.HEAVY;
+                    Context.DefaultValues.mDynamicVolumeMode = Lanteno.MultEQ4.DynamicVolumeMode.Heavy;
                     break;
 
                 // -1, as set during a reset, leaves the mode unchanged.

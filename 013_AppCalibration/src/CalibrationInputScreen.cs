@@ -197,7 +197,7 @@ namespace App.Calibration
 
         public override Lanteno.MultEQ4.MultEQProScreen GetScreen()
         {
-            return Lanteno.MultEQ4.MultEQProScreen.ScrnMasterCalData;
+            return Lanteno.MultEQ4.MultEQProScreen.EquipmentInfo;
         }
 
         private System.Windows.Forms.Label fieldLabel1;

@@ -15,7 +15,7 @@ namespace App.Calibration {
         protected override void OnMouseMove(MouseEventArgs e) { base.OnMouseMove(e); }
         void CoordinateForm_Load(object sender, EventArgs e) {
             toolTip = new ToolTip();
-            toolTip.SetToolTip(Plot, StringTable.Get(28444));
+            toolTip.SetToolTip(Plot, StringTable.GetString(28444));
             // The Draw event only fires when OwnerDraw is true.
             toolTip.OwnerDraw = true;
             toolTip.Popup += new PopupEventHandler(ToolTip_Popup);
@@ -29,7 +29,7 @@ namespace App.Calibration {
                 format.LineAlignment = StringAlignment.Center;
                 format.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.None;
                 format.FormatFlags = StringFormatFlags.NoWrap;  // 0x00001000
-                using (Font font = new Font(StringTable.Get(2514), 9f)) {
+                using (Font font = new Font(StringTable.GetString(2514), 9f)) {
                     // Draws tipText rather than e.ToolTipText, so the tooltip always shows the
                     // last converted cursor values.
                     e.Graphics.DrawString(tipText, font, Brushes.Black, e.Bounds, format);
@@ -44,11 +44,11 @@ namespace App.Calibration {
 
             // Converts the copy in place through ref, so mouseLocation keeps the raw pixels that
             // Plot_Click needs for placing the tooltip.
-            Plot.ScreenToData(ref point);
+            Plot.PixelToLog(ref point);
 
-            tipText = point.X.ToString(StringTable.Get(13126));
-            tipText += StringTable.Get(28475);
-            tipText += point.Y.ToString(StringTable.Get(13138));
+            tipText = point.X.ToString(StringTable.GetString(13126));
+            tipText += StringTable.GetString(28475);
+            tipText += point.Y.ToString(StringTable.GetString(13138));
         }
         void Plot_MouseHover(object sender, EventArgs e) { }
         void Plot_Click(object sender, EventArgs e) {
@@ -67,19 +67,19 @@ namespace App.Calibration {
             Plot.BackColor = Color.White;
             Plot.BorderStyle = BorderStyle.FixedSingle;
             Plot.Cursor = Cursors.Hand;
-            Plot.Curves = ((ArrayList)(resources.GetObject(StringTable.Get(28486))));
+            Plot.Curves = ((ArrayList)(resources.GetObject(StringTable.GetString(28486))));
             Plot.GridColor = Color.Gray;
-            Plot.TitleFont = new Font(StringTable.Get(2514), 14F);
+            Plot.TitleFont = new Font(StringTable.GetString(2514), 14F);
             Plot.Location = new Point(12, 12);
-            Plot.MinX = 25F;
-            Plot.MaxX = 20000F;
-            Plot.MinY = -40F;
-            Plot.MaxY = 20F;
-            Plot.Name = StringTable.Get(28517);
+            Plot.MinFrequency = 25F;
+            Plot.MaxFrequency = 20000F;
+            Plot.MinLevelDb = -40F;
+            Plot.MaxLevelDb = 20F;
+            Plot.Name = StringTable.GetString(28517);
             Plot.Size = new Size(609, 339);
             Plot.TabIndex = 2;
             Plot.TabStop = false;
-            Plot.Caption = StringTable.Get(23611);
+            Plot.Caption = StringTable.GetString(23611);
             Plot.Click += new EventHandler(Plot_Click);
             Plot.MouseMove += new MouseEventHandler(Plot_MouseMove);
             Plot.MouseHover += new EventHandler(Plot_MouseHover);
@@ -89,11 +89,11 @@ namespace App.Calibration {
             ClientSize = new Size(639, 377);
             Controls.Add(Plot);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
-            Icon = (Icon)resources.GetObject(StringTable.Get(14464));
-            Name = StringTable.Get(28534);
+            Icon = (Icon)resources.GetObject(StringTable.GetString(14464));
+            Name = StringTable.GetString(28534);
             Opacity = 0.88;
             SizeGripStyle = SizeGripStyle.Show;
-            Text = StringTable.Get(22801);
+            Text = StringTable.GetString(22801);
             Load += new EventHandler(CoordinateForm_Load);
             ((ISupportInitialize)(Plot)).EndInit();
             ResumeLayout(false);

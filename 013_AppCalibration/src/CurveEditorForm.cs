@@ -19,7 +19,7 @@ namespace App.Calibration {
         private System.Drawing.Pen pen;
         System.Windows.Forms.TextBox leveltext;
         System.Windows.Forms.TextBox freqtext;
-        public GraphPanel Graph;
+        public App.Ui.LogScaleChart Graph;
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -49,12 +49,12 @@ namespace App.Calibration {
         /// Limit on point count, compared against curvePoints.Count.
         /// </summary>
         private float numPoints = 1000f;
-        private string xFreqOutOfBoundsText = StringTable.Get(13831);
-        private string yDbOutOfBoundsText = StringTable.Get(13878);
+        private string xFreqOutOfBoundsText = StringTable.GetString(13831);
+        private string yDbOutOfBoundsText = StringTable.GetString(13878);
         private int selectedPointIndex = -1;
-        private string helpText = StringTable.Get(13915);
-        private string cantAddFrequency = StringTable.Get(13978);
-        private string boxSelectText = StringTable.Get(14067);
+        private string helpText = StringTable.GetString(13915);
+        private string cantAddFrequency = StringTable.GetString(13978);
+        private string boxSelectText = StringTable.GetString(14067);
         private bool fDragging = true;
         private int pointSize = 8;
         private System.Drawing.Brush pointBrush = System.Drawing.Brushes.Blue;
@@ -86,8 +86,8 @@ namespace App.Calibration {
 
             // This is the displayed range. Editing limits are yMax and yMin, set through MaxY and
             // MinY.
-            Graph.MaxY = 20;
-            Graph.MinY = -30;
+            Graph.MaxLevelDb = 20;
+            Graph.MinLevelDb = -30;
         }
 
         public bool SmoothCurve
@@ -151,11 +151,11 @@ namespace App.Calibration {
         {
             get
             {
-                return Graph.MaxX;
+                return Graph.MaxFrequency;
             }
             set
             {
-                Graph.MaxX = value;
+                Graph.MaxFrequency = value;
             }
         }
 
@@ -163,11 +163,11 @@ namespace App.Calibration {
         {
             get
             {
-                return Graph.MinX;
+                return Graph.MinFrequency;
             }
             set
             {
-                Graph.MinX = value;
+                Graph.MinFrequency = value;
             }
         }
 
@@ -193,7 +193,7 @@ namespace App.Calibration {
             // linearly in screen coordinates. Screen points (100,50) and (200,150) give Y = 100 at
             // x = 150.
             PointF curvea = new PointF(xValue, 0);
-            Graph.convertScreenToFreq(ref curvea);
+            Graph.PixelToLog(ref curvea);
             int index = curvePoints.BinarySearch(curvea, new PointXComparer());
             if (index < 0)
                 index = ~index;
@@ -204,8 +204,8 @@ namespace App.Calibration {
 
             curvea = (PointF)curvePoints[index - 1];
             curveb = (PointF)curvePoints[index];
-            Graph.convertFreqToScreen(ref curvea);
-            Graph.convertFreqToScreen(ref curveb);
+            Graph.LogToPixel(ref curvea);
+            Graph.LogToPixel(ref curveb);
             float slope = (curveb.Y - curvea.Y) / (curveb.X - curvea.X);
             float yValue = curvea.Y + (xValue - curvea.X) * slope;
             return yValue;
@@ -278,7 +278,7 @@ namespace App.Calibration {
             this.checkBoxWide = new System.Windows.Forms.CheckBox();
             this.btDone = new FlatButton();
             this.btCancel = new FlatButton();
-            this.Graph = new GraphPanel();
+            this.Graph = new App.Ui.LogScaleChart();
             ((System.ComponentModel.ISupportInitialize)(this.Graph)).BeginInit();
             this.SuspendLayout();
             // 
@@ -384,10 +384,10 @@ namespace App.Calibration {
             this.Graph.BackColor = System.Drawing.Color.White;
             this.Graph.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.Graph.Location = new System.Drawing.Point(9, 8);
-            this.Graph.MaxY = 12;
-            this.Graph.MaxX = 24000;
-            this.Graph.MinY = -20;
-            this.Graph.MinX = 20;
+            this.Graph.MaxLevelDb = 12;
+            this.Graph.MaxFrequency = 24000;
+            this.Graph.MinLevelDb = -20;
+            this.Graph.MinFrequency = 20;
             this.Graph.Name = "curve";
             this.Graph.Size = new System.Drawing.Size(686, 349);
             this.Graph.TabIndex = 0;
@@ -433,9 +433,9 @@ namespace App.Calibration {
         {
             // yMin and yMax start at 0, so MaxY and MinY must be set before this call or every
             // level clamps to 0. dataRight is clamped in place, in the caller's array.
-            ChangeTracker.HasChanges = true;
+            ChangeTracker.Changed = true;
 
-            // On a length mismatch nothing is loaded, though HasChanges is already set.
+            // On a length mismatch nothing is loaded, though ChangeTracker.Changed is already set.
             if (dataLeft.Length != dataRight.Length)
             {
                 Console.WriteLine("Left/Right length mismatch, something is wrong");
@@ -523,7 +523,7 @@ namespace App.Calibration {
             {
                 Graphics g = e.Graphics;
                 g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                Graph.paintHashesAndGrid(g);
+                Graph.DrawGrid(g);
 
                 // Convert our curvePoints ArrayList into screen coordinates and place
                 // them in the array of PointF's screenpoints
@@ -532,7 +532,7 @@ namespace App.Calibration {
                 foreach (PointF pnt in curvePoints)
                 {
                     screenPoints[itr] = pnt;
-                    Graph.convertFreqToScreen(ref screenPoints[itr]);
+                    Graph.LogToPixel(ref screenPoints[itr]);
 
                     itr++;
                 }
@@ -573,7 +573,7 @@ namespace App.Calibration {
                 foreach (int itr2 in selectedCurvePointsIndexList)
                 {
                     PointF tempPoint = (PointF)curvePoints[itr2];
-                    Graph.convertFreqToScreen(ref tempPoint);
+                    Graph.LogToPixel(ref tempPoint);
                     g.FillRectangle(selectedBrush, tempPoint.X - pointSize / 2,
                       tempPoint.Y - pointSize / 2, pointSize, pointSize);
                 }
@@ -583,7 +583,7 @@ namespace App.Calibration {
                 if (selectedPointIndex >= 0)
                 {
                     PointF tempPoint = (PointF)curvePoints[selectedPointIndex];
-                    Graph.convertFreqToScreen(ref tempPoint);
+                    Graph.LogToPixel(ref tempPoint);
                     g.FillRectangle(hoverBrush, tempPoint.X - pointSize / 2,
                       tempPoint.Y - pointSize / 2, pointSize, pointSize);
                 }
@@ -604,8 +604,8 @@ namespace App.Calibration {
             {
                 PointF cornerone = new PointF(areaRect.Left, areaRect.Top);
                 PointF cornertwo = new PointF(areaRect.Right, areaRect.Bottom);
-                Graph.convertScreenToFreq(ref cornerone);
-                Graph.convertScreenToFreq(ref cornertwo);
+                Graph.PixelToLog(ref cornerone);
+                Graph.PixelToLog(ref cornertwo);
 
                 int index1 = curvePoints.BinarySearch(cornerone, new PointXComparer());
                 if (index1 < 0)
@@ -620,7 +620,7 @@ namespace App.Calibration {
                 for (int i = index1; i < index2; ++i)
                 {
                     PointF tmpP = (PointF)curvePoints[i];
-                    Graph.convertFreqToScreen(ref tmpP);
+                    Graph.LogToPixel(ref tmpP);
 
                     if (areaRect.Contains(tmpP))
                     {
@@ -653,7 +653,7 @@ namespace App.Calibration {
                 region.X = region.X - cursorwidth;
                 region.Y = region.Y - cursorheight;
 
-                Graph.convertScreenToFreq(ref curLoc);
+                Graph.PixelToLog(ref curLoc);
                 // test the two closest points
                 int index = curvePoints.BinarySearch(curLoc, new PointXComparer());
                 if (index < 0)
@@ -670,7 +670,7 @@ namespace App.Calibration {
                         return false;
                     }
                     PointF tmpP = (PointF)curvePoints[i];
-                    Graph.convertFreqToScreen(ref tmpP);
+                    Graph.LogToPixel(ref tmpP);
                     if (region.Contains(tmpP))
                     {
                         selectedIndex = i;
@@ -700,7 +700,7 @@ namespace App.Calibration {
                 PointF curLoc = new PointF(e.X, e.Y);
 
                 PointF screenDblLoc = curLoc;
-                Graph.convertScreenToFreq(ref screenDblLoc);
+                Graph.PixelToLog(ref screenDblLoc);
 
                 // The click level is clamped to yMin..yMax. Refresh paints the red message before
                 // Sleep, which holds the UI thread for one second.
@@ -720,7 +720,7 @@ namespace App.Calibration {
                     System.Threading.Thread.Sleep(1000);
                     screenDblLoc.Y = yMin;
                 }
-                Graph.convertFreqToScreen(ref screenDblLoc);
+                Graph.LogToPixel(ref screenDblLoc);
                 curLoc = screenDblLoc;
 
                 if (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
@@ -760,7 +760,7 @@ namespace App.Calibration {
                         if (e.Button == MouseButtons.Left)
                         { // Add Point                   
 
-                            System.Drawing.Rectangle area = this.Graph.rectGraph;
+                            System.Drawing.Rectangle area = this.Graph.PlotArea;
                             if (!area.Contains((int)curLoc.X, (int)curLoc.Y))
                             {
                                 labelStatus.Text = "Must click in grid";
@@ -793,7 +793,7 @@ namespace App.Calibration {
                                 fPointSelected = true;
                                 startLoc = endLoc = curLoc;
 
-                                Graph.convertScreenToFreq(ref curLoc);
+                                Graph.PixelToLog(ref curLoc);
                                 curvePoints.Add(curLoc);
                                 valuesChanged = true;
 
@@ -818,7 +818,7 @@ namespace App.Calibration {
             }
             catch (System.ArgumentException ex)
             {
-                Console.WriteLine(StringTable.Get(13054), ex);
+                Console.WriteLine(StringTable.GetString(13054), ex);
             }
             catch (Exception ee)
             {
@@ -858,7 +858,7 @@ namespace App.Calibration {
         private void textToScreenPoint(PointF curLoc)
         {
             PointF valueLoc = curLoc;
-            Graph.convertScreenToFreq(ref valueLoc);
+            Graph.PixelToLog(ref valueLoc);
             leveltext.Text = valueLoc.X.ToString("N0");
             leveltext.Text += " Hz";
 
@@ -869,7 +869,7 @@ namespace App.Calibration {
         /// <summary>
         /// Keeps an interior point at least a factor 2^xAxisMinMove (about 1.26) from each
         /// neighbour. With neighbours at 1000 and 2000 Hz, X is held within about 1260 to 1587 Hz.
-        /// The first and last points are pinned to Graph.MinX and Graph.MaxX, so only their level
+        /// The first and last points are pinned to Graph.MinFrequency and Graph.MaxFrequency, so only their level
         /// can change. Y is clamped to yMin..yMax.
         /// </summary>
         private void checkHighLow(ref PointF curPoint, int index)
@@ -894,11 +894,11 @@ namespace App.Calibration {
             }
             if (index == 0)
             {
-                curPoint.X = Graph.MinX;
+                curPoint.X = Graph.MinFrequency;
             }
             else if (index == curvePoints.Count - 1)
             {
-                curPoint.X = Graph.MaxX;
+                curPoint.X = Graph.MaxFrequency;
             }
             if (curPoint.Y > yMax)
             {
@@ -919,7 +919,7 @@ namespace App.Calibration {
                 PointF curLoc = new PointF((float)e.X, (float)e.Y);
                 PointF screenDblLoc = curLoc;
 
-                Graph.convertScreenToFreq(ref screenDblLoc);
+                Graph.PixelToLog(ref screenDblLoc);
                 if (screenDblLoc.Y > yMax)
                 {
                     screenDblLoc.Y = yMax;
@@ -928,7 +928,7 @@ namespace App.Calibration {
                 {
                     screenDblLoc.Y = yMin;
                 }
-                Graph.convertFreqToScreen(ref screenDblLoc);
+                Graph.LogToPixel(ref screenDblLoc);
 
                 curLoc = screenDblLoc;
 
@@ -951,8 +951,8 @@ namespace App.Calibration {
                         selectedCurvePointsIndexList.Reverse();
                     }
 
-                    Graph.convertScreenToFreq(ref startLocScreen);
-                    Graph.convertScreenToFreq(ref endLocScreen);
+                    Graph.PixelToLog(ref startLocScreen);
+                    Graph.PixelToLog(ref endLocScreen);
 
                     float heightDifferenceScreen = endLocScreen.Y - startLocScreen.Y;
                     // Frequency moves are a ratio and level moves an offset: a cursor step from
@@ -984,7 +984,7 @@ namespace App.Calibration {
 
                     if (wasLimited)
                     {
-                        labelStatus.Text = StringTable.Get(13150);
+                        labelStatus.Text = StringTable.GetString(13150);
                     }
 
                     endLoc = curLoc;
@@ -1038,14 +1038,14 @@ namespace App.Calibration {
             // The scale must be current before the conversions below. widthdetect is the pixel
             // width of one 2^xAxisMinMove step measured at 100 Hz, and it is computed only on
             // load.
-            Graph.updateScale();
+            Graph.UpdateTransform();
 
             //used to detect size a moveing a point
 
             PointF offset01 = new PointF(100, 0);
             PointF offset00 = new PointF(100.0f * (float)Math.Pow(2, this.xAxisMinMove), 0);
-            Graph.convertFreqToScreen(ref offset01);
-            Graph.convertFreqToScreen(ref offset00);
+            Graph.LogToPixel(ref offset01);
+            Graph.LogToPixel(ref offset00);
             widthdetect = (int)(offset00.X - offset01.X);
         }
 
@@ -1111,7 +1111,7 @@ namespace App.Calibration {
 
             if (wasLimited)
             {
-                labelStatus.Text = StringTable.Get(13150);
+                labelStatus.Text = StringTable.GetString(13150);
             }
             // Set even when limits stopped every point from moving.
             valuesChanged = true;
@@ -1154,7 +1154,7 @@ namespace App.Calibration {
                             }
                             else
                             {
-                                labelStatus.Text = StringTable.Get(13254);
+                                labelStatus.Text = StringTable.GetString(13254);
                             }
                         }
 
@@ -1209,7 +1209,7 @@ namespace App.Calibration {
             MenuItem menuItemDeleteMultiple = new MenuItem();
             MenuItem menuItemDelete = new MenuItem();
 
-            menuItemSelectAll.Text = StringTable.Get(13374);
+            menuItemSelectAll.Text = StringTable.GetString(13374);
             int selectAllIndex = contextMenuCurve.MenuItems.Add(menuItemSelectAll);
 
             menuItemDeleteMultiple.Click += new System.EventHandler(menuItemDelete_Click);
@@ -1220,7 +1220,7 @@ namespace App.Calibration {
             if (selectedCurvePointsIndexList.Count > 0)
             {
                 int deleteIndex = contextMenuCurve.MenuItems.Add(menuItemDeleteMultiple);
-                menuItemDeleteMultiple.Text = StringTable.Get(13411);
+                menuItemDeleteMultiple.Text = StringTable.GetString(13411);
 
                 if (selectedCurvePointsIndexList.Count > 1)
                 {
@@ -1228,7 +1228,7 @@ namespace App.Calibration {
                 }
 
                 int deleteAll = contextMenuCurve.MenuItems.Add(menuItemDelete);
-                menuItemDelete.Text = StringTable.Get(13439);
+                menuItemDelete.Text = StringTable.GetString(13439);
             }
 
 
@@ -1262,7 +1262,7 @@ namespace App.Calibration {
         {
             PointF insertPoint = new PointF(xValue, yValue);
             PointF testLow = insertPoint;
-            Graph.convertFreqToScreen(ref testLow);
+            Graph.LogToPixel(ref testLow);
             if (getSelectedPointIndex(testLow, this.widthdetect, this.Graph.Size.Height))
             {
                 return false;
@@ -1333,12 +1333,12 @@ namespace App.Calibration {
                     else
                     {
                         // Check for in range frequency and level                        
-                        if (xValue < Graph.MinX || xValue > Graph.MaxX)
+                        if (xValue < Graph.MinFrequency || xValue > Graph.MaxFrequency)
                         {
                             labelStatus.Text = xFreqOutOfBoundsText;
                             return;
                         }
-                        else if (yValue > Graph.MaxY || yValue < Graph.MinY)
+                        else if (yValue > Graph.MaxLevelDb || yValue < Graph.MinLevelDb)
                         {
                             labelStatus.Text = yDbOutOfBoundsText;
                             return;
@@ -1361,7 +1361,7 @@ namespace App.Calibration {
                             labelStatus.ForeColor = Color.Black;
                             yValue = yMin;
                         }
-                        freqtext.Text = yValue.ToString(StringTable.Get(13466)) + " Db";
+                        freqtext.Text = yValue.ToString(StringTable.GetString(13466)) + " Db";
                         if (addPointToView(xValue, yValue))
                         {
                             valuesChanged = true;
@@ -1376,7 +1376,7 @@ namespace App.Calibration {
             }
             catch (Exception ee)
             {
-                Console.WriteLine(StringTable.Get(13475), ee);
+                Console.WriteLine(StringTable.GetString(13475), ee);
             }
         }
 
@@ -1455,7 +1455,7 @@ namespace App.Calibration {
         private void menuItemSelectAll_Click(object sender, System.EventArgs e)
         {
             bool fFocusy = leveltext.Focus();
-            labelStatus.Text = StringTable.Get(13508);
+            labelStatus.Text = StringTable.GetString(13508);
         }
 
         private void menuItemClear_Click(object sender, System.EventArgs e)
@@ -1471,13 +1471,13 @@ namespace App.Calibration {
         /// </summary>
         private void leveltext_Enter(object sender, System.EventArgs e)
         {
-            labelStatus.Text = StringTable.Get(13563);
+            labelStatus.Text = StringTable.GetString(13563);
             if (selectedCurvePointsIndexList.Count != 1)
             {
                 return;
             }
             int selectedPointIndex = (int)selectedCurvePointsIndexList[0];
-            labelStatus.Text = StringTable.Get(13636);
+            labelStatus.Text = StringTable.GetString(13636);
             PointF tmpPoint = (PointF)curvePoints[selectedPointIndex];
             this.leveltext.Text = tmpPoint.X.ToString("N0");
             this.freqtext.Text = tmpPoint.Y.ToString("N0");
@@ -1514,7 +1514,7 @@ namespace App.Calibration {
             }
             catch (Exception ee)
             {
-                Console.WriteLine(StringTable.Get(13731), ee);
+                Console.WriteLine(StringTable.GetString(13731), ee);
             }
         }
 
@@ -1534,10 +1534,10 @@ namespace App.Calibration {
                 pencil.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 
                 // One vertex per pixel column of the grid; Y is truncated to whole pixels.
-                Point[] localpoints = new Point[Graph.rectGraph.Width];
+                Point[] localpoints = new Point[Graph.PlotArea.Width];
 
-                int curveMin = Graph.rectGraph.Left;
-                for (int i = curveMin; i < Graph.rectGraph.Right; i++)
+                int curveMin = Graph.PlotArea.Left;
+                for (int i = curveMin; i < Graph.PlotArea.Right; i++)
                 {
                     int targetCurveValue = (int)EvaluateSpline(i);
 
@@ -1567,7 +1567,7 @@ namespace App.Calibration {
             {
                 if (!(A is PointF) || !(B is PointF))
                 {
-                    throw new ArgumentException(StringTable.Get(14148));
+                    throw new ArgumentException(StringTable.GetString(14148));
                 }
                 PointF first = (PointF)A;
                 PointF second = (PointF)B;

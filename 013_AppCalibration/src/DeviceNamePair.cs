@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using Lanteno.MultEQ4;
 using Lanteno.Security;
-using LantenoControls;
 
 namespace App.Calibration {
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Lanteno.MultEQ4;
+using Calibration;
 
 namespace App.Calibration
 {
@@ -88,7 +89,7 @@ namespace App.Calibration
             {
                 assemblyVersion = Context.GetType().Assembly.GetName().Version.ToString();
 
-                var devices = DeviceFinder.GetAdhocDevices();
+                var devices = DeviceFactory.CreateAllDevices();
                 var eligibileDevices = devices.Where(c => !DeviceHelper.IsOutOfBandWifiSetup(c));
 
                 // The DisplayMember and ValueMember strings below must match these anonymous-type
@@ -146,7 +147,7 @@ namespace App.Calibration
             ScreenOptions.SessionCallback pd = new ScreenOptions.SessionCallback(InputDialog.Prompt);
             // This starts as a failure code, so an exception from SendIPData still keeps the user
             // on this page.
-            Win32Error result = Win32Error.ERROR_INTERNET_INTERNAL_ERROR;
+            Win32Error result = Win32Error.e_FAIL;
             try
             {
                 result = Context.SendIPData(device, pd);
@@ -156,13 +157,13 @@ namespace App.Calibration
                 DialogResult rs = MessageBox.Show(f.ToString());
             }
 
-            if (result == Win32Error.SUCCESS)
+            if (result == Win32Error.s_OK)
                 return true;
             
-            // ERROR_INTERNET_INVALID_URL still keeps the user on this page, but without an error
+            // e_LANTENO_CANCELLED (the licence prompt was cancelled) still keeps the user on this page, but without an error
             // dialog. Other errors are reported.
-            if (result != Win32Error.ERROR_INTERNET_INVALID_URL)
-                DialogService.Show(ScreenOptions.ReportWin32Error(result));
+            if (result != Win32Error.e_LANTENO_CANCELLED)
+                MessageBoxHelper.Show(ScreenOptions.ReportWin32Error(result));
 
             return false;
         }
@@ -180,7 +181,7 @@ namespace App.Calibration
 
         public override MultEQProScreen GetScreen()
         {
-            return MultEQProScreen.CalibrationInitialize;
+            return MultEQProScreen.ProductSelection;
         }
     }
 }

@@ -60,20 +60,20 @@ namespace App.Calibration
 			ILantenoMultEQDevice lantenoMultEQDevice = device as ILantenoMultEQDevice;
 			if (lantenoMultEQDevice != null)
 			{
-				object configValue = device.GetConfigValue(StringTable.Get(23786));
+				object configValue = device.GetConfigValue(StringTable.GetString(23786));
 				if (configValue != null)
 				{
 					this.HideDeltaValues = (bool)configValue;
 				}
 			}
-			this.SaveDialog.Filter = StringTable.Get(23829);
+			this.SaveDialog.Filter = StringTable.GetString(23829);
 			if (allowExport && options.Settings.AllowDataExport)
 			{
 				this.ExportDataButton.Visible = true;
 				this.ExportDataButton.Enabled = true;
 				this.LogSpacingCheck.Visible = true;
 			}
-			object configValue2 = this.Measurement.Device.GetConfigValue(StringTable.Get(23880));
+			object configValue2 = this.Measurement.Device.GetConfigValue(StringTable.GetString(23880));
 			// Default of three smoothing choices, labelled 3, 6 and 12 (3 * 2^i).
 			int num = 3;
 			if (configValue2 != null)
@@ -83,15 +83,15 @@ namespace App.Calibration
 			this.SmoothingCombo.Items.Clear();
 			for (int i = 0; i < num; i++)
 			{
-				this.SmoothingCombo.Items.Add(string.Format(StringTable.Get(23945), (double)(3f * (float)Math.Pow(2.0, (double)i))));
+				this.SmoothingCombo.Items.Add(string.Format(StringTable.GetString(23945), (double)(3f * (float)Math.Pow(2.0, (double)i))));
 			}
-			configValue2 = this.Measurement.Device.GetConfigValue(StringTable.Get(23956));
+			configValue2 = this.Measurement.Device.GetConfigValue(StringTable.GetString(23956));
 			if (configValue2 != null && (bool)configValue2)
 			{
 				this.SmoothingEnabledCheck.Visible = true;
 			}
 			int num2 = 0;
-			configValue2 = this.Measurement.Device.GetConfigValue(StringTable.Get(23993));
+			configValue2 = this.Measurement.Device.GetConfigValue(StringTable.GetString(23993));
 			if (configValue2 != null)
 			{
 				num2 = (int)configValue2;
@@ -142,8 +142,8 @@ namespace App.Calibration
 			rightChart.Click += new EventHandler(this.OpenGraphWindow);
 			if (!this.HideDeltaValues)
 			{
-				rightChart.Title = rightChart.Title + StringTable.Get(22426) + this.Measurement.ChannelDetails[channel].ToString() + StringTable.Get(22429);
-				middleChart.Title = middleChart.Title + StringTable.Get(22426) + this.Measurement.ChannelDetails[channel].ToString() + StringTable.Get(22429);
+				rightChart.Title = rightChart.Title + StringTable.GetString(22426) + this.Measurement.ChannelDetails[channel].ToString() + StringTable.GetString(22429);
+				middleChart.Title = middleChart.Title + StringTable.GetString(22426) + this.Measurement.ChannelDetails[channel].ToString() + StringTable.GetString(22429);
 			}
 			label.Left = this.TitleLabel.Left;
 			label.AutoSize = true;
@@ -172,7 +172,7 @@ namespace App.Calibration
 			middleChart.AddCurve(array2, System.Drawing.Color.Blue);
 			rightChart.AddCurve(array3, System.Drawing.Color.Red);
 			rightChart.Location = new System.Drawing.Point(this.RightGraphTemplate.Left, this.NextTop);
-			string tag = StringTable.Get(22440);
+			string tag = StringTable.GetString(22440);
 			label.Tag = tag;
 			// This shared tag is what RemoveChannelRows matches on when the smoothing changes.
 			rightChart.Tag = middleChart.Tag = leftChart.Tag = tag;
@@ -198,7 +198,7 @@ namespace App.Calibration
 				{
 					// Only controls carrying the row tag are removed. The templates, buttons and
 					// title have no Tag and stay.
-					if (text.StartsWith(StringTable.Get(22440)))
+					if (text.StartsWith(StringTable.GetString(22440)))
 					{
 						this.Controls.RemoveAt(i);
 					}
@@ -214,10 +214,10 @@ namespace App.Calibration
 			}
 			for (int i = 0; i < this.Controls.Count; i++)
 			{
-				if (this.Controls[i].Name.StartsWith(StringTable.Get(22447)) || this.Controls[i].Name.StartsWith(StringTable.Get(22464)))
+				if (this.Controls[i].Name.StartsWith(StringTable.GetString(22447)) || this.Controls[i].Name.StartsWith(StringTable.GetString(22464)))
 				{
 					PictureBox pictureBox = (PictureBox)this.Controls[i];
-					pictureBox.Image.Save(this.FolderDialog.SelectedPath + StringTable.Get(22481) + pictureBox.Name + StringTable.Get(22484), System.Drawing.Imaging.ImageFormat.Jpeg);
+					pictureBox.Image.Save(this.FolderDialog.SelectedPath + StringTable.GetString(22481) + pictureBox.Name + StringTable.GetString(22484), System.Drawing.Imaging.ImageFormat.Jpeg);
 				}
 			}
 		}
@@ -280,7 +280,7 @@ namespace App.Calibration
 				return;
 			}
 			string[] channelNames = this.Measurement.ChannelNames;
-			string text = this.FolderDialog.SelectedPath + StringTable.Get(22481);
+			string text = this.FolderDialog.SelectedPath + StringTable.GetString(22481);
 			int pointCount = this.Measurement.Settings.ExportPointCount;
 			float[] array = this.CreateFrequencyAxis(this.Measurement.Settings.MinFrequency, this.Measurement.Settings.MaxFrequency, pointCount, logSpacing);
 			foreach (int current in this.Measurement.ActiveChannels)
@@ -292,9 +292,9 @@ namespace App.Calibration
 				float fraction_oct = (float)(this.SmoothingEnabledCheck.Checked ? this.SmoothingFraction : -1.0);
 				this.Measurement.GetResponseCurves(array2, array3, null, null, null, current, 32, ref num, fraction_oct, true, logSpacing, true);
 				this.Measurement.GetResponseCurves(array2, array3, null, null, array4, current, 32, ref num, fraction_oct, true, logSpacing, true);
-				string text2 = text + channelNames[current] + StringTable.Get(22493);
+				string text2 = text + channelNames[current] + StringTable.GetString(22493);
 				this.WriteCurveCsv(array, array2, text2);
-				text2 = text + channelNames[current] + StringTable.Get(22516);
+				text2 = text + channelNames[current] + StringTable.GetString(22516);
 				this.WriteCurveCsv(array, array3, text2);
 			}
 		}
@@ -304,13 +304,13 @@ namespace App.Calibration
 			// Each row pairs a frequency with a value, so both arrays must be the same length.
 			if (frequencies.Length != values.Length)
 			{
-				throw new ArgumentException(StringTable.Get(22537));
+				throw new ArgumentException(StringTable.GetString(22537));
 			}
 			StreamWriter streamWriter = new StreamWriter(fileName);
-			streamWriter.WriteLine(StringTable.Get(22646));
+			streamWriter.WriteLine(StringTable.GetString(22646));
 			for (int i = 0; i < frequencies.Length; i++)
 			{
-				streamWriter.WriteLine(frequencies[i] + StringTable.Get(22697) + values[i]);
+				streamWriter.WriteLine(frequencies[i] + StringTable.GetString(22697) + values[i]);
 			}
 			streamWriter.Flush();
 			streamWriter.Close();
@@ -379,37 +379,37 @@ namespace App.Calibration
 			((System.ComponentModel.ISupportInitialize)this.MiddleGraphTemplate).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.LeftGraphTemplate).BeginInit();
 			base.SuspendLayout();
-			this.FolderDialog.Description = StringTable.Get(22700);
-			this.FolderDialog.SelectedPath = StringTable.Get(22741);
+			this.FolderDialog.Description = StringTable.GetString(22700);
+			this.FolderDialog.SelectedPath = StringTable.GetString(22741);
 			this.TitleLabel.AutoSize = true;
-			this.TitleLabel.Font = new System.Drawing.Font(StringTable.Get(2514), 14f);
+			this.TitleLabel.Font = new System.Drawing.Font(StringTable.GetString(2514), 14f);
 			this.TitleLabel.Location = new System.Drawing.Point(3, 11);
-			this.TitleLabel.Name = StringTable.Get(22754);
+			this.TitleLabel.Name = StringTable.GetString(22754);
 			this.TitleLabel.Size = new System.Drawing.Size(92, 22);
 			this.TitleLabel.TabIndex = 2;
-			this.TitleLabel.Text = StringTable.Get(22801);
+			this.TitleLabel.Text = StringTable.GetString(22801);
 			this.TitleLabel.Visible = false;
 			this.SmoothingCombo.FormattingEnabled = true;
 			this.SmoothingCombo.Location = new System.Drawing.Point(672, 6);
-			this.SmoothingCombo.Name = StringTable.Get(22822);
+			this.SmoothingCombo.Name = StringTable.GetString(22822);
 			this.SmoothingCombo.Size = new System.Drawing.Size(53, 21);
 			this.SmoothingCombo.TabIndex = 3;
-			this.SmoothingCombo.Text = StringTable.Get(22845);
+			this.SmoothingCombo.Text = StringTable.GetString(22845);
 			this.SmoothingCombo.SelectedIndexChanged += new EventHandler(this.SmoothingComboChanged);
 			this.SmoothingLabel.AutoSize = true;
 			this.SmoothingLabel.Location = new System.Drawing.Point(731, 11);
-			this.SmoothingLabel.Name = StringTable.Get(22852);
+			this.SmoothingLabel.Name = StringTable.GetString(22852);
 			this.SmoothingLabel.Size = new System.Drawing.Size(95, 13);
 			this.SmoothingLabel.TabIndex = 4;
-			this.SmoothingLabel.Text = StringTable.Get(22881);
+			this.SmoothingLabel.Text = StringTable.GetString(22881);
 			this.LogSpacingCheck.AutoSize = true;
 			this.LogSpacingCheck.Checked = true;
 			this.LogSpacingCheck.CheckState = CheckState.Checked;
 			this.LogSpacingCheck.Location = new System.Drawing.Point(421, 9);
-			this.LogSpacingCheck.Name = StringTable.Get(22914);
+			this.LogSpacingCheck.Name = StringTable.GetString(22914);
 			this.LogSpacingCheck.Size = new System.Drawing.Size(130, 17);
 			this.LogSpacingCheck.TabIndex = 6;
-			this.LogSpacingCheck.Text = StringTable.Get(22945);
+			this.LogSpacingCheck.Text = StringTable.GetString(22945);
 			this.LogSpacingCheck.UseVisualStyleBackColor = true;
 			this.LogSpacingCheck.Visible = false;
 			this.SmoothingEnabledCheck.AutoSize = true;
@@ -417,7 +417,7 @@ namespace App.Calibration
 			this.SmoothingEnabledCheck.CheckState = CheckState.Checked;
 			this.SmoothingEnabledCheck.Cursor = Cursors.Default;
 			this.SmoothingEnabledCheck.Location = new System.Drawing.Point(651, 10);
-			this.SmoothingEnabledCheck.Name = StringTable.Get(22984);
+			this.SmoothingEnabledCheck.Name = StringTable.GetString(22984);
 			this.SmoothingEnabledCheck.Size = new System.Drawing.Size(15, 14);
 			this.SmoothingEnabledCheck.TabIndex = 7;
 			this.SmoothingEnabledCheck.UseVisualStyleBackColor = true;
@@ -431,25 +431,25 @@ namespace App.Calibration
 			this.ExportDataButton.FlatAppearance.BorderSize = 3;
 			this.ExportDataButton.FlatStyle = FlatStyle.Flat;
 			this.ExportDataButton.Location = new System.Drawing.Point(270, 6);
-			this.ExportDataButton.Name = StringTable.Get(23029);
+			this.ExportDataButton.Name = StringTable.GetString(23029);
 			this.ExportDataButton.Size = new System.Drawing.Size(144, 23);
 			this.ExportDataButton.TabIndex = 5;
-			this.ExportDataButton.Text = StringTable.Get(23086);
+			this.ExportDataButton.Text = StringTable.GetString(23086);
 			this.ExportDataButton.UseVisualStyleBackColor = false;
 			this.ExportDataButton.Visible = false;
 			this.ExportDataButton.Click += new EventHandler(this.ExportData);
 			this.DetailGraph.BackColor = System.Drawing.Color.White;
 			this.DetailGraph.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.DetailGraph.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.Get(23129));
+			this.DetailGraph.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.GetString(23129));
 			this.DetailGraph.GridColor = System.Drawing.Color.Gray;
 			this.DetailGraph.AxisColor = System.Drawing.Color.Gray;
-			this.DetailGraph.AxisFont = new System.Drawing.Font(StringTable.Get(2514), 14f);
+			this.DetailGraph.AxisFont = new System.Drawing.Font(StringTable.GetString(2514), 14f);
 			this.DetailGraph.Location = new System.Drawing.Point(7, 231);
 			this.DetailGraph.MinFrequency = 25f;
 			this.DetailGraph.MaxFrequency = 20000f;
 			this.DetailGraph.MinLevel = -40f;
 			this.DetailGraph.MaxLevel = 20f;
-			this.DetailGraph.Name = StringTable.Get(23190);
+			this.DetailGraph.Name = StringTable.GetString(23190);
 			this.DetailGraph.LogScale = true;
 			this.DetailGraph.Size = new System.Drawing.Size(324, 175);
 			this.DetailGraph.TabIndex = 1;
@@ -459,60 +459,60 @@ namespace App.Calibration
 			this.DetailGraph.Visible = false;
 			this.RightGraphTemplate.BackColor = System.Drawing.Color.White;
 			this.RightGraphTemplate.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.RightGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.Get(23237));
+			this.RightGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.GetString(23237));
 			this.RightGraphTemplate.GridColor = System.Drawing.Color.Gray;
 			this.RightGraphTemplate.AxisColor = System.Drawing.Color.Gray;
-			this.RightGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.Get(2514), 14f);
+			this.RightGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.GetString(2514), 14f);
 			this.RightGraphTemplate.Location = new System.Drawing.Point(671, 40);
 			this.RightGraphTemplate.MinFrequency = 25f;
 			this.RightGraphTemplate.MaxFrequency = 20000f;
 			this.RightGraphTemplate.MinLevel = -40f;
 			this.RightGraphTemplate.MaxLevel = 20f;
-			this.RightGraphTemplate.Name = StringTable.Get(23302);
+			this.RightGraphTemplate.Name = StringTable.GetString(23302);
 			this.RightGraphTemplate.LogScale = true;
 			this.RightGraphTemplate.Size = new System.Drawing.Size(324, 175);
 			this.RightGraphTemplate.TabIndex = 1;
 			this.RightGraphTemplate.TabStop = false;
-			this.RightGraphTemplate.Title = StringTable.Get(23353);
+			this.RightGraphTemplate.Title = StringTable.GetString(23353);
 			this.RightGraphTemplate.Subtitle = null;
 			this.RightGraphTemplate.Visible = false;
 			this.MiddleGraphTemplate.BackColor = System.Drawing.Color.White;
 			this.MiddleGraphTemplate.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.MiddleGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.Get(23374));
+			this.MiddleGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.GetString(23374));
 			this.MiddleGraphTemplate.GridColor = System.Drawing.Color.Gray;
 			this.MiddleGraphTemplate.AxisColor = System.Drawing.Color.Gray;
-			this.MiddleGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.Get(2514), 14f);
+			this.MiddleGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.GetString(2514), 14f);
 			this.MiddleGraphTemplate.Location = new System.Drawing.Point(339, 40);
 			this.MiddleGraphTemplate.MinFrequency = 25f;
 			this.MiddleGraphTemplate.MaxFrequency = 20000f;
 			this.MiddleGraphTemplate.MinLevel = -40f;
 			this.MiddleGraphTemplate.MaxLevel = 20f;
-			this.MiddleGraphTemplate.Name = StringTable.Get(23437);
+			this.MiddleGraphTemplate.Name = StringTable.GetString(23437);
 			this.MiddleGraphTemplate.LogScale = true;
 			this.MiddleGraphTemplate.Size = new System.Drawing.Size(324, 175);
 			this.MiddleGraphTemplate.TabIndex = 1;
 			this.MiddleGraphTemplate.TabStop = false;
-			this.MiddleGraphTemplate.Title = StringTable.Get(23486);
+			this.MiddleGraphTemplate.Title = StringTable.GetString(23486);
 			this.MiddleGraphTemplate.Subtitle = null;
 			this.MiddleGraphTemplate.Visible = false;
 			this.LeftGraphTemplate.BackColor = System.Drawing.Color.White;
 			this.LeftGraphTemplate.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.LeftGraphTemplate.Cursor = Cursors.Hand;
-			this.LeftGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.Get(23507));
+			this.LeftGraphTemplate.Curves = (ArrayList)componentResourceManager.GetObject(StringTable.GetString(23507));
 			this.LeftGraphTemplate.GridColor = System.Drawing.Color.Gray;
 			this.LeftGraphTemplate.AxisColor = System.Drawing.Color.Gray;
-			this.LeftGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.Get(2514), 14f);
+			this.LeftGraphTemplate.AxisFont = new System.Drawing.Font(StringTable.GetString(2514), 14f);
 			this.LeftGraphTemplate.Location = new System.Drawing.Point(7, 40);
 			this.LeftGraphTemplate.MinFrequency = 25f;
 			this.LeftGraphTemplate.MaxFrequency = 20000f;
 			this.LeftGraphTemplate.MinLevel = -40f;
 			this.LeftGraphTemplate.MaxLevel = 20f;
-			this.LeftGraphTemplate.Name = StringTable.Get(23566);
+			this.LeftGraphTemplate.Name = StringTable.GetString(23566);
 			this.LeftGraphTemplate.LogScale = true;
 			this.LeftGraphTemplate.Size = new System.Drawing.Size(324, 175);
 			this.LeftGraphTemplate.TabIndex = 1;
 			this.LeftGraphTemplate.TabStop = false;
-			this.LeftGraphTemplate.Title = StringTable.Get(23611);
+			this.LeftGraphTemplate.Title = StringTable.GetString(23611);
 			this.LeftGraphTemplate.Subtitle = null;
 			this.LeftGraphTemplate.Visible = false;
 			this.LeftGraphTemplate.Click += new EventHandler(this.OpenGraphWindow);
@@ -524,10 +524,10 @@ namespace App.Calibration
 			this.SaveImagesButton.FlatAppearance.BorderSize = 3;
 			this.SaveImagesButton.FlatStyle = FlatStyle.Flat;
 			this.SaveImagesButton.Location = new System.Drawing.Point(120, 6);
-			this.SaveImagesButton.Name = StringTable.Get(23624);
+			this.SaveImagesButton.Name = StringTable.GetString(23624);
 			this.SaveImagesButton.Size = new System.Drawing.Size(144, 23);
 			this.SaveImagesButton.TabIndex = 0;
-			this.SaveImagesButton.Text = StringTable.Get(23657);
+			this.SaveImagesButton.Text = StringTable.GetString(23657);
 			this.SaveImagesButton.UseVisualStyleBackColor = false;
 			this.SaveImagesButton.Visible = false;
 			this.SaveImagesButton.Click += new EventHandler(this.SaveImages);
@@ -546,10 +546,10 @@ namespace App.Calibration
 			base.Controls.Add(this.LeftGraphTemplate);
 			base.Controls.Add(this.SaveImagesButton);
 			base.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
-			base.Icon = (System.Drawing.Icon)componentResourceManager.GetObject(StringTable.Get(14464));
+			base.Icon = (System.Drawing.Icon)componentResourceManager.GetObject(StringTable.GetString(14464));
 			base.MinimizeBox = false;
-			this.Name = StringTable.Get(23704);
-			this.Text = StringTable.Get(23745);
+			this.Name = StringTable.GetString(23704);
+			this.Text = StringTable.GetString(23745);
 			base.Load += new EventHandler(this.EqCurveForm_Load);
 			base.Closing += new CancelEventHandler(this.HideOnClose);
 			((System.ComponentModel.ISupportInitialize)this.DetailGraph).EndInit();

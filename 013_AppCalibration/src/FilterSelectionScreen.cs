@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Lanteno.MultEQ4;
+using Calibration;
 using System.IO;
 using System.Diagnostics;
 using System.Globalization;
@@ -99,14 +100,14 @@ namespace App.Calibration
             {
                 FilterOptions m = Context.DefaultValues.DefaultFilterOptions;
                 // Each test needs every bit of the flag to be set, not just any of them.
-                chkLfe.Visible = ((m & FilterOptions.Both) == FilterOptions.Both);
-                chkLfcZero.Visible = ((m & FilterOptions.LFC) == FilterOptions.LFC);
-                chkLfeRp22.Visible = ((m & FilterOptions.RP22) == FilterOptions.RP22);
+                chkLfe.Visible = ((m & FilterOptions.MidrangeComp) == FilterOptions.MidrangeComp);
+                chkLfcZero.Visible = ((m & FilterOptions.HighFrequencyComp1) == FilterOptions.HighFrequencyComp1);
+                chkLfeRp22.Visible = ((m & FilterOptions.HighFrequencyComp2) == FilterOptions.HighFrequencyComp2);
 
                 FilterOptions d = Context.DefaultValues.ActiveFilterOptions;
-                chkLfe.Checked = ((d & FilterOptions.Both) == FilterOptions.Both);
-                chkLfcZero.Checked = ((d & FilterOptions.LFC) == FilterOptions.LFC);
-                chkLfeRp22.Checked = ((d & FilterOptions.RP22) == FilterOptions.RP22);
+                chkLfe.Checked = ((d & FilterOptions.MidrangeComp) == FilterOptions.MidrangeComp);
+                chkLfcZero.Checked = ((d & FilterOptions.HighFrequencyComp1) == FilterOptions.HighFrequencyComp1);
+                chkLfeRp22.Checked = ((d & FilterOptions.HighFrequencyComp2) == FilterOptions.HighFrequencyComp2);
 
                 m_defaultCurveIndex = Context.Curves.GetDefaultTargetCurveIndex();
 
@@ -125,7 +126,7 @@ namespace App.Calibration
         /// <summary>
         /// Returns null until the matching dialog has been opened at least once.
         /// </summary>
-        private BandParameters[] GetTargetCurves()
+        private SpeakerSettings[] GetTargetCurves()
         {
             
             if (Context.Limits.IsBassManagementAvailable())
@@ -147,7 +148,7 @@ namespace App.Calibration
 
         }
 
-        private CurveAlignment[] GetLFETargetCurves()
+        private ChannelData[] GetLFETargetCurves()
         {
 
             if (Context.Limits.IsBassManagementAvailable())
@@ -180,11 +181,11 @@ namespace App.Calibration
             {
                 switch (SpeakerLookup.GetSpeakerType(iSortChan))
                 {
-                    case VSpeakerType.Low:
+                    case VSpeakerType.SPEAKER_SMALL:
                         return iSortChan;
-                    case VSpeakerType.High:
+                    case VSpeakerType.SPEAKER_LARGE:
                         return iSortChan;
-                    case VSpeakerType.Nom:
+                    case VSpeakerType.SUBWOOFER:
                         iRef = iSortChan;
                         break;
                 }
@@ -495,7 +496,7 @@ namespace App.Calibration
             // Cancel returns the previous curve unchanged and leaves the state unmodified.
             if (res != DialogResult.OK) return changed_Array;
 
-            ChangeTracker.StateChanged = true;
+            ChangeTracker.Changed = true;
 
             string str;
             Stream fs = m_OpenFile.OpenFile();
@@ -535,7 +536,7 @@ namespace App.Calibration
             {
                 if (Context.Limits.IsBassManagementAvailable())
                 {
-                    BandParameters[] bands = Context.Limits.BassManagementBands;
+                    SpeakerSettings[] bands = Context.Limits.BassManagementBands;
                     m_dlgBothTargetCurve = new CustomCurveDialog(
                         Context.Limits.BassManagementLimits, 
                         bands,
@@ -604,8 +605,8 @@ namespace App.Calibration
         void FloatStringArrayGuard()
         {
             FilterOptions[] filterOptions = GetFilterOptions();
-            BandParameters[] targets = GetTargetCurves();
-            CurveAlignment[] lfetargets = GetLFETargetCurves();
+            SpeakerSettings[] targets = GetTargetCurves();
+            ChannelData[] lfetargets = GetLFETargetCurves();
             float[] customCurve = null;
 
             // The custom file curve is saved only when the selected choice is the custom-capable
@@ -631,7 +632,7 @@ namespace App.Calibration
         void rb_CheckedChanged(object sender, EventArgs e)
         {
 
-            ChangeTracker.StateChanged = true;
+            ChangeTracker.Changed = true;
 
             Control c = (Control)sender;
 
@@ -643,7 +644,7 @@ namespace App.Calibration
         void chks_CheckedChanged(object sender, EventArgs e)
         {
 
-            ChangeTracker.StateChanged = true;
+            ChangeTracker.Changed = true;
 
             ReloadCurveImages();
 
@@ -682,7 +683,7 @@ namespace App.Calibration
 
         public override MultEQProScreen GetScreen()
         {
-            return MultEQProScreen.Predefined;
+            return MultEQProScreen.FilterOptions;
         }
 
         public override bool CanNavigateBack()
@@ -718,9 +719,9 @@ namespace App.Calibration
         {
             List<FilterOptions> flist = new List<FilterOptions>();
 
-            if (chkLfe.Checked) flist.Add(FilterOptions.Both);
-            if (chkLfcZero.Checked) flist.Add(FilterOptions.LFC);
-            if (chkLfeRp22.Checked) flist.Add(FilterOptions.RP22);
+            if (chkLfe.Checked) flist.Add(FilterOptions.MidrangeComp);
+            if (chkLfcZero.Checked) flist.Add(FilterOptions.HighFrequencyComp1);
+            if (chkLfeRp22.Checked) flist.Add(FilterOptions.HighFrequencyComp2);
 
             return flist.ToArray();
         }

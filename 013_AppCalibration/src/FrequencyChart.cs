@@ -4,14 +4,14 @@ namespace App.Calibration {
     using System.Windows.Forms;
     using System.Collections;
 
-    public class FrequencyChart : GraphPanel
+    public class FrequencyChart : App.Ui.LogScaleChart
     {
         protected ArrayList CurveList = new ArrayList();
 
         public FrequencyChart()
         {
             // 0x19 is 25, so the axes span 20 Hz to 20 kHz and -40 to 25 dB.
-            base.SetAxisRange(20f, 20000f, -40f, 0x19);
+            base.SetRange(20f, 20000f, -40f, 0x19);
         }
 
         public ArrayList Curves
@@ -36,12 +36,12 @@ namespace App.Calibration {
         {
             try
             {
-                base.CalculateLayout();
+                base.UpdateTransform();
                 Graphics graphics = e.Graphics;
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                base.DrawBackground(graphics);
-                base.DrawAxes(graphics);
-                Rectangle clip = base.PlotRectangle;
+                base.DrawGrid(graphics);
+                base.DrawTitle(graphics);
+                Rectangle clip = base.PlotArea;
                 // Moving X left by 2 and widening by 2 extends the clip only leftward; the right
                 // edge stays put. Height grows by one pixel downward.
                 clip.X -= 2;

@@ -65,7 +65,7 @@ namespace App.Calibration
 
         public override string GetSubtitle() => null;
 
-        public override MultEQProScreen GetScreen() => MultEQProScreen.MicCalibration;
+        public override MultEQProScreen GetScreen() => MultEQProScreen.AmplifierGainMatching;
 
         /// <summary>
         /// Stops any running measurement and pumps messages until the worker clears the flag, so
@@ -306,7 +306,7 @@ namespace App.Calibration
         private void ComputeLevelOffset()
         {
             CalibrationSession.Device.GetMicCorrection();
-            this.levelOffset = CubicSpline.Evaluate(CalibrationSession.GetCurve(), VSpeakerType.Center) + 0.58f;
+            this.levelOffset = CubicSpline.Evaluate(CalibrationSession.GetCurve(), VSpeakerType.SPEAKER_SMALL) + 0.58f;
         }
 
         private void InitializeComponent()

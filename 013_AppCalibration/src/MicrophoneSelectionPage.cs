@@ -157,7 +157,7 @@ namespace App.Calibration
                 this.labelDelayAdjust.Visible = true;
                 this.delayAdjust.Visible = true;
                 this.delayAdjust.Maximum = (decimal)Context.MultEQInfo.MaxDelay;
-                if (Context.MultEQInfo.SpeakerDelayUnits == DelayUnit.Milliseconds)
+                if (Context.MultEQInfo.SpeakerDelayUnits == DelayUnit.MILLISECONDS)
                 {
                     this.labelDelayAdjust.Text = "Mic delay (ms):";
                     // Only millisecond units get a step of 1 and this label; other units keep the
@@ -240,7 +240,7 @@ namespace App.Calibration
 
         public override MultEQProScreen GetScreen()
         {
-            return MultEQProScreen.eMicSelect;
+            return MultEQProScreen.InputConfiguration;
         }
 
 

@@ -6,6 +6,8 @@ using System.IO;
 using System.Windows.Forms;
 using Lanteno.MultEQ4;
 using Microsoft.Win32;
+using App.Xml;
+using MicrophoneStorage;
 
 namespace App.Calibration {
 	public class ReportGenerator {
@@ -27,7 +29,7 @@ namespace App.Calibration {
 
 		private ScreenOptions options;
 
-		private ReportData reportData;
+		private GraphData reportData;
 
 		private string outputFolder;
 
@@ -39,9 +41,9 @@ namespace App.Calibration {
 
 		public ReportGenerator(ScreenOptions options) {
 			this.options = options;
-			reportData = new ReportData();
+			reportData = new GraphData();
 			LoadCurves();
-			outputFolder = AppPaths.DataFolder;
+			outputFolder = FileSystemHelper.DataFolder;
 
 			if (!Directory.Exists(outputFolder)) {
 				Directory.CreateDirectory(outputFolder);
@@ -49,14 +51,14 @@ namespace App.Calibration {
 
 			// The template tree is deleted and recopied from the install folder, so each run
 			// starts from a fresh copy.
-			if (Directory.Exists(outputFolder + StringTable.Get(1819))) {
-				DeleteDirectoryTree(new DirectoryInfo(outputFolder + StringTable.Get(1819)));
+			if (Directory.Exists(outputFolder + StringTable.GetString(1819))) {
+				DeleteDirectoryTree(new DirectoryInfo(outputFolder + StringTable.GetString(1819)));
 			}
 
-			Directory.CreateDirectory(outputFolder + StringTable.Get(1819));
-			CopyDirectory(new DirectoryInfo(Application.StartupPath + StringTable.Get(1819)),
-				new DirectoryInfo(outputFolder + StringTable.Get(1819)));
-			outputFolder = Path.Combine(outputFolder, StringTable.Get(2491));
+			Directory.CreateDirectory(outputFolder + StringTable.GetString(1819));
+			CopyDirectory(new DirectoryInfo(Application.StartupPath + StringTable.GetString(1819)),
+				new DirectoryInfo(outputFolder + StringTable.GetString(1819)));
+			outputFolder = Path.Combine(outputFolder, StringTable.GetString(2491));
 			if (Directory.Exists(outputFolder)) {
 				// Deleting old output is best effort; on failure, CreateDirectory below reuses the
 				// existing folder.
@@ -111,36 +113,36 @@ namespace App.Calibration {
 		}
 
 		public void Generate(bool openReport) {
-			ReportElement root = new ReportElement(StringTable.Get(1429));
-			string text = StringTable.Get(1446);
+			XmlNodeWrapper root = new XmlNodeWrapper(StringTable.GetString(1429));
+			string text = StringTable.GetString(1446);
 			string text2 = null;
 			string tollerance = null;
 			options.GetTargetCurve(ref text2, ref tollerance);
-			root.AddChild(StringTable.Get(1461), text);
-			root.AddChild(StringTable.Get(1478), text2);
-			root.AddChild(StringTable.Get(1495), tollerance);
-			root.AddChild(StringTable.Get(1514), options.MeasurementCount - 1);
+			root.AppendElement(StringTable.GetString(1461), text);
+			root.AppendElement(StringTable.GetString(1478), text2);
+			root.AppendElement(StringTable.GetString(1495), tollerance);
+			root.AppendElement(StringTable.GetString(1514), options.MeasurementCount - 1);
 			string[] channelNames = options.ChannelNames;
 			IMultEQDevice device = options.Device;
 			DelayUnit delayUnit = options.Settings.DelayUnit;
 			string format = "";
 			switch (delayUnit) {
-			case DelayUnit.Feet:
-				format = StringTable.Get(1533);
+			case DelayUnit.FEET:
+				format = StringTable.GetString(1533);
 				break;
-			case DelayUnit.Meters:
-				format = StringTable.Get(1538);
+			case DelayUnit.METERS:
+				format = StringTable.GetString(1538);
 				break;
-			case DelayUnit.Time:
-				format = StringTable.Get(1541);
+			case DelayUnit.MILLISECONDS:
+				format = StringTable.GetString(1541);
 				break;
 			}
-			ReportElement speakersElement = root.AddChild(StringTable.Get(1546));
+			XmlNodeWrapper speakersElement = root.AppendElement(StringTable.GetString(1546));
 			int[] channels = options.Channels;
-			int[] reportChannels = options.Config.ReportChannels;
+			int[] reportChannels = options.Config.ChannelOrder;
 			if (reportChannels != null) {
 				List<int> list = new List<int>();
-				// A null ReportChannels keeps every channel; otherwise the options order is kept
+				// A null ChannelOrder keeps every channel; otherwise the options order is kept
 				// and unlisted channels are dropped.
 				for (int i = 0; i < channels.Length; i++) {
 					if (Array.IndexOf(reportChannels, channels[i]) != -1) {
@@ -152,18 +154,18 @@ namespace App.Calibration {
 			for (int j = 0; j < channels.Length; j++) {
 				int num = channels[j];
 				VSpeakerType vSpeakerType = SpeakerLookup.GetSpeakerType(num);
-				ReportElement speakerElement = speakersElement.AddChild(StringTable.Get(1563));
-				speakerElement.SetAttribute(StringTable.Get(1578), num);
-				speakerElement.AddChild(StringTable.Get(1589), vSpeakerType);
-				speakerElement.AddChild(StringTable.Get(1598), channelNames[num]);
+				XmlNodeWrapper speakerElement = speakersElement.AppendElement(StringTable.GetString(1563));
+				speakerElement.SetAttribute(StringTable.GetString(1578), num);
+				speakerElement.AppendElement(StringTable.GetString(1589), vSpeakerType);
+				speakerElement.AppendElement(StringTable.GetString(1598), channelNames[num]);
 				// The lookup yields a delay; only feet and meters convert it, so Time keeps the
 				// raw value.
 				float distance = SpeakerLookup.GetDistance(num, 0);
 				switch (delayUnit) {
-				case DelayUnit.Feet:
+				case DelayUnit.FEET:
 					distance *= MsToFeet;
 					break;
-				case DelayUnit.Meters:
+				case DelayUnit.METERS:
 					distance *= MsToMeters;
 					break;
 				}
@@ -172,25 +174,25 @@ namespace App.Calibration {
 				// the chosen unit.
 				distance = RoundToResolution(distance, delayResolution);
 				float trimLevel = RoundToResolution(options.GetTrimLevel(num), device.GetTrimLevelResolution());
-				speakerElement.AddChild(StringTable.Get(1615), distance);
-				speakerElement.AddChild(StringTable.Get(1632), format);
-				speakerElement.AddChild(StringTable.Get(1657), trimLevel);
+				speakerElement.AppendElement(StringTable.GetString(1615), distance);
+				speakerElement.AppendElement(StringTable.GetString(1632), format);
+				speakerElement.AppendElement(StringTable.GetString(1657), trimLevel);
 				string crossover;
 				// Front speakers always get the fixed text; a zero crossover elsewhere gets the
 				// fallback text.
-				if (vSpeakerType == VSpeakerType.Front) {
-					crossover = StringTable.Get(1666);
+				if (vSpeakerType == VSpeakerType.SPEAKER_LARGE) {
+					crossover = StringTable.GetString(1666);
 				} else if (options.GetCrossover(j) != 0) {
 					crossover = options.GetCrossover(j).ToString();
 				} else {
-					crossover = StringTable.Get(1673);
+					crossover = StringTable.GetString(1673);
 				}
-				speakerElement.AddChild(StringTable.Get(1684), crossover);
+				speakerElement.AppendElement(StringTable.GetString(1684), crossover);
 			}
 			Image image = device.GetLogo(logoSize, PixelFormat.Format24bppRgb);
 			if (image != null) {
-				root.AddChild(StringTable.Get(1703), 1);
-				string path = outputFolder + StringTable.Get(1724);
+				root.AppendElement(StringTable.GetString(1703), 1);
+				string path = outputFolder + StringTable.GetString(1724);
 				image.Save(path, ImageFormat.Bmp);
 				int thumbnailWidth = ThumbnailWidth;
 				// Keeps the aspect ratio; a 400x100 logo gives a 100x25 thumbnail. Multiplying
@@ -199,44 +201,44 @@ namespace App.Calibration {
 				// Never aborts; GetThumbnailImage only needs a callback to exist.
 				Image.GetThumbnailImageAbort callback = ThumbnailAbort;
 				Image thumbnail = image.GetThumbnailImage(thumbnailWidth, thumbnailHeight, callback, IntPtr.Zero);
-				string path2 = outputFolder + StringTable.Get(1761);
+				string path2 = outputFolder + StringTable.GetString(1761);
 				thumbnail.Save(path2, ImageFormat.Bmp);
 				image.Dispose();
 				thumbnail.Dispose();
 			}
-			ReportBuilder builder = new ReportBuilder(root, ReportBuilder.OutputFormat.Html);
-			builder.Title = StringTable.Get(1800) + text;
-			string templateFolder = Application.StartupPath + StringTable.Get(1819) + text;
-			string text3 = Path.Combine(AppPaths.DataFolder, StringTable.Get(1834));
+			LabelTemplate builder = new LabelTemplate(root, LabelTemplate.RecordLimit.Unlimited);
+			builder.InstallerName = StringTable.GetString(1800) + text;
+			string templateFolder = Application.StartupPath + StringTable.GetString(1819) + text;
+			string text3 = Path.Combine(FileSystemHelper.DataFolder, StringTable.GetString(1834));
 			string text4 = Path.Combine(text3, text);
 			// The install template must exist; this throws before anything is written.
 			if (!Directory.Exists(templateFolder)) {
-				throw new ApplicationException(StringTable.Get(1845));
+				throw new ApplicationException(StringTable.GetString(1845));
 			}
 			// The template tree is copied only when missing, so an existing copy is reused.
 			if (!Directory.Exists(text3)) {
-				CopyDirectory(new DirectoryInfo(Application.StartupPath + StringTable.Get(1819)), new DirectoryInfo(text3));
+				CopyDirectory(new DirectoryInfo(Application.StartupPath + StringTable.GetString(1819)), new DirectoryInfo(text3));
 			}
-			builder.TemplatePath = text4;
-			builder.IncludeDetails = includeDetails;
-			builder.SetData(reportData, System.Drawing.Color.Black, System.Drawing.Color.Red);
-			CurveData curveData = builder.Curves;
+			builder.TemplateDirectory = text4;
+			builder.IsDraft = includeDetails;
+			builder.CreateGraph(reportData, System.Drawing.Color.Black, System.Drawing.Color.Red);
+			SpectrumChart curveData = builder.Image;
 			for (int n = 0; n < channels.Length; n++) {
 				int channel = channels[n];
-				for (int k = 0; k < curveData.MeasurementCount; k++) {
+				for (int k = 0; k < reportData.MeasurementCount; k++) {
 					SaveCurveImages(curveData, channel, k);
 				}
 				// Position 32 is saved after the per-measurement loop, matching the only position
 				// LoadCurves fills.
 				SaveCurveImages(curveData, channel, 32);
 			}
-			string report = builder.Build();
-			WriteFile(StringTable.Get(1912), report);
+			string report = builder.BuildLabel();
+			WriteFile(StringTable.GetString(1912), report);
 			if (openReport) {
 				DisableRegistryFlagTemporarily();
 				System.Diagnostics.Process process = new System.Diagnostics.Process();
 				// Opens the finished report with its default shell handler.
-				process.StartInfo = new System.Diagnostics.ProcessStartInfo(outputFolder + StringTable.Get(1912));
+				process.StartInfo = new System.Diagnostics.ProcessStartInfo(outputFolder + StringTable.GetString(1912));
 				process.Start();
 			}
 		}
@@ -245,11 +247,11 @@ namespace App.Calibration {
 			return false;
 		}
 
-		private void SaveCurveImages(CurveData curveData, int channel, int position) {
-			SaveCurveImage(curveData, StringTable.Get(1931), channel, position, true);
-			SaveCurveImage(curveData, StringTable.Get(1954), channel, position, true);
-			SaveCurveImage(curveData, StringTable.Get(1931), channel, position, false);
-			SaveCurveImage(curveData, StringTable.Get(1954), channel, position, false);
+		private void SaveCurveImages(SpectrumChart curveData, int channel, int position) {
+			SaveCurveImage(curveData, StringTable.GetString(1931), channel, position, true);
+			SaveCurveImage(curveData, StringTable.GetString(1954), channel, position, true);
+			SaveCurveImage(curveData, StringTable.GetString(1931), channel, position, false);
+			SaveCurveImage(curveData, StringTable.GetString(1954), channel, position, false);
 		}
 
 		private void LoadCurves() {
@@ -267,10 +269,10 @@ namespace App.Calibration {
 			float[] c = new float[CurveLength];
 			int num = 0;
 			options.GetCurves(b, d, a, c, channel, position, ref num);
-			reportData.AddCurve(StringTable.Get(1931), channel, position, b);
-			reportData.AddCurve(StringTable.Get(1954), channel, position, d);
-			reportData.AddCurve(StringTable.Get(1975), channel, position, a);
-			reportData.AddCurve(StringTable.Get(1998), channel, position, c);
+			reportData.AddCurve(StringTable.GetString(1931), channel, position, b);
+			reportData.AddCurve(StringTable.GetString(1954), channel, position, d);
+			reportData.AddCurve(StringTable.GetString(1975), channel, position, a);
+			reportData.AddCurve(StringTable.GetString(1998), channel, position, c);
 		}
 
 		private void WriteFile(string fileName, byte[] content) {
@@ -285,44 +287,44 @@ namespace App.Calibration {
 			streamWriter.Close();
 		}
 
-		private void SaveCurveImage(CurveData curveData, string curveName, int channel, int position, bool small) {
+		private void SaveCurveImage(SpectrumChart curveData, string curveName, int channel, int position, bool small) {
 			ILantenoMultEQDevice iLantenoMultEQDevice = options.Device as ILantenoMultEQDevice;
 			if (iLantenoMultEQDevice != null) {
-				object configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.Get(2019));
+				object configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.GetString(2019));
 				// Only a boxed bool true enables the range; null, any other type or false disables
 				// it.
 				if (configValue != null && typeof(bool) == configValue.GetType() && (bool)configValue) {
-					curveData.RangeEnabled = true;
+					curveData.LargeSize = true;
 				} else {
-					curveData.RangeEnabled = false;
+					curveData.LargeSize = false;
 				}
-				configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.Get(2072));
+				configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.GetString(2072));
 				if (configValue != null) {
 					try {
 						// Unboxing throws for anything but a boxed float, and the previous minimum
 						// is then kept.
 						float rangeMinimum = (float)configValue;
-						curveData.RangeMinimum = rangeMinimum;
+						curveData.XAxisMin = rangeMinimum;
 					} catch {
 					}
 				}
-				configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.Get(2129));
+				configValue = iLantenoMultEQDevice.GetConfigValue(StringTable.GetString(2129));
 				if (configValue != null) {
 					try {
 						float rangeMaximum = (float)configValue;
-						curveData.RangeMaximum = rangeMaximum;
+						curveData.XAxisMax = rangeMaximum;
 					} catch {
 					}
 				}
 			}
-			Image image = curveData.CreateImage(curveName, channel, position, small);
+			Image image = curveData.RenderChart(curveName, channel, position, small);
 			if (image != null) {
 				using (MemoryStream memoryStream = new MemoryStream()) {
 					string fileName;
 					if (small) {
-						fileName = string.Format(StringTable.Get(2180), curveName, channel, position);
+						fileName = string.Format(StringTable.GetString(2180), curveName, channel, position);
 					} else {
-						fileName = string.Format(StringTable.Get(2235), curveName, channel, position);
+						fileName = string.Format(StringTable.GetString(2235), curveName, channel, position);
 					}
 					// Rendered to PNG in memory, then written through the byte overload.
 					image.Save(memoryStream, ImageFormat.Png);
@@ -340,15 +342,15 @@ namespace App.Calibration {
 			try {
 				registryKey = null;
 				savedRegistryValue = 0;
-				registryKey = Registry.CurrentUser.OpenSubKey(StringTable.Get(2292), true);
+				registryKey = Registry.CurrentUser.OpenSubKey(StringTable.GetString(2292), true);
 				if (registryKey == null) {
-					registryKey = Registry.LocalMachine.OpenSubKey(StringTable.Get(2292), true);
+					registryKey = Registry.LocalMachine.OpenSubKey(StringTable.GetString(2292), true);
 				}
 				if (registryKey != null) {
-					object value = registryKey.GetValue(StringTable.Get(2466));
+					object value = registryKey.GetValue(StringTable.GetString(2466));
 					if (value is int) {
 						savedRegistryValue = (int)value;
-						registryKey.SetValue(StringTable.Get(2466), 0);
+						registryKey.SetValue(StringTable.GetString(2466), 0);
 					}
 				}
 				if (savedRegistryValue != 0) {
@@ -366,7 +368,7 @@ namespace App.Calibration {
 				// The flag is written back as 1 after 15 seconds.
 				System.Threading.Thread.Sleep(15000);
 				if (registryKey != null) {
-					registryKey.SetValue(StringTable.Get(2466), 1);
+					registryKey.SetValue(StringTable.GetString(2466), 1);
 				}
 				registryKey.Close();
 			} catch (Exception) {

@@ -27,7 +27,7 @@ namespace App.Calibration
             this.Controls.Add(label);
             NextTop += TitleLabel.Height;
 
-            for (int i = 0; i < Measurement.MicrophonePositionCount - 1; i++)
+            for (int i = 0; i < Measurement.MeasurementCount - 1; i++)
             {
                 FrequencyChart fftPlotPanel = new FrequencyChart();
 
@@ -44,7 +44,7 @@ namespace App.Calibration
                 float[] fftYData = new float[SampleCount];
 
                 // -1 replaces the fraction when smoothing is switched off.
-                this.Measurement.GetResponse(fftYData,
+                this.Measurement.GetResponseCurves(fftYData,
                     null, null, null, null, channelIndex, i, ref num,
                         (this.SmoothingEnabledCheck.Checked ? this.SmoothingFraction : -1f), false, true, false);
 

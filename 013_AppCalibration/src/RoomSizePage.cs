@@ -352,7 +352,7 @@ namespace App.Calibration
 
         public override MultEQProScreen GetScreen()
         {
-            return MultEQProScreen.TVGlass;
+            return MultEQProScreen.RoomDimensions;
         }
 
         private void UnitsComboBox_SelectedIndexChanged(object sender, EventArgs e)

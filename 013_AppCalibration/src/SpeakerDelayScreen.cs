@@ -2,6 +2,7 @@ namespace App.Calibration
 {
 	using System;
 	using Lanteno.MultEQ4;
+	using global::Calibration;
 	using System.Collections;
 	using System.Drawing;
 	using System.Globalization;
@@ -21,7 +22,7 @@ namespace App.Calibration
 		/// </summary>
 		private const float cMaxValue = 100000f;
 
-		private static readonly DelayUnit[] s_UnitCycle = new DelayUnit[] { DelayUnit.Feet, DelayUnit.Meters };
+		private static readonly DelayUnit[] s_UnitCycle = new DelayUnit[] { DelayUnit.FEET, DelayUnit.METERS };
 
 		[DllImport("User32.dll", EntryPoint = "GetDesktopWindow")]
 		public static extern int GetDesktopWindow();
@@ -32,7 +33,7 @@ namespace App.Calibration
 			: base(mainForm, options)
 		{
 			RowHeight = 21;
-			m_Unit = RegionInfo.CurrentRegion.IsMetric ? DelayUnit.Meters : DelayUnit.Feet;
+			m_Unit = RegionInfo.CurrentRegion.IsMetric ? DelayUnit.METERS : DelayUnit.FEET;
 			// These widths go with the headers in m_Text: 3 is the unit toggle, 4 the delay, 5 the
 			// range and 6 the binding.
 			columnWidths = new int[] { 26, 115, 70, 39, 41, 66, 105 };
@@ -177,13 +178,13 @@ namespace App.Calibration
 		{
 			switch (unit)
 			{
-				case DelayUnit.Meters:
+				case DelayUnit.METERS:
 					return StringTable.GetString(29129);
-				case DelayUnit.Centimeters:
+				case DelayUnit.CENTIMETERS:
 					return StringTable.GetString(29146);
 				case DelayUnit.Inches:
 					return StringTable.GetString(29167);
-				case DelayUnit.Feet:
+				case DelayUnit.FEET:
 				// Feet is also the fallback for any unit not listed.
 				default:
 					return StringTable.GetString(29190);
@@ -297,16 +298,16 @@ namespace App.Calibration
 		{
 			switch (t)
 			{
-				case VSpeakerType.NoSpeaker:
+				case VSpeakerType.SPEAKER_UNDETECTED:
 					return StringTable.GetString(29589);
 
-				case VSpeakerType.Normal:
+				case VSpeakerType.SPEAKER_SMALL:
 					return StringTable.GetString(29610);
 
-				case VSpeakerType.Subwoofer:
+				case VSpeakerType.SUBWOOFER:
 					return StringTable.GetString(29629);
 
-				case VSpeakerType.Virtual:
+				case VSpeakerType.SPEAKER_LARGE:
 					return StringTable.GetString(29648);
 
 				default:
@@ -330,7 +331,7 @@ namespace App.Calibration
 
 			// "No speaker" rows stop after the type column. They get no tagged distance and no
 			// binding control, so the unit toggle and the save skip them.
-			if (spkid == VSpeakerType.NoSpeaker)
+			if (spkid == VSpeakerType.SPEAKER_UNDETECTED)
 				return;
 
 			Label lblMeter = AddLabel(Math.Round(distance, 2).ToString(), columnWidths[3], true);
@@ -347,7 +348,7 @@ namespace App.Calibration
 
 			// Subwoofer rows get an unnamed label and no combo box. The save lookup finds nothing
 			// for them and stores 0.
-			if (spkid == VSpeakerType.Subwoofer)
+			if (spkid == VSpeakerType.SUBWOOFER)
 			{
 				Label lblDelayrange = AddLabel(StringTable.GetString(29366), columnWidths[6]);
 				return;
@@ -424,7 +425,7 @@ namespace App.Calibration
 			RowsPanel.Controls.Clear();
 
 			String[] names = Context.ChannelNames;
-			ChannelInfo2[][] channelGroups = Context.ChannelCandidates;
+			CrossoverCandidate[][] channelGroups = Context.ChannelCandidates;
 			int count = channelGroups.Length;
 
 			m_ModuleDistances = new float[count][];
@@ -451,10 +452,10 @@ namespace App.Calibration
 				}
 				else
 				{
-					ChannelInfo2[] modules = bassFrequencies.Select(freq => channelGroups[i].FirstOrDefault(info => info.Frequency == freq)).ToArray();
+					CrossoverCandidate[] modules = bassFrequencies.Select(freq => channelGroups[i].FirstOrDefault(info => info.Frequency == freq)).ToArray();
 					// A frequency with no matching candidate has Frequency 0. It gets cMaxValue so
 					// it sorts last and the loop below leaves it out.
-					m_ModuleDistances[i] = modules.Select(info => info.Frequency == 0f ? cMaxValue : info.Distance).ToArray();
+					m_ModuleDistances[i] = modules.Select(info => info.Frequency == 0f ? cMaxValue : info.BestScore).ToArray();
 					// The next three lines list frequency indices by ascending distance. For
 					// distances {5, 100000, 2}, order becomes {2, 0, 1}. Array.Sort is not stable,
 					// so the order of equal distances is not fixed.
@@ -533,7 +534,7 @@ namespace App.Calibration
 				m_PositiveWarningLabel2.Visible = false;
 			}
 
-			return ScreenMode.Continue;
+			return ScreenMode.Default;
 		}
 
 		public override bool CanNavigateBack()
@@ -605,7 +606,7 @@ namespace App.Calibration
 
 		public override MultEQProScreen GetScreen()
 		{
-			return MultEQProScreen.BindingGrid;
+			return MultEQProScreen.DetectionResults;
 		}
 
 		private void ClhBox_SelectedIndexChanged(object sender, EventArgs e)
@@ -619,7 +620,7 @@ namespace App.Calibration
 			Win32Error err = Context.SortModuleList(m_ModuleDistances, channelChoices, m_SelectedModule, pos, bassFrequencies, m_Distance);
 			ChangeTracker.Changed = true;
 
-			if (err == Win32Error.Success)
+			if (err == Win32Error.s_OK)
 			{
 				int[] configSpkNum = Context.UsedSpeakerList;
 				Control c = null;
@@ -628,8 +629,8 @@ namespace App.Calibration
 					VSpeakerType tmp = SpeakerLookup.GetSpeakerType(configSpkNum[i]);
 					switch (tmp)
 					{
-						case VSpeakerType.NoSpeaker:
-						case VSpeakerType.Subwoofer:
+						case VSpeakerType.SPEAKER_UNDETECTED:
+						case VSpeakerType.SUBWOOFER:
 							continue;
 					}
 

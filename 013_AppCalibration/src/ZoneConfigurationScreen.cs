@@ -159,7 +159,7 @@ namespace App.Calibration
                                 rb.Checked = (cellIndex == 0);
                                 // A channel whose default location is SLM starts in no zone, with
                                 // all its buttons disabled.
-                                if (loc_array[cap.channelInfos[index].defaultLocationIndex] != ChannelLocation.SLM)
+                                if (loc_array[cap.channelInfos[index].defaultLocationIndex] != ChannelLocation.POSITION_UNUSED)
                                 {
                                     rb.Enabled = (cellIndex < 2);
                                 }
@@ -193,7 +193,7 @@ namespace App.Calibration
                             rb.Name = StringTable.GetString(111) + (index + 1) + StringTable.GetString(116) + (cellIndex + 1);
                             rb.Size = new System.Drawing.Size(24, 24);
 
-                            if (loc_array[cap.channelInfos[index].defaultLocationIndex] != ChannelLocation.SLM)
+                            if (loc_array[cap.channelInfos[index].defaultLocationIndex] != ChannelLocation.POSITION_UNUSED)
                             {
                                 rb.Checked = cellIndex == 0;
                                 rb.Enabled = cellIndex < 2;
@@ -306,7 +306,7 @@ namespace App.Calibration
                     {
                         chloc = aDevCap.channelInfos[ch].supportedLocations[0];
                     }
-                    if (chloc != ChannelLocation.SLM)
+                    if (chloc != ChannelLocation.POSITION_UNUSED)
                     {
                         tList.Add(ch);
                     }
@@ -566,8 +566,8 @@ namespace App.Calibration
                 mSelectedLocations = ReadLocationConfiguration(devCap);
 
                 // Takes a 0-based channel. The boxes are rebuilt only when the result is Success.
-                CppDataType.ZoneConfigReturn canReconfigureResult = Context.ZoneConfig.CheckZoneConfiguration(zoneConfig, ac_locations, mSelectedLocations, null, index - 1);
-                bool chgSuccess = canReconfigureResult == CppDataType.ZoneConfigReturn.Success;
+                Win32Error canReconfigureResult = Context.ZoneConfig.CheckZoneConfiguration(zoneConfig, ac_locations, mSelectedLocations, null, index - 1);
+                bool chgSuccess = canReconfigureResult == Win32Error.s_OK;
                 if (chgSuccess)
                 {
                     PopulateLocationLists(mSelectedLocations, devCap);

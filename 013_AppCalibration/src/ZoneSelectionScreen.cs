@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Lanteno.MultEQ4;
-using LantenoControls;
 
 namespace App.Calibration {
     /// <summary>
@@ -260,7 +259,7 @@ namespace App.Calibration {
         }
 
         public override MultEQProScreen GetScreen() {
-            return MultEQProScreen.ConfigurationScreen;
+            return MultEQProScreen.SelectZone;
         }
     }
 }

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace App.Calibration
+{
+	/// <summary>
+	/// Reads this assembly's length-prefixed strings by byte offset from its embedded table.
+	/// </summary>
+	internal class StringTable
+	{
+		internal static readonly byte[] resourceData;
+
+		static StringTable()
+		{
+			if (resourceData == null)
+			{
+				string resourceName = "QXBwLkNhbGlicmF0aW9uJA==";
+				byte[] nameBytes = Convert.FromBase64String(resourceName);
+				resourceName = Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
+
+				Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+				resourceData = StreamDecoder.DecodeWithFallback(97L, stream);
+			}
+		}
+
+		/// <summary>
+		/// Reads one length-prefixed UTF-16 string at a byte offset. The top bits of the lead byte
+		/// set the prefix width: 0xxxxxxx one byte, 10xxxxxx two bytes, 11xxxxxx four bytes.
+		/// </summary>
+		internal static string GetString(int offset)
+		{
+			int length;
+			byte lead = resourceData[offset];
+
+			if ((lead & 0x80) == 0)
+			{
+				length = lead;
+				offset += 1;
+			}
+			else if ((lead & 0x40) == 0)
+			{
+				length = (lead & 0x7F) << 8;
+				length |= resourceData[offset + 1];
+				offset += 2;
+			}
+			else
+			{
+				length = (lead & 0x3F) << 24;
+				length |= resourceData[offset + 1] << 16;
+				length |= resourceData[offset + 2] << 8;
+				length |= resourceData[offset + 3];
+				offset += 4;
+			}
+
+			if (length < 1)
+			{
+				return string.Empty;
+			}
+
+			string value = Encoding.Unicode.GetString(resourceData, offset, length);
+			return string.Intern(value);
+		}
+	}
+}
