@@ -79,7 +79,7 @@ namespace App.Calibration {
             Plot.Size = new Size(609, 339);
             Plot.TabIndex = 2;
             Plot.TabStop = false;
-            Plot.Caption = StringTable.GetString(23611);
+            Plot.Title = StringTable.GetString(23611);
             Plot.Click += new EventHandler(Plot_Click);
             Plot.MouseMove += new MouseEventHandler(Plot_MouseMove);
             Plot.MouseHover += new EventHandler(Plot_MouseHover);

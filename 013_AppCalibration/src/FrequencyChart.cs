@@ -26,6 +26,17 @@ namespace App.Calibration {
             }
         }
 
+        /// <summary>Colour the designers give the grid; the chart draws its own grid pens.</summary>
+        public Color GridColor { get; set; }
+
+        /// <summary>Colour the designers give the axes.</summary>
+        public Color AxisColor { get; set; }
+
+        /// <summary>The frequency axis is logarithmic; the designers set it true.</summary>
+        public bool LogScale { get; set; }
+
+        public string Subtitle { get; set; }
+
         public void AddCurve(float[] values, Color color)
         {
             WaveformRenderer curve = new WaveformRenderer(values, color);
