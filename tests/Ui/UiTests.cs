@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Forms;
+using App.Calibration;
+using Calibration;
+using Lanteno.MultEQ4;
+using StandInProcessor;
+using Xunit;
+
+namespace Lanteno.Tests
+{
+    /// <summary>
+    /// The wizard (013) as the program joins it: the main window, its screens and the screens'
+    /// context over the engine, with the stand-in processor. Where a job lies behind the licence,
+    /// the test's own call turns the stand-in's licensing off.
+    /// </summary>
+    [Collection("ui")]
+    public class UiTests
+    {
+        private static ScreenOptions Connected(StandInProcessorDevice device)
+        {
+            device.RequiresLicensing = false;
+            ScreenOptions options = new ScreenOptions();
+            Assert.Equal(Win32Error.s_OK, options.SendIPData(device, null));
+            options.SelectMicrophone(string.Empty, 0);
+            return options;
+        }
+
+        private static void SelectDevice(DeviceSelectionPage page, Type deviceType)
+        {
+            ListBox list = FindControls<ListBox>(page.GetCanvasPanel()).Single();
+            object item = list.Items.Cast<object>().First(i => deviceType.IsInstanceOfType(i.GetType().GetProperty("Device").GetValue(i, null)));
+            list.SelectedItem = item;
+        }
+
+        private static IEnumerable<T> FindControls<T>(Control parent) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T found in FindControls<T>(child))
+                    yield return found;
+            }
+        }
+
+        [Fact]
+        public void MainForm_NextFromJobInformation_ReachesDeviceSelectionWithTheStandIn()
+        {
+            using (MainForm form = new MainForm())
+            {
+                Assert.IsType<LoginScreen>(form.CurrentScreen);
+
+                Assert.True(form.GoNext());
+
+                DeviceSelectionPage page = Assert.IsType<DeviceSelectionPage>(form.CurrentScreen);
+                SelectDevice(page, typeof(StandInProcessorDevice));
+                string customerText = null, techName = null;
+                form.Options.Controller.GetCustomerInfo(ref customerText, ref techName);
+                Assert.Equal(string.Empty, customerText);
+            }
+        }
+
+        [Fact]
+        public void DeviceSelection_RefusedLicence_ShowsTheErrorAndKeepsThePage()
+        {
+            List<string> shown = new List<string>();
+            MessageBoxHelper.SetHandler((owner, text, caption, button, image, result, code) => { shown.Add(text); return MessageBoxResult.OK; });
+            // The licence prompt is answered with OK and the text typed into it (none).
+            Timer answer = new Timer { Interval = 50 };
+            answer.Tick += (sender, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+                    if (open is InputDialog)
+                        open.DialogResult = DialogResult.OK;
+            };
+            try
+            {
+                using (MainForm form = new MainForm())
+                {
+                    form.GoNext();
+                    SelectDevice((DeviceSelectionPage)form.CurrentScreen, typeof(StandInProcessorDevice));
+                    answer.Start();
+
+                    Assert.False(form.GoNext());
+
+                    Assert.IsType<DeviceSelectionPage>(form.CurrentScreen);
+                    Assert.Single(shown);
+                    Assert.False(form.Options.Controller.IsLicensed);
+                }
+            }
+            finally
+            {
+                answer.Dispose();
+                MessageBoxHelper.SetHandler(null);
+            }
+        }
+
+        [Fact]
+        public void ZoneSelection_ChosenZoneReachesTheController()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            int[][] zones = options.ZoneChannelMap;
+            ZoneConfigurationScreen screen = new ZoneConfigurationScreen(null, options);
+            screen.GetMode();
+
+            Assert.True(screen.CanNavigateBack());
+
+            Assert.Equal(zones[0].OrderBy(c => c), options.Controller.ZoneChannelMap.SelectMany(z => z).OrderBy(c => c));
+        }
+
+        [Fact]
+        public void SpeakerDelay_AfterMeasuring_ChosenCrossoversReachTheController()
+        {
+            StandInProcessorDevice device = new StandInProcessorDevice();
+            ScreenOptions options = Connected(device);
+            options.Measure();
+            SpeakerDelayScreen screen = new SpeakerDelayScreen(null, options);
+            screen.GetMode();
+
+            Assert.True(screen.CanNavigateBack());
+
+            for (int i = 0; i < options.UsedSpeakerList.Length; i++)
+                Assert.True(options.GetCrossover(i) >= 0);
+            float resolution = device.GetDelayResolution(DelayUnit.METERS);
+            Assert.InRange(options.GetDisplayDelay(0, 0, DelayUnit.METERS), 3.00f - 2 * resolution, 3.00f + 2 * resolution);
+        }
+    }
+}
