@@ -551,8 +551,8 @@ namespace App.Calibration
                         // Fallback when no limits exist: 20–20000 Hz with a ±3 gain range for the
                         // LFE and surround bands.
                         limits = new PEQLimits[] {
-                            new PEQLimits(MPEQ_TYPE.MPEQ_SM_LFE, 0, 0, 20, 20000, -3, 3, 0, 0),
-                            new PEQLimits(MPEQ_TYPE.MPEQ_SM_SURROUND,0, 0, 20, 20000, -3, 3, 0, 0),
+                            new PEQLimits(MPEQ_TYPE.LOW_SHELF, 0, 0, 20, 20000, -3, 3, 0, 0),
+                            new PEQLimits(MPEQ_TYPE.HIGH_SHELF,0, 0, 20, 20000, -3, 3, 0, 0),
                         };
                     }
                     m_dlgShortTargetCurve = new PeqForm(

@@ -6,6 +6,7 @@ namespace App.Calibration
     using System.Threading;
     using System.Windows.Forms;
     using Lanteno.MultEQ4;
+    using global::Calibration;
 
     /// <summary>
     /// One wizard step that measures each channel on a worker thread. The UI and the worker
@@ -158,7 +159,7 @@ namespace App.Calibration
             if (message != null)
             {
                 this.StopButton_Click(null, null);
-                DialogService.Show(message, StringTable.GetString(0x471E), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                MessageBoxHelper.Show(message, StringTable.GetString(0x471E), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
             }
             else
             {
@@ -241,7 +242,7 @@ namespace App.Calibration
                 }
                 catch
                 {
-                    System.Windows.MessageBoxResult result = DialogService.Show(StringTable.GetString(0x8327), CalibrationSession.Device.GetName() + StringTable.GetString(0x8283));
+                    System.Windows.MessageBoxResult result = MessageBoxHelper.Show(StringTable.GetString(0x8327), CalibrationSession.Device.GetName() + StringTable.GetString(0x8283));
                     // Ensures the cleanup below clears the flag, so callers waiting on it return.
                     stopRequested = true;
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using Lanteno.MultEQ4;
+using Calibration;
 using System.Windows.Forms;
 
 namespace App.Calibration
@@ -227,7 +228,7 @@ namespace App.Calibration
             catch (Exception)
             {
                 // Don't know what mic it was, so report a general error message.
-                DialogService.ShowErrorMessage("Failed to read microphone list.");
+                MessageBoxHelper.Show("Failed to read microphone list.");
             }
             // Any failure while saving keeps the user on this page.
             return false;
@@ -249,7 +250,7 @@ namespace App.Calibration
             // Advanced needs the microphone plugged in; without it nothing is refreshed.
             if( ! SystemCheck.IsMicrophonePlugged() )
             {
-                MessageBoxResult boxResult = DialogService.ShowErrorMessage( "Microphone Not Found", @"Please plug in the microphone to which you want to listen.",
+                MessageBoxResult boxResult = MessageBoxHelper.Show( "Microphone Not Found", @"Please plug in the microphone to which you want to listen.",
                     MessageBoxButton.OK, MessageBoxImage.Error );
                 return;
             }

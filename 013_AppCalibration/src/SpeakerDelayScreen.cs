@@ -182,8 +182,6 @@ namespace App.Calibration
 					return StringTable.GetString(29129);
 				case DelayUnit.CENTIMETERS:
 					return StringTable.GetString(29146);
-				case DelayUnit.Inches:
-					return StringTable.GetString(29167);
 				case DelayUnit.FEET:
 				// Feet is also the fallback for any unit not listed.
 				default:
