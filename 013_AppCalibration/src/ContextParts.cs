@@ -192,3 +192,13 @@ namespace App.Calibration
         }
     }
 }
+
+namespace App.Calibration
+{
+    /// <summary>The report's curves (002's GraphData) with the channel and measurement counts the report keeps.</summary>
+    internal class ReportData : App.Xml.GraphData
+    {
+        internal int ChannelCount;
+        internal int MeasurementCount;
+    }
+}

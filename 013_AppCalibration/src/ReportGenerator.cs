@@ -29,7 +29,7 @@ namespace App.Calibration {
 
 		private ScreenOptions options;
 
-		private GraphData reportData;
+		private ReportData reportData;
 
 		private string outputFolder;
 
@@ -41,7 +41,7 @@ namespace App.Calibration {
 
 		public ReportGenerator(ScreenOptions options) {
 			this.options = options;
-			reportData = new GraphData();
+			reportData = new ReportData();
 			LoadCurves();
 			outputFolder = FileSystemHelper.DataFolder;
 
