@@ -202,3 +202,29 @@ namespace App.Calibration
         internal int MeasurementCount;
     }
 }
+
+namespace App.Calibration
+{
+    /// <summary>How the delay table shows: the range column and the device's note under it.</summary>
+    internal class DelayTableOptions
+    {
+        private readonly CalibrationController controller;
+
+        internal DelayTableOptions(CalibrationController controller)
+        {
+            this.controller = controller;
+        }
+
+        /// <summary>True when the table shows each channel's range and the crossover choices' details.</summary>
+        internal bool ExtendedMode
+        {
+            get { return controller.Configuration.ShowAdvancedOptions; }
+        }
+
+        /// <summary>The device's instructions for the detection results screen.</summary>
+        internal string NoteText
+        {
+            get { return controller.Device.GetInstructions(MultEQProScreen.DetectionResults); }
+        }
+    }
+}

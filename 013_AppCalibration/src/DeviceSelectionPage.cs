@@ -144,7 +144,7 @@ namespace App.Calibration
             if (!initialized)
                 return false; 
 
-            ScreenOptions.SessionCallback pd = new ScreenOptions.SessionCallback(InputDialog.Prompt);
+            CalibrationController.SerialProvider pd = new CalibrationController.SerialProvider(InputDialog.Prompt);
             // This starts as a failure code, so an exception from SendIPData still keeps the user
             // on this page.
             Win32Error result = Win32Error.e_FAIL;

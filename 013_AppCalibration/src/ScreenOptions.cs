@@ -285,6 +285,11 @@ namespace App.Calibration
             get { return controller.ActiveChannels; }
         }
 
+        internal DelayTableOptions DelayTable
+        {
+            get { return new DelayTableOptions(controller); }
+        }
+
         public CrossoverCandidate[][] ChannelCandidates
         {
             get { return controller.CutoffTable; }

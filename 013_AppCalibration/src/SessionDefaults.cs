@@ -204,7 +204,7 @@ namespace App.Calibration
         /// <summary>True when the main channels' LFE curves may be edited (bass management PEQs).</summary>
         internal bool IsMainsLfeAvailable
         {
-            get { return options.Settings.PeqLimits != null; }
+            get { return options.Config.PeqLimits != null; }
         }
         #endregion
     }

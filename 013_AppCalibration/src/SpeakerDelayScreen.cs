@@ -339,7 +339,7 @@ namespace App.Calibration
 
 			Label lblDelay = AddLabel(Math.Round(delay, 1).ToString(), columnWidths[4], true);
 
-			if (Context.Capabilities.ExtendedMode)
+			if (Context.DelayTable.ExtendedMode)
 			{
 				Label lblDelayrange = AddLabel(SpeakerLookup.GetMinimum(speaker).ToString() + StringTable.GetString(29373) + SpeakerLookup.GetMaximum(speaker).ToString(), columnWidths[5]);
 			}
@@ -400,7 +400,7 @@ namespace App.Calibration
 					else
 					{
 						strItem = bassFrequencies[(((int)channelChoices[speaker][j2]))].ToString() + StringTable.GetString(13131);
-						if (Context.Capabilities.ExtendedMode)
+						if (Context.DelayTable.ExtendedMode)
 						{
 							strItem += StringTable.GetString(29380);
 						}
@@ -493,7 +493,7 @@ namespace App.Calibration
 				AddChannelRow(ch, names[ch], ReadChannelValue(ch, 0, m_Unit), Context.GetDelay(ch));
 			}
 
-			label28.Text = Context.Capabilities.NoteText;
+			label28.Text = Context.DelayTable.NoteText;
 			if (label28.Text != null)
 			{
 				label28.Show();
@@ -515,7 +515,7 @@ namespace App.Calibration
 
 			if (mr_Init == true)
 			{
-				PopulateHeader(Context.TrimAdjustment != 0f, m_Unit, Context.Capabilities.ExtendedMode);
+				PopulateHeader(Context.TrimAdjustment != 0f, m_Unit, Context.DelayTable.ExtendedMode);
 
 				BuildChannelRows();
 
