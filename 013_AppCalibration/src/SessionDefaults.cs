@@ -66,7 +66,7 @@ namespace App.Calibration
             set
             {
                 activeChannel = value;
-                Session.NoiseLevel = value;
+                Device.SetConfigValue(ConfigKey.SW_INDEX, value);
             }
         }
 
@@ -75,9 +75,14 @@ namespace App.Calibration
             set { Session.NoiseSetting = value; }
         }
 
+        /// <summary>The level the device measures from the test noise (dB); 0 while it reports none.</summary>
         internal float MeasuredLevel
         {
-            get { return Session.MaxLevel; }
+            get
+            {
+                object value = Device.GetConfigValue(ConfigKey.CH_LEVEL);
+                return value is float ? (float)value : 0f;
+            }
         }
 
         internal bool AutoAdvance
