@@ -1,9 +1,9 @@
 // Stand-in for the room and the loudspeakers behind the processor hardware (no hardware here).
-// It reads the room file that ships beside StandInProcessor.dll and computes what the processor's
-// microphone input records when a channel plays the engine's test sweep: the sweep passed through
-// the speaker's band, the room's resonances, the channel's level and the time of flight (plus the
-// processor's own latency). The sweep repeats, so the recording is the circular convolution that
-// 009's PositionMeasurement undoes by spectral division.
+// It reads the room file that ships beside StandInProcessor.dll and computes the impulse response
+// the processor reports for a channel heard at a listening position: the speaker's band, the
+// room's resonances, the channel's level and the time of flight, after the processor's own
+// latency (the sample that stands for time zero). 009's PositionMeasurement turns it into the
+// recording of its test sweep, which 001's AcousticMeasurement divides by that sweep again.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -92,18 +92,13 @@ namespace StandInProcessor
         }
 
         /// <summary>
-        /// The recording of one play of the engine's sweep (linear, 10 Hz to half the rate,
-        /// amplitude 1, as long as the response) on the channel, heard at the position.
+        /// The impulse response of the channel at the position, as long as asked; time zero is at
+        /// sample systemDelay. The response is periodic in the length (computed by its spectrum).
         /// </summary>
-        public float[] Record(int channel, int position, int length, int sampleRate, int systemDelay)
+        public float[] Respond(int channel, int position, int length, int sampleRate, int systemDelay)
         {
             RoomChannel speaker = Channels[channel];
             Complex[] spectrum = new Complex[length];
-            float[] sweep = CreateSweep(10.0, sampleRate / 2.0, length, sampleRate);
-            for (int n = 0; n < length; n++)
-                spectrum[n] = sweep[n];
-            Fft(spectrum, false);
-
             double delay = systemDelay + GetDistance(channel, position) / SpeedOfSound * sampleRate;
             double gain = Math.Pow(10.0, speaker.LevelDb / 20.0);
             for (int k = 0; k <= length / 2; k++)
@@ -116,32 +111,16 @@ namespace StandInProcessor
                 // The bins at 0 and half the rate of a real signal are real.
                 if (k == 0 || k == length / 2)
                     h = h.Real;
-                spectrum[k] *= h;
+                spectrum[k] = h;
                 if (k != 0 && k != length / 2)
-                    spectrum[length - k] = Complex.Conjugate(spectrum[k]);
+                    spectrum[length - k] = Complex.Conjugate(h);
             }
 
-            Fft(spectrum, true);
-            float[] recording = new float[length];
+            InverseFft(spectrum);
+            float[] response = new float[length];
             for (int n = 0; n < length; n++)
-                recording[n] = (float)(spectrum[n].Real / length);
-            return recording;
-        }
-
-        /// <summary>
-        /// Linear sweep: phase(t) = 2π·f0·t + π·k·t², k = (f1 − f0)/duration, duration = (length − 1)/rate.
-        /// </summary>
-        private static float[] CreateSweep(double startFrequency, double endFrequency, int length, double samplingRate)
-        {
-            double duration = (length - 1) / samplingRate;
-            double sweepRate = (endFrequency - startFrequency) / duration;
-            float[] signal = new float[length];
-            for (int n = 0; n < length; n++)
-            {
-                double t = n / samplingRate;
-                signal[n] = (float)Math.Sin(2.0 * Math.PI * startFrequency * t + Math.PI * sweepRate * t * t);
-            }
-            return signal;
+                response[n] = (float)(spectrum[n].Real / length);
+            return response;
         }
 
         private static Complex HighPass(Complex s, double cornerHz)
@@ -164,9 +143,9 @@ namespace StandInProcessor
         }
 
         /// <summary>
-        /// In-place radix-2 FFT; the length must be a power of two. The inverse is not scaled.
+        /// In-place radix-2 inverse FFT; the length must be a power of two. Not scaled.
         /// </summary>
-        private static void Fft(Complex[] a, bool inverse)
+        private static void InverseFft(Complex[] a)
         {
             int n = a.Length;
             for (int i = 1, j = 0; i < n; i++)
@@ -184,7 +163,7 @@ namespace StandInProcessor
             }
             for (int len = 2; len <= n; len <<= 1)
             {
-                double angle = 2.0 * Math.PI / len * (inverse ? 1 : -1);
+                double angle = 2.0 * Math.PI / len;
                 for (int i = 0; i < n; i += len)
                 {
                     for (int k = 0; k < len / 2; k++)

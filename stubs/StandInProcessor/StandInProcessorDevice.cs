@@ -22,7 +22,7 @@ namespace StandInProcessor
         private const int SystemDelay = 100;
 
         private readonly SimulatedRoom room;
-        private readonly Dictionary<int, float[]> recordings = new Dictionary<int, float[]>();
+        private readonly Dictionary<int, float[]> responses = new Dictionary<int, float[]>();
         private StatusService statusService;
         private int position;
         private bool multEQOn;
@@ -83,7 +83,7 @@ namespace StandInProcessor
         /// </summary>
         public bool Reinitialize()
         {
-            recordings.Clear();
+            responses.Clear();
             position = 0;
             return true;
         }
@@ -344,9 +344,9 @@ namespace StandInProcessor
         public void SetZoneConfig(int[] zoneConfig) { ZoneConfig = zoneConfig; }
 
         /// <summary>
-        /// Plays the sweep on the channel and records it at the current listening position; the
-        /// position moves on after the last channel of the pass. A channel the room has no speaker
-        /// on reports none.
+        /// Measures the channel's impulse response at the current listening position; the position
+        /// moves on after the last channel of the pass. A channel the room has no speaker on
+        /// reports none.
         /// </summary>
         public int MeasureResponse(ref VSpeakerType speakerType, int channel, bool lastChannel)
         {
@@ -357,13 +357,13 @@ namespace StandInProcessor
             if (channel < room.Channels.Count && room.Channels[channel].SpeakerType != VSpeakerType.SPEAKER_UNDETECTED)
             {
                 speakerType = room.Channels[channel].SpeakerType;
-                recordings[channel] = room.Record(channel, position, ResponseLength, SampleRate, SystemDelay);
+                responses[channel] = room.Respond(channel, position, ResponseLength, SampleRate, SystemDelay);
                 result = Win32Error.s_OK;
             }
             else
             {
                 speakerType = VSpeakerType.SPEAKER_UNDETECTED;
-                recordings.Remove(channel);
+                responses.Remove(channel);
                 result = Win32Error.e_LANTENO_NOSPEAKERDETECTED;
             }
 
@@ -374,12 +374,12 @@ namespace StandInProcessor
 
         public int GetResponse(ref VSpeakerType speakerType, float[] responseData, int channel)
         {
-            float[] recording;
-            if (!recordings.TryGetValue(channel, out recording))
+            float[] response;
+            if (!responses.TryGetValue(channel, out response))
                 return (int)Win32Error.e_LANTENO_DETECTION_NOT_DONE;
 
             speakerType = room.Channels[channel].SpeakerType;
-            Array.Copy(recording, responseData, Math.Min(recording.Length, responseData.Length));
+            Array.Copy(response, responseData, Math.Min(response.Length, responseData.Length));
             return (int)Win32Error.s_OK;
         }
     }
