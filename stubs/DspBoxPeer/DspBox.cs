@@ -99,6 +99,12 @@ namespace DspBoxPeer
         public int FlashWrites { get; private set; }
 
         /// <summary>
+        /// What the FlashErr register reads after a flash write (0: none; a failing flash memory
+        /// reports 1).
+        /// </summary>
+        public byte FlashErrorCode { get; set; }
+
+        /// <summary>
         /// The recording of a channel (by its channel number), or null.
         /// </summary>
         public float[] Response(int channel)
@@ -342,7 +348,7 @@ namespace DspBoxPeer
                     break;
                 case 19: // write the filters to flash
                     meq[Flash_Done] = 1;
-                    meq[FlashErr] = 0;
+                    meq[FlashErr] = FlashErrorCode;
                     FlashWrites++;
                     break;
                 case 21: // calculation

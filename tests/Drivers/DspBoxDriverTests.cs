@@ -86,6 +86,18 @@ namespace Lanteno.Tests
         }
 
         [Fact]
+        public void MeasureResponse_AfterTheFirstPositionCalibrates()
+        {
+            VSpeakerType type = VSpeakerType.SPEAKER_UNDETECTED;
+            Assert.Equal(0, device.MeasureResponse(ref type, 1, true));
+
+            Assert.Equal(0, device.MeasureResponse(ref type, 1, true));
+
+            Assert.Equal(3, Box.Block(0x06)[6]);             // OPMode StartCalibration
+            Assert.Equal(1, Box.Block(0x06)[30]);            // Calb_Done
+        }
+
+        [Fact]
         public void Detection_CancelledReportsCancelled()
         {
             status.Cancel = true;
