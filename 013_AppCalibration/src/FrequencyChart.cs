@@ -4,14 +4,14 @@ namespace App.Calibration {
     using System.Windows.Forms;
     using System.Collections;
 
-    public class FrequencyChart : GraphPanel
+    public class FrequencyChart : App.Ui.LogScaleChart
     {
         protected ArrayList CurveList = new ArrayList();
 
         public FrequencyChart()
         {
             // 0x19 is 25, so the axes span 20 Hz to 20 kHz and -40 to 25 dB.
-            base.SetAxisRange(20f, 20000f, -40f, 0x19);
+            base.SetRange(20f, 20000f, -40f, 0x19);
         }
 
         public ArrayList Curves
@@ -26,6 +26,17 @@ namespace App.Calibration {
             }
         }
 
+        /// <summary>Colour the designers give the grid; the chart draws its own grid pens.</summary>
+        public Color GridColor { get; set; }
+
+        /// <summary>Colour the designers give the axes.</summary>
+        public Color AxisColor { get; set; }
+
+        /// <summary>The frequency axis is logarithmic; the designers set it true.</summary>
+        public bool LogScale { get; set; }
+
+        public string Subtitle { get; set; }
+
         public void AddCurve(float[] values, Color color)
         {
             WaveformRenderer curve = new WaveformRenderer(values, color);
@@ -36,12 +47,12 @@ namespace App.Calibration {
         {
             try
             {
-                base.CalculateLayout();
+                base.UpdateTransform();
                 Graphics graphics = e.Graphics;
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                base.DrawBackground(graphics);
-                base.DrawAxes(graphics);
-                Rectangle clip = base.PlotRectangle;
+                base.DrawGrid(graphics);
+                base.DrawTitle(graphics);
+                Rectangle clip = base.PlotArea;
                 // Moving X left by 2 and widening by 2 extends the clip only leftward; the right
                 // edge stays put. Height grows by one pixel downward.
                 clip.X -= 2;

@@ -6,6 +6,7 @@ namespace App.Calibration
     using System.Threading;
     using System.Windows.Forms;
     using Lanteno.MultEQ4;
+    using global::Calibration;
 
     /// <summary>
     /// One wizard step that measures each channel on a worker thread. The UI and the worker
@@ -65,7 +66,7 @@ namespace App.Calibration
 
         public override string GetSubtitle() => null;
 
-        public override MultEQProScreen GetScreen() => MultEQProScreen.MicCalibration;
+        public override MultEQProScreen GetScreen() => MultEQProScreen.AmplifierGainMatching;
 
         /// <summary>
         /// Stops any running measurement and pumps messages until the worker clears the flag, so
@@ -158,7 +159,7 @@ namespace App.Calibration
             if (message != null)
             {
                 this.StopButton_Click(null, null);
-                DialogService.Show(message, StringTable.GetString(0x471E), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
+                MessageBoxHelper.Show(message, StringTable.GetString(0x471E), System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Exclamation);
             }
             else
             {
@@ -241,7 +242,7 @@ namespace App.Calibration
                 }
                 catch
                 {
-                    System.Windows.MessageBoxResult result = DialogService.Show(StringTable.GetString(0x8327), CalibrationSession.Device.GetName() + StringTable.GetString(0x8283));
+                    System.Windows.MessageBoxResult result = MessageBoxHelper.Show(StringTable.GetString(0x8327), CalibrationSession.Device.GetName() + StringTable.GetString(0x8283));
                     // Ensures the cleanup below clears the flag, so callers waiting on it return.
                     stopRequested = true;
                 }
@@ -306,7 +307,7 @@ namespace App.Calibration
         private void ComputeLevelOffset()
         {
             CalibrationSession.Device.GetMicCorrection();
-            this.levelOffset = CubicSpline.Evaluate(CalibrationSession.GetCurve(), VSpeakerType.Center) + 0.58f;
+            this.levelOffset = CubicSpline.Evaluate(CalibrationSession.GetCurve(), VSpeakerType.SPEAKER_SMALL) + 0.58f;
         }
 
         private void InitializeComponent()
