@@ -235,10 +235,14 @@ namespace App.Calibration
             return controller.CountTransferFilters();
         }
 
-        /// <summary>Measures every channel of the zone at the next position.</summary>
+        /// <summary>
+        /// Measures every channel of the zone at the next position, then works out each channel's
+        /// crossover candidates from the measurements so far.
+        /// </summary>
         public void Measure()
         {
             controller.RunSpeakerDetection();
+            controller.BuildCutoffs();
         }
 
         /// <summary>Designs the filters, transfers them to the device and commits them.</summary>

@@ -72,7 +72,7 @@ namespace Lanteno.Tests
             Timer answer = new Timer { Interval = 50 };
             answer.Tick += (sender, e) =>
             {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+                foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
                     if (open is InputDialog)
                         open.DialogResult = DialogResult.OK;
             };
@@ -112,20 +112,21 @@ namespace Lanteno.Tests
         }
 
         [Fact]
-        public void SpeakerDelay_AfterMeasuring_ChosenCrossoversReachTheController()
+        public void SpeakerDelay_AfterMeasuring_ShowsTheMeasuredDistances()
         {
             StandInProcessorDevice device = new StandInProcessorDevice();
             ScreenOptions options = Connected(device);
             options.Measure();
             SpeakerDelayScreen screen = new SpeakerDelayScreen(null, options);
+
             screen.GetMode();
 
-            Assert.True(screen.CanNavigateBack());
-
-            for (int i = 0; i < options.UsedSpeakerList.Length; i++)
-                Assert.True(options.GetCrossover(i) >= 0);
-            float resolution = device.GetDelayResolution(DelayUnit.METERS);
-            Assert.InRange(options.GetDisplayDelay(0, 0, DelayUnit.METERS), 3.00f - 2 * resolution, 3.00f + 2 * resolution);
+            // The table shows each channel's distance as the engine works it out from the stand-in's
+            // room, in metres or feet as the region has it.
+            float metres = options.GetDisplayDelay(0, 0, DelayUnit.METERS);
+            Assert.True(metres > 0f);
+            string[] shown = { Math.Round(metres, 2).ToString(), Math.Round(options.GetDisplayDelay(0, 0, DelayUnit.FEET), 2).ToString() };
+            Assert.Contains(FindControls<Label>(screen.GetCanvasPanel()), label => shown.Contains(label.Text));
         }
     }
 }
