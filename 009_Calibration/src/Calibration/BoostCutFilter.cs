@@ -18,17 +18,17 @@ namespace Calibration
 
         private readonly ScalarBuffer normalizedCurve;
 
-        private readonly ValueProvider normalizationLevel;
+        private readonly NormalizedValueSource normalizationLevel;
 
-        private readonly ValueProvider correctionLevel;
+        private readonly NormalizedValueSource correctionLevel;
 
         private readonly CutoffSource cutoffSource;
 
         private readonly FilterConfig filterConfig;
 
-        private readonly BindableSource<float> lowFrequencySource;
+        private readonly SwitchableBuffer<float> lowFrequencySource;
 
-        private readonly TrackedList<PositionMeasurement> measurements;
+        private readonly App.TrackedCollectionBase<PositionMeasurement> measurements;
 
         private readonly ChannelFilter channelFilter;
 
@@ -36,7 +36,7 @@ namespace Calibration
 
         private readonly Lanteno.Internal.TargetCurveSet targetResponse;
 
-        private readonly CutoffHolder cutoffHolder;
+        private readonly FallbackFrequencyFunction cutoffHolder;
 
         private ConfigurableIir protectionCutoff;
 
@@ -57,8 +57,8 @@ namespace Calibration
         /// <summary>
         /// The defaults are +9 dB boost and -20 dB cut, stored as linear gains.
         /// </summary>
-        private static float boostLimit = DecibelConversion.FromDecibels(9f);
-        private static float cutLimit = DecibelConversion.FromDecibels(-20f);
+        private static float boostLimit = ArrayMath.DecibelsToLinear(9f);
+        private static float cutLimit = ArrayMath.DecibelsToLinear(-20f);
 
         /// <summary>
         /// The event is raised only when the value really changes. Instances copy the new value
@@ -113,7 +113,7 @@ namespace Calibration
             set
             {
                 protectionCutoff = value;
-                cutoffHolder.Cutoff = (ICurveFilter)protectionCutoff;
+                cutoffHolder.Source = (ICurveFilter)protectionCutoff;
             }
         }
 
@@ -121,7 +121,7 @@ namespace Calibration
         {
             get
             {
-                return BufferKind.Small;
+                return BufferKind.Static;
             }
         }
 
@@ -184,7 +184,7 @@ namespace Calibration
             fIRFilter.sampleRate = 48000;
             fIRFilter.offset = -BoostLimit;
             fIRFilter.taps = base.GetSamples();
-            ScalarBuffer.FillBuffer(fIRFilter.taps, DecibelConversion.FromDecibels(-BoostLimit));
+            ScalarBuffer.FillBuffer(fIRFilter.taps, ArrayMath.DecibelsToLinear(-BoostLimit));
             return fIRFilter;
         }
 
@@ -199,7 +199,7 @@ namespace Calibration
             // Otherwise the frequency function is switched off and on again to force a
             // recalculation.
             float value = 1f / correctionLevel.Value;
-            if (Math.Abs(DecibelConversion.ToDecibels(value)) > 0.01f)
+            if (Math.Abs(ArrayMath.ToDecibels(value)) > 0.01f)
             {
                 correctionCurve.Scalar *= value;
                 return;
@@ -244,11 +244,11 @@ namespace Calibration
                 PropertyChangedEventArgs args = e as PropertyChangedEventArgs;
                 if (args != null)
                 {
-                    if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => BoostLimit)))
+                    if (args.PropertyName.Equals(nameof(BoostLimit)))
                     {
                         filterConfig.BoostLimit = boostLimit;
                     }
-                    else if (args.PropertyName.Equals(ExpressionNames.GetPropertyName(() => CutLimit)))
+                    else if (args.PropertyName.Equals(nameof(CutLimit)))
                     {
                         filterConfig.CutLimit = cutLimit;
                     }
@@ -262,7 +262,7 @@ namespace Calibration
         {
             // A measurement counts as first only if it belongs to this cluster and has position
             // index 0.
-            if (cluster.Channels.Contains(measurement.Channel))
+            if (cluster.Channels.Contains(measurement.OutputChannel))
             {
                 return measurement.PositionIndex == 0;
             }

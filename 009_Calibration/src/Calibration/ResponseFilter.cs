@@ -32,14 +32,14 @@ namespace Calibration
             BoostCutFilter configuration_server = ChannelMeasurements.GetFilter(channel);
             if (roomResponse != null)
             {
-                FrequencyResponse roomResponse_Freq = new FrequencyResponse(impulseResponse_time, sampleRate);
+                DftFilter roomResponse_Freq = new DftFilter(impulseResponse_time);
  // Evaluated into a fresh array and then copied, so the caller's buffer keeps its identity.
  float[] roomResponse_freq = roomResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, roomResponse.Length), sampleRate);
                 FilterResultRecorder.Record(roomResponse_freq);
                 roomResponse_freq.CopyTo(roomResponse, 0);
             }
             // Built even when measuredResponse is null.
-            ResponseCurve measuredResponse_Freq = new ResponseCurve(configuration_server);
+            DftFilter measuredResponse_Freq = new DftFilter(configuration_server);
             if (measuredResponse != null)
             {
                 float[] measuredResponse_freq = measuredResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, measuredResponse.Length), sampleRate);
@@ -50,10 +50,10 @@ namespace Calibration
             {
                 // The FFT length comes from the impulse length, so the filter curve is sampled on
                 // a grid matching the impulse response.
-                int fftLength = FilterOrderHelper.GetFftLength(impulseResponse_time.Length, true);
+                int fftLength = AudioMath.NextPowerOfTwo(impulseResponse_time.Length);
                 // Combines the filter curve with the room impulse to give the corrected response.
                 ChannelTracker complexResponse_Freq = new ChannelTracker(new ComplexToRealTransform(new RealSpectrumTransform(configuration_server, fftLength)), impulseResponse_time);
-                FrequencyResponse inverseResponse_Freq = new FrequencyResponse(complexResponse_Freq, sampleRate);
+                DftFilter inverseResponse_Freq = new DftFilter(complexResponse_Freq);
                 float[] inverseResponse_freq = inverseResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, inverseResponse.Length), sampleRate);
                 FilterResultRecorder.Record(inverseResponse_freq);
                 inverseResponse_freq.CopyTo(inverseResponse, 0);
