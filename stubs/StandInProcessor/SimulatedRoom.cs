@@ -92,10 +92,11 @@ namespace StandInProcessor
         }
 
         /// <summary>
-        /// The impulse response of the channel at the position, as long as asked; time zero is at
-        /// sample systemDelay. The response is periodic in the length (computed by its spectrum).
+        /// What the processor reports for the channel at the position: its impulse response, as
+        /// long as asked, with time zero at sample systemDelay. The response is periodic in the
+        /// length (computed by its spectrum).
         /// </summary>
-        public float[] Respond(int channel, int position, int length, int sampleRate, int systemDelay)
+        public float[] Record(int channel, int position, int length, int sampleRate, int systemDelay)
         {
             RoomChannel speaker = Channels[channel];
             Complex[] spectrum = new Complex[length];

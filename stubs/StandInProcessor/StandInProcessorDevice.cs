@@ -357,7 +357,7 @@ namespace StandInProcessor
             if (channel < room.Channels.Count && room.Channels[channel].SpeakerType != VSpeakerType.SPEAKER_UNDETECTED)
             {
                 speakerType = room.Channels[channel].SpeakerType;
-                responses[channel] = room.Respond(channel, position, ResponseLength, SampleRate, SystemDelay);
+                responses[channel] = room.Record(channel, position, ResponseLength, SampleRate, SystemDelay);
                 result = Win32Error.s_OK;
             }
             else
