@@ -140,6 +140,7 @@ namespace Lanteno.Tests
             {
                 Assert.Equal(1024, filter.Value.taps.Length);
                 Assert.True(filter.Value.taps.Count(tap => tap != 0f) > 1);
+                Assert.All(filter.Value.taps, tap => Assert.False(float.IsNaN(tap)));
             });
             Assert.False(device.InCalibrationMode);
         }

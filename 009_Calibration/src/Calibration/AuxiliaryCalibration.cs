@@ -59,17 +59,17 @@ namespace Calibration
                 AcousticMeasurement crossoverLc = crossoverLs.FirstPositionMeasurement;
                 // Only the later of the two paths is delayed, by the difference, so both line up
                 // on the earlier arrival, which is then passed as the shared delay.
-                DelayBuffer delayedMain = new DelayBuffer(cutoffCs.RecordedResponse, Math.Max(0.0f, dCl - dCr));
-                DelayBuffer delayedExt = new DelayBuffer(crossoverLc.RecordedResponse, Math.Max(0.0f, dCr - dCl));
+                DelayBuffer delayedMain = new DelayBuffer(cutoffCs.Combined, Math.Max(0.0f, dCl - dCr));
+                DelayBuffer delayedExt = new DelayBuffer(crossoverLc.Combined, Math.Max(0.0f, dCr - dCl));
                 ScalarBuffer scaledMain = new ScalarBuffer(delayedMain, refCl);
                 ScalarBuffer scaledExt = new ScalarBuffer(delayedExt, refCr);
                 SummedBuffer responseSum = new SummedBuffer(new ScalarBuffer[] { scaledMain, scaledExt });
                 SummedBuffer filterSet = new SummedBuffer(new ISignal<float>[] { cutoffFinal, crossoverLs });
-                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, new RealSpectrumTransform(crossoverCs.RecordedResponse), cutoff, dRs, refRs);
+                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(responseSum), filterSet, Math.Min(dCl, dCr), 1.0f, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
             }
             else
             {
-                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(cutoffCs.RecordedResponse), cutoffFinal, dCl, refCl, new RealSpectrumTransform(crossoverCs.RecordedResponse), cutoff, dRs, refRs);
+                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(cutoffCs.Combined), cutoffFinal, dCl, refCl, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
             }
             CrossoverCandidate[] candidates = crossoverCandidates.Select(f => new CrossoverCandidate(f)).ToArray();
             for (int c = 0; c < candidates.Length; c++)

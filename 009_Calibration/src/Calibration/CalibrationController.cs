@@ -1452,7 +1452,7 @@ namespace Calibration
                     ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new ConfigurableIir(
                         pcut.BestFrequency,
                         (int)pcut.BestOrder,
-                        Polarity.Negative);
+                        Polarity.Positive);
                 }
             }
         }
@@ -1732,7 +1732,7 @@ namespace Calibration
                                 float[] floats = new float[filterSize];
                                 for (int pos = 0; pos < positionCount; pos++)
                                 {
-                                    ChannelMeasurements.GetMeasurement(id, pos).RecordedResponse.SetSamples22222222222222222222222222222222(floats);
+                                    ChannelMeasurements.GetMeasurement(id, pos).Combined.SetSamples22222222222222222222222222222222(floats);
                                     Buffer.BlockCopy(floats, 0, bytes, 0, bytes.Length);
                                     mem.Write(bytes, 0, bytes.Length);
                                 }

@@ -204,8 +204,7 @@ namespace Calibration
 
         /// <summary>
         /// The arrival time of the channel's sound at the position, in milliseconds after time zero:
-        /// the peak of the measured impulse (the recording deconvolved by the sweep), which the
-        /// measurement places time zero at sample 128 of.
+        /// the peak of the measured impulse, which the measurement places time zero at sample 128 of.
         /// </summary>
         internal static float GetDelay(int channel, int position)
         {
@@ -214,7 +213,7 @@ namespace Calibration
             {
                 return 0f;
             }
-            float[] impulse = measurement.RecordedResponse.GetSamples();
+            float[] impulse = measurement.Combined.GetSamples();
             int peak = 0;
             for (int i = 1; i < impulse.Length; i++)
             {
@@ -223,7 +222,7 @@ namespace Calibration
                     peak = i;
                 }
             }
-            return (peak - 128) * 1000f / measurement.RecordedResponse.SamplingRate;
+            return (peak - 128) * 1000f / measurement.Combined.SamplingRate;
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Calibration
         private readonly bool subwoofer;
 
         public CutoffSource(ISignal<float> response, bool subwoofer)
-            : base(20f, 2, Polarity.Negative)
+            : base(20f, 2, Polarity.Positive)
         {
             this.response = response;
             this.subwoofer = subwoofer;

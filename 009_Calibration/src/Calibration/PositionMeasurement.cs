@@ -40,8 +40,9 @@ namespace Calibration
         private readonly SampledSignal _curve;
 
         /// <summary>
-        /// The stored impulse is the excitation spectrum deconvolved from the recorded response.
-        /// Base position numbering is one-based, so it receives position + 1.
+        /// The stored recording is the excitation played through the measured impulse response (their
+        /// spectra multiplied); the base deconvolves it by the excitation again. Base position
+        /// numbering is one-based, so it receives position + 1.
         /// </summary>
         private PositionMeasurement(float[] impulseResponse, float fs, LantenoMic microphone, int position, int channel,
             float[] excitation):
