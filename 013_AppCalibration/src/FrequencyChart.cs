@@ -4,7 +4,7 @@ namespace App.Calibration {
     using System.Windows.Forms;
     using System.Collections;
 
-    public class FrequencyChart : App.Ui.LogScaleChart
+    public class FrequencyChart : App.Ui.LogScaleChart, System.ComponentModel.ISupportInitialize
     {
         protected ArrayList CurveList = new ArrayList();
 
@@ -36,6 +36,16 @@ namespace App.Calibration {
         public bool LogScale { get; set; }
 
         public string Subtitle { get; set; }
+
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>The designer has set the ranges and size: the pixel mapping is rebuilt from them.</summary>
+        public void EndInit()
+        {
+            UpdateTransform();
+        }
 
         public void AddCurve(float[] values, Color color)
         {
