@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
@@ -127,6 +128,57 @@ namespace Lanteno.Tests
             Assert.True(metres > 0f);
             string[] shown = { Math.Round(metres, 2).ToString(), Math.Round(options.GetDisplayDelay(0, 0, DelayUnit.FEET), 2).ToString() };
             Assert.Contains(FindControls<Label>(screen.GetCanvasPanel()), label => shown.Contains(label.Text));
+        }
+
+        /// <summary>The curve window, with its export started as its button starts it.</summary>
+        private class CurveWindow : EqCurveForm
+        {
+            public CurveWindow(ScreenOptions options) : base(options, true)
+            {
+            }
+
+            public void Export(string path)
+            {
+                FolderDialog.SelectedPath = path;
+                InvokeOnClick(ExportDataButton, EventArgs.Empty);
+            }
+        }
+
+        [Fact]
+        public void CurveWindow_ExportData_WritesTheCurvesAsCsv()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            options.Measure();
+            string folder = Path.Combine(Path.GetTempPath(), "ui-export-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            // The folder dialog is answered with OK, keeping the path set before it opened.
+            Timer answer = new Timer { Interval = 50 };
+            answer.Tick += (sender, e) =>
+            {
+                foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                    if (!(open is EqCurveForm))
+                        open.DialogResult = DialogResult.OK;
+            };
+            try
+            {
+                using (CurveWindow window = new CurveWindow(options))
+                {
+                    answer.Start();
+                    // The channel names and the file name parts are hidden texts (blank), so every
+                    // channel's file is the path itself; the last one written stays.
+                    string path = Path.Combine(folder, "curves");
+                    window.Export(path);
+
+                    string[] lines = File.ReadAllLines(path);
+                    Assert.Equal(options.Settings.ExportPointCount + 1, lines.Length);
+                    Assert.StartsWith(options.Settings.MinFrequency.ToString(), lines[1]);
+                }
+            }
+            finally
+            {
+                answer.Dispose();
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
