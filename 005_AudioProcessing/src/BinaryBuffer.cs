@@ -53,11 +53,10 @@ namespace AudioProcessing
             unsafe
             {
                 int num;
-                // The count is the smallest of the other arrays' lengths, not checked against the
-                // destination, so the destination must be at least that long.
-                int num2 = otherArrays.Select<float[], int>(delegate (float[] b) {
+                // The count is the smallest of all the lengths, the destination's included.
+                int num2 = System.Math.Min(destination.Length, otherArrays.Select<float[], int>(delegate (float[] b) {
                     return b.Length;
-                }).Min();
+                }).Min());
                 fixed (float* numRef = destination)
                 {
                     for (num = 0; num < otherArrays.Length; num++)
