@@ -302,7 +302,8 @@ namespace StandInProcessor
 
         public bool SupportsSaveTargetCurve() { return false; }
 
-        public SaveFormat[] GetSaveFormats() { return new[] { SaveFormat.Float }; }
+        // Every filter export format 009 has, so each can be chosen in the export dialog.
+        public SaveFormat[] GetSaveFormats() { return ((SaveFormat[])Enum.GetValues(typeof(SaveFormat))).Where(f => f != SaveFormat.None).ToArray(); }
 
         public bool SupportsSaveFilters() { return true; }
 

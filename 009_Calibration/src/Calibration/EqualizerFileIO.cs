@@ -122,7 +122,7 @@ namespace Calibration
             {
                 saveFileDialog1.InitialDirectory = GetDefaultDirectory();
             }
-            bool? dialogResult = saveFileDialog1.ShowDialog();
+            bool? dialogResult = FileDialogHelper.ShowSaveFileDialog(saveFileDialog1);
             if (((dialogResult.GetValueOrDefault() == true) 
                         && dialogResult.HasValue))
             {

@@ -1194,7 +1194,7 @@ namespace Calibration
 			// FilterIndex is later mapped back into this same formats array, so the two must stay
 			// in the same order.
 			FilterExporter.saveDialog.Filter = BuildFileFilter(formats);
-			bool? accepted = FilterExporter.saveDialog.ShowDialog();
+			bool? accepted = FileDialogHelper.ShowSaveFileDialog(FilterExporter.saveDialog);
 			if (!accepted.HasValue || !accepted.Value)
 			{
 				return;

@@ -3,7 +3,7 @@ using Lanteno.Dsp2;
 namespace Calibration
 {
     /// <summary>
-    /// GetInstance returns the static field, which stays null until a subclass assigns it.
+    /// GetInstance returns the one shared instance, the settings' default measurement-file format.
     /// </summary>
     public class InstanceProvider : EqualizerFileIO
     {
@@ -11,6 +11,7 @@ namespace Calibration
 
         static InstanceProvider()
         {
+            instance = new InstanceProvider();
         }
 
         public InstanceProvider()
