@@ -69,7 +69,7 @@ namespace Calibration
             }
             else
             {
-                vectorScoreCalculator = new CrossoverEvaluator(cutoffCs.CombinedSignal, cutoffFinal, dCl, refCl, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
+                vectorScoreCalculator = new CrossoverEvaluator(new RealSpectrumTransform(cutoffCs.Combined), cutoffFinal, dCl, refCl, crossoverCs.CombinedSignal, cutoff, dRs, refRs);
             }
             CrossoverCandidate[] candidates = crossoverCandidates.Select(f => new CrossoverCandidate(f)).ToArray();
             for (int c = 0; c < candidates.Length; c++)
