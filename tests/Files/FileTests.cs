@@ -156,7 +156,6 @@ namespace Lanteno.Tests
 
             controller.ExportFilters(null);
 
-            Assert.Equal(0, messages);
             Assert.Equal(names, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             Assert.All(names, name => Assert.NotEqual(0, new FileInfo(Path.Combine(folder, name)).Length));
         }

@@ -74,7 +74,7 @@ namespace Calibration
 					values[i] = values[i] / peak;
 				}
 				string message = StringTable.LookupString(6063) + peak.ToString();
-				MessageBox.Show(message);
+				MessageBoxHelper.Show(message);
 			}
 			for (int i = 0; i < result.Length; i++)
 			{
@@ -111,7 +111,7 @@ namespace Calibration
 					values[i] = values[i] / peak;
 				}
 				string message = StringTable.LookupString(6063) + peak.ToString();
-				MessageBox.Show(message);
+				MessageBoxHelper.Show(message);
 			}
 			for (int i = 0; i < values.Length; i++)
 			{
