@@ -10,25 +10,20 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// Measurement files, filter export and the licence (009) against the stand-in processor.
-    /// Dialogs are answered through FileDialogHelper; licensing is turned off by the test's own
-    /// call where the job lies behind the licence. The engine keeps its measurements in static
+    /// Measurement files and filter export (009) against the stand-in processor. Dialogs are
+    /// answered through FileDialogHelper; licensing is turned off by the test's own call (the
+    /// licence refusal and the commit it stops are tests/Engine's). The engine keeps its measurements in static
     /// state, so these run in one collection with the other tests that drive it.
     /// </summary>
     [Collection("ui")]
     public class FileTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "lanteno-files-" + Guid.NewGuid().ToString("N"));
-        private int messages;
 
         public FileTests()
         {
             Directory.CreateDirectory(folder);
-            MessageBoxHelper.SetHandler((owner, text, caption, buttons, icon, defaultResult, error) =>
-            {
-                messages++;
-                return System.Windows.MessageBoxResult.OK;
-            });
+            MessageBoxHelper.SetHandler((owner, text, caption, buttons, icon, defaultResult, error) => System.Windows.MessageBoxResult.OK);
         }
 
         public void Dispose()
@@ -158,34 +153,6 @@ namespace Lanteno.Tests
 
             Assert.Equal(names, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
             Assert.All(names, name => Assert.NotEqual(0, new FileInfo(Path.Combine(folder, name)).Length));
-        }
-
-        [Fact]
-        public void Initialize_WithALicenceText_GivesALicenceErrorAndStops()
-        {
-            StandInProcessorDevice device = new StandInProcessorDevice();
-            CalibrationController controller = new CalibrationController();
-
-            Win32Error result = controller.Initialize(device, serial => "a licence text");
-
-            // The refusal's message is compared with a blank text, which every message starts with.
-            Assert.Equal(Win32Error.e_LANTENO_SYSTEM_TIME, result);
-            Assert.False(controller.IsLicensed);
-            Assert.False(device.InCalibrationMode);
-        }
-
-        [Fact]
-        public void CommitCalibration_WithoutALicence_CommitsNothing()
-        {
-            StandInProcessorDevice device = new StandInProcessorDevice();
-            CalibrationController controller = new CalibrationController();
-            controller.Initialize(device, serial => "a licence text");
-
-            controller.CommitCalibration();
-
-            Assert.Null(device.CommittedFilters);
-            Assert.Empty(device.TransferredFilters);
-            Assert.Equal(1, messages);
         }
     }
 }
