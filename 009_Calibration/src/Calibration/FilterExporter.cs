@@ -74,7 +74,7 @@ namespace Calibration
 					values[i] = values[i] / peak;
 				}
 				string message = StringTable.LookupString(6063) + peak.ToString();
-				MessageBox.Show(message);
+				MessageBoxHelper.Show(message);
 			}
 			for (int i = 0; i < result.Length; i++)
 			{
@@ -111,7 +111,7 @@ namespace Calibration
 					values[i] = values[i] / peak;
 				}
 				string message = StringTable.LookupString(6063) + peak.ToString();
-				MessageBox.Show(message);
+				MessageBoxHelper.Show(message);
 			}
 			for (int i = 0; i < values.Length; i++)
 			{
@@ -1194,7 +1194,7 @@ namespace Calibration
 			// FilterIndex is later mapped back into this same formats array, so the two must stay
 			// in the same order.
 			FilterExporter.saveDialog.Filter = BuildFileFilter(formats);
-			bool? accepted = FilterExporter.saveDialog.ShowDialog();
+			bool? accepted = FileDialogHelper.ShowSaveFileDialog(FilterExporter.saveDialog);
 			if (!accepted.HasValue || !accepted.Value)
 			{
 				return;
