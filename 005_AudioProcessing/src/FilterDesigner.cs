@@ -60,8 +60,8 @@ namespace AudioProcessing
         }
 
         /// <summary>
-        /// Same design as DesignFilter, but per section, so the numerator is always degree 2 even
-        /// for the first-order section of an odd order, whose p[2] reads as 0.
+        /// Same design as DesignFilter, but per section; the first-order section of an odd order
+        /// stays first order (a padded one cancels (1 -/+ z^-1) and gives 0/0 at 0 Hz or fs/2).
         /// </summary>
         public static IEnumerable<IIR> DesignSections(int order, double cutoff, double samplingrate, Polarity type)
         {
@@ -73,11 +73,11 @@ namespace AudioProcessing
             foreach (Polynomial p in ButterworthPolynomials(order))
             {
                 List<Polynomial> numfactors = new List<Polynomial>();
-                for (int k = 0; k <= 2; ++k)
+                for (int k = 0; k <= p.Degree; ++k)
                 {
                     List<Polynomial> denfactors = new List<Polynomial>();
                     for (int j = 0; j < k; ++j) denfactors.Add(new Polynomial(new double[] { 1, lp2hp ? -1 : 1 }));
-                    for (int j = k; j < 2; ++j) denfactors.Add(new Polynomial(new double[] { 1, lp2hp ? 1 : -1 }));
+                    for (int j = k; j < p.Degree; ++j) denfactors.Add(new Polynomial(new double[] { 1, lp2hp ? 1 : -1 }));
 
                     numfactors.Add(Polynomial.MultiplyAll(denfactors).Scale(System.Math.Pow(lp2hp ? 1 / g : g, k) * p[k]));
                 }
@@ -86,9 +86,9 @@ namespace AudioProcessing
 
                 var gainCorrection = 1.0 / num[0];
 
-                // Fixed second-order feedforward (1 +/- z^-1)^2, i.e. {1, +/-2, 1}, scaled by the
-                // same gain correction as the feedback side.
-                iirs.Add(new IIR(Polynomial.ToCoefficients(new Polynomial(new double[] { 1, lp2hp ? 2 : -2, 1 }).Scale(gainCorrection)),
+                // Feedforward (1 +/- z^-1) to the section's order, scaled by the same gain
+                // correction as the feedback side.
+                iirs.Add(new IIR(Polynomial.ToCoefficients(Polynomial.MultiplyAll(Enumerable.Repeat(new Polynomial(new double[] { 1, lp2hp ? 1 : -1 }), p.Degree)).Scale(gainCorrection)),
                                 Polynomial.ToCoefficients(num.Scale(gainCorrection)),
                                 (float)samplingrate));           
             }

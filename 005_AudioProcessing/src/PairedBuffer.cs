@@ -55,6 +55,19 @@ namespace AudioProcessing
 
 
 
+        /// <summary>
+        /// Convolution is the product of the two spectra.
+        /// </summary>
+        protected override unsafe ComplexValue[] BuildValues(ISignal<ComplexValue> left, ISignal<ComplexValue> right)
+        {
+            ComplexValue[] product = (ComplexValue[])left.GetSamples().Clone();
+            fixed (ComplexValue* rightPtr = right.GetSamples(), productPtr = product)
+            {
+                IppStatusException.ThrowIfError(IppLibrary.ComplexMulInPlace((FloatPair*)rightPtr, (FloatPair*)productPtr, product.Length));
+            }
+            return product;
+        }
+
         private static int GetConvolutionLength(int leftLength, int rightLength)
         {
             // Full linear convolution length, e.g. lengths 4 and 3 give 6; when both lengths are 0
