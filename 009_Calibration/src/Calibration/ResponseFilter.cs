@@ -10,7 +10,7 @@ namespace Calibration
     public static class ResponseFilter
     {
         /// <summary>
-        /// Fills whichever of the room, measured and inverse arrays are non-null; each array's
+        /// Fills whichever of the room, measured and inverse arrays are non-null, in dB; each array's
         /// length sets how many frequency points it gets between start and end frequency. The other
         /// parameters are not read here.
         /// </summary>
@@ -35,6 +35,7 @@ namespace Calibration
                 DftFilter roomResponse_Freq = new DftFilter(impulseResponse_time);
  // Evaluated into a fresh array and then copied, so the caller's buffer keeps its identity.
  float[] roomResponse_freq = roomResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, roomResponse.Length), sampleRate);
+                DecibelFilter.ConvertToDecibels(roomResponse_freq);
                 FilterResultRecorder.Record(roomResponse_freq);
                 roomResponse_freq.CopyTo(roomResponse, 0);
             }
@@ -43,6 +44,7 @@ namespace Calibration
             if (measuredResponse != null)
             {
                 float[] measuredResponse_freq = measuredResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, measuredResponse.Length), sampleRate);
+                DecibelFilter.ConvertToDecibels(measuredResponse_freq);
                 FilterResultRecorder.Record(measuredResponse_freq);
                 measuredResponse_freq.CopyTo(measuredResponse, 0);
             }
@@ -55,6 +57,7 @@ namespace Calibration
                 ChannelTracker complexResponse_Freq = new ChannelTracker(new ComplexToRealTransform(new RealSpectrumTransform(configuration_server, fftLength)), impulseResponse_time);
                 DftFilter inverseResponse_Freq = new DftFilter(complexResponse_Freq);
                 float[] inverseResponse_freq = inverseResponse_Freq.Evaluate(DecibelConversion.GetFrequencies(startFrequency, endFrequency, inverseResponse.Length), sampleRate);
+                DecibelFilter.ConvertToDecibels(inverseResponse_freq);
                 FilterResultRecorder.Record(inverseResponse_freq);
                 inverseResponse_freq.CopyTo(inverseResponse, 0);
             }
