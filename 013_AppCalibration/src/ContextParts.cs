@@ -31,10 +31,10 @@ namespace App.Calibration
             get { return Controller.SessionView.ShowLabels; }
         }
 
-        /// <summary>At least one position has been measured.</summary>
+        /// <summary>The device measures (it takes part in the response measurement), so a measurement can be started.</summary>
         internal bool mHasMeasurements
         {
-            get { return Controller.PositionNumber > 1; }
+            get { return Controller.Device is IALResponseMeasurement; }
         }
 
         internal bool mHasCurves
