@@ -1452,7 +1452,7 @@ namespace Calibration
                     ChannelMeasurements.GetFilter(ActiveChannels[i]).ProtectionCutoff = new ConfigurableIir(
                         pcut.BestFrequency,
                         (int)pcut.BestOrder,
-                        Polarity.Negative);
+                        Polarity.Positive);
                 }
             }
         }
