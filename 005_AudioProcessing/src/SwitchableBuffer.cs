@@ -27,6 +27,9 @@ namespace AudioProcessing
         {
             if (source == null) throw new ArgumentNullException(StringResources.GetString(1379));
             baseBuffer = source;
+            // Changes of the construction-time buffer are relayed too (reads go to it while no
+            // other buffer is assigned).
+            if (!source.IsConstant) WeakEventRelay.AddListener(source, this);
         }
 
 

@@ -18,6 +18,8 @@ namespace Lanteno.Tests
             CalibrationController controller = new CalibrationController();
             Assert.Equal(Win32Error.s_OK, controller.Initialize(device, serial => null));
             controller.SetMicrophone(string.Empty, 0);
+            // A fresh calibration (the measurements are kept for the whole program run).
+            controller.ResetCalibration();
             return controller;
         }
 
@@ -26,6 +28,37 @@ namespace Lanteno.Tests
             StandInProcessorDevice device = new StandInProcessorDevice();
             device.RequiresLicensing = false;
             return device;
+        }
+
+        /// <summary>The progress the engine reports, in the order it comes.</summary>
+        private class RecordingStatus : StatusService
+        {
+            public readonly System.Collections.Concurrent.ConcurrentQueue<float> Progress = new System.Collections.Concurrent.ConcurrentQueue<float>();
+
+            public void UpdateStatus(float percent) { Progress.Enqueue(percent); }
+
+            public bool IsCancelled() { return false; }
+
+            public void NextChannel() { }
+
+            public void SetStatusText(string text) { }
+        }
+
+        /// <summary>
+        /// A channel's curves in dB at 20 Hz, 200 Hz, 2 kHz and 20 kHz (the target band, log spaced):
+        /// the room (the cluster's response), the corrected room and the filter.
+        /// </summary>
+        private static float[][] Curves(CalibrationController controller, int channel, int points)
+        {
+            float[] room = new float[points], corrected = new float[points], filter = new float[points];
+            int sampleRate = 0;
+            controller.TransferFilterResponse(room, corrected, null, null, filter, channel, 32, ref sampleRate, 0.33333334f, true, true, false);
+            return new[] { room, corrected, filter };
+        }
+
+        private static System.Windows.MessageBoxResult Answer(System.Windows.MessageBoxButton buttons, System.Windows.MessageBoxResult yesNo)
+        {
+            return buttons == System.Windows.MessageBoxButton.YesNo ? yesNo : System.Windows.MessageBoxResult.OK;
         }
 
         [Fact]
@@ -112,8 +145,15 @@ namespace Lanteno.Tests
             StandInProcessorDevice device = Unlicensed();
             CalibrationController controller = Start(device);
             controller.RunSpeakerDetection();
+            RecordingStatus status = new RecordingStatus();
+            controller.SetStatusService(status);
 
             controller.BuildCutoffs();
+            // The optimiser threads report through one aggregate that ends at 1; the best
+            // protection filters differ by speaker.
+            Assert.Equal(1f, status.Progress.Max());
+            Assert.True(controller.ActiveChannels.Where(channel => controller.CutoffTable[channel] != null)
+                .Select(channel => controller.CutoffTable[channel][0].BestFrequency).Distinct().Count() > 1);
             int[] chosen = controller.ActiveChannels
                 .Select(channel => controller.CutoffTable[channel] == null ? 0 : (int)controller.CutoffTable[channel][0].Frequency)
                 .ToArray();
@@ -123,6 +163,111 @@ namespace Lanteno.Tests
             Assert.Null(controller.CutoffTable[5]);
             Assert.Equal(chosen.Take(5).Select(frequency => (float)frequency), device.Crossovers.Take(5));
             Assert.True(float.IsNaN(device.Crossovers[5]));
+        }
+
+        [Fact]
+        public void RunSpeakerDetection_TypeMismatchAtTheFirstPosition_AsksAndCancelsThePass()
+        {
+            StandInProcessorDevice device = Unlicensed();
+            CalibrationController controller = Start(device);
+            // The subwoofer location answers as a small speaker.
+            device.Room.Channels[5].SpeakerType = VSpeakerType.SPEAKER_SMALL;
+            int questions = 0;
+            MessageBoxHelper.SetHandler((owner, text, caption, buttons, icon, defaultResult, error) =>
+            {
+                questions += buttons == System.Windows.MessageBoxButton.YesNo ? 1 : 0;
+                return Answer(buttons, System.Windows.MessageBoxResult.Yes);
+            });
+
+            controller.RunSpeakerDetection();
+
+            Assert.Equal(1, questions);
+            Assert.Equal(1, controller.PositionNumber);
+            Assert.False(ChannelMeasurements.IsMeasured(0));
+        }
+
+        [Fact]
+        public void RunSpeakerDetection_MissingSpeakerAtTheFirstPosition_GoesOnWithoutIt()
+        {
+            StandInProcessorDevice device = Unlicensed();
+            CalibrationController controller = Start(device);
+            device.Room.Channels[1].SpeakerType = VSpeakerType.SPEAKER_UNDETECTED;
+            MessageBoxHelper.SetHandler((owner, text, caption, buttons, icon, defaultResult, error) => Answer(buttons, System.Windows.MessageBoxResult.No));
+
+            controller.RunSpeakerDetection();
+            controller.RunSpeakerDetection();
+
+            Assert.Equal(3, controller.PositionNumber);
+            Assert.False(ChannelMeasurements.IsMeasured(1));
+            Assert.True(ChannelMeasurements.IsMeasured(0));
+        }
+
+        [Fact]
+        public void GetRoundedDelay_GivesTheDistanceInFeetMetresAndMilliseconds()
+        {
+            CalibrationController controller = Start(Unlicensed());
+            controller.RunSpeakerDetection();
+
+            // Channel 0 stands 3.00 m away: 9.84 ft, 8.74 ms at 343.2 m/s.
+            Assert.InRange(controller.GetRoundedDelay(0, 0, DelayUnit.METERS), 2.98f, 3.02f);
+            Assert.InRange(controller.GetRoundedDelay(0, 0, DelayUnit.FEET), 9.7f, 10.0f);
+            Assert.InRange(controller.GetRoundedDelay(0, 0, DelayUnit.MILLISECONDS), 8.68f, 8.80f);
+        }
+
+        [Fact]
+        public void BuildTargetCurve_CarriesTheChannelsPeqBandAndMidrangeCompensation()
+        {
+            CalibrationController controller = Start(Unlicensed());
+            ChannelData[] peqs = { new ChannelData { ChannelIndex = 1, Coefficients = new[] { 1000f, 2000f, 4000f }, Response = new[] { 0f, 6f, 0f } } };
+
+            float[] plain = controller.BuildTargetCurve(new FilterOptions[0], null, peqs, 0, null, 0, 4, 20f, 20000f);
+            float[] other = controller.BuildTargetCurve(new FilterOptions[0], null, peqs, 0, null, 1, 4, 20f, 20000f);
+            float[] midrange = controller.BuildTargetCurve(new[] { FilterOptions.MidrangeComp }, null, peqs, 0, null, 0, 4, 20f, 20000f);
+
+            // The points are 20 Hz, 200 Hz, 2 kHz and 20 kHz; the band is on channel 0 only.
+            Assert.InRange(20f * (float)System.Math.Log10(plain[2] / plain[1]), 5f, 7f);
+            Assert.InRange(20f * (float)System.Math.Log10(other[2] / other[1]), -0.5f, 0.5f);
+            Assert.True(midrange[2] < plain[2]);
+        }
+
+        [Fact]
+        public void ApplyTargetCurves_PeqBandRaisesOnlyItsChannelsFilter()
+        {
+            CalibrationController controller = Start(Unlicensed());
+            controller.RunSpeakerDetection();
+            controller.ApplyTargetCurves(new FilterOptions[0], null, null, 0, null);
+            float[] before0 = Curves(controller, 0, 4)[2], before1 = Curves(controller, 1, 4)[2];
+            ChannelData[] peqs = { new ChannelData { ChannelIndex = 1, Coefficients = new[] { 1000f, 2000f, 4000f }, Response = new[] { 0f, 6f, 0f } } };
+
+            controller.ApplyTargetCurves(new FilterOptions[0], null, peqs, 0, null);
+
+            float[] after0 = Curves(controller, 0, 4)[2], after1 = Curves(controller, 1, 4)[2];
+            Assert.InRange((after0[2] - after0[1]) - (before0[2] - before0[1]), 4.5f, 7.5f);
+            Assert.InRange((after1[2] - after1[1]) - (before1[2] - before1[1]), -0.5f, 0.5f);
+        }
+
+        [Fact]
+        public void TransferFilterResponse_CorrectedRoomIsFlatterThanTheRoom()
+        {
+            CalibrationController controller = Start(Unlicensed());
+            for (int position = 0; position < 3; position++)
+            {
+                controller.RunSpeakerDetection();
+            }
+            controller.ApplyTargetCurves(new FilterOptions[0], null, null, 0, null);
+
+            // 40 points from 20 Hz to 20 kHz; the room's corner (90 Hz) and the mode at 48 Hz are
+            // within 40 Hz-16 kHz (points 6 to 36).
+            float[][] curves = Curves(controller, 3, 40);
+
+            System.Func<float[], double> spread = curve =>
+            {
+                double[] band = curve.Skip(6).Take(31).Select(value => (double)value).ToArray();
+                double mean = band.Average();
+                return System.Math.Sqrt(band.Select(value => (value - mean) * (value - mean)).Average());
+            };
+            Assert.All(curves.SelectMany(curve => curve), value => Assert.InRange(value, -60f, 60f));
+            Assert.True(spread(curves[1]) < 0.6 * spread(curves[0]), spread(curves[1]) + " vs " + spread(curves[0]));
         }
 
         [Fact]
@@ -142,6 +287,10 @@ namespace Lanteno.Tests
                 Assert.True(filter.Value.taps.Count(tap => tap != 0f) > 1);
                 Assert.All(filter.Value.taps, tap => Assert.False(float.IsNaN(tap)));
             });
+            // Trims and delays (metres, the device's unit) go with the filters.
+            Assert.InRange(((float[,])device.Delays)[0, 0], 2.98f, 3.02f);
+            Assert.Equal(DelayUnit.METERS, device.DelaysUnit);
+            Assert.Equal(controller.GetAverageTrim(1), ((float[,])device.Trims)[1, 0]);
             Assert.False(device.InCalibrationMode);
         }
 
