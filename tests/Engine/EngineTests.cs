@@ -104,6 +104,8 @@ namespace Lanteno.Tests
             // position 1.
             Assert.InRange(controller.GetRoundedDelay(0, 0, DelayUnit.METERS), 3.00f - 2 * resolution, 3.00f + 2 * resolution);
             Assert.InRange(controller.GetRoundedDelay(0, 1, DelayUnit.METERS), 3.40f - 2 * resolution, 3.40f + 2 * resolution);
+            // Channel 3 plays 3 dB quieter than channel 0, so its trim is about 3 dB higher.
+            Assert.InRange(controller.GetAverageTrim(3) - controller.GetAverageTrim(0), 2.5f, 4f);
         }
 
         [Fact]
