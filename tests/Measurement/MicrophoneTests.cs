@@ -24,26 +24,24 @@ namespace Lanteno.Tests
             // pattern to list at start).
             Assert.Contains(MicrophoneLibrary.Microphones, m => m.FileName.Length == 0);
 
-            string name = "measurement-test-" + Guid.NewGuid().ToString("N") + ".mic";
-            string staging = Path.Combine(Path.GetTempPath(), name);
+            // The data folder is shared by every process of this user, and the library of each one
+            // reads a file when it appears there; a file deleted at once could go before a slower
+            // reader gets to it. So the file stays, under one name per test folder, and the next
+            // run from this folder replaces it.
+            string name = "measurement-test-" + Math.Abs(AppDomain.CurrentDomain.BaseDirectory.GetHashCode()).ToString("x") + ".mic";
+            string staging = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             File.WriteAllText(staging, "\"Sens Factor =-2.5dB, SERNO: 7000001\"\n20 -1.0\n1000 0.0\n20000 2.0\n");
             string target = Path.Combine(FileSystemHelper.DataFolder, name);
-            try
+            File.Delete(target);
+            File.Move(staging, target);
+            LantenoMic added = null;
+            for (int i = 0; i < 100 && added == null; i++)
             {
-                File.Move(staging, target);
-                LantenoMic added = null;
-                for (int i = 0; i < 100 && added == null; i++)
-                {
-                    Thread.Sleep(100);
-                    added = MicrophoneLibrary.Microphones.FirstOrDefault(m => m.FileName == name);
-                }
-                Assert.NotNull(added);
-                Assert.Equal(-2.5f, added.Sensitivity);
+                Thread.Sleep(100);
+                added = MicrophoneLibrary.Microphones.FirstOrDefault(m => m.FileName == name);
             }
-            finally
-            {
-                File.Delete(target);
-            }
+            Assert.NotNull(added);
+            Assert.Equal(-2.5f, added.Sensitivity);
         }
 
         [Fact]
