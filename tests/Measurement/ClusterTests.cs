@@ -55,5 +55,27 @@ namespace Lanteno.Tests
             }
             Assert.Equal(ClusterStatus.Measured, cluster.Status);
         }
+    
+        [Fact]
+        public void EmptiedClusterKeepsTheKindOfItsCurves()
+        {
+            if (ChannelManager.CurrentInstance == null)
+            {
+                ChannelManager.CurrentInstance = new ChannelManager();
+            }
+            Channel channel = ChannelManager.GetChannels(ChannelManager.GetChannelsByTags("cluster-empty", "cluster-empty-out"));
+            MeasurementSet set = new MeasurementSet("set");
+            AcousticMeasurement measurement = Measure(channel, 0.5f, 1);
+            set.Add(measurement);
+            Cluster cluster = new Cluster(set, channel);
+
+            // The engine follows a measurement's low-frequency curve over the cluster's summary and
+            // goes back to the summary when the measurement leaves; the switch checks both kinds.
+            SwitchableBuffer<float> lowFrequency = new SwitchableBuffer<float>(cluster.Summary);
+            lowFrequency.Source = measurement.LowFrequency;
+            set.Remove(measurement);
+            lowFrequency.Source = null;
+            Assert.Equal(measurement.Summary.BufferType, cluster.Summary.BufferType);
+        }
     }
 }

@@ -162,7 +162,7 @@ namespace Lanteno.MeasurementCalculationPlugin
                         }
                     }
                ;
-            this._curves  = new AveragedBuffer(BufferKind.Static, this._normalizedCurves);
+            this._curves  = new AveragedBuffer(BufferKind.Dynamic, this._normalizedCurves);
             // Status is read once here and its value is passed in. The summary is built over a
             // read-only projection of the combined normalized curves.
             this._summary = new ClusterSummary
