@@ -114,6 +114,19 @@ namespace App.Calibration
             this.ResumeLayout(false);
         }
 
+        /// <summary>The screens are the window's own: they go with it.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (BaseForm screen in screens)
+                {
+                    screen.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
         #region Navigation called by the screens
         public void DisableNextButton()
         {

@@ -26,6 +26,8 @@ namespace Lanteno.Tests
             ScreenOptions options = new ScreenOptions();
             Assert.Equal(Win32Error.s_OK, options.SendIPData(device, null));
             options.SelectMicrophone(string.Empty, 0);
+            // As the zone screen does on entry: measurements of an earlier session are dropped.
+            options.ResetProCals();
             return options;
         }
 
@@ -50,6 +52,11 @@ namespace Lanteno.Tests
         [Fact]
         public void MainForm_NextFromJobInformation_ReachesDeviceSelectionWithTheStandIn()
         {
+            UiThread.Run(MainForm_NextFromJobInformation_ReachesDeviceSelectionWithTheStandInOnUiThread);
+        }
+
+        private static void MainForm_NextFromJobInformation_ReachesDeviceSelectionWithTheStandInOnUiThread()
+        {
             using (MainForm form = new MainForm())
             {
                 Assert.IsType<LoginScreen>(form.CurrentScreen);
@@ -66,6 +73,11 @@ namespace Lanteno.Tests
 
         [Fact]
         public void DeviceSelection_RefusedLicence_ShowsTheErrorAndKeepsThePage()
+        {
+            UiThread.Run(DeviceSelection_RefusedLicence_ShowsTheErrorAndKeepsThePageOnUiThread);
+        }
+
+        private static void DeviceSelection_RefusedLicence_ShowsTheErrorAndKeepsThePageOnUiThread()
         {
             List<string> shown = new List<string>();
             MessageBoxHelper.SetHandler((owner, text, caption, button, image, result, code) => { shown.Add(text); return MessageBoxResult.OK; });
@@ -102,12 +114,19 @@ namespace Lanteno.Tests
         [Fact]
         public void ZoneSelection_ChosenZoneReachesTheController()
         {
+            UiThread.Run(ZoneSelection_ChosenZoneReachesTheControllerOnUiThread);
+        }
+
+        private static void ZoneSelection_ChosenZoneReachesTheControllerOnUiThread()
+        {
             ScreenOptions options = Connected(new StandInProcessorDevice());
             int[][] zones = options.ZoneChannelMap;
-            ZoneConfigurationScreen screen = new ZoneConfigurationScreen(null, options);
-            screen.GetMode();
+            using (ZoneConfigurationScreen screen = new ZoneConfigurationScreen(null, options))
+            {
+                screen.GetMode();
 
-            Assert.True(screen.CanNavigateBack());
+                Assert.True(screen.CanNavigateBack());
+            }
 
             Assert.Equal(zones[0].OrderBy(c => c), options.Controller.ZoneChannelMap.SelectMany(z => z).OrderBy(c => c));
         }
@@ -115,19 +134,25 @@ namespace Lanteno.Tests
         [Fact]
         public void SpeakerDelay_AfterMeasuring_ShowsTheMeasuredDistances()
         {
+            UiThread.Run(SpeakerDelay_AfterMeasuring_ShowsTheMeasuredDistancesOnUiThread);
+        }
+
+        private static void SpeakerDelay_AfterMeasuring_ShowsTheMeasuredDistancesOnUiThread()
+        {
             StandInProcessorDevice device = new StandInProcessorDevice();
             ScreenOptions options = Connected(device);
             options.Measure();
-            SpeakerDelayScreen screen = new SpeakerDelayScreen(null, options);
+            using (SpeakerDelayScreen screen = new SpeakerDelayScreen(null, options))
+            {
+                screen.GetMode();
 
-            screen.GetMode();
-
-            // The table shows each channel's distance as the engine works it out from the stand-in's
-            // room, in metres or feet as the region has it.
-            float metres = options.GetDisplayDelay(0, 0, DelayUnit.METERS);
-            Assert.True(metres > 0f);
-            string[] shown = { Math.Round(metres, 2).ToString(), Math.Round(options.GetDisplayDelay(0, 0, DelayUnit.FEET), 2).ToString() };
-            Assert.Contains(FindControls<Label>(screen.GetCanvasPanel()), label => shown.Contains(label.Text));
+                // The table shows each channel's distance as the engine works it out from the
+                // stand-in's room, in metres or feet as the region has it.
+                float metres = options.GetDisplayDelay(0, 0, DelayUnit.METERS);
+                Assert.True(metres > 0f);
+                string[] shown = { Math.Round(metres, 2).ToString(), Math.Round(options.GetDisplayDelay(0, 0, DelayUnit.FEET), 2).ToString() };
+                Assert.Contains(FindControls<Label>(screen.GetCanvasPanel()), label => shown.Contains(label.Text));
+            }
         }
 
         /// <summary>The curve window, with its export started as its button starts it.</summary>
@@ -147,8 +172,13 @@ namespace Lanteno.Tests
         [Fact]
         public void CurveWindow_ExportData_WritesTheCurvesAsCsv()
         {
+            UiThread.Run(CurveWindow_ExportData_WritesTheCurvesAsCsvOnUiThread);
+        }
+
+        private static void CurveWindow_ExportData_WritesTheCurvesAsCsvOnUiThread()
+        {
             ScreenOptions options = Connected(new StandInProcessorDevice());
-            options.Measure();
+            options.Controller.RunSpeakerDetection();
             string folder = Path.Combine(Path.GetTempPath(), "ui-export-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             // The folder dialog is answered with OK, keeping the path set before it opened.
@@ -179,6 +209,47 @@ namespace Lanteno.Tests
                 answer.Dispose();
                 Directory.Delete(folder, true);
             }
+        }
+    }
+
+    /// <summary>
+    /// Windows Forms keeps its windows on the thread that made them; as in the program, every UI
+    /// test runs on one such thread, one after another.
+    /// </summary>
+    internal static class UiThread
+    {
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static UiThread()
+        {
+            System.Threading.Thread thread = new System.Threading.Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable())
+                    action();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+        }
+
+        internal static void Run(Action test)
+        {
+            // The previous test's DSP objects are finalized before this one starts its threads.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Exception failure = null;
+            using (System.Threading.ManualResetEventSlim done = new System.Threading.ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { test(); }
+                    catch (Exception e) { failure = e; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (failure != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
         }
     }
 }
