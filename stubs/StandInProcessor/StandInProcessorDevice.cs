@@ -20,6 +20,9 @@ namespace StandInProcessor
         private const int SampleRate = 48000;
         private const int ResponseLength = 16384;
         private const int SystemDelay = 100;
+        // The input's full scale in the room file's level scale (12 dB): the recorded impulses stay
+        // within full scale (+-1) and the engine adds the lineup back into the trims.
+        private const float AdcLineup = 4f;
 
         private readonly SimulatedRoom room;
         private readonly Dictionary<int, float[]> responses = new Dictionary<int, float[]>();
@@ -332,9 +335,9 @@ namespace StandInProcessor
         public int GetExternalDelay() { return 0; }
 
         /// <summary>
-        /// Linear input gain of 1 (0 dB).
+        /// The input's lineup the recordings are divided by (12 dB).
         /// </summary>
-        public float GetADCLineup() { return 1f; }
+        public float GetADCLineup() { return AdcLineup; }
 
         public bool HasSeparateMicInput() { return false; }
 
@@ -358,7 +361,7 @@ namespace StandInProcessor
             if (channel < room.Channels.Count && room.Channels[channel].SpeakerType != VSpeakerType.SPEAKER_UNDETECTED)
             {
                 speakerType = room.Channels[channel].SpeakerType;
-                responses[channel] = room.Record(channel, position, ResponseLength, SampleRate, SystemDelay);
+                responses[channel] = room.Record(channel, position, ResponseLength, SampleRate, SystemDelay).Select(value => value / AdcLineup).ToArray();
                 result = Win32Error.s_OK;
             }
             else

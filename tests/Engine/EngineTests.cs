@@ -106,6 +106,8 @@ namespace Lanteno.Tests
             Assert.InRange(controller.GetRoundedDelay(0, 1, DelayUnit.METERS), 3.40f - 2 * resolution, 3.40f + 2 * resolution);
             // Channel 3 plays 3 dB quieter than channel 0, so its trim is about 3 dB higher.
             Assert.InRange(controller.GetAverageTrim(3) - controller.GetAverageTrim(0), 2.5f, 4f);
+            // Channel 0's 40 Hz corner, lowered by the room's 48 Hz mode, is its cutoff (impulses unclipped).
+            Assert.InRange(ChannelMeasurements.GetCutoffFrequency(0), 30f, 40f);
         }
 
         [Fact]
