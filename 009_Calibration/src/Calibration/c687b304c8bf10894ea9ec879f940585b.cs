@@ -210,12 +210,13 @@ namespace Calibration {
 				return aggregator.statusService.IsCancelled();
 			}
 
+			// A reporter's channel step and status text go to the status service it reports to.
 			public void NextChannel() {
-				throw new System.NotSupportedException();
+				aggregator.statusService.NextChannel();
 			}
 
 			public void SetStatusText(string text) {
-				throw new System.NotSupportedException();
+				aggregator.statusService.SetStatusText(text);
 			}
 		}
 	}
