@@ -260,9 +260,9 @@ namespace Lanteno.Tests
             }
             controller.ApplyTargetCurves(new FilterOptions[0], null, null, 0, null);
 
-            // 40 points from 20 Hz to 20 kHz; the room's corner (90 Hz) and the mode at 48 Hz are
+            // 40 points from 20 Hz to 20 kHz; the front's corner (40 Hz) and the mode at 48 Hz are
             // within 40 Hz-16 kHz (points 6 to 36).
-            float[][] curves = Curves(controller, 3, 40);
+            float[][] curves = Curves(controller, 0, 40);
 
             System.Func<float[], double> spread = curve =>
             {
