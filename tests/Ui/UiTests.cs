@@ -252,4 +252,13 @@ namespace Lanteno.Tests
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
         }
     }
+
+    /// <summary>
+    /// The engine keeps the session's measurements in static state, so the UI tests run alone,
+    /// after the tests that run in parallel.
+    /// </summary>
+    [CollectionDefinition("ui", DisableParallelization = true)]
+    public class UiCollection
+    {
+    }
 }
