@@ -38,6 +38,12 @@ namespace Lanteno.Tests
             list.SelectedItem = item;
         }
 
+        /// <summary>What the controller has stored for the session's calibration file.</summary>
+        private static CalibrationData Stored(ScreenOptions options)
+        {
+            return (CalibrationData)typeof(CalibrationController).GetField("calibrationData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options.Controller);
+        }
+
         private static IEnumerable<T> FindControls<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)
@@ -153,6 +159,55 @@ namespace Lanteno.Tests
                 string[] shown = { Math.Round(metres, 2).ToString(), Math.Round(options.GetDisplayDelay(0, 0, DelayUnit.FEET), 2).ToString() };
                 Assert.Contains(FindControls<Label>(screen.GetCanvasPanel()), label => shown.Contains(label.Text));
             }
+        }
+
+        [Fact]
+        public void RoomSize_LeavingThePage_StoresTheRoomSizeInFeet()
+        {
+            UiThread.Run(RoomSize_LeavingThePage_StoresTheRoomSizeInFeetOnUiThread);
+        }
+
+        private static void RoomSize_LeavingThePage_StoresTheRoomSizeInFeetOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            using (RoomSizePage page = new RoomSizePage(null, options))
+            {
+                FindControls<ComboBox>(page.GetCanvasPanel()).Single().SelectedIndex = 0;
+                Dictionary<string, NumericUpDown> boxes = FindControls<NumericUpDown>(page.GetCanvasPanel()).ToDictionary(b => b.Name);
+                boxes["lengthUpDown"].Value = 20;
+                boxes["widthUpDown"].Value = 15;
+                boxes["heightUpDown"].Value = 9;
+
+                Assert.True(page.CanNavigateBack());
+            }
+
+            Assert.Equal(300, Stored(options).roomInfo.area);
+            Assert.Equal(9, Stored(options).roomInfo.height);
+        }
+
+        [Fact]
+        public void CalibrationInput_LeavingTheScreen_StoresTheEquipmentInformation()
+        {
+            UiThread.Run(CalibrationInput_LeavingTheScreen_StoresTheEquipmentInformationOnUiThread);
+        }
+
+        private static void CalibrationInput_LeavingTheScreen_StoresTheEquipmentInformationOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            using (CalibrationInputScreen screen = new CalibrationInputScreen(null, options))
+            {
+                // The boxes top to bottom: source first, wide speakers last.
+                TextBox[] boxes = FindControls<TextBox>(screen.GetCanvasPanel()).OrderBy(b => b.Top).ToArray();
+                for (int i = 0; i < boxes.Length; i++)
+                    boxes[i].Text = "box" + (i + 1);
+
+                Assert.True(screen.CanNavigateBack());
+            }
+
+            EquipmentInfo stored = Stored(options).equipmentInfo;
+            Assert.Equal("box1", stored.source);
+            Assert.Equal("box8", stored.backSpeakersText);
+            Assert.Equal("box10", stored.wideSpeakers);
         }
 
         /// <summary>The curve window, with its export started as its button starts it.</summary>
