@@ -210,6 +210,30 @@ namespace Lanteno.Tests
             Assert.Equal("box10", stored.wideSpeakers);
         }
 
+        [Fact]
+        public void MicrophoneSelection_ListsTheLibraryAndTheChoiceReachesTheDevice()
+        {
+            UiThread.Run(MicrophoneSelection_ListsTheLibraryAndTheChoiceReachesTheDeviceOnUiThread);
+        }
+
+        private static void MicrophoneSelection_ListsTheLibraryAndTheChoiceReachesTheDeviceOnUiThread()
+        {
+            StandInProcessorDevice device = new StandInProcessorDevice();
+            ScreenOptions options = Connected(device);
+            using (MicrophoneSelectionPage page = new MicrophoneSelectionPage(null, options))
+            {
+                Assert.Equal(BaseForm.ScreenMode.Default, page.GetMode());
+                ListBox list = FindControls<ListBox>(page.GetCanvasPanel()).Single();
+                Assert.Equal(MicrophoneStorage.MicrophoneLibrary.Microphones.Select(m => m.FileName), list.Items.Cast<string>());
+                list.SelectedIndex = list.Items.Count - 1;
+
+                Assert.True(page.CanNavigateBack());
+            }
+
+            Assert.Equal(MicrophoneStorage.MicrophoneLibrary.Microphones.Count - 1, typeof(StandInProcessorDevice).GetField("selectedMic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(device));
+            Assert.Same(MicrophoneStorage.MicrophoneLibrary.Microphones.Last(), options.Controller.GetSelectedMicrophone());
+        }
+
         /// <summary>The curve window, with its export started as its button starts it.</summary>
         private class CurveWindow : EqCurveForm
         {
