@@ -234,6 +234,44 @@ namespace Lanteno.Tests
             Assert.Same(MicrophoneStorage.MicrophoneLibrary.Microphones.Last(), options.Controller.GetSelectedMicrophone());
         }
 
+        [Fact]
+        public void FilterSelection_ChosenTargetCurveReachesTheController()
+        {
+            UiThread.Run(FilterSelection_ChosenTargetCurveReachesTheControllerOnUiThread);
+        }
+
+        private static void FilterSelection_ChosenTargetCurveReachesTheControllerOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            // The note shown when no reference level is set is answered with OK.
+            Timer answer = new Timer { Interval = 50 };
+            answer.Tick += (sender, e) =>
+            {
+                foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                    if (open is MessageDialog)
+                        open.DialogResult = DialogResult.OK;
+            };
+            try
+            {
+                using (FilterSelectionScreen screen = new FilterSelectionScreen(null, options))
+                {
+                    screen.GetMode();
+                    RadioButton[] choices = FindControls<RadioButton>(screen.GetCanvasPanel()).ToArray();
+                    Assert.Equal(options.GetTargetCurveNames().Length, choices.Length);
+                    choices.Last().Checked = true;
+                    answer.Start();
+
+                    Assert.True(screen.CanNavigateBack());
+                }
+            }
+            finally
+            {
+                answer.Dispose();
+            }
+
+            Assert.Equal(options.GetTargetCurveNames().Length - 1, typeof(CalibrationController).GetField("targetCurve", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options.Controller));
+        }
+
         /// <summary>The curve window, with its export started as its button starts it.</summary>
         private class CurveWindow : EqCurveForm
         {
