@@ -272,6 +272,30 @@ namespace Lanteno.Tests
             Assert.Equal(options.GetTargetCurveNames().Length - 1, typeof(CalibrationController).GetField("targetCurve", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options.Controller));
         }
 
+        [Fact]
+        public void DeviceInfo_ShowsTheDevicesDetails()
+        {
+            UiThread.Run(DeviceInfo_ShowsTheDevicesDetailsOnUiThread);
+        }
+
+        private static void DeviceInfo_ShowsTheDevicesDetailsOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            IMultEQDevice device = options.Device;
+            using (DeviceInfoForm form = new DeviceInfoForm("1.2.3", device))
+            {
+                string[] shown = FindControls<Label>(form).Select(label => label.Text).ToArray();
+
+                Assert.Contains("1.2.3", shown);
+                Assert.Contains(device.GetName(), shown);
+                Assert.Contains(device.GetSerialNumber(), shown);
+                Assert.Contains(device.GetHardwareVersion(), shown);
+                Assert.Contains(device.GetDSPFirmwareVersion(), shown);
+                Assert.Contains(device.GetMicroFirmwareVersion(), shown);
+                Assert.Contains(device.GetType().Assembly.GetName().Version.ToString(), shown);
+            }
+        }
+
         /// <summary>The curve window, with its export started as its button starts it.</summary>
         private class CurveWindow : EqCurveForm
         {
