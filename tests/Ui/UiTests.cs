@@ -296,6 +296,31 @@ namespace Lanteno.Tests
             }
         }
 
+        [Fact]
+        public void CoordinateWindow_ClickShowsThePointsFrequencyAndLevel()
+        {
+            UiThread.Run(CoordinateWindow_ClickShowsThePointsFrequencyAndLevelOnUiThread);
+        }
+
+        private static void CoordinateWindow_ClickShowsThePointsFrequencyAndLevelOnUiThread()
+        {
+            using (CoordinateForm form = new CoordinateForm())
+            {
+                form.Show();
+                // The mouse moves over the chart and clicks there, as the user does.
+                System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(Control).GetMethod("OnMouseMove", hidden).Invoke(form.Plot, new object[] { new MouseEventArgs(MouseButtons.None, 0, 300, 100, 0) });
+                typeof(Control).GetMethod("OnClick", hidden).Invoke(form.Plot, new object[] { EventArgs.Empty });
+
+                System.Drawing.PointF point = new System.Drawing.PointF(300, 100);
+                form.Plot.PixelToLog(ref point);
+                Assert.True(point.X > form.Plot.MinFrequency && point.X < form.Plot.MaxFrequency);
+                string shown = (string)typeof(CoordinateForm).GetField("tipText", hidden).GetValue(form);
+                Assert.StartsWith(point.X.ToString(), shown);
+                Assert.EndsWith(point.Y.ToString(), shown);
+            }
+        }
+
         /// <summary>The curve window, with its export started as its button starts it.</summary>
         private class CurveWindow : EqCurveForm
         {
