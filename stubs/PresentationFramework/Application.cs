@@ -1,5 +1,5 @@
 // Stand-in for WPF's System.Windows.Application (PresentationFramework). The program is Windows
-// Forms and creates none, so Current stays null unless one is made.
+// Forms and creates none, so Current is null; the members are those its callers read.
 using System.Collections;
 using System.Windows.Threading;
 
@@ -7,28 +7,22 @@ namespace System.Windows
 {
     public class Application
     {
-        private static Application current;
-
-        private readonly Dispatcher dispatcher;
-
         private readonly IDictionary properties = Hashtable.Synchronized(new Hashtable());
 
-        private ResourceDictionary resources = new ResourceDictionary();
+        private readonly ResourceDictionary resources = new ResourceDictionary();
 
-        public Application()
+        private Application()
         {
-            dispatcher = Dispatcher.CurrentDispatcher;
-            current = this;
         }
 
         public static Application Current
         {
-            get { return current; }
+            get { return null; }
         }
 
         public Dispatcher Dispatcher
         {
-            get { return dispatcher; }
+            get { return Dispatcher.CurrentDispatcher; }
         }
 
         public IDictionary Properties
@@ -39,7 +33,6 @@ namespace System.Windows
         public ResourceDictionary Resources
         {
             get { return resources; }
-            set { resources = value; }
         }
     }
 }

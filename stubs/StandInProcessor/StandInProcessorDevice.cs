@@ -47,11 +47,9 @@ namespace StandInProcessor
 
         // What the engine sent, kept for reading back.
         public Array Trims { get; private set; }
-        public float[] TrimShift { get; private set; }
         public Array Delays { get; private set; }
         public DelayUnit DelaysUnit { get; private set; }
         public float[] Crossovers { get; private set; }
-        public VSpeakerType[] CrossoverSpeakerTypes { get; private set; }
         public readonly List<KeyValuePair<int, FIRFilter>> TransferredFilters = new List<KeyValuePair<int, FIRFilter>>();
         public Array[] CommittedFilters { get; private set; }
         public readonly Dictionary<string, object> ConfigValues = new Dictionary<string, object>();
@@ -94,10 +92,8 @@ namespace StandInProcessor
         public void ResetToDefaults()
         {
             Trims = null;
-            TrimShift = null;
             Delays = null;
             Crossovers = null;
-            CrossoverSpeakerTypes = null;
             TransferredFilters.Clear();
             CommittedFilters = null;
             ConfigValues.Clear();
@@ -128,7 +124,6 @@ namespace StandInProcessor
         public bool SetTrimLevels(Array levels_dB, float[] trimShift, bool multEQOn)
         {
             Trims = levels_dB;
-            TrimShift = trimShift;
             return true;
         }
 
@@ -150,7 +145,6 @@ namespace StandInProcessor
         public Win32Error SetCrossovers(float[] crossovers, VSpeakerType[] speakerTypes, ChannelLocation[] locs)
         {
             Crossovers = crossovers;
-            CrossoverSpeakerTypes = speakerTypes;
             return Win32Error.s_OK;
         }
 

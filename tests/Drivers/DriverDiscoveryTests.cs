@@ -5,12 +5,13 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// The program's device selection: DeviceFactory finds the drivers in the program folder.
+    /// The program's device selection: DeviceFactory finds the drivers and the stand-in
+    /// processor in the program folder.
     /// </summary>
     public class DriverDiscoveryTests
     {
         [Fact]
-        public void CreateAllDevices_ListsTheReceiversAndTheDspBox()
+        public void CreateAllDevices_ListsTheReceiversTheDspBoxAndTheStandIn()
         {
             string[] names = DeviceFactory.CreateAllDevices().Select(d => d.GetType().FullName).ToArray();
 
@@ -18,6 +19,7 @@ namespace Lanteno.Tests
             Assert.Contains("SydaTo.AvrXX15Device", names);
             Assert.Contains("SydaTo.SelbebexDevice16", names);
             Assert.Contains("PHASE.DP4000.MultEQPro.DevMultEQDevice", names);
+            Assert.Contains("StandInProcessor.StandInProcessorDevice", names);
         }
     }
 }

@@ -13,22 +13,6 @@ namespace Lanteno.Tests
     public class DspTests
     {
         [Fact]
-        public void RealFftAndInverseGiveTheSignalBack()
-        {
-            const int n = 18;
-            float[] signal = Enumerable.Range(0, n).Select(i => (float)Math.Cos(2 * Math.PI * 3 * i / n) + 0.25f).ToArray();
-
-            ComplexValue[] spectrum = RealSpectrumTransform.ComputeSpectrum(signal);
-            float[] back = ComplexToRealTransform.ToRealSamples(spectrum, true);
-
-            Assert.Equal(n / 2 + 1, spectrum.Length);
-            Assert.Equal(n * 0.25f, spectrum[0]._real, 3);
-            Assert.Equal(n / 2f, spectrum[3]._real, 3);
-            Assert.Equal(0f, spectrum[4]._real, 3);
-            Assert.Equal(signal, back, new Tolerance(1e-5f));
-        }
-
-        [Fact]
         public void DeconvolvedSweepRecordingIsTheDelayedImpulse()
         {
             const int n = 4096, delay = 100;

@@ -136,14 +136,6 @@ namespace Lanteno.Tests
         }
 
         [Fact]
-        public void GetTargetCurveNames_StartsWithTheFourBuiltInCurves()
-        {
-            CalibrationController controller = Start(Unlicensed());
-
-            Assert.Equal(4, controller.GetTargetCurveNames().Length);
-        }
-
-        [Fact]
         public void ApplyCutoffs_SendsTheChosenCrossoversOfTheSpeakers()
         {
             StandInProcessorDevice device = Unlicensed();

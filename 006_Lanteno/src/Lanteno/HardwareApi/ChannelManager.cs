@@ -32,7 +32,6 @@ namespace Lanteno.HardwareApi
         private List<Channel> _channels;
 
         private ReadOnlyObservableCollectionS<ChannelTag> _channelTagCollection;
-        private ReadOnlyObservableCollectionS<ConnectionPointTag> _connectionPointTagCollection;
         private ReadOnlyObservableCollectionS<ChannelMetadata> _channelMetadataCollection;
 
         /// <summary>
@@ -64,18 +63,6 @@ namespace Lanteno.HardwareApi
                     _channelTagCollection = new ReadOnlyObservableCollectionS<ChannelTag>(_channelTags);
                 }
                 return _channelTagCollection;
-            }
-        }
-
-        public ReadOnlyObservableCollectionS<ConnectionPointTag> ConnectionPointTagCollection
-        {
-            get
-            {
-                if (_connectionPointTagCollection == null)
-                {
-                    _connectionPointTagCollection = new ReadOnlyObservableCollectionS<ConnectionPointTag>(_connectionPointTags);
-                }
-                return _connectionPointTagCollection;
             }
         }
 
