@@ -411,6 +411,8 @@ namespace App.Ui
             clipArea.Width += 2;
             clipArea.Height += 1;
             g.SetClip(clipArea);
+            // Paint handlers draw over the grid, inside the plot area.
+            base.OnPaint(e);
         }
 
         private void ChartSizeChanged(object sender, System.EventArgs e)

@@ -19,7 +19,7 @@ namespace App.Calibration {
         private System.Drawing.Pen pen;
         System.Windows.Forms.TextBox leveltext;
         System.Windows.Forms.TextBox freqtext;
-        public App.Ui.LogScaleChart Graph;
+        public FrequencyChart Graph;
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -278,7 +278,7 @@ namespace App.Calibration {
             this.checkBoxWide = new System.Windows.Forms.CheckBox();
             this.btDone = new FlatButton();
             this.btCancel = new FlatButton();
-            this.Graph = new App.Ui.LogScaleChart();
+            this.Graph = new FrequencyChart();
             ((System.ComponentModel.ISupportInitialize)(this.Graph)).BeginInit();
             this.SuspendLayout();
             // 

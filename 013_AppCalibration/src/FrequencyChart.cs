@@ -59,16 +59,9 @@ namespace App.Calibration {
             {
                 base.UpdateTransform();
                 Graphics graphics = e.Graphics;
-                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                base.DrawGrid(graphics);
-                base.DrawTitle(graphics);
-                Rectangle clip = base.PlotArea;
-                // Moving X left by 2 and widening by 2 extends the clip only leftward; the right
-                // edge stays put. Height grows by one pixel downward.
-                clip.X -= 2;
-                clip.Width += 2;
-                clip.Height++;
-                graphics.SetClip(clip);
+                // The grid and title, then the Paint handlers (the curve editor draws its points
+                // there), clipped to the plot area.
+                base.OnPaint(e);
                 // Curves paint in list order, later ones over earlier. A non-WaveformRenderer
                 // entry throws here, skipping all remaining curves.
                 foreach (WaveformRenderer curve in this.CurveList)

@@ -100,12 +100,6 @@ namespace App.Calibration
             return result;
         }
 
-        /// <summary>Sets the points of the curve of limit index, as the editor would hand them back.</summary>
-        internal void SetCurve(int index, float[] frequencies, float[] levels)
-        {
-            points[index] = new float[][] { frequencies, levels };
-        }
-
         /// <summary>The parametric bands; this dialog edits none.</summary>
         public virtual SpeakerSettings[] GetBands()
         {
@@ -114,8 +108,8 @@ namespace App.Calibration
 
         /// <summary>
         /// The edited curves, one per limit that was edited: frequencies and levels (dB), for the
-        /// channels of the limit's kind (bit n of ChannelIndex for channel n; all channels here).
-        /// Null when nothing was edited.
+        /// channels of the limit's kind (bit n of ChannelIndex for channel n). Null when nothing was
+        /// edited.
         /// </summary>
         public ChannelData[] CollectBands()
         {
@@ -125,7 +119,7 @@ namespace App.Calibration
                 if (points[i] != null)
                 {
                     ChannelData curve = new ChannelData();
-                    curve.ChannelIndex = -1;
+                    curve.ChannelIndex = ChannelMask(limits[i].type);
                     curve.Coefficients = points[i][0];
                     curve.Response = points[i][1];
                     curve.IsEnabled = true;
@@ -133,6 +127,30 @@ namespace App.Calibration
                 }
             }
             return curves.Count == 0 ? null : curves.ToArray();
+        }
+
+        /// <summary>
+        /// The session's channels a limit of this kind is for: LOW_SHELF (013's MPEQ_SM_LFE) the
+        /// channels measured as subwoofers, HIGH_SHELF (MPEQ_SM_SURROUND) the surround locations;
+        /// other kinds every channel.
+        /// </summary>
+        private static int ChannelMask(MPEQ_TYPE kind)
+        {
+            if (kind != MPEQ_TYPE.LOW_SHELF && kind != MPEQ_TYPE.HIGH_SHELF)
+            {
+                return -1;
+            }
+            ChannelLocation[] locations = CalibrationSession.Options.Controller.ChannelLocations;
+            int mask = 0;
+            for (int channel = 0; channel < locations.Length; channel++)
+            {
+                if (kind == MPEQ_TYPE.LOW_SHELF ? SpeakerLookup.GetSpeakerType(channel) == VSpeakerType.SUBWOOFER
+                    : (locations[channel] & ChannelLocation.SURROUND) == ChannelLocation.SURROUND)
+                {
+                    mask |= 1 << channel;
+                }
+            }
+            return mask;
         }
     }
 

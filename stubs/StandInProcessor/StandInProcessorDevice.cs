@@ -2,7 +2,9 @@
 // hardware exists here. DeviceFactory finds this class in the program folder like any device
 // plug-in. It measures a simulated room (SimulatedRoom, from StandInProcessor.room.txt beside this
 // assembly), keeps whatever the engine sends it (trims, delays, crossovers, filters) for tests to
-// read back, and asks for a licence like the real devices; only a test's own call turns that off.
+// read back, reads its config values back as a processor does, reports bass management (PEQ) limits
+// and the level check's reading, and asks for a licence like the real devices; only a test's own call
+// turns that off.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -289,9 +291,31 @@ namespace StandInProcessor
         public Image GetLogo(Size size, PixelFormat format) { return null; }
 
         /// <summary>
-        /// The stand-in has no settings of its own, so every key gives the engine's default.
+        /// What was set under a key reads back. A key the blank string tables left empty names no
+        /// setting (every hidden key reads ""), so it reads null. The processor supports low
+        /// frequency containment, and while its test noise plays (SW Noise Mode on) CH Level is the
+        /// level the microphone reads from the channel SW Index selects.
         /// </summary>
-        public object GetConfigValue(string name) { return null; }
+        public object GetConfigValue(string name)
+        {
+            object value;
+            if (name == ConfigKey.SUPPORTS_LFC)
+                return true;
+            if (name == ConfigKey.CH_LEVEL && ConfigValues.TryGetValue(ConfigKey.SW_NOISE_MODE, out value) && Equals(value, NoiseMode.On)
+                && ConfigValues.TryGetValue(ConfigKey.SW_INDEX, out value) && value is int && (int)value < room.Channels.Count)
+                return NoiseLevel((int)value);
+            return name != string.Empty && ConfigValues.TryGetValue(name, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// The level check's reading (dB SPL): the test noise at -30 dBFS, raised by the channel's
+        /// level in the room file (the gain of its recordings, the same at every position), on an
+        /// input whose full scale is 93.97 dB SPL (the engine's TrimCalculator.FullScaleSplOffset).
+        /// </summary>
+        private float NoiseLevel(int channel)
+        {
+            return (float)(93.97 - 30.0 + room.Channels[channel].LevelDb);
+        }
 
         public void SetConfigValue(string name, object obj) { ConfigValues[name] = obj; }
 
@@ -314,7 +338,18 @@ namespace StandInProcessor
 
         public bool ShowGraphFrequencyLines() { return false; }
 
-        public PEQLimits[] GetPEQLimits() { return null; }
+        /// <summary>
+        /// Its bass management curves: a low shelf for the subwoofers and a high shelf for the
+        /// surrounds, one band each, in these frequency and gain ranges.
+        /// </summary>
+        public PEQLimits[] GetPEQLimits()
+        {
+            return new[]
+            {
+                new PEQLimits(MPEQ_TYPE.LOW_SHELF, 1, 2, 20f, 250f, -12f, 6f, 0.5f, 2f),
+                new PEQLimits(MPEQ_TYPE.HIGH_SHELF, 1, 2, 1000f, 20000f, -6f, 6f, 0.5f, 2f)
+            };
+        }
 
         public int GetMaximumExternalDelay() { return 0; }
 

@@ -321,6 +321,93 @@ namespace Lanteno.Tests
             }
         }
 
+        /// <summary>The channel's designed filter (dB) at 8 points of the target band.</summary>
+        private static float[] FilterCurve(ScreenOptions options, int channel)
+        {
+            float[] room = new float[8], corrected = new float[8], filter = new float[8];
+            int sampleRate = 0;
+            options.GetResponseCurves(room, corrected, null, null, filter, channel, 32, ref sampleRate, 0.33333334f, true, true, false);
+            return filter;
+        }
+
+        [Fact]
+        public void PeqEditor_PointMovedOnTheSurroundCurveChangesOnlyTheSurroundsFilters()
+        {
+            UiThread.Run(PeqEditor_PointMovedOnTheSurroundCurveChangesOnlyTheSurroundsFiltersOnUiThread);
+        }
+
+        private static void PeqEditor_PointMovedOnTheSurroundCurveChangesOnlyTheSurroundsFiltersOnUiThread()
+        {
+            StandInProcessorDevice device = new StandInProcessorDevice();
+            ScreenOptions options = Connected(device);
+            options.Measure();
+            options.WriteTargetCurvesAndFilterOptions(new FilterOptions[0], null, null, 0, null);
+            float[][] before = options.ActiveChannels.Select(channel => FilterCurve(options, channel)).ToArray();
+            FilterSelectionScreen.ResetStatics();
+            int step = 0;
+            // As the user does: the PEQ dialog's second limit (the surrounds' high shelf) is opened
+            // with the edit button; in the editor a press at 4 kHz, 0 dB adds a point, which is
+            // dragged up to +5 dB; Save closes the editor, OK the dialog, OK the reference note.
+            Timer answer = new Timer { Interval = 50 };
+            answer.Tick += (sender, e) =>
+            {
+                Form[] open = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray();
+                CurveEditorForm editor = open.OfType<CurveEditorForm>().FirstOrDefault(form => form.Visible);
+                PeqForm dialog = open.OfType<PeqForm>().FirstOrDefault(form => form.Visible);
+                if (editor != null && step == 1)
+                {
+                    System.Drawing.PointF at = new System.Drawing.PointF(4000, 0), to = new System.Drawing.PointF(4000, 5);
+                    editor.Graph.LogToPixel(ref at);
+                    editor.Graph.LogToPixel(ref to);
+                    foreach (string press in new[] { "OnMouseDown", "OnMouseMove", "OnMouseUp" })
+                    {
+                        System.Drawing.PointF point = press == "OnMouseDown" ? at : to;
+                        typeof(Control).GetMethod(press, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(editor.Graph, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)point.X, (int)point.Y, 0) });
+                    }
+                    ((Button)editor.Controls.Find("btCancel", false).Single()).PerformClick();
+                    step = 2;
+                }
+                else if (dialog != null && editor == null && step == 0)
+                {
+                    FindControls<ListBox>(dialog).Single().SelectedIndex = 1;
+                    dialog.BeginInvoke((Action)FindControls<Button>(dialog).Single(button => button.DialogResult == DialogResult.None).PerformClick);
+                    step = 1;
+                }
+                else if (dialog != null && editor == null && step == 2)
+                    dialog.DialogResult = DialogResult.OK;
+                foreach (MessageDialog note in open.OfType<MessageDialog>())
+                    note.DialogResult = DialogResult.OK;
+            };
+            try
+            {
+                using (FilterSelectionScreen screen = new FilterSelectionScreen(null, options))
+                {
+                    screen.GetMode();
+                    screen.Show();
+                    Button peq = FindControls<Button>(screen).Single(button => button.Name == "TargetCurveBoth");
+                    Assert.True(peq.Visible);
+                    answer.Start();
+
+                    peq.PerformClick();
+                    Assert.True(screen.CanNavigateBack());
+                }
+            }
+            finally
+            {
+                answer.Dispose();
+            }
+
+            Assert.Equal(2, step);
+            for (int i = 0; i < before.Length; i++)
+            {
+                float[] after = FilterCurve(options, options.ActiveChannels[i]);
+                bool surround = (device.Room.Channels[options.ActiveChannels[i]].Location & ChannelLocation.SURROUND) != 0;
+                float change = after.Select((value, n) => Math.Abs(value - before[i][n])).Max();
+                Assert.True(surround ? change > 2f : change == 0f, i + ": " + change);
+            }
+        }
+
         /// <summary>The curve window, with its export started as its button starts it.</summary>
         private class CurveWindow : EqCurveForm
         {

@@ -288,6 +288,11 @@ namespace Calibration
             }
         }
 
+        internal ChannelLocation[] ChannelLocations
+        {
+            get { return channelLocations; }
+        }
+
         internal string[] ChannelLocationNames
         {
             get { return channelLocations.Select(location => GetChannelName(location)).ToArray(); }
