@@ -225,9 +225,40 @@ namespace App.Calibration
         #endregion
 
         #region Measurement and calibration
+        /// <summary>
+        /// The engine reports from its worker threads; a screen's reports go to the thread of its
+        /// controls (under Mono, a control touched from another thread corrupts the drawing's native
+        /// memory while the screen paints).
+        /// </summary>
         public void SetStatusService(StatusService service)
         {
-            controller.SetStatusService(service);
+            BaseForm screen = service as BaseForm;
+            controller.SetStatusService(screen == null ? service : new ScreenStatus(service, screen.GetCanvasPanel()));
+        }
+
+        private class ScreenStatus : StatusService
+        {
+            private readonly StatusService screen;
+            private readonly Control canvas;
+
+            internal ScreenStatus(StatusService screen, Control canvas)
+            {
+                this.screen = screen;
+                this.canvas = canvas;
+            }
+
+            private void Run(MethodInvoker call)
+            {
+                if (canvas.IsHandleCreated && canvas.InvokeRequired)
+                    canvas.Invoke(call);
+                else
+                    call();
+            }
+
+            public void UpdateStatus(float percent) { Run(() => screen.UpdateStatus(percent)); }
+            public bool IsCancelled() { return screen.IsCancelled(); }
+            public void NextChannel() { Run(screen.NextChannel); }
+            public void SetStatusText(string text) { Run(() => screen.SetStatusText(text)); }
         }
 
         public int GetNumSpeakerPercentages()

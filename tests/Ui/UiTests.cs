@@ -162,6 +162,32 @@ namespace Lanteno.Tests
         }
 
         [Fact]
+        public void Calibration_StatusFromTheEnginesWorker_ReachesTheScreenOnItsThread()
+        {
+            UiThread.Run(Calibration_StatusFromTheEnginesWorker_ReachesTheScreenOnItsThreadOnUiThread);
+        }
+
+        private static void Calibration_StatusFromTheEnginesWorker_ReachesTheScreenOnItsThreadOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            using (CalibrationForm screen = new CalibrationForm(null, options))
+            {
+                Assert.NotEqual(IntPtr.Zero, screen.GetCanvasPanel().Handle);
+                options.SetStatusService(screen);
+                // The engine's measurement thread reports to what the screen registered.
+                StatusService status = (StatusService)typeof(CalibrationController).GetField("statusService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(options.Controller);
+                System.Threading.Thread changedOn = null;
+                foreach (Label label in FindControls<Label>(screen.GetCanvasPanel()))
+                    label.TextChanged += (s, e) => changedOn = System.Threading.Thread.CurrentThread;
+                System.Threading.Thread worker = new System.Threading.Thread(() => status.SetStatusText("x"));
+                worker.Start();
+                while (worker.IsAlive)
+                    System.Windows.Forms.Application.DoEvents();
+                Assert.Same(System.Threading.Thread.CurrentThread, changedOn);
+            }
+        }
+
+        [Fact]
         public void RoomSize_LeavingThePage_StoresTheRoomSizeInFeet()
         {
             UiThread.Run(RoomSize_LeavingThePage_StoresTheRoomSizeInFeetOnUiThread);
