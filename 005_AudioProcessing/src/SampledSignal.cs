@@ -306,10 +306,10 @@ namespace AudioProcessing {
                 valueToReturn = Math.Abs(valueThree/valueOne) > 2.0f ? valueThree : valueOne; //if the 5% average is more than twice the 1% average, it is used
             }
             // Each peak is compared against the sums of the 3 samples before it and the 3 after
-            // it. The window doubles up to 5 times while the peak found lies beyond 80% of the
-            // length.
+            // it. The window doubles up to 5 times while no peak is found or it lies beyond 80% of
+            // the length.
             int iterations = 3;
-            int indexToReturn = index;
+            int indexToReturn = 0;
             for (int count = 0; count < 5; count++) {
                 // The scan starts at indexTwo, which is at least 3 whenever index is at least 3,
                 // so i - iterations stays in range on the first pass.
@@ -325,12 +325,12 @@ namespace AudioProcessing {
                         }
                     }
                 }
-                if (indexToReturn < 0.8 * ir.Length) {
+                if (indexToReturn > 0 && indexToReturn < 0.8 * ir.Length) {
                     break;
                 }
                 iterations *= 2;
             }
-            return indexToReturn;
+            return indexToReturn > 0 ? indexToReturn : index;
         }
 
         /// <summary>

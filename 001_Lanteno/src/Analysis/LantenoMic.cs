@@ -205,7 +205,7 @@ namespace Analysis
             }
 
             int span = 3;
-            int onset = start;
+            int onset = 0;
             for (int attempt = 0; attempt < 5; attempt++)
             {
                 for (int n = searchStart; n < count - span; n++)
@@ -234,7 +234,7 @@ namespace Analysis
                 }
                 span *= 2;
             }
-            return onset;
+            return onset > 0 ? onset : start;
         }
 
         /// <summary>
