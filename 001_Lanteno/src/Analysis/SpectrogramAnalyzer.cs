@@ -80,6 +80,10 @@ namespace Analysis
                 int padSize = position - (signal.Length - halfSize);
                 Array.Copy(signal, 0, data, data.Length - padSize, padSize);
             }
+            for (int k = 0; k < data.Length; k++)
+            {
+                data[k] *= window[k];
+            }
             return data;
         }
 
