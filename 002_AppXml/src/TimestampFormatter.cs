@@ -25,7 +25,7 @@ namespace App.Xml
 		{
 			// The output is always 14 digits, year first, so the texts sort in time order. The
 			// offset and fractional seconds are not kept.
-			return dt.ToString("yyyyMMddHHmmss");
+			return dt.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		/// <summary>
@@ -36,7 +36,7 @@ namespace App.Xml
 		{
 			// ParseExact throws FormatException when the text is not exactly this 14-digit layout,
 			// and ArgumentNullException for null.
-			return DateTime.ParseExact(dt, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
+			return DateTime.ParseExact(dt, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
