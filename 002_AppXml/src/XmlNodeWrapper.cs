@@ -397,6 +397,10 @@ namespace App.Xml
             foreach (XmlNodeWrapper candidate in candidates)
             {
                 value = candidate.GetText(ResourceStrings.ReadString(3184));
+                if ((value == null))
+                {
+                    continue;
+                }
                 string[] parts = value.Split(new char[] {
                             ':'});
                 if ((parts.Length >= 2))
