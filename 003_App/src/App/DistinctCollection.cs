@@ -42,6 +42,7 @@ namespace App
                     if (args.Action == NotifyCollectionChangedAction.Reset)
                     {
                         items.Clear();
+                        AddItems(source.Distinct());
                     }
                     if (args.NewItems != null)
                     {
