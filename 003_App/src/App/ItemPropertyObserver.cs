@@ -151,7 +151,7 @@ namespace App
                if (collChangedEventArgs != null)
                {
                   // A Reset carries no old items, so all listeners are dropped and the map is
-                  // emptied instead of removing items one by one.
+                  // rebuilt from the items the collection still holds.
                   if (collChangedEventArgs.Action == NotifyCollectionChangedAction.Reset)
                   {
                      foreach (var obj in propertyDependencyObjectDictionary.Keys)
@@ -160,6 +160,11 @@ namespace App
                      }
 
                      propertyDependencyObjectDictionary.Clear();
+
+                     foreach (var item in collection)
+                     {
+                        AddSingle(item);
+                     }
                   }
 
                   if (collChangedEventArgs.Action == NotifyCollectionChangedAction.Replace)

@@ -47,6 +47,7 @@ namespace App
                     if (args.Action == NotifyCollectionChangedAction.Reset)
                     {
                         items.Clear();
+                        InsertItems(source, 0);
                     }
                     // Replace overwrites the projected items in place and returns at once,
                     // skipping the remove and insert steps below.
