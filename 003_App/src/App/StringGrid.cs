@@ -62,10 +62,9 @@ namespace App
                 return "";
             }
 
-            // Fields with quotes or commas are wrapped and inner quotes doubled, so a,"b" becomes
-            // "a,""b""". Line breaks are not quoted, so such a field splits into extra rows on
-            // read.
-            if (field.Contains("\"") || field.Contains(","))
+            // Fields with quotes, commas or line breaks are wrapped and inner quotes doubled, so
+            // a,"b" becomes "a,""b""".
+            if (field.Contains("\"") || field.Contains(",") || field.Contains("\n") || field.Contains("\r"))
             {
                 field = "\"" + field.Replace("\"", "\"\"") + "\"";
             }
@@ -81,9 +80,16 @@ namespace App
             int maxCols = 0;
             while ((line = sr.ReadLine()) != null)
             {
-                // A plain split ignores quoting, so an escaped field with a comma comes back as
-                // two cells still holding its quotes.
-                string[] fields = line.Split(',');
+                // Quoted fields are unescaped, and a quoted field may span several lines.
+                List<string> parsed = new List<string>();
+                while (!ParseLine(line, parsed))
+                {
+                    string next = sr.ReadLine();
+                    if (next == null)
+                        break;
+                    line = line + "\n" + next;
+                }
+                string[] fields = parsed.ToArray();
                 lines.Add(fields);
                 maxCols = Math.Max(maxCols, fields.Length);
             }
@@ -99,6 +105,43 @@ namespace App
                 }
             }
             return result;
+        }
+
+        private static bool ParseLine(string line, List<string> fields)
+        {
+            fields.Clear();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            bool quoted = false;
+            for (int k = 0; k < line.Length; k++)
+            {
+                char c = line[k];
+                if (quoted)
+                {
+                    if (c == '"')
+                    {
+                        if (k + 1 < line.Length && line[k + 1] == '"')
+                        {
+                            sb.Append('"');
+                            k++;
+                        }
+                        else
+                            quoted = false;
+                    }
+                    else
+                        sb.Append(c);
+                }
+                else if (c == '"')
+                    quoted = true;
+                else if (c == ',')
+                {
+                    fields.Add(sb.ToString());
+                    sb.Length = 0;
+                }
+                else
+                    sb.Append(c);
+            }
+            fields.Add(sb.ToString());
+            return !quoted;
         }
     }
 }
