@@ -227,9 +227,9 @@ namespace App {
         }
         
         private void InsertItems(System.Collections.IEnumerable items, int startIndex) {
-            // An index at or past the end of the target appends instead, because Insert would
-            // reject it.
-            if ((startIndex >= this.target.Count)) {
+            // An index at or past the end of the target, or -1 for an add with no reported
+            // position, appends instead, because Insert would reject it.
+            if (((startIndex < 0) || (startIndex >= this.target.Count))) {
                 this.AddItems(items);
                 return;
             }

@@ -141,7 +141,7 @@ namespace App
         {
             // An index at or past the end appends, which also covers NewStartingIndex of -1 for an
             // add with no reported position.
-            if (index >= _Derived.Count)
+            if (index < 0 || index >= _Derived.Count)
             {
                 Add(items);
             }
