@@ -63,10 +63,10 @@ namespace App
             switch (collChangedEventArgs.Action)
             {
                case NotifyCollectionChangedAction.Add:
-                  // An add starting at or before count is forwarded, trimmed to the items that
+                  // An add starting before count is forwarded, trimmed to the items that
                   // fit. With count 5, three items added at index 3 give two forwarded items. An
-                  // add at index 5 gives an empty Add notice.
-                  if (collChangedEventArgs.NewStartingIndex <= count && collChangedEventArgs.NewItems != null)
+                  // add at index 5 raises nothing.
+                  if (collChangedEventArgs.NewStartingIndex < count && collChangedEventArgs.NewItems != null)
                   {
                      OnCollectionChanged(collChangedEventArgs.NewItems.OfType<TElementType>().Take(count - collChangedEventArgs.NewStartingIndex).ToArray(), collChangedEventArgs.NewStartingIndex);
                   }
@@ -160,12 +160,12 @@ namespace App
          {
             enumerator.Reset();
             // Counting restarts together with the source.
-            index = 0;
+            index = -1;
          }
 
          private IEnumerator<T> enumerator;
          private readonly int count;
-         private int index = 0;
+         private int index = -1;
       }
 
       #endregion
