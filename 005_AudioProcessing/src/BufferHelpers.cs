@@ -26,7 +26,7 @@ fixed (float* framePtr = frame)
 {
 fixed (float* samplesPtr = samples)
 {
-for(var position = ((start + frameLength)); position < samples.Length; position += frameLength)
+for(var position = ((start + frameLength)); position + frameLength <= samples.Length; position += frameLength)
 {
 IppLibrary.cb017b03816e89e8d95c1fbed4c35209d(samplesPtr + position, framePtr, frameLength);
 }

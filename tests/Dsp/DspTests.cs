@@ -91,6 +91,15 @@ namespace Lanteno.Tests
             Assert.Equal(new[] { 1f, -0.9f, 0.4f, 0f }, coefficients, new Tolerance(1e-3f));
         }
 
+        [Fact]
+        public void FrameAverageLeavesOutTheTrailingPartialFrame()
+        {
+            // Two whole frames of ones, then one sample of a third frame.
+            float[] frame = BufferHelpers.ExtractFrame(new[] { 1f, 1f, 1f, 1f, 5f }, 2);
+
+            Assert.Equal(new[] { 1f, 1f }, frame);
+        }
+
         private sealed class Tolerance : System.Collections.Generic.IEqualityComparer<float>
         {
             private readonly float limit;
