@@ -106,7 +106,7 @@ namespace AudioProcessing
             int count = frequencies.Length;
             // Frequencies must be ascending. Trailing ones at or above half the sampling rate are
             // dropped here and later filled with the last sample.
-            while (frequencies[count - 1] >= this.source.SamplingRate / 2f)
+            while (count > 0 && frequencies[count - 1] >= this.source.SamplingRate / 2f)
             {
                 count--;
             }
@@ -116,6 +116,12 @@ namespace AudioProcessing
             // gives 1024/48000 per hertz, so 24000 Hz maps to bin 512.
             float binsPerHertz = (this.source.Length - 1) * 2 / this.source.SamplingRate;
             float[] samples = this.source.GetSamples();
+            if (count == 0)
+            {
+                SignalBuffer.Fill(samples[samples.Length - 1], result, 0, result.Length);
+                return result;
+            }
+
             float[] positions = new float[count];
             int[] binIndices = new int[count];
 
@@ -141,6 +147,12 @@ namespace AudioProcessing
             {
                 first = 1;
                 count--;
+                if (count == 0)
+                {
+                    result[0] = samples[0];
+                    SignalBuffer.Fill(samples[samples.Length - 1], result, 1, result.Length - 1);
+                    return result;
+                }
             }
 
             // The pointers start at first, so the block operations skip a zero-hertz entry.

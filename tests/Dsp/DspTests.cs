@@ -100,6 +100,14 @@ namespace Lanteno.Tests
             Assert.Equal(new[] { 1f, 1f }, frame);
         }
 
+        [Fact]
+        public void SmootherAtNyquistTakesTheLastSample()
+        {
+            CepstralSmoother smoother = new CepstralSmoother(new SampledSignal(new[] { 1f, 2f, 4f, 8f }, 48000f));
+
+            Assert.Equal(new[] { 8f }, smoother.Evaluate(new[] { 24000f }, 0f));
+        }
+
         private sealed class Tolerance : System.Collections.Generic.IEqualityComparer<float>
         {
             private readonly float limit;
