@@ -27,13 +27,13 @@ namespace AudioProcessing
 
             int i = length / 2;
             // Walks left from the centre to below the threshold, then right to the crossing; i can
-            // reach length, which reads one sample past the segment.
+            // reach length, which leaves the second piece empty.
             while (magnitudeResponse[initIndex + i] > maximumAmplitude && i > 0)
             {
                 i--;
             }
 
-            while (magnitudeResponse[initIndex + i] < maximumAmplitude && i < length)
+            while (i < length && magnitudeResponse[initIndex + i] < maximumAmplitude)
             {
                 i++;
             }
