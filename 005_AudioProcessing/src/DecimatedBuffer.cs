@@ -54,10 +54,10 @@ namespace AudioProcessing
         protected override T[] BuildValues(ISignal<T> inner)
         {
             T[] samples = inner.GetSamples();
-            // Output length is (n - offset) / stride, rounded down. For example, n = 10, offset 1,
+            // Output length is (n - offset) / stride, rounded up. For example, n = 10, offset 1,
             // stride 3 gives 3 samples, at indices 1, 4 and 7. Index 10 would be out of range
             // anyway.
-            T[] retval = new T[(samples.Length - this._strideOffset) / this._stride];
+            T[] retval = new T[(samples.Length - this._strideOffset + this._stride - 1) / this._stride];
 
             int outerIndex = 0;
             for (int innerIndex = this._strideOffset;
@@ -77,7 +77,7 @@ namespace AudioProcessing
         {
             // Must use the same formula as BuildValues so that the reported length matches the
             // built array.
-            get { return (base.Length - this._strideOffset) / this._stride; }
+            get { return (base.Length - this._strideOffset + this._stride - 1) / this._stride; }
         }
     }
 }
