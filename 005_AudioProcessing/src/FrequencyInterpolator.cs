@@ -395,7 +395,7 @@ namespace AudioProcessing
                     {
                         float floor = this.FloorGain.HasValue
                             ? this.FloorGain.Value
-                            : (binPositions[0] == 0f ? binPositions[1] : binPositions[0]);
+                            : (binPositions[0] == 0f && length > 1 ? binPositions[1] : binPositions[0]);
 
                         // Only a leading run of zero lower bounds is replaced. Frequencies are
                         // ascending, so zeros can only appear at the start.
@@ -479,8 +479,9 @@ namespace AudioProcessing
             if (this._logFrequency && frequencyArray[0] == 0f)
             {
                 // ln(0) is not finite on the log axis, so a request at DC takes the first sample
-                // directly. In log-magnitude mode this sample is still a logarithm at this point.
-                retval[0] = samples[0];
+                // directly. In log-magnitude mode this sample is still a logarithm, so it is
+                // exponentiated.
+                retval[0] = this._logMagnitude ? (float)System.Math.Exp(samples[0]) : samples[0];
             }
 
             #endregion

@@ -108,6 +108,16 @@ namespace Lanteno.Tests
             Assert.Equal(new[] { 8f }, smoother.Evaluate(new[] { 24000f }, 0f));
         }
 
+        [Fact]
+        public void InterpolatorAtDcGivesTheFirstSample()
+        {
+            FrequencyInterpolator interpolator = new FrequencyInterpolator(new SampledSignal(new[] { 2f, 2f, 4f, 8f }, 48000f));
+
+            float[] values = interpolator.Evaluate(new[] { 0f, 16000f }, 0f);
+
+            Assert.Equal(new[] { 2f, 4f }, values, new Tolerance(1e-4f));
+        }
+
         private sealed class Tolerance : System.Collections.Generic.IEqualityComparer<float>
         {
             private readonly float limit;
