@@ -124,7 +124,7 @@ namespace Lanteno.Dsp2
                     for (var i = 1; i < maxOrder; i++)
                     {
                         // Calculate e^(-j * omega * i) for this order
-                        IppLibrary.ippsMulC_32f(fullFrequencyPtr, -6.2831855f * i / 48000f, returnMagnitudesPtr, count);
+                        IppLibrary.ippsMulC_32f(fullFrequencyPtr, -6.2831855f * i / this._samplingRate, returnMagnitudesPtr, count);
                         // A null real part gives a purely imaginary input, so the exponential
                         // yields the unit phasor cos(phase) + j*sin(phase).
                         IppLibrary.ippsRealToCplx_32f(null, returnMagnitudesPtr, (FloatPair*)scratchPtr, count);
