@@ -41,10 +41,10 @@ namespace AudioProcessing
             // so the two are never the same array.
             shorter = leftValues.Length < rightValues.Length ? leftValues : rightValues;
             longer = leftValues.Length >= rightValues.Length ? leftValues : rightValues;
-            // The sum is written into the longer array over the shorter one's length, yet the
-            // shorter, unchanged array is what gets returned.
+            // The sum is written into the longer array over the shorter one's length, and the
+            // longer array is what gets returned.
             ApplyInPlace(longer, shorter);
-            return shorter;
+            return longer;
         }
 
 
