@@ -122,10 +122,15 @@ namespace AudioProcessing
         protected PointCollection Points { get {return _points; } }
 
         /// <summary>
-        /// Unhooks every point and the collection so edits stop triggering OnChanged.
+        /// Unhooks every point and the collection, or the source signal, so edits stop triggering
+        /// OnChanged.
         /// </summary>
         public void Detach()
         {
+            if (_source != null)
+                WeakEventRelay.RemoveListener(_source, this);
+            if (_points == null)
+                return;
             foreach(var point in _points)
             {
                 PropertyChangedEventManager.RemoveListener(point, this, string.Empty);
