@@ -100,9 +100,9 @@ namespace AudioProcessing
         /// </summary>
         public bool IsEven
         {
-            // Reported as even whatever the actual sample count is, so consumers that check
-            // IsEven, such as FrequencyInterpolator, accept any length.
-            get { return true; }
+            // Reflects the actual sample count, so consumers that check IsEven, such as
+            // FrequencyInterpolator, see the true parity.
+            get { return this._samples.Length % 2 == 0; }
         }
 
         /// <summary>
