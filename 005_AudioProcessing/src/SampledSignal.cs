@@ -233,6 +233,8 @@ namespace AudioProcessing {
                 str.Write(chunk, 0, read);
                 total += read;
             }
+            reader.MoveToElement();
+            reader.Skip();
             str.Position = 0;
             var deflateStream = DeflateStreams.CreateDecompressionStream(str);
             BinaryReader binReader = new BinaryReader(deflateStream);
@@ -313,7 +315,7 @@ namespace AudioProcessing {
             for (int count = 0; count < 5; count++) {
                 // The scan starts at indexTwo, which is at least 3 whenever index is at least 3,
                 // so i - iterations stays in range on the first pass.
-                for (int i = indexTwo; i < ir.Length - iterations; i++) {
+                for (int i = Math.Max(indexTwo, iterations); i < ir.Length - iterations; i++) {
                     float currValue = ir[i];
                     float sum1 = ArrayMath2.Sum(ir, i - iterations, iterations);
                     float sum2 = ArrayMath2.Sum(ir, i + 1, iterations);
@@ -410,7 +412,7 @@ namespace AudioProcessing {
                 // with step 3 gives sample 150.
                 indexOfPeak *= lengthofenvelope;
                 if (role == SpeakerRole.Subwoofer) {
-                    if (finalIndex - secondDeriv <= 5) {
+                    if (secondDeriv - finalIndex <= 5) {
                         calculatedOffset = secondDeriv*lengthofenvelope;
                     } else calculatedOffset = (finalIndex - 5)*lengthofenvelope;
                 } else {

@@ -1,3 +1,4 @@
+using System.Linq;
 using AudioProcessing;
 using Lanteno.AudioServer.Technologies.Measurement;
 using Lanteno.HardwareApi;
@@ -39,6 +40,17 @@ namespace Lanteno.Tests
             {
                 Assert.Equal(impulse[i], combined[i], 3);
             }
+        }
+
+        [Fact]
+        public void DelayOfAResponseWithNoClearOnsetIsEstimated()
+        {
+            // A steady rise has no onset peak, so the comparison span widens to 24 and 48 frames.
+            float[] response = Enumerable.Range(0, 400).Select(i => (float)i).ToArray();
+            float delay;
+            bool positive;
+            Analysis.DelayEstimator.EstimateDelay(response, 128, SpeakerRole.Subwoofer, out delay, out positive);
+            Assert.Equal(5f, delay);
         }
     }
 }

@@ -208,7 +208,7 @@ namespace Analysis
             int onset = 0;
             for (int attempt = 0; attempt < 5; attempt++)
             {
-                for (int n = searchStart; n < count - span; n++)
+                for (int n = Math.Max(searchStart, span); n < count - span; n++)
                 {
                     float value = Math.Abs(envelope[n]);
                     // A candidate must be at least as large as every frame in the span before it
