@@ -170,8 +170,12 @@ namespace AudioProcessing
 								}
 								// The shape becomes the magnitude and the phase comes from the
 								// clipped noise, so only the phases change between passes.
-								IppLibrary.Copy(shapePtr, samplesPtr, binCount);
-								IppLibrary.PolarToCart(samplesPtr, samplesPtr, (FloatPair*)shapedPtr, binCount);
+								float* bins = (float*)spectrumPtr;
+								for (int i = 0; i < binCount; i++)
+								{
+									samplesPtr[i] = (float)Math.Atan2(bins[2 * i + 1], bins[2 * i]);
+								}
+								IppLibrary.PolarToCart(shapePtr, samplesPtr, (FloatPair*)shapedPtr, binCount);
 								IppLibrary.Copy((float*)shapedPtr, (float*)spectrumPtr, 2 * binCount);
 								ComplexToRealTransform.ToRealSamplesInto(spectrum, samples, this.IsEven);
 								IppLibrary.Max(samplesPtr, this.Length, &peak);
