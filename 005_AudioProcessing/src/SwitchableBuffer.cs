@@ -49,13 +49,12 @@ namespace AudioProcessing
             {
                 if (value != otherBuffer)
                 {
+                    // The type check runs against the incoming value, so a mismatched buffer is
+                    // rejected before it is assigned.
+                    if (value != null && value.BufferType != baseBuffer.BufferType)
+                        throw new Exception(StringResources.GetString(1286));
                     if (otherBuffer != null)
                     {
-                        // The type check runs against the buffer being replaced, not the incoming
-                        // value, so a mismatched buffer is only rejected when it is later swapped
-                        // out.
-                        if (otherBuffer.BufferType != baseBuffer.BufferType)
-                            throw new Exception(StringResources.GetString(1286));
                         WeakEventRelay.RemoveListener(otherBuffer, this);
                     }
 
