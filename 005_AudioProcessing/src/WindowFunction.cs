@@ -377,9 +377,9 @@ namespace AudioProcessing
 
                 case WindowType.Gauss:
                 {
-                    // (windowLength - 1)/2 is integer division, so for even lengths the centre is
-                    // rounded down by half a sample.
-                    double deviation = (n - (this.windowLength - 1)/2)/(this.parameter*(this.windowLength - 1)/2);
+                    // (windowLength - 1)/2.0 is the exact centre, which falls between two samples
+                    // for even lengths.
+                    double deviation = (n - (this.windowLength - 1)/2.0)/(this.parameter*(this.windowLength - 1)/2);
                     return System.Math.Exp(-0.5*deviation*deviation);
                 }
 
