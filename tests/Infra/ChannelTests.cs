@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Lanteno.HardwareApi;
 using Support;
 using Xunit;
@@ -67,6 +69,26 @@ namespace Lanteno.Tests
             Assert.True(channels.Matches(second));
             Assert.True(channels.MatchesMultipleChannels);
             Assert.Equal(new object[] { channels.AllChannels }, sources);
+        }
+
+        [Fact]
+        public void ChannelReadBackFindsTheEntryOfTheOriginal()
+        {
+            ChannelManager.CurrentInstance = new ChannelManager();
+            Channel channel = ChannelManager.GetChannels(ChannelManager.GetChannelsByTags("21", "Output21"));
+            Dictionary<Channel, float> trims = new Dictionary<Channel, float> { { channel, 3f } };
+            NetDataContractSerializer serializer = new NetDataContractSerializer();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, channel);
+                stream.Position = 0;
+                Channel copy = (Channel)serializer.ReadObject(stream);
+
+                Assert.NotSame(channel, copy);
+                Assert.Equal(channel, copy);
+                float trim;
+                Assert.True(trims.TryGetValue(copy, out trim));
+            }
         }
 
         private enum Level { Decibel, Double }

@@ -88,12 +88,14 @@ namespace Lanteno.HardwareApi
         }
 
         /// <summary>
-        /// Equal channels can return different hash codes, so a hash-based collection keyed by
-        /// Channel will not find an equal but distinct instance.
+        /// Combines the hash codes of both tags, so equal channels return equal hash codes.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (ChannelTag.GetHashCode() * 397) ^ ConnectionPointTag.GetHashCode();
+            }
         }
 
         #endregion
