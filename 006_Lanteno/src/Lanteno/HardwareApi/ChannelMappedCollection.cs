@@ -229,7 +229,7 @@ namespace Lanteno.HardwareApi
             bool previousCloneState = this.CanClone;
 
             this.BackingCollection.Remove((IDataChangeNotifier)itemToRemove);
-            RaiseValueChanged(this, new BlockChangeArgs(itemToRemove, this, BlockChangeArgs.ChangeKind.Added));
+            RaiseValueChanged(this, new BlockChangeArgs(itemToRemove, this, BlockChangeArgs.ChangeKind.Removed));
 
             if (previousCloneState != CanClone)
                 OnPropertyChanged(() => this.CanClone);
@@ -266,7 +266,7 @@ namespace Lanteno.HardwareApi
                 this.BackingCollection.Remove((IDataChangeNotifier)itemToAdd);
                 throw e;
             }
-            RaiseValueChanged(this, new BlockChangeArgs(itemToAdd, this, BlockChangeArgs.ChangeKind.Removed));
+            RaiseValueChanged(this, new BlockChangeArgs(itemToAdd, this, BlockChangeArgs.ChangeKind.Added));
 
             if (previousCloneState != CanClone)
                 OnPropertyChanged(() => this.CanClone);
@@ -298,9 +298,9 @@ namespace Lanteno.HardwareApi
                     if (currentItem == valueObject.Channels)
                     {
                         NotifyCollectionChangedEventArgs notifyChanged = changeInfo.CollectionChangedArgs;
-                        // Any collection action other than Add, such as Replace or Reset, is
-                        // mapped to Remove, and UpdateChannels then skips validation.
-                        action = (notifyChanged.Action == NotifyCollectionChangedAction.Add) ? ChannelUpdateKind.Add : ChannelUpdateKind.Remove;
+                        // Only a Remove action is mapped to Remove; any other action, such as
+                        // Replace or Reset, is validated as Add.
+                        action = (notifyChanged.Action == NotifyCollectionChangedAction.Remove) ? ChannelUpdateKind.Remove : ChannelUpdateKind.Add;
 
                         if (notifyChanged.NewItems != null)
                             newChannels = notifyChanged.NewItems.OfType<Channel>(); // Using this as an item filter
@@ -414,7 +414,9 @@ namespace Lanteno.HardwareApi
                 // Check all items for a copy constructor (override this to change Cloning behavior)
                 foreach (IValueItem<T> itemToClone in this)
                 {
-                    // A null item value makes this line throw.
+                    // An item with a null value cannot be copied by CopyItems.
+                    if (itemToClone.Value == null)
+                        return false;
                     Type itemType = itemToClone.Value.GetType();
                     ConstructorInfo itemCtorInfo = itemType.GetConstructor(new Type[] { itemType });
                     if (itemCtorInfo == null)
