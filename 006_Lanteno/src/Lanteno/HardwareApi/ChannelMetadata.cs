@@ -80,7 +80,7 @@ namespace Lanteno.HardwareApi
             #region Define Channel Front/Back metadata
             FrontToBackData = new ChannelMetadata(CcFrontToBackMetadataName, false, true);
             FrontToBackData._Add(new MetadataValue(FrontLocation));
-            FrontToBackData._Add(new MetadataValue(MicrophoneType));
+            FrontToBackData._Add(new MetadataValue(SurroundLocation));
             FrontToBackData._Add(new MetadataValue(BackLocation));
             #endregion
 
