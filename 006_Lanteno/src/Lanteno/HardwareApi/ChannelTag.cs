@@ -181,7 +181,7 @@ namespace Lanteno.HardwareApi {
     /// </summary>
     /// <returns>A hash code for the current System.Object.</returns>
     public override int GetHashCode() {
-      return base.GetHashCode();
+      return Name == null ? 0 : Name.GetHashCode();
     }
     /// <summary>
     /// Determines already exists current object.
