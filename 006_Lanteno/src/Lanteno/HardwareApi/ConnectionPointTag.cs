@@ -256,12 +256,12 @@ namespace Lanteno.HardwareApi
         #region - Object method overrides -
 
         /// <summary>
-        /// Equality compares by name and the tag comparer, but the hash stays per instance, so
-        /// equal tags may hash differently.
+        /// Equality compares by name and the tag comparer, and the hash is taken from the name, so
+        /// equal tags hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _name == null ? 0 : _name.GetHashCode();
         }
 
         #endregion
