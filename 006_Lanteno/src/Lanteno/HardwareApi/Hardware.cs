@@ -346,8 +346,8 @@ namespace Lanteno.HardwareApi {
 
 		private void HandleProcessingBlockPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
 			// Only a change to the Data property is forwarded. A null PropertyName, which by
-			// convention means all properties, would throw here.
-			if (e.PropertyName.Equals(DataPropertyName)) {
+			// convention means all properties, is not forwarded.
+			if (DataPropertyName.Equals(e.PropertyName)) {
 				// If the sender is not an IConnectionModel, the handler receives null.
 				HandleBlockDataChanged(sender as IConnectionModel);
 			}
