@@ -167,10 +167,10 @@ namespace Lanteno.HardwareApi
 
                         int insertIndex = previousChannel == null
                                               ? 0
-                                              : BackingAvailableChannels.IndexOf(previousChannel) + 1;
+                                              : propagatedChannelTags.IndexOf(previousChannel.ChannelTag) + 1;
 
-                        // The insert position is one past the previous channel's position in
-                        // BackingAvailableChannels. With channels A, B, C where only A's tag is
+                        // The insert position is one past the previous channel's tag in the
+                        // offered tags. With channels A, B, C where only A's tag is
                         // offered, B goes in at 1 and then C at 2.
                         propagatedChannelTags.Insert(insertIndex, newChannel.ChannelTag);
                     }
