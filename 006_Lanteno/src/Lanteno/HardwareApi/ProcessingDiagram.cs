@@ -420,6 +420,7 @@ namespace Lanteno.HardwareApi
 			foreach (IConnectionModel block in this._blocks)
 			{
 				block.DataChanged += this.Block_DataDirtied;
+				((INotifyCollectionChanged)block.SinkConnectionPoints).CollectionChanged += this.SinkConnectionPoints_CollectionChanged;
 				foreach (SinkConnectionPoint sinkConnectionPoint in block.SinkConnectionPoints)
 				{
 					sinkConnectionPoints.Add(sinkConnectionPoint);
