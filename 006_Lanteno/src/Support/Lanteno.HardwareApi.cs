@@ -345,6 +345,7 @@ namespace Lanteno.HardwareApi
 
 			_unitSelector = (IUnitSelector<T, U>)constructor.Invoke(new object[0]);
 			_unitSelector.SelectedUnit = source._unitSelector.SelectedUnit;
+			_unitSelector.PropertyChanged += new PropertyChangedEventHandler(OnUnitSelectorPropertyChanged);
 		}
 
 		private void OnUnitSelectorPropertyChanged(object sender, PropertyChangedEventArgs e)
