@@ -27,5 +27,14 @@ namespace Lanteno.Tests
             Assert.Equal(2f, At(loud, 1000f), 3);
             Assert.Equal(1f, At(loud, 6f), 3);
         }
+
+        [Fact]
+        public void NewCutLimitBoundsTheCut()
+        {
+            Lanteno.Dsp2.InterpolatedCurve flat = new Lanteno.Dsp2.InterpolatedCurve(1000, 1);
+            ShelfFilterCurve loud = new ShelfFilterCurve(new SignalBuffer(100f, 4097, 48000f, BufferKind.Static, true, true), flat, 2f, 0.5f, 100f);
+            loud.CutLimit = 0.25f;
+            Assert.Equal(4f, At(loud, 1000f), 3);
+        }
     }
 }

@@ -64,9 +64,9 @@ namespace Lanteno.Internal
 			set
 			{
 				cutLimit = value;
-				// Only the plateau frequency follows the cut limit; its Y keeps the value given at
-				// construction.
+				// The plateau frequency and height both follow the cut limit.
 				plateauPoint.X = GetPlateauFrequency(cutLimit);
+				plateauPoint.Y = cutLimit;
 			}
 		}
 		
