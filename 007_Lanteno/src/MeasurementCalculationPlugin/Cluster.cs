@@ -206,6 +206,7 @@ namespace Lanteno.MeasurementCalculationPlugin
             // The data contract serializer does not run constructors, so the non-serialized fields
             // stay null until this call rebuilds them from the restored channels, measurement set
             // and exclusions.
+            this._excludedMeasurements = this.ExcludedMeasurements;
             this.Initialize();
         }
 
