@@ -267,6 +267,18 @@ namespace Lanteno.Tests
         }
 
         [Fact]
+        public void TransferFilterResponse_BeforeTheFiltersAreDesigned_GivesTheCorrectedRoom()
+        {
+            CalibrationController controller = Start(Unlicensed());
+            controller.RunSpeakerDetection();
+
+            float[][] curves = Curves(controller, 0, 4);
+
+            // The corrected room is the room (dB) plus the channel's filter curve as it stands.
+            Assert.All(Enumerable.Range(0, 4), i => Assert.InRange(curves[1][i] - curves[0][i] - curves[2][i], -0.1f, 0.1f));
+        }
+
+        [Fact]
         public void TransferFilters_SendsADesignedFilterForEveryChannel()
         {
             StandInProcessorDevice device = Unlicensed();

@@ -1023,6 +1023,7 @@ namespace Calibration
                 ResponseFilter.ApplyFilters(input, magnitude, phase, groupDelay, reference, channel, position, session.SampleRate,
                     AudioMath.SamplesToMilliseconds(session.SystemDelay, session.SampleRate), 0f, 0f,
                     smoothing, minFrequency, maxFrequency, normalize, fullRange);
+                return;
             }
 
             if (magnitude != null)
