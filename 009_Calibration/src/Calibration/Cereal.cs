@@ -46,7 +46,7 @@ public class SpeakerConnectionFile : InstanceProvider {
         // such channel.
         for (int channel = 0, i = 0; channel < count; channel++) {
             var speakerType = ChannelMeasurements.GetSpeakerType(channel);
-            writer.Write(speakerType.ToString());
+            writer.Write(((int)speakerType).ToString());
             if (speakerType != Lanteno.MultEQ4.VSpeakerType.ST_LFEc) {
                 for (int j = 0; j < channelConnections[i].Length; j++) {
                     writer.Write(StringTable.LookupString(866) + channelConnections[i][j]);
