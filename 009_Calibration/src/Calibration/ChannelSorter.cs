@@ -118,56 +118,58 @@ return 1;
 // right surround, back (right before left), then left surround.
 if ((xMasked & ChannelLocation.HIGH) == ChannelLocation.HIGH)  {
 if ((yMasked & ChannelLocation.HIGH) == ChannelLocation.HIGH) {
-if ((xMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) == ChannelLocation.CENTER)
+if ((xMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) == ChannelLocation.CENTER && (yMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) != ChannelLocation.CENTER)
 return -1;
-if ((yMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) == ChannelLocation.CENTER)
+if ((yMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) == ChannelLocation.CENTER && (xMasked & (ChannelLocation.CENTER|ChannelLocation.FRONT)) != ChannelLocation.CENTER)
 return 1;
 if ((xMasked & ChannelLocation.FRONT) == ChannelLocation.FRONT)
 {
 if ((yMasked & ChannelLocation.FRONT) != ChannelLocation.FRONT )
 return -1;
-if ((xMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT)
+if ((xMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT && (yMasked & ChannelLocation.LEFT) != ChannelLocation.LEFT)
 return -1;
-if ((yMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT)
+if ((yMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT && (xMasked & ChannelLocation.LEFT) != ChannelLocation.LEFT)
 return 1;
-if ((xMasked & ChannelLocation.CENTER) == ChannelLocation.CENTER)
+if ((xMasked & ChannelLocation.CENTER) == ChannelLocation.CENTER && (yMasked & ChannelLocation.CENTER) != ChannelLocation.CENTER)
 return -1;
-if ((yMasked & ChannelLocation.CENTER) == ChannelLocation.CENTER)
+if ((yMasked & ChannelLocation.CENTER) == ChannelLocation.CENTER && (xMasked & ChannelLocation.CENTER) != ChannelLocation.CENTER)
 return 1;
-if ((xMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT)
+if ((xMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT && (yMasked & ChannelLocation.RIGHT) != ChannelLocation.RIGHT)
 return -1;
-if ((yMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT)
+if ((yMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT && (xMasked & ChannelLocation.RIGHT) != ChannelLocation.RIGHT)
 return 1;
+return 0;
 }
 if ((yMasked & ChannelLocation.FRONT) == ChannelLocation.FRONT)
 return 1;
-if ((xMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) )
+if ((xMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && (yMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.RIGHT|ChannelLocation.SURROUND))
 return -1;
-if ((yMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) )
+if ((yMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && (xMasked & (ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.RIGHT|ChannelLocation.SURROUND))
 return 1;
 if ((xMasked & ChannelLocation.BACK) == ChannelLocation.BACK)
 {
 if ((yMasked & ChannelLocation.BACK) == ChannelLocation.BACK)
 {
-if ((xMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT)
+if ((xMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT && (yMasked & ChannelLocation.RIGHT) != ChannelLocation.RIGHT)
 return -1;
-if ((yMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT)
+if ((yMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT && (xMasked & ChannelLocation.RIGHT) != ChannelLocation.RIGHT)
 return 1;
-if ((xMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT)
+if ((xMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT && (yMasked & ChannelLocation.LEFT) != ChannelLocation.LEFT)
 return -1;
-if ((yMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT)
+if ((yMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT && (xMasked & ChannelLocation.LEFT) != ChannelLocation.LEFT)
 return 1;
+return 0;
 }
 else
 return -1;
 }
 if ((yMasked & ChannelLocation.BACK) == ChannelLocation.BACK )
 return 1;
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.SURROUND) )
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.SURROUND) && (yMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) != (ChannelLocation.LEFT|ChannelLocation.SURROUND))
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.SURROUND) )
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.SURROUND) && (xMasked & (ChannelLocation.LEFT|ChannelLocation.SURROUND)) != (ChannelLocation.LEFT|ChannelLocation.SURROUND))
 return 1;
-
+return 0;
 }
 // Only x is HIGH: it sorts before everything except a subwoofer location.
 if ((yMasked & ChannelLocation.LOC_SUBWOOFER) == ChannelLocation.LOC_SUBWOOFER ) 
@@ -183,9 +185,9 @@ return 1;
 return -1;
 }
 // LFE locations sort after all remaining non-HIGH locations.
-if ((xMasked & ChannelLocation.LFE) == ChannelLocation.LFE)
+if ((xMasked & ChannelLocation.LFE) == ChannelLocation.LFE && (yMasked & ChannelLocation.LFE) != ChannelLocation.LFE)
 return 1;
-if ((yMasked & ChannelLocation.LFE) == ChannelLocation.LFE)
+if ((yMasked & ChannelLocation.LFE) == ChannelLocation.LFE && (xMasked & ChannelLocation.LFE) != ChannelLocation.LFE)
 return -1;
 // Locations that differ in the bits of this mask are ordered by those bits' numeric difference
 // before any side or position rule applies.
@@ -197,25 +199,25 @@ else if ((xMasked & ChannelLocation.FRONT) == ChannelLocation.FRONT && (yMasked 
 result = (int) xMasked - (int)yMasked;
 // The front order runs left+center, center, center+right, right, then right surround. Each check
 // needs result != 0, so identical locations are never split.
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.CENTER) && result != 0)
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.CENTER) && (yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.LEFT|ChannelLocation.CENTER) && result != 0)
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.CENTER) && result != 0)
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.LEFT|ChannelLocation.CENTER) && (xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.LEFT|ChannelLocation.CENTER) && result != 0)
 return 1;
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.CENTER && result != 0)
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.CENTER && (yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != ChannelLocation.CENTER && result != 0)
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.CENTER && result != 0)
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.CENTER && (xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != ChannelLocation.CENTER && result != 0)
 return 1;
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.CENTER|ChannelLocation.RIGHT) && result != 0)
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.CENTER|ChannelLocation.RIGHT) && (yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.CENTER|ChannelLocation.RIGHT) && result != 0)
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.CENTER|ChannelLocation.RIGHT) && result != 0)
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.CENTER|ChannelLocation.RIGHT) && (xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.CENTER|ChannelLocation.RIGHT) && result != 0)
 return 1;
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.RIGHT && result != 0)
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.RIGHT && (yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != ChannelLocation.RIGHT && result != 0)
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.RIGHT && result != 0)
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == ChannelLocation.RIGHT && (xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != ChannelLocation.RIGHT && result != 0)
 return 1;
-if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && result != 0)
+if ((xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && (yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && result != 0)
 return -1;
-if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && result != 0)
+if ((yMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) == (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && (xMasked & (ChannelLocation.LEFT|ChannelLocation.CENTER|ChannelLocation.RIGHT|ChannelLocation.SURROUND)) != (ChannelLocation.RIGHT|ChannelLocation.SURROUND) && result != 0)
 return 1 ;
 }
 else if ((xMasked & ChannelLocation.RIGHT) == ChannelLocation.RIGHT
@@ -230,22 +232,28 @@ if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocat
  | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.HIGH) && result != 0)
 return 1;
 if ((xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.FRONT && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.FRONT && (yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.FRONT && result != 0)
 return -1;
 if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.FRONT && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.FRONT && (xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.FRONT && result != 0)
 return 1;
 if ((xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && (yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
 return -1;
 if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && (xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
 return 1;
 if ((xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && (yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.SURROUND && result != 0)
 return -1;
 if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && (xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.SURROUND && result != 0)
 return 1;
 
 }
@@ -256,16 +264,20 @@ else if ((xMasked & ChannelLocation.LEFT) == ChannelLocation.LEFT
   // right side. Front surround and surround are forced after other left locations.
   result = ((int)yMasked & 0x0F8) -((int)xMasked & 0x0F8);
  if ((xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && (yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
 return 1;
 if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == (ChannelLocation.FRONT|ChannelLocation.SURROUND) && (xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != (ChannelLocation.FRONT|ChannelLocation.SURROUND) && result != 0)
 return -1;
 if ((xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && (yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.SURROUND && result != 0)
 return 1;
 if ((yMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
- | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && result != 0)
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) == ChannelLocation.SURROUND && (xMasked & (ChannelLocation.SPEAKER_A|ChannelLocation.SPEAKER_B|ChannelLocation.FRONT | ChannelLocation.SURROUND
+ | ChannelLocation.BACK | ChannelLocation.HIGH)) != ChannelLocation.SURROUND && result != 0)
 return -1;
 
 }
