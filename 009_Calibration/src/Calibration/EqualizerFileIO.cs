@@ -127,9 +127,9 @@ namespace Calibration
                         && dialogResult.HasValue))
             {
                 string fileName = EnsureExtension(saveFileDialog1.FileName, saveFileDialog1.FilterIndex);
-                if ((System.IO.File.Exists(saveFileDialog1.FileName) == true))
+                if ((System.IO.File.Exists(fileName) == true))
                 {
-                    string message = (saveFileDialog1.FileName + StringTable.LookupString(480));
+                    string message = (fileName + StringTable.LookupString(480));
                     MessageBoxResult answer = MessageBox.Show(message, StringTable.LookupString(567), MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.Yes);
                     if ((answer == MessageBoxResult.No))
                     {
