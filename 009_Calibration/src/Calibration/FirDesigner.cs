@@ -67,7 +67,7 @@ namespace Calibration
                 int rev_len = (0);
                 // Enumerate the outputs.
                 SplitStage(null, eqr_len,
-                    null, ref maxOut, null, outLengths[i], vrfilters[i], vrfilters[i].Length,
+                    null, ref maxOut, null, outLengths[i], vrfilters[i], (vrfilters[i] == null) ? 0 : vrfilters[i].Length,
                     reverse[i], ref rev_len);
                 // A non-positive decimated length means the input is too short for this window, so
                 // no chain can be built.
@@ -79,7 +79,7 @@ namespace Calibration
                 float[] transitionHost = new float[maxOut];
                 SplitStage(eqr, eqr_len,
                     transitionHost.Length > 0 ? transitionHost : null, ref maxOut, impulseResponse.Length > 0 ? impulseResponse : null, impulseResponse.Length,
-                    vrfilters[i], vrfilters[i].Length, reverse[i], ref rev_len);
+                    vrfilters[i], (vrfilters[i] == null) ? 0 : vrfilters[i].Length, reverse[i], ref rev_len);
                 // A non-reversed stage reports its delay, (coefLength - 1) * 3 / 2, so merging can
                 // shift the head back into place.
                 if (approxTransition != null)
