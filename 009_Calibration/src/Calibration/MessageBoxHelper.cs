@@ -7,7 +7,7 @@ namespace Calibration
 internal static class MessageBoxHelper
 {
     // Gui can register a better implementation with SetHandler
-    private static MessageBoxHandler handler;
+    private static MessageBoxHandler handler = ShowMessageBox;
     /// <summary>
     /// A null handler restores the built-in message box instead of leaving no handler.
     /// </summary>
