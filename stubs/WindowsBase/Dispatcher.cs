@@ -1,5 +1,5 @@
-// Stand-in for WPF's System.Windows.Threading.Dispatcher (WindowsBase). Runs a delegate on the
-// thread that owns the dispatcher: directly when called there, else through an open Windows
+// Stand-in for WPF's System.Windows.Threading.Dispatcher (WindowsBase). Runs or posts a delegate
+// on the thread that owns the dispatcher: directly when called there, else through an open Windows
 // Forms form of that thread, else (no form on that thread) directly on the calling thread.
 using System.Threading;
 using System.Windows.Forms;
@@ -45,6 +45,13 @@ namespace System.Windows.Threading
                 if (form != null) return form.Invoke(method, args);
             }
             return method.DynamicInvoke(args);
+        }
+
+        public void BeginInvoke(Delegate method, params object[] args)
+        {
+            Form form = CheckAccess() ? null : FindForm();
+            if (form != null) form.BeginInvoke(method, args);
+            else method.DynamicInvoke(args);
         }
 
         /// <summary>An open form whose handle belongs to the owning thread, if any.</summary>

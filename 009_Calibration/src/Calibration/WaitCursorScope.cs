@@ -1,4 +1,6 @@
+using System;
 using System.Windows.Input;
+using System.Windows.Threading;
 
 namespace Calibration
 {
@@ -7,11 +9,14 @@ namespace Calibration
     /// </summary>
     internal class WaitCursorScope
     {
+        private readonly Dispatcher dispatcher;
+
         /// <summary>
         /// The cursor stays at wait until this object is finalized, not when it leaves scope.
         /// </summary>
         internal WaitCursorScope()
         {
+            dispatcher = Dispatcher.CurrentDispatcher;
             Mouse.OverrideCursor = Cursors.Wait;
         }
 
@@ -26,8 +31,8 @@ namespace Calibration
         ~WaitCursorScope()
         {
             // Runs on the finalizer thread at a time the garbage collector picks, so the restore
-            // can come late.
-            Mouse.OverrideCursor = null;
+            // is posted to the creating thread and can come late.
+            dispatcher.BeginInvoke(new Action(() => Mouse.OverrideCursor = null));
         }
     }
 }
