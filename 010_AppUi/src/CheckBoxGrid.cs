@@ -283,6 +283,7 @@ namespace App.Ui {
 			// Columns must be sized before the positions are read. ResizeRows sizes each row's
 			// cell array from the current column count, so reversing the two steps would give rows
 			// of the wrong width.
+			entities.ResizeRows( 0 );
 			entities.ResizeColumns( entitiesNodeList.Count );
 			foreach( XmlNode entityNode in entitiesNodeList ) {
 				if( entityNode is XmlElement ) {
