@@ -193,7 +193,7 @@ namespace App.Ui
                 graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                 if (drawLevelGrid)
                 {
-                    PointF origin = new PointF(0, 0);
+                    PointF origin = new PointF(1, 0);
                     PointF pixel = origin;
                     // Only the Y of the result is used; it is the pixel row of the 0 dB line.
                     LogToPixel(ref pixel);
@@ -226,7 +226,7 @@ namespace App.Ui
                     string levelText;
                     for (int step = 1; step < stepCount; step++)
                     {
-                        pixel.Y = origin.Y + levelStep * step;
+                        pixel = new PointF(origin.X, origin.Y + levelStep * step);
                         // Taken before LogToPixel overwrites pixel.Y with a pixel row. The lower
                         // half of the loop reuses this same magnitude with a different prefix
                         // string.
@@ -258,7 +258,7 @@ namespace App.Ui
 
 
 
-                        pixel.Y = origin.Y - levelStep * step;
+                        pixel = new PointF(origin.X, origin.Y - levelStep * step);
                         LogToPixel(ref pixel);
                         if (pixel.Y < plotArea.Bottom)
                             graphics.DrawLine(minorGridPen, plotArea.Left, pixel.Y, plotArea.Right, pixel.Y);

@@ -48,7 +48,7 @@ namespace App.Calibration
 			    // step of 2, so pixel j reads sample floor(2j).
 			    float step = (float)m_points.Length/(float)rect.Width;
 			    float i = 0;
-                PointF origin = new PointF(0, 0);
+                PointF origin = new PointF(1, 0);
                 parent.LogToPixel(ref origin); 
 			    for (int j = 0; j < rect.Width; ++j)
 			    {

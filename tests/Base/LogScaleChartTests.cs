@@ -29,5 +29,27 @@ namespace Lanteno.Tests
                 Assert.Equal(-20, middle.Y, 2);
             }
         }
+
+        // The level grid: the 0 dB line is drawn across the plot area (at 150 Hz, between the
+        // frequency lines).
+        [Fact]
+        public void DrawGrid_DrawsTheZeroDbLine()
+        {
+            using (LogScaleChart chart = new LogScaleChart())
+            using (Bitmap bitmap = new Bitmap(400, 300))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                chart.Size = new Size(400, 300);
+                chart.SetRange(20, 20000, -20, 10);
+                chart.UpdateTransform();
+                graphics.Clear(Color.White);
+                PointF zero = new PointF(150, 0);
+                chart.LogToPixel(ref zero);
+
+                chart.DrawGrid(graphics);
+
+                Assert.Contains(new[] { -1, 0, 1 }, dy => bitmap.GetPixel((int)zero.X, (int)zero.Y + dy).ToArgb() == Color.DarkGray.ToArgb());
+            }
+        }
     }
 }
