@@ -85,7 +85,7 @@ namespace SydaTo
 				{
 					this.RelayChannel = relay_table[i, 1];
 					//------ 2009/06/2 BackDolbyCinemaの時 ------
-					if (this.BackDolbyFlg == 1 && channel == SPK_TBL_SDEL || channel == SPK_TBL_SDER)
+					if (this.BackDolbyFlg == 1 && (channel == SPK_TBL_SDEL || channel == SPK_TBL_SDER))
 					{
 						this.RelayChannel++;
 					}
