@@ -14,7 +14,7 @@ namespace SydaTo
         public void GetFilterLevelOffsetRange(ref float minimum, ref float maximum) 
         {
             minimum = -GetMaximumFilterGain();
-            maximum = -GetMaximumFilterGain();
+            maximum = GetMaximumFilterGain();
         }
 
         public virtual void GetFilterOptionDefaults(ref FilterOptions options)
