@@ -1031,7 +1031,7 @@ namespace SydaTo
 					}
 					else if (f.BDER == 1 && f.BDEL == 0)
 					{
-						locations[5] = (ChannelLocation)8257;		// BDER
+						locations[5] = (ChannelLocation)8321;		// BDER
 					}
 					else if (f.BDER == 0 && f.BDEL == 1)
 					{
