@@ -129,12 +129,15 @@ namespace SydaTo
 
 			foreach (string _name in list)
 			{
-				// Expects "COM" followed by a decimal number, e.g. "COM12" gives 12.
+				// Expects "COM" followed by a decimal number, e.g. "COM12" gives 12; other names are skipped.
 				int _length = _name.Length - 3;
-				int _nPort = Int32.Parse(_name.Substring(3, _length), System.Globalization.NumberStyles.Integer);
+				int _nPort;
+				if (_length <= 0 || !_name.StartsWith("COM") || !Int32.TryParse(_name.Substring(3, _length), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out _nPort))
+					continue;
 				array[arrayno] = _nPort;		// save com port number
 				arrayno++;
 			}
+			Array.Resize(ref array, arrayno);
 			//Sort an array of Int32 values, use the array in ascending order
 			Array.Sort(array); 
 
