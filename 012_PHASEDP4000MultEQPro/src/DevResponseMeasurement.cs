@@ -154,6 +154,7 @@ namespace PHASE.DP4000.MultEQPro
             catch (Exception ex)
             {
                 string xi = ex.Message;
+                return -2147220977;
             }
 
             return 0;
