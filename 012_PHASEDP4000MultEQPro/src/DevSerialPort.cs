@@ -353,7 +353,7 @@ namespace PHASE.DP4000.MultEQPro
                         sb.Append(cmd[(i - 1)].ToString("X2"));
                         sb.Append(" ");
                     }
-                    else
+                    else if (i + 1 < cmd.Length)
                     {
                         sb.Append(cmd[i + 1].ToString("X2"));
                     }
@@ -484,9 +484,9 @@ namespace PHASE.DP4000.MultEQPro
                 {
                     return null;
                 }
-                // Each byte pair is swapped, so an odd responseLength makes response[i + 1] throw
-                // on the last pair.
-                for (byte i = 0; i < responseLength; i+=2)
+                // Each byte pair is swapped; with an odd responseLength the final byte stays in
+                // place.
+                for (byte i = 0; i + 1 < responseLength; i+=2)
                 {
                     var tempVal = response[i];
                     response[i] = response[i + 1];
@@ -517,7 +517,11 @@ namespace PHASE.DP4000.MultEQPro
                 byte[] ret = new byte[length];
                 // This does not wait for data; with nothing buffered, Read times out after 50 ms
                 // and null is returned.
-                _serialPort.Read(ret, 0, ret.Length);
+                int read = 0;
+                while (read < ret.Length)
+                {
+                    read += _serialPort.Read(ret, read, ret.Length - read);
+                }
                 return ret;
             }
             catch (Exception)

@@ -127,7 +127,7 @@ namespace DspBoxPeer
             {
                 return null;
             }
-            for (int i = 0; i < responseLength; i += 2)
+            for (int i = 0; i + 1 < responseLength; i += 2)
             {
                 byte temp = response[i];
                 response[i] = response[i + 1];
