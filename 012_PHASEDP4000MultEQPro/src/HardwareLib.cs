@@ -87,7 +87,7 @@ namespace PHASE.DP4000.MultEQPro
                 // enumerated under "USB" and currently present are listed.
                 IntPtr hDevInfo = HardwareLib.SetupDiGetClassDevs(ref gClass, enumerator, IntPtr.Zero, HardwareLib.DIGCF_ALLCLASSES | HardwareLib.DIGCF_PRESENT);
 
-                if (hDevInfo.ToInt32() == HardwareLib.INVALID_HANDLE_VALUE)
+                if (hDevInfo.ToInt64() == HardwareLib.INVALID_HANDLE_VALUE)
                 {
                     throw new Exception("Deveice not found.");
                 }
@@ -96,7 +96,7 @@ namespace PHASE.DP4000.MultEQPro
                     HardwareLib.SP_DEVINFO_DATA devInfoData = new HardwareLib.SP_DEVINFO_DATA();
                     // SetupAPI reads cbSize before it fills the struct, so this value has to be
                     // set before any enumeration call.
-                    devInfoData.cbSize = 28;
+                    devInfoData.cbSize = IntPtr.Size == 8 ? 32 : 28;
                     devInfoData.devInst = 0;
                     devInfoData.classGuid = System.Guid.Empty;
                     devInfoData.reserved = 0;
