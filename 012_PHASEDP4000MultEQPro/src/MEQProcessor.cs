@@ -469,8 +469,8 @@ namespace PHASE.DP4000.MultEQPro
 
         /// <summary>
         /// Each cycle waits for the flag, mutes, waits again, unmutes and then reads detection
-        /// status, repeating until it leaves NotDone. Cancellation only skips the 100 ms pauses and
-        /// does not end the loop.
+        /// status, repeating until it leaves NotDone. Cancellation cancels the device, mutes output
+        /// and returns the current connection status.
         /// </summary>
         internal MEQ_SpeakerConnectionStatus PerformDetection(byte channelIndex, Lanteno.MultEQ4.StatusService statusService)
         {
@@ -503,7 +503,13 @@ namespace PHASE.DP4000.MultEQPro
                 {
                     for (int i = 0; i < 10; i++)
                     {
-                        if (statusService.IsCancelled() == false)
+                        if (statusService.IsCancelled() == true)
+                        {
+                            _meq.Cancel();
+                            MuteSystem();
+                            return _meq.GetSpeakerConnectionStatus();
+                        }
+                        else
                         {
                             Thread.Sleep(100);
                         }
