@@ -31,12 +31,12 @@ namespace PHASE.DP4000.MultEQPro.PA
         }
 
         /// <summary>
-        /// This writes to the SourceDecode gamma number, not SourceSelect, which is the number
+        /// This writes to the SourceSelect gamma number, which is the number
         /// GetSourceSelect reads.
         /// </summary>
         internal void SetSourceSelect(DEC_SourceSelect sourceSelect)
         {
-            WriteStdType2(DEC_GammaNumber.SourceDecode, sourceSelect);
+            WriteStdType2(DEC_GammaNumber.SourceSelect, sourceSelect);
         }
 
         public int GetSourceProgram()
