@@ -1304,6 +1304,12 @@ namespace App.Calibration
 
         public virtual void OnCalibrationCompleted(IAsyncResult ar)
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new AsyncCallback(OnCalibrationCompleted), ar);
+                return;
+            }
+
             CalibrationDelegate calibration = (CalibrationDelegate)ar.AsyncState;
             try
             {
@@ -1747,6 +1753,11 @@ namespace App.Calibration
                 return;
             }
 
+            // The radio button is checked before the mode is written. If it was off, its handler
+            // finds a selection already present and keeps it, and the ON it writes is then
+            // replaced by the chosen profile below.
+            mDynVolLimRadioButton.Checked = true;
+
             switch (mSpeakerConfigLowpassCombo.SelectedIndex)
             {
                 case 0:
@@ -1774,11 +1785,6 @@ namespace App.Calibration
                 default:
                     break;
             }
-
-            // The mode is written before the radio button changes. If the radio button was off,
-            // its handler then finds a selection already present and keeps it rather than forcing
-            // index 1.
-            mDynVolLimRadioButton.Checked = true;
         }
 
         private void DynVolTableCombo_SelectedIndexChanged(object sender, EventArgs e)

@@ -188,6 +188,34 @@ namespace Lanteno.Tests
         }
 
         [Fact]
+        public void Calibration_RunEndsOnTheEnginesThread_ScreenUpdatesOnItsOwnThread()
+        {
+            UiThread.Run(Calibration_RunEndsOnTheEnginesThread_ScreenUpdatesOnItsOwnThreadOnUiThread);
+        }
+
+        private static void Calibration_RunEndsOnTheEnginesThread_ScreenUpdatesOnItsOwnThreadOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            using (MainForm host = new MainForm(options))
+            using (CalibrationForm screen = new CalibrationForm(host, options))
+            {
+                Assert.NotEqual(IntPtr.Zero, screen.Handle);
+                // As Start leaves it while the run goes on: Cancel is on until the run ends.
+                Button cancel = FindControls<Button>(screen).Single(button => button.Name == "cancelButton");
+                cancel.Enabled = true;
+                System.Threading.Thread changedOn = null;
+                cancel.EnabledChanged += (s, e) => changedOn = System.Threading.Thread.CurrentThread;
+                CalibrationForm.CalibrationDelegate run = () => { };
+                run.BeginInvoke(screen.OnCalibrationCompleted, run);
+                DateTime until = DateTime.Now.AddSeconds(30);
+                while (changedOn == null && DateTime.Now < until)
+                    System.Windows.Forms.Application.DoEvents();
+                Assert.Same(System.Threading.Thread.CurrentThread, changedOn);
+                Assert.False(cancel.Enabled);
+            }
+        }
+
+        [Fact]
         public void RoomSize_LeavingThePage_StoresTheRoomSizeInFeet()
         {
             UiThread.Run(RoomSize_LeavingThePage_StoresTheRoomSizeInFeetOnUiThread);
