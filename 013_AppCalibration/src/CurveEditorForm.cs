@@ -1009,6 +1009,7 @@ namespace App.Calibration {
                     areaRect[3] = new PointF(startLoc.X, endLoc.Y);
                     g.FillPolygon(brush, areaRect);
                     g.DrawPolygon(pen, areaRect);
+                    g.Dispose();
                 }
 
                 // Repaints when a point is hovered now or was hovered before, so a stale highlight
