@@ -247,6 +247,7 @@ namespace App.Calibration
                 // Only previews that rendered an image are kept for ReloadCurveImages and shown.
                 if (TargetCurveChoice.Image != null)
                 {
+                    TargetCurveChoice.Tag = i;
                     m_options.Add(TargetCurveChoice);
                     pnlTargetCurveChoice.Controls.Add(TargetCurveChoice);
 
@@ -323,7 +324,8 @@ namespace App.Calibration
             // their own index.
             m_options[0].ClearTraces();
 
-            for (int i = 0; i < m_options.Count; i++)
+            string[] ChoiceArray = Context.GetTargetCurveNames();
+            for (int i = 0; i < ChoiceArray.Length; i++)
             {
                 float[] curveData =
                         Context.ExtractShowSetting(
@@ -339,13 +341,13 @@ namespace App.Calibration
             }
 
             m_options[0].Render();
-            m_options[0].DrawTrace(0);
+            m_options[0].DrawTrace((int)m_options[0].Tag);
 
             for (int i = 1; i < m_options.Count; i++)
             {
                 m_options[i].CopyTracesFrom(m_options[0]);
                 m_options[i].Render();
-                m_options[i].DrawTrace(i);
+                m_options[i].DrawTrace((int)m_options[i].Tag);
             }
         }
 
