@@ -148,6 +148,7 @@ namespace App.Calibration
 			this.passwordPanel.TabIndex = 5;
 			this.passwordPanel.TabStop = true;
 			this.passwordTextBox.BorderStyle = BorderStyle.None;
+			this.passwordTextBox.PasswordChar = '*';
 			this.passwordTextBox.Dock = DockStyle.Fill;
 			this.passwordTextBox.Font = new Font(StringTable.GetString(2514), 10f);
 			this.passwordTextBox.ForeColor = Color.FromArgb(86, 86, 86);
