@@ -211,9 +211,9 @@ namespace App.Calibration
         private void MeasureLevel()
         {
             measureMutex.WaitOne();
-            this.startButton.Enabled = false;
+            this.Invoke(new MethodInvoker(() => this.startButton.Enabled = false));
             int channel = this.currentChannel;
-            this.HighlightRow(channel, true, false);
+            this.Invoke(new MethodInvoker(() => this.HighlightRow(channel, true, false)));
             this.levelInRange = false;
             // When stop was requested before this run began, the noise is not started and only the
             // row is reset.
@@ -236,7 +236,7 @@ namespace App.Calibration
                         Thread.Sleep(300);
                         // Subtracts the microphone correction computed in ComputeLevelOffset.
                         float level = CalibrationSession.DefaultValues.MeasuredLevel - this.levelOffset;
-                        this.UpdateLevel(channel, level);
+                        this.Invoke(new MethodInvoker(() => this.UpdateLevel(channel, level)));
                     }
                     CalibrationSession.DefaultValues.TestNoiseMode = NoiseMode.Off;
                 }
@@ -244,14 +244,15 @@ namespace App.Calibration
                 {
                     System.Windows.MessageBoxResult result = MessageBoxHelper.Show(StringTable.GetString(0x8327), CalibrationSession.Device.GetName() + StringTable.GetString(0x8283));
                     // Ensures the cleanup below clears the flag, so callers waiting on it return.
+                    this.Invoke(new MethodInvoker(() => this.stopButton.Enabled = false));
                     stopRequested = true;
                 }
             }
-            this.HighlightRow(channel, false, this.levelInRange);
+            this.Invoke(new MethodInvoker(() => this.HighlightRow(channel, false, this.levelInRange)));
             // Clearing the flag here is what releases the spin loops in OnExit, CanSkip,
             // CanNavigateBack and NextButton_Click.
             stopRequested = false;
-            this.startButton.Enabled = true;
+            this.Invoke(new MethodInvoker(() => this.startButton.Enabled = true));
             measureMutex.ReleaseMutex();
         }
 

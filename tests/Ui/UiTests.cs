@@ -187,6 +187,57 @@ namespace Lanteno.Tests
             }
         }
 
+        /// <summary>The stand-in whose link fails once Lost is set: every setting read throws.</summary>
+        private class LinkLostDevice : StandInProcessorDevice, IMultEQDevice
+        {
+            public bool Lost;
+
+            public new object GetConfigValue(string name)
+            {
+                if (Lost)
+                    throw new IOException("link lost");
+                return base.GetConfigValue(name);
+            }
+        }
+
+        [Fact]
+        public void MicCalibration_DeviceFailsDuringTheLevelCheck_StopTurnsOff()
+        {
+            UiThread.Run(MicCalibration_DeviceFailsDuringTheLevelCheck_StopTurnsOffOnUiThread);
+        }
+
+        private static void MicCalibration_DeviceFailsDuringTheLevelCheck_StopTurnsOffOnUiThread()
+        {
+            LinkLostDevice device = new LinkLostDevice();
+            ScreenOptions options = Connected(device);
+            List<string> shown = new List<string>();
+            MessageBoxHelper.SetHandler((owner, text, caption, button, image, result, code) => { shown.Add(text); return MessageBoxResult.OK; });
+            try
+            {
+                using (MicCalibrationStep step = new MicCalibrationStep(null, options))
+                {
+                    step.GetMode();
+                    step.Show();
+                    System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                    Button start = (Button)typeof(MicCalibrationStep).GetField("startButton", hidden).GetValue(step);
+                    Button stop = (Button)typeof(MicCalibrationStep).GetField("stopButton", hidden).GetValue(step);
+                    device.Lost = true;
+                    start.PerformClick();
+                    // The worker reports the failure and ends; Back and Next would wait for it
+                    // while Stop stays on.
+                    DateTime until = DateTime.Now.AddSeconds(30);
+                    while ((shown.Count == 0 || !start.Enabled) && DateTime.Now < until)
+                        System.Windows.Forms.Application.DoEvents();
+                    Assert.Single(shown);
+                    Assert.False(stop.Enabled);
+                }
+            }
+            finally
+            {
+                MessageBoxHelper.SetHandler(null);
+            }
+        }
+
         [Fact]
         public void Calibration_RunEndsOnTheEnginesThread_ScreenUpdatesOnItsOwnThread()
         {
