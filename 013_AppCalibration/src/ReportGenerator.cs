@@ -182,8 +182,8 @@ namespace App.Calibration {
 				// fallback text.
 				if (vSpeakerType == VSpeakerType.SPEAKER_LARGE) {
 					crossover = StringTable.GetString(1666);
-				} else if (options.GetCrossover(j) != 0) {
-					crossover = options.GetCrossover(j).ToString();
+				} else if (options.GetCrossover(Array.IndexOf(options.Channels, num)) != 0) {
+					crossover = options.GetCrossover(Array.IndexOf(options.Channels, num)).ToString();
 				} else {
 					crossover = StringTable.GetString(1673);
 				}
