@@ -67,7 +67,7 @@ namespace App.Calibration
                 Image = new Bitmap(Width, Height);
                 for (int i = 0; i < traces.Count; i++)
                 {
-                    DrawTrace(i, normalColor);
+                    DrawTrace(i, ((Trace2)traces[i]).LineColor);
                 }
             }
             catch (Exception)
