@@ -38,8 +38,7 @@ namespace App.Calibration
             : base(mainForm, options)
         {
             InitializeComponent();
-            // OnSelect_ runs on a delegate worker thread and reads and changes controls directly,
-            // which these checks would otherwise reject.
+            // OnSelect_ reads and changes controls directly, and these checks are left relaxed.
             System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
         }
 
@@ -235,6 +234,7 @@ namespace App.Calibration
                     }
                 }
             }
+            mSelectedLocations = ReadLocationConfiguration(cap);
         }
 
         public override bool IsAutoAdvance
@@ -380,10 +380,9 @@ namespace App.Calibration
 
         private void OnSelect(System.Object sender, System.EventArgs e)
         {
-            // The handler runs on a delegate worker thread. The lock in OnSelect_ keeps the two
-            // events of a click from running at once.
+            // The handler runs on the UI thread, so the two events of a click run in order.
             ZoneRadioChangedHandler ZE = new ZoneRadioChangedHandler(OnSelect_);
-            IAsyncResult Result = ZE.BeginInvoke(sender, e, null, null);
+            ZE.Invoke(sender, e);
         }
 
         private void OnSelect_(System.Object sender, System.EventArgs e)
@@ -420,9 +419,9 @@ namespace App.Calibration
                     {
                         return;
                     }
-                    // The channel number is taken as the single character at position 2 of the
-                    // name.
-                    int ch = int.Parse(rb.Name.Substring(2, 1));
+                    // The channel number is the text between the GetString(111) prefix and the
+                    // last GetString(116) separator of the name.
+                    int ch = int.Parse(rb.Name.Substring(StringTable.GetString(111).Length, rb.Name.LastIndexOf(StringTable.GetString(116)) - StringTable.GetString(111).Length));
                     int zone = 0;
                     // Handlers come off every zone button of this channel so that restoring the
                     // previous choice raises no new events. The search stops at the first missing
@@ -504,7 +503,7 @@ namespace App.Calibration
                     {
                         string ctlName = StringTable.GetString(111) + ch + StringTable.GetString(116) + zoneIndex;
                         FindControlRecursive((Panel)mLocPanel, ref ctlName, ref crl);
-                        if (((RadioButton)crl).Checked)
+                        if (crl != null && ((RadioButton)crl).Checked)
                         {
                             string prevName = StringTable.GetString(111) + ch + StringTable.GetString(116) + (zoneIndex - 1);
                             Control prev = null;
@@ -539,7 +538,10 @@ namespace App.Calibration
                 {
                     string ctlName = StringTable.GetString(111) + ch + StringTable.GetString(116) + zoneIndex;
                     FindControlRecursive((Panel)mLocPanel, ref ctlName, ref crl);
-                    crl.Enabled = false;
+                    if (crl != null)
+                    {
+                        crl.Enabled = false;
+                    }
                 }
             }
         }

@@ -137,6 +137,43 @@ namespace Lanteno.Tests
             Assert.Equal(zones[0].OrderBy(c => c), options.Controller.ZoneChannelMap.SelectMany(z => z).OrderBy(c => c));
         }
 
+        /// <summary>The stand-in offering two zones.</summary>
+        private class TwoZoneDevice : StandInProcessorDevice, IMultEQDevice
+        {
+            public new DeviceCapabilities GetDeviceCapabilities()
+            {
+                DeviceCapabilities capabilities = base.GetDeviceCapabilities();
+                capabilities.supportedZoneNames = new[] { "Zone 1", "Zone 2" };
+                return capabilities;
+            }
+        }
+
+        [Fact]
+        public void ZoneConfiguration_ChannelMovedBackFromTheLastZone_ClosesThatZone()
+        {
+            UiThread.Run(ZoneConfiguration_ChannelMovedBackFromTheLastZone_ClosesThatZoneOnUiThread);
+        }
+
+        private static void ZoneConfiguration_ChannelMovedBackFromTheLastZone_ClosesThatZoneOnUiThread()
+        {
+            ScreenOptions options = Connected(new TwoZoneDevice());
+            int[][] zones = options.ZoneChannelMap;
+            using (ZoneConfigurationScreen screen = new ZoneConfigurationScreen(null, options))
+            {
+                screen.GetMode();
+                // Each channel's zone buttons stand in a row of their own, one column per zone.
+                RadioButton[] channel2 = FindControls<RadioButton>(screen.GetCanvasPanel()).Where(b => b.Parent.Top == 24).OrderBy(b => b.Left).ToArray();
+                // Channel 2 opens zone 2, using both zones, and goes back to zone 1.
+                channel2[1].Checked = true;
+                channel2[0].Checked = true;
+
+                Assert.True(screen.CanNavigateBack());
+            }
+
+            Assert.Single(options.Controller.ZoneChannelMap);
+            Assert.Equal(zones[0].OrderBy(c => c), options.Controller.ZoneChannelMap[0].OrderBy(c => c));
+        }
+
         [Fact]
         public void SpeakerDelay_AfterMeasuring_ShowsTheMeasuredDistances()
         {
