@@ -113,8 +113,8 @@ namespace App.Calibration {
         /// when the map is null or only the first zone has channels; otherwise returns Default.
         /// </summary>
         public override BaseForm.ScreenMode GetMode() {
-            // Reset before rebuilding, because GetSelectedZoneIndex uses this total as its search
-            // bound.
+            // Reset before rebuilding, so this total counts only the channels of the current
+            // map.
             totalChannelCount = 0;
             ContentPanel.SuspendLayout();
             this.SuspendLayout();
@@ -224,7 +224,7 @@ namespace App.Calibration {
         /// Returns the 0-based zone whose button is checked, or 0 when none is found.
         /// </summary>
         private int GetSelectedZoneIndex() {
-            for (int i = 0; i < totalChannelCount; i++) {
+            for (int i = 0; i < ContentPanel.Controls.Count; i++) {
                 string name = "c30e28752f48ec65f879825c58a72ffb0" + (i + 1);
                 Control ctrl = null;
                 ZoneConfigurationScreen.FindControlRecursive(ContentPanel, ref name, ref ctrl);

@@ -137,6 +137,29 @@ namespace Lanteno.Tests
             Assert.Equal(zones[0].OrderBy(c => c), options.Controller.ZoneChannelMap.SelectMany(z => z).OrderBy(c => c));
         }
 
+        [Fact]
+        public void ZoneSelection_ZoneAfterAnEmptyOne_IsTheOneStored()
+        {
+            UiThread.Run(ZoneSelection_ZoneAfterAnEmptyOne_IsTheOneStoredOnUiThread);
+        }
+
+        private static void ZoneSelection_ZoneAfterAnEmptyOne_IsTheOneStoredOnUiThread()
+        {
+            ScreenOptions options = Connected(new StandInProcessorDevice());
+            int[] channels = options.ZoneChannelMap[0];
+            // Three zones holding two channels: the second zone is empty.
+            options.UpdateZoneConfiguration(new[] { new[] { channels[0] }, new int[0], new[] { channels[1] } }, options.Controller.ChannelLocations);
+            using (ZoneSelectionScreen screen = new ZoneSelectionScreen(null, options))
+            {
+                Assert.Equal(BaseForm.ScreenMode.Default, screen.GetMode());
+                FindControls<RadioButton>(screen.GetCanvasPanel()).OrderBy(b => b.Top).Last().Checked = true;
+
+                Assert.True(screen.CanNavigateBack());
+            }
+
+            Assert.Equal(2, options.SelectedZone);
+        }
+
         /// <summary>The stand-in offering two zones.</summary>
         private class TwoZoneDevice : StandInProcessorDevice, IMultEQDevice
         {
