@@ -4,7 +4,7 @@ using System.Diagnostics;
 namespace SydaTo
 {
     /// <summary>
-    /// Reports a failed link result. The driver carries on after the call (AvrXX14Device.6.cs
+    /// Reports a failed link result. The driver carries on after the call (AvrXX14Device.ConfigValues.cs
     /// Initialize), so the report goes to the trace output that the device's constructor routes
     /// to the console; it does not stop the program.
     /// </summary>
