@@ -8,7 +8,7 @@ namespace AudioProcessing
 		/// <summary>
 		/// Pi.
 		/// </summary>
-		public const decimal c9d55fa4972ffcbd84fa1eebd0ecc5657 = 3.1415926535897932384626433833m;
+		public const decimal Pi = 3.1415926535897932384626433833m;
 
 		private const decimal Ln2 = 0.6931471805599453094172321215m;
 
@@ -16,7 +16,7 @@ namespace AudioProcessing
 		/// Natural logarithm of a positive value: the value is halved or doubled into [1, 2), then
 		/// ln m = 2 atanh((m - 1) / (m + 1)) is summed as a series.
 		/// </summary>
-		public static decimal c3332d403aec46995fc2e6d5f2320972a(decimal value)
+		public static decimal Log(decimal value)
 		{
 			int exponent = 0;
 			while (value >= 2m)
@@ -45,7 +45,7 @@ namespace AudioProcessing
 		/// e to the power of value: e^x = (e^(x / 2^k))^(2^k) with the small power summed as a
 		/// Taylor series.
 		/// </summary>
-		public static decimal c98971f3756926996281b8ccd42f0fea5(decimal value)
+		public static decimal Exp(decimal value)
 		{
 			int halvings = 0;
 			while (value > 1m || value < -1m)
@@ -70,15 +70,15 @@ namespace AudioProcessing
 		/// <summary>
 		/// Sine of an angle in radians, reduced to [-pi, pi] and summed as a Taylor series.
 		/// </summary>
-		public static decimal cdc8f417cbb12d76b90ec8c2bf5615ae3(decimal angle)
+		public static decimal Sin(decimal angle)
 		{
-			decimal twoPi = 2m * c9d55fa4972ffcbd84fa1eebd0ecc5657;
+			decimal twoPi = 2m * Pi;
 			angle -= decimal.Truncate(angle / twoPi) * twoPi;
-			if (angle > c9d55fa4972ffcbd84fa1eebd0ecc5657)
+			if (angle > Pi)
 			{
 				angle -= twoPi;
 			}
-			else if (angle < -c9d55fa4972ffcbd84fa1eebd0ecc5657)
+			else if (angle < -Pi)
 			{
 				angle += twoPi;
 			}

@@ -122,18 +122,18 @@ var end = (new decimal(((double)endFrequency)));
 var duration = (new decimal(((long)length)));
 duration = (decimal.Divide(duration, new decimal(((double)samplingRate))));
 var values = (new decimal[length]);
-var logRatio = (DecimalMath.c3332d403aec46995fc2e6d5f2320972a(decimal.Divide(end, start)));
+var logRatio = (DecimalMath.Log(decimal.Divide(end, start)));
 for (var i = 0; i < length; i++)
 {
 var position = new decimal(i + 1);
 position = decimal.Divide(position, (decimal)length);
 {
-values[i] = (decimal.Subtract(DecimalMath.c98971f3756926996281b8ccd42f0fea5(position * logRatio), 1));
+values[i] = (decimal.Subtract(DecimalMath.Exp(position * logRatio), 1));
 };
 values[i] = (decimal.Divide(values[i], logRatio));
 values[i] = decimal.Multiply(values[i], start);
 values[i] = decimal.Multiply(values[i], duration);
-{values[i] = DecimalMath.cdc8f417cbb12d76b90ec8c2bf5615ae3(values[i] * new decimal(2) * DecimalMath.c9d55fa4972ffcbd84fa1eebd0ecc5657) * gain;};
+{values[i] = DecimalMath.Sin(values[i] * new decimal(2) * DecimalMath.Pi) * gain;};
 result[i] = decimal.ToSingle(values[i]);
 }
 return result;
