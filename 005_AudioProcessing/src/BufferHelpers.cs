@@ -28,9 +28,9 @@ fixed (float* samplesPtr = samples)
 {
 for(var position = ((start + frameLength)); position + frameLength <= samples.Length; position += frameLength)
 {
-IppLibrary.cb017b03816e89e8d95c1fbed4c35209d(samplesPtr + position, framePtr, frameLength);
+IppLibrary.ippsAdd_32f_I(samplesPtr + position, framePtr, frameLength);
 }
-IppLibrary.c42c88256ae572f933d97067a63773b63(((samples.Length - start) / frameLength), framePtr, frameLength);
+IppLibrary.ippsDivC_32f_I(((samples.Length - start) / frameLength), framePtr, frameLength);
 }
 }
 return frame;
@@ -49,7 +49,7 @@ fixed (float* samplesPtr = samples, framePtr = frame)
 {
 for (var i = 0; i < frameCount; i++)
 {
-IppLibrary.ce3106ccbd970803123c324933c7c15f1(framePtr, samplesPtr + i * frameLength, frameLength);
+IppLibrary.ippsSub_32f_I(framePtr, samplesPtr + i * frameLength, frameLength);
 }
 }
 return new SampledSignal(samples, signal.SamplingRate);

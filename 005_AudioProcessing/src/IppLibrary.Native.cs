@@ -32,7 +32,7 @@ namespace AudioProcessing
         public static extern ErrorCode AddInPlace(float* pSrc, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsAdd_32f_I")]
-        public static extern ErrorCode cb017b03816e89e8d95c1fbed4c35209d(float* pSrc, float* pSrcDst, int len);
+        public static extern ErrorCode ippsAdd_32f_I(float* pSrc, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsAdd_32fc_I")]
         public static extern ErrorCode AddInPlace(FloatPair* pSrc, FloatPair* pSrcDst, int len);
@@ -58,9 +58,6 @@ namespace AudioProcessing
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsAddProductC_32f")]
         public static extern ErrorCode ippsAddProductC_32f(float* pSrc, float val, float* pSrcDst, int len);
 
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsAddProductC_32f")]
-        public static extern ErrorCode c7dd9bf9fb48803226e555e6c8a437c66(float* pSrc, float val, float* pSrcDst, int len);
-
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSub_32f")]
         public static extern ErrorCode Sub(float* pSrc1, float* pSrc2, float* pDst, int len);
 
@@ -71,16 +68,16 @@ namespace AudioProcessing
         public static extern ErrorCode SubV(float* pSrc, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSub_32f_I")]
-        public static extern ErrorCode ce3106ccbd970803123c324933c7c15f1(float* pSrc, float* pSrcDst, int len);
+        public static extern ErrorCode ippsSub_32f_I(float* pSrc, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSubC_32f")]
         public static extern ErrorCode SubC(float* pSrc, float val, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSubCRev_32f_I")]
-        public static extern ErrorCode c68ab38c1531a1f55ac07892b38202690(float val, float* pSrcDst, int len);
+        public static extern ErrorCode ippsSubCRev_32f_I(float val, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSubC_64f_I")]
-        public static extern ErrorCode c9897d814636559d5011bed9139c52043(double val, double* pSrcDst, int len);
+        public static extern ErrorCode ippsSubC_64f_I(double val, double* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMul_32f_I")]
         public static extern ErrorCode Multiply(float* pSrc, float* pSrcDst, int len);
@@ -99,9 +96,6 @@ namespace AudioProcessing
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMul_32f_I")]
         public static extern ErrorCode ippsMul_32f_I(float* pSrc, float* pSrcDst, int len);
-
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMul_32f_I")]
-        public static extern ErrorCode c8b4531ac5fa8d9f4c0a0c3ede5a24b38(float* pSrc, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMul_32fc_I")]
         public static extern ErrorCode ComplexMulInPlace(FloatPair* pSrc, FloatPair* pSrcDst, int len);
@@ -139,9 +133,6 @@ namespace AudioProcessing
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMulC_32f_I")]
         public static extern ErrorCode VectorRampUp(float val, float* pSrcDst, int len);
 
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMulC_32f_I")]
-        public static extern ErrorCode cb8903c0ef21d9bd2e4d525880ca311a5(float val, float* pSrcDst, int len);
-
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMulC_32f")]
         public static extern ErrorCode MulC(float* pSrc, float val, float* pDst, int len);
 
@@ -152,10 +143,10 @@ namespace AudioProcessing
         public static extern ErrorCode ippsMulC_32fc(FloatPair* pSrc, FloatPair val, FloatPair* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMulC_64f_I")]
-        public static extern ErrorCode c0cf2e7e8eeb23949f757f869d087cd99(double val, double* pSrcDst, int len);
+        public static extern ErrorCode ippsMulC_64f_I(double val, double* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMulC_64f")]
-        public static extern ErrorCode cc3e05849905c4e343387172baca563d9(double* pSrc, double val, double* pDst, int len);
+        public static extern ErrorCode ippsMulC_64f(double* pSrc, double val, double* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDiv_32f_I")]
         public static extern ErrorCode DivInPlace(float* pSrc, float* pSrcDst, int len);
@@ -185,13 +176,13 @@ namespace AudioProcessing
         public static extern ErrorCode VectorVectorAddOut(float val, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDivC_32f_I")]
-        public static extern ErrorCode c42c88256ae572f933d97067a63773b63(float val, float* pSrcDst, int len);
+        public static extern ErrorCode ippsDivC_32f_I(float val, float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDivC_32f")]
         public static extern ErrorCode DivC(float* pSrc, float val, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDivC_64f_I")]
-        public static extern ErrorCode c65f91fb91cb8336a9d9e42c76421700a(double val, double* pSrcDst, int len);
+        public static extern ErrorCode ippsDivC_64f_I(double val, double* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDivCRev_32f_I")]
         public static extern ErrorCode DivCRev(float val, float* pSrcDst, int len);
@@ -208,9 +199,6 @@ namespace AudioProcessing
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSqr_32f_I")]
         public static extern ErrorCode ippsSqr_32f_I(float* pSrcDst, int len);
-
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSqr_32f_I")]
-        public static extern ErrorCode ce368698fb78b6755e5c5770525814e88(float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSqrt_32f")]
         public static extern ErrorCode Sqrt(float* pSrc, float* pDst, int len);
@@ -231,7 +219,7 @@ namespace AudioProcessing
         public static extern ErrorCode ApplyInPlace(float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsExp_64f_I")]
-        public static extern ErrorCode cb846ddeb3db915b1623218d75feef8a2(double* pSrcDst, int len);
+        public static extern ErrorCode ippsExp_64f_I(double* pSrcDst, int len);
 
         // Initialisation, copies, ramps
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSet_32f")]
@@ -241,7 +229,7 @@ namespace AudioProcessing
         public static extern ErrorCode VectorSetToScaler(float val, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSet_32f")]
-        public static extern ErrorCode ce820b74059b4d7e1b1210919d30974d2(float val, float* pDst, int len);
+        public static extern ErrorCode ippsSet_32f(float val, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSet_32fc")]
         public static extern ErrorCode ippsSet_32fc(FloatPair val, FloatPair* pDst, int len);
@@ -268,10 +256,10 @@ namespace AudioProcessing
         public static extern ErrorCode VectorSet(float* pSrc, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsFlip_32f")]
-        public static extern ErrorCode c186f0edd97bb8fd9e615b34cb154e5d1(float* pSrc, float* pDst, int len);
+        public static extern ErrorCode ippsFlip_32f(float* pSrc, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsFlip_32f_I")]
-        public static extern ErrorCode caf2382d4cdb449437217aa3918bf90a5(float* pSrcDst, int len);
+        public static extern ErrorCode ippsFlip_32f_I(float* pSrcDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsVectorSlope_32f")]
         public static extern ErrorCode VectorSlope(float* pDst, int len, float offset, float slope);
@@ -285,11 +273,8 @@ namespace AudioProcessing
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsVectorSlope_32f")]
         public static extern ErrorCode VectorZero(float* pDst, int len, float offset, float slope);
 
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsVectorSlope_32f")]
-        public static extern ErrorCode cfcf37c2ad03d9dd197740c6d31cb41e0(float* pDst, int len, float offset, float slope);
-
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsVectorSlope_64f")]
-        public static extern ErrorCode cf0e53304726aee6245cad919c7c686ae(double* pDst, int len, double offset, double slope);
+        public static extern ErrorCode ippsVectorSlope_64f(double* pDst, int len, double offset, double slope);
 
         // Conversions
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsRealToCplx_32f")]
@@ -297,9 +282,6 @@ namespace AudioProcessing
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsRealToCplx_32f")]
         public static extern ErrorCode ippsRealToCplx_32f(float* pSrcRe, float* pSrcIm, FloatPair* pDst, int len);
-
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsRealToCplx_32f")]
-        public static extern ErrorCode cafec8207183d23203fc5436e07eb7778(float* pSrcRe, float* pSrcIm, FloatPair* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsPolarToCart_32fc")]
         public static extern ErrorCode PolarToCart(float* pSrcMagn, float* pSrcPhase, FloatPair* pDst, int len);
@@ -320,7 +302,7 @@ namespace AudioProcessing
         public static extern ErrorCode ConvertToInt(float* pSrc, int* pDst, int len, Trigger rndMode, int scaleFactor);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsConvert_64f32f")]
-        public static extern ErrorCode c4d3bd1e9d9ba852df32777d45afdda56(double* pSrc, float* pDst, int len);
+        public static extern ErrorCode ippsConvert_64f32f(double* pSrc, float* pDst, int len);
 
         // Thresholds and statistics
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsThreshold_32f_I")]
@@ -361,9 +343,6 @@ namespace AudioProcessing
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDotProd_32f")]
         public static extern ErrorCode ippsDotProd_32f(float* pSrc1, float* pSrc2, int len, float* pDp);
-
-        [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDotProd_32f")]
-        public static extern ErrorCode c7f1b608c9aa48b5ca0ea94ebe92e432f(float* pSrc1, float* pSrc2, int len, float* pDp);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsNorm_L2_32f")]
         public static extern ErrorCode kiss_fftr_squaredmagnitude(float* pSrc, int len, float* pNorm);

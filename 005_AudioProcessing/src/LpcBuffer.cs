@@ -103,11 +103,11 @@ if(((coefficients.Length < order)))
 var autocorrelation = (new float[ComplexToRealTransform.GetRealLength(samples.Length, isEven)]);
 fixed (float* samplesPtr = samples)
 {
-IppLibrary.ce368698fb78b6755e5c5770525814e88(samplesPtr, samples.Length);
+IppLibrary.ippsSqr_32f_I(samplesPtr, samples.Length);
 var spectrum = (new ComplexValue[samples.Length]);
 fixed (ComplexValue* spectrumPtr = spectrum)
 {
-IppLibrary.cafec8207183d23203fc5436e07eb7778(samplesPtr, null, ((FloatPair*)spectrumPtr), samples.Length);
+IppLibrary.ippsRealToCplx_32f(samplesPtr, null, ((FloatPair*)spectrumPtr), samples.Length);
 ComplexToRealTransform.ToRealSamplesInto(spectrum, autocorrelation, isEven);
 }
 }
@@ -126,12 +126,12 @@ fixed (float* autocorrelationPtr = autocorrelation, coefficientsPtr = coefficien
 {
 var error = (autocorrelation[0]);
 var predictor = coefficientsPtr + 1;
-IppLibrary.caf2382d4cdb449437217aa3918bf90a5(autocorrelationPtr, length);
+IppLibrary.ippsFlip_32f_I(autocorrelationPtr, length);
 coefficients[0] = 1;
 for (var i = 0; i < order; i++)
 {
 float dot;
-IppLibrary.c7f1b608c9aa48b5ca0ea94ebe92e432f(autocorrelationPtr + order - i, predictor, i, &dot);
+IppLibrary.ippsDotProd_32f(autocorrelationPtr + order - i, predictor, i, &dot);
 dot = ((autocorrelation[order - i - 1] - dot));
 if(((System.Math.Abs(dot) >= error)))
 {throw (new System.Exception(StringResources.GetString(3453)));}
@@ -139,11 +139,11 @@ predictor[i] = ((dot / error));
 error -= (dot * predictor[i]);
 // Snapshots the previous predictor before the update, because the update reads and writes the same
 // coefficients.
-IppLibrary.c186f0edd97bb8fd9e615b34cb154e5d1(predictor, previousPtr, i);
-IppLibrary.c7dd9bf9fb48803226e555e6c8a437c66(previousPtr, -predictor[i], predictor, i);
+IppLibrary.ippsFlip_32f(predictor, previousPtr, i);
+IppLibrary.ippsAddProductC_32f(previousPtr, -predictor[i], predictor, i);
 }
 // Flips the sign so the result is in the 1, −a1…−ap form.
-IppLibrary.c68ab38c1531a1f55ac07892b38202690(0f, predictor, order);
+IppLibrary.ippsSubCRev_32f_I(0f, predictor, order);
 }
 }
 }

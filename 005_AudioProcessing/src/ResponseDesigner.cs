@@ -30,17 +30,17 @@ for (var i = 0; i < repetitions; i++)
 {
 var step = ((int)System.Math.Floor(periodLength + 1 - offsetFraction));
 var rampLength = ((int)System.Math.Floor(activeLength + 1 - offsetFraction));
-IppLibrary.cf0e53304726aee6245cad919c7c686ae(phasePtr + position, rampLength, offsetFraction, 1);
+IppLibrary.ippsVectorSlope_64f(phasePtr + position, rampLength, offsetFraction, 1);
 offsetFraction = offsetFraction + step - periodLength;
 position += step;
 }
 // Normalises the ramp to 0..1 within each period.
-IppLibrary.c65f91fb91cb8336a9d9e42c76421700a(periodLength, phasePtr, totalLength);
+IppLibrary.ippsDivC_64f_I(periodLength, phasePtr, totalLength);
 
 ComputeLogSweep(startFrequency, endFrequency, duration, phasePtr, outputPtr, totalLength);
 fixed (float* resultPtr = result)
 {
-IppLibrary.c4d3bd1e9d9ba852df32777d45afdda56(outputPtr, resultPtr, totalLength);
+IppLibrary.ippsConvert_64f32f(outputPtr, resultPtr, totalLength);
 }
 }
 return result;
@@ -53,35 +53,35 @@ return result;
 /// </summary>
 private static unsafe void ComputeLogSweep(double startFrequency, double endFrequency, double duration, double* phase, double* output, int length)
 {
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99((System.Math.Log((endFrequency / startFrequency))), phase, length);
-IppLibrary.cb846ddeb3db915b1623218d75feef8a2(phase, length);
-IppLibrary.c9897d814636559d5011bed9139c52043(1d, phase, length);
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99((1d / (System.Math.Log((endFrequency / startFrequency)))), phase, length);
+IppLibrary.ippsMulC_64f_I((System.Math.Log((endFrequency / startFrequency))), phase, length);
+IppLibrary.ippsExp_64f_I(phase, length);
+IppLibrary.ippsSubC_64f_I(1d, phase, length);
+IppLibrary.ippsMulC_64f_I((1d / (System.Math.Log((endFrequency / startFrequency)))), phase, length);
 // f0·T is a whole number, so the integer part of the phase can be dropped before scaling.
 if (((duration * startFrequency % 1d)) == 0)
 {
 IppvmNative.ippsModf_64f(phase, output, output, length);
-IppLibrary.cc3e05849905c4e343387172baca563d9(output, duration * startFrequency, phase, length);
+IppLibrary.ippsMulC_64f(output, duration * startFrequency, phase, length);
 }
 else if (((duration % 1d)) == 0)
 {
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99(startFrequency, phase, length);
+IppLibrary.ippsMulC_64f_I(startFrequency, phase, length);
 IppvmNative.ippsModf_64f(phase, output, output, length);
-IppLibrary.cc3e05849905c4e343387172baca563d9(output, duration, phase, length);
+IppLibrary.ippsMulC_64f(output, duration, phase, length);
 }
 else if (((startFrequency % 1d)) == 0)
 {
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99(duration, phase, length);
+IppLibrary.ippsMulC_64f_I(duration, phase, length);
 IppvmNative.ippsModf_64f(phase, output, output, length);
-IppLibrary.cc3e05849905c4e343387172baca563d9(output, startFrequency, phase, length);
+IppLibrary.ippsMulC_64f(output, startFrequency, phase, length);
 }
 else
 {
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99(duration * startFrequency, phase, length);
+IppLibrary.ippsMulC_64f_I(duration * startFrequency, phase, length);
 }
 // The final wrap keeps the sine argument inside one cycle, so the input to sin stays small.
 IppvmNative.ippsModf_64f(phase, output, output, length);
-IppLibrary.cc3e05849905c4e343387172baca563d9(output, 6.283185307179586, phase, length);
+IppLibrary.ippsMulC_64f(output, 6.283185307179586, phase, length);
 IppvmNative.ippsSin_64f_A53(phase, output, length);
 }
 
@@ -97,13 +97,13 @@ var result = (new float[length]);
 var phase = (new double[length]);
 fixed (double* outputPtr = output, phasePtr = phase)
 {
-IppLibrary.cf0e53304726aee6245cad919c7c686ae(phasePtr, length, 1d, 1d);
-IppLibrary.c65f91fb91cb8336a9d9e42c76421700a(length, phasePtr, length);
+IppLibrary.ippsVectorSlope_64f(phasePtr, length, 1d, 1d);
+IppLibrary.ippsDivC_64f_I(length, phasePtr, length);
 ComputeLogSweep(startFrequency, endFrequency, duration, phasePtr, outputPtr, length);
-IppLibrary.c0cf2e7e8eeb23949f757f869d087cd99(((double)amplitude), outputPtr, length);
+IppLibrary.ippsMulC_64f_I(((double)amplitude), outputPtr, length);
 fixed (float* resultPtr = result)
 {
-IppLibrary.c4d3bd1e9d9ba852df32777d45afdda56(outputPtr, resultPtr, length);
+IppLibrary.ippsConvert_64f32f(outputPtr, resultPtr, length);
 }
 }
 return result;

@@ -27,8 +27,8 @@ var slope = ((endY - startY) / (endX - startX));
 fixed (float* inputPtr = input, outputPtr = output)
 {
 // Fills the intercept first; the next call adds slope·x on top of it, so the order matters.
-IppLibrary.ce820b74059b4d7e1b1210919d30974d2((startY - (slope * startX)), ((outputPtr + offset)), count);
-IppLibrary.c7dd9bf9fb48803226e555e6c8a437c66(inputPtr + offset, slope, (outputPtr + offset), count);
+IppLibrary.ippsSet_32f((startY - (slope * startX)), ((outputPtr + offset)), count);
+IppLibrary.ippsAddProductC_32f(inputPtr + offset, slope, (outputPtr + offset), count);
 }
 }
 }

@@ -20,13 +20,13 @@ var signal = (new float[length]);
 var phase = (new float[length]);
 fixed (float* signalPtr = signal, phasePtr = phase)
 {
-IppLibrary.cfcf37c2ad03d9dd197740c6d31cb41e0(signalPtr, length, 0f, 1f);
-IppLibrary.c42c88256ae572f933d97067a63773b63(samplingRate, signalPtr, length);
-IppLibrary.ce820b74059b4d7e1b1210919d30974d2(((float)((6.283185307179586 * startFrequency))), phasePtr, length);
-IppLibrary.c7dd9bf9fb48803226e555e6c8a437c66(signalPtr, ((float)((3.141592653589793 * sweepRate))), phasePtr, length);
-IppLibrary.c8b4531ac5fa8d9f4c0a0c3ede5a24b38(signalPtr, phasePtr, length);
+IppLibrary.ippsVectorSlope_32f(signalPtr, length, 0f, 1f);
+IppLibrary.ippsDivC_32f_I(samplingRate, signalPtr, length);
+IppLibrary.ippsSet_32f(((float)((6.283185307179586 * startFrequency))), phasePtr, length);
+IppLibrary.ippsAddProductC_32f(signalPtr, ((float)((3.141592653589793 * sweepRate))), phasePtr, length);
+IppLibrary.ippsMul_32f_I(signalPtr, phasePtr, length);
 IppvmNative.ippsSin_32f_A24(phasePtr, signalPtr, length);
-IppLibrary.cb8903c0ef21d9bd2e4d525880ca311a5(amplitude, signalPtr, length);
+IppLibrary.ippsMulC_32f_I(amplitude, signalPtr, length);
 }
 return signal;
 }
