@@ -54,7 +54,7 @@ namespace App.Calibration
             {
                 lineColor = normalColor;
             }
-            traces.Add(new Trace2(samples, lineColor));
+            traces.Add(new Trace(samples, lineColor));
         }
         public void Render()
         {
@@ -67,7 +67,7 @@ namespace App.Calibration
                 Image = new Bitmap(Width, Height);
                 for (int i = 0; i < traces.Count; i++)
                 {
-                    DrawTrace(i, ((Trace2)traces[i]).LineColor);
+                    DrawTrace(i, ((Trace)traces[i]).LineColor);
                 }
             }
             catch (Exception)
@@ -86,7 +86,7 @@ namespace App.Calibration
             Bitmap bitmap = (Bitmap)Image;
             Graphics graphics = Graphics.FromImage(bitmap);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            float[] samples = ((Trace2)traces[index]).Samples;
+            float[] samples = ((Trace)traces[index]).Samples;
             Pen pen = new Pen(color, 2f);
             // There is one point per pixel column, so samples must hold at least Image.Width
             // values.
@@ -108,11 +108,11 @@ namespace App.Calibration
             base.OnPaint(e);
         }
 
-        public class Trace2
+        public class Trace
         {
             public float[] Samples;
             public Color LineColor;
-            public Trace2(float[] samples, Color lineColor)
+            public Trace(float[] samples, Color lineColor)
             {
                 Samples = samples;
                 LineColor = lineColor;
