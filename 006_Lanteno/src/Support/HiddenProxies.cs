@@ -343,9 +343,9 @@ namespace Support
     }
 
     /// <summary>
-    /// The only member is 0, so default(Placeholder2) is Unset.
+    /// The only member is 0, so default(NoUnit) is Unset.
     /// </summary>
-    public enum Placeholder2
+    public enum NoUnit
     {
         
         Unset = 0,

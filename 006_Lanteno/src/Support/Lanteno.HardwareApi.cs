@@ -453,7 +453,7 @@ namespace Lanteno.HardwareApi
 	}
 
 	[DataContractAttribute]
-	public class NamedRange : Range<float, Placeholder2>
+	public class NamedRange : Range<float, NoUnit>
 	{
 		[DataMemberAttribute(Name = "Name")]
 		private string _name;

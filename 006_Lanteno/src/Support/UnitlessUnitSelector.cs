@@ -9,21 +9,21 @@ namespace Support
     /// through unchanged.
     /// </summary>
     [DataContract]
-    public class UnitlessUnitSelector<T> : NotifyPropertyChangedBase, IUnitSelector<T, Placeholder2>
+    public class UnitlessUnitSelector<T> : NotifyPropertyChangedBase, IUnitSelector<T, NoUnit>
     {
         [DataMember(Name = "SelectedUnit")]
-        private Placeholder2 _selectedUnit;
+        private NoUnit _selectedUnit;
 
         public UnitlessUnitSelector()
         {
         }
 
-        public IEnumerable<Placeholder2> AllUnits
+        public IEnumerable<NoUnit> AllUnits
         {
-            get { return new Placeholder2[] { Placeholder2.Unset }; }
+            get { return new NoUnit[] { NoUnit.Unset }; }
         }
 
-        public Placeholder2 SelectedUnit
+        public NoUnit SelectedUnit
         {
             get { return _selectedUnit; }
             set
@@ -36,12 +36,12 @@ namespace Support
             }
         }
 
-        public T Resolve(T value, Placeholder2 unit)
+        public T Resolve(T value, NoUnit unit)
         {
             return value;
         }
 
-        public T Resolve(T value, Placeholder2 fromUnit, Placeholder2 toUnit)
+        public T Resolve(T value, NoUnit fromUnit, NoUnit toUnit)
         {
             return value;
         }
