@@ -30,7 +30,7 @@ namespace AudioProcessing
             this.decibelFilter = new DecibelFilter(signal);
             // Any change in the source drops the cached peak, so Value is computed again on its
             // next read.
-            this.decibelFilter.Changed2 += new EventHandler(OnSourceChanged);
+            this.decibelFilter.SamplesChanged += new EventHandler(OnSourceChanged);
         }
 
         static BandPeakDetector()

@@ -7,6 +7,6 @@ namespace AudioProcessing
 	/// </summary>
 	public interface IChangeNotifier
 	{
-		event EventHandler Changed2;
+		event EventHandler SamplesChanged;
 	}
 }

@@ -237,13 +237,13 @@ namespace AudioProcessing
             return function.Evaluate(frequencies, 0f);
         }
 
-        public event EventHandler Changed2;
+        public event EventHandler SamplesChanged;
 
         private void RaiseBufferChanged()
         {
             if (!this.notificationsSuppressed)
             {
-                EventHandler handler = this.Changed2;
+                EventHandler handler = this.SamplesChanged;
                 if (handler != null)
                 {
                     handler(this, new EventArgs());

@@ -141,10 +141,10 @@ namespace AudioProcessing {
         }
         
         #region ISignal<float>
-        public event EventHandler Changed2;
+        public event EventHandler SamplesChanged;
 
         private void OnChanged() {
-            var handler = Changed2;
+            var handler = SamplesChanged;
             if (handler != null)
                 handler(this, new EventArgs());
         }

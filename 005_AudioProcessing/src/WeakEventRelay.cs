@@ -3,7 +3,7 @@ using Lanteno.Security;
 
 namespace AudioProcessing {
 	/// <summary>
-	/// Provides a strong-typed <see cref="IWeakEventListener"/> that listens to <see cref="IChangeNotifier.Changed2"/> events.
+	/// Provides a strong-typed <see cref="IWeakEventListener"/> that listens to <see cref="IChangeNotifier.SamplesChanged"/> events.
 	/// </summary>
 	public sealed class WeakEventRelay : WeakEventManagerBase {
 		/// <summary>
@@ -44,7 +44,7 @@ namespace AudioProcessing {
 			IChangeNotifier typedSource = source as IChangeNotifier;
 			// A source that does not implement IChangeNotifier is ignored without error, so adding
 			// it registers a listener that never fires.
-			if (typedSource != null) typedSource.Changed2 += DeliverEvent;
+			if (typedSource != null) typedSource.SamplesChanged += DeliverEvent;
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace AudioProcessing {
 			IChangeNotifier typedSource = source as IChangeNotifier;
 			// Must remove the same DeliverEvent handler added in StartListening, or the source
 			// keeps this manager alive.
-			if (typedSource != null) typedSource.Changed2 -= DeliverEvent;
+			if (typedSource != null) typedSource.SamplesChanged -= DeliverEvent;
 		}
 	}
 }

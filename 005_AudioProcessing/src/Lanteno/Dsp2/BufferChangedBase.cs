@@ -23,7 +23,7 @@ namespace Lanteno.Dsp2
 		/// <summary>
 		/// Raised when the buffer has changed.
 		/// </summary>
-		public event EventHandler Changed2;
+		public event EventHandler SamplesChanged;
 
 		/// <summary>
 		/// The handler is copied first, so a subscriber that unsubscribes from another thread
@@ -31,7 +31,7 @@ namespace Lanteno.Dsp2
 		/// </summary>
 		public void RaiseBufferChanged()
 		{
-			EventHandler handler = Changed2;
+			EventHandler handler = SamplesChanged;
 			if (handler != null)
 			{
 				handler(this, new EventArgs());
