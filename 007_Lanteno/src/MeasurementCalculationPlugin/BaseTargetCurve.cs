@@ -12,7 +12,7 @@ namespace Lanteno.MeasurementCalculationPlugin
         /// Cached filter for the current BaseTargetCurveType; it is never serialized and is rebuilt
         /// from _baseTargetCurveType by Initialize or the property setter.
         /// </summary>
-        private FirFilter _filter7;
+        private FirFilter _filter;
         private CompositeFunction _filterCombiner;
 
         /// <summary>
@@ -57,8 +57,8 @@ namespace Lanteno.MeasurementCalculationPlugin
 
         private void Initialize()
         {
-            _filter7 = Select(_baseTargetCurveType);
-            _filterCombiner = new CompositeFunction(_filter7);
+            _filter = Select(_baseTargetCurveType);
+            _filterCombiner = new CompositeFunction(_filter);
         }
 
         /// <summary>
@@ -72,8 +72,8 @@ namespace Lanteno.MeasurementCalculationPlugin
             set
             {
                 _baseTargetCurveType = value;
-                _filter7 = Select(value);
-                _filterCombiner = new CompositeFunction(_filter7);
+                _filter = Select(value);
+                _filterCombiner = new CompositeFunction(_filter);
                 OnChanged();
             }
         }
