@@ -39,7 +39,7 @@ namespace AudioProcessing
             if (count > 0)
             {
                 // With 4 signals each sample is scaled by 0.25.
-                ScalarBuffer.FillBuffer(destination, 1f / count);
+                ScalarBuffer.ScaleBuffer(destination, 1f / count);
             }
         }
     }

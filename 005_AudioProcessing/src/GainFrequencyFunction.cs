@@ -101,8 +101,8 @@ namespace AudioProcessing
 		public override float[] Evaluate(float[] frequencies, float sampleRate)
 		{
 			float[] result = source.Evaluate(frequencies, sampleRate);
-			// Overwrites the source's returned array in place with the gain value.
-			ScalarBuffer.FillBuffer(result, value);
+			// Scales the source's returned array in place by the gain value.
+			ScalarBuffer.ScaleBuffer(result, value);
 			return result;
 		}
 	}

@@ -196,7 +196,7 @@ namespace AudioProcessing
 
                 // Scales the result so its 500 Hz to 2 kHz level matches the reference measured
                 // before limiting.
-                ScalarBuffer.FillBuffer(df4full, s50HzMagdB / sMagdB);
+                ScalarBuffer.ScaleBuffer(df4full, s50HzMagdB / sMagdB);
 
                 return df4full;
             }

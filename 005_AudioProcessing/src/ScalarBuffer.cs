@@ -70,11 +70,11 @@ namespace AudioProcessing
             // copy signal and scale
             float[] samples = signal.GetSamples();
             // Scales in place, so the array returned by GetSamples must be one the caller owns.
-            FillBuffer(samples, scalar);
+            ScaleBuffer(samples, scalar);
             return samples;
         }
 
-        static public unsafe void FillBuffer(float[] values, float scalar)
+        static public unsafe void ScaleBuffer(float[] values, float scalar)
         {
             fixed (float* pValues = values)
             {

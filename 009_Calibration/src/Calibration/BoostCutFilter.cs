@@ -184,7 +184,7 @@ namespace Calibration
             fIRFilter.sampleRate = 48000;
             fIRFilter.offset = -BoostLimit;
             fIRFilter.taps = base.GetSamples();
-            ScalarBuffer.FillBuffer(fIRFilter.taps, ArrayMath.DecibelsToLinear(-BoostLimit));
+            ScalarBuffer.ScaleBuffer(fIRFilter.taps, ArrayMath.DecibelsToLinear(-BoostLimit));
             return fIRFilter;
         }
 
