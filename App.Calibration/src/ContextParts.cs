@@ -195,7 +195,7 @@ namespace App.Calibration
 
 namespace App.Calibration
 {
-    /// <summary>The report's curves (002's GraphData) with the channel and measurement counts the report keeps.</summary>
+    /// <summary>The report's curves (App.Xml's GraphData) with the channel and measurement counts the report keeps.</summary>
     internal class ReportData : App.Xml.GraphData
     {
         internal int ChannelCount;

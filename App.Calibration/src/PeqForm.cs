@@ -130,7 +130,7 @@ namespace App.Calibration
         }
 
         /// <summary>
-        /// The session's channels a limit of this kind is for: LOW_SHELF (013's MPEQ_SM_LFE) the
+        /// The session's channels a limit of this kind is for: LOW_SHELF (App.Calibration's MPEQ_SM_LFE) the
         /// channels measured as subwoofers, HIGH_SHELF (MPEQ_SM_SURROUND) the surround locations;
         /// other kinds every channel.
         /// </summary>

@@ -8,7 +8,7 @@ namespace SydaTo
     /// at 4-5 and a 32-bit value at 6-9 (WRITE_TRIM_ADJ, WRITE_DELAY_ADJ), 16-bit words at 6 and 8
     /// (SET_FLASH_COEF_ADDRESS), the block at 2 (READ_RESPONSE_FROM_REG); and it reads the flash
     /// status answer as 03 00 06 FA 20 00 vv 00. That answer is a read of the MultEQ register
-    /// words of the DSP (012's PA/DSPContext.cs: block 06, alpha FA = custom type-2 reply, gamma
+    /// words of the DSP (PHASE.DP4000.MultEQPro's PA/DSPContext.cs: block 06, alpha FA = custom type-2 reply, gamma
     /// 32 Flash_Done), so the templates are those register commands, in 16-bit words:
     /// <code>
     /// word count (words after it), beta | alpha &lt;&lt; 8, gamma, value word(s)

@@ -1,5 +1,5 @@
-// Stand-in for the DSP box that 012 (PHASE.DP4000.MultEQPro) drives over its USB serial link: no
-// box exists here. It takes the bytes 012's frames put on the wire and answers them as 012's own
+// Stand-in for the DSP box that PHASE.DP4000.MultEQPro drives over its USB serial link: no
+// box exists here. It takes the bytes PHASE.DP4000.MultEQPro's frames put on the wire and answers them as PHASE.DP4000.MultEQPro's own
 // code reads them (DevSerialPort, PA/StdProtocol.cs, PA/MEQ.cs, MEQProcessor.cs):
 // - frames are 24 len route ..., len counting the bytes after itself; route 01 00 = DSP,
 //   00 = MCU (mute/unmute), 02 00 = EEPROM (block byte, data); a lone 40 resets the box;
@@ -52,7 +52,7 @@ namespace DspBoxPeer
         private bool recorded;
 
         /// <summary>
-        /// The DSP box: the room of DspBoxPeer.room.txt, 900 samples of latency (012's
+        /// The DSP box: the room of DspBoxPeer.room.txt, 900 samples of latency (PHASE.DP4000.MultEQPro's
         /// GetSystemDelay), the test signal played when the host unmutes.
         /// </summary>
         public DspBox()

@@ -1,8 +1,8 @@
-// Stand-in for 012's DevSerialPort, the USB serial link to the DSP box, whose SetupAPI port lookup
+// Stand-in for PHASE.DP4000.MultEQPro's DevSerialPort, the USB serial link to the DSP box, whose SetupAPI port lookup
 // cannot run here. It frames and exchanges bytes exactly as DevSerialPort does (the same frames,
 // the echo read after each command, the poll for the reply length, the zero bytes that clock the
 // reply out, the pair swap), but the far end is the in-process stand-in box (DspBox) instead of a
-// COM port. 012's DevMultEQDevice uses it when its DP4000_PORT setting names this type:
+// COM port. PHASE.DP4000.MultEQPro's DevMultEQDevice uses it when its DP4000_PORT setting names this type:
 //     DP4000_PORT=DspBoxPeer.DspBoxPort, DspBoxPeer
 using System;
 using PHASE.DP4000.MultEQPro;

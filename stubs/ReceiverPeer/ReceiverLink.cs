@@ -1,4 +1,4 @@
-// Stand-in for the receiver's serial port: the stream that 011's ComPort opens instead of COMn
+// Stand-in for the receiver's serial port: the stream that SydaTo's ComPort opens instead of COMn
 // when its SYDATO_PORT setting names this type:
 //     SYDATO_PORT=ReceiverPeer.ReceiverLink, ReceiverPeer
 // Its far end is the one SimulatedReceiver; the baud rate tells the text link (9600) from the

@@ -1,5 +1,5 @@
-// Stand-in for the AV receiver that 011 (SydaTo) drives over its serial link: no receiver exists
-// here. It answers the two links as 011's transport frames them (BinarySendDef, StringCom,
+// Stand-in for the AV receiver that SydaTo drives over its serial link: no receiver exists
+// here. It answers the two links as SydaTo's transport frames them (BinarySendDef, StringCom,
 // CommandHandle, AvrXX14Device.Link.cs):
 // - 9600 bps, text: "SYMO?" (model), "SYMA?" (MAC address), "SYVM?"/"SYVD?" (versions), "SYSP?"
 //   (speaker setup) are answered "XXXX<value>\r"; any other line is a setting, echoed;
@@ -31,7 +31,7 @@ namespace ReceiverPeer
         private static readonly int[] InternalChannels = { 0, 1, 2, 12, 3, 13 };
 
         /// <summary>
-        /// The AVR-X7200W's latency in samples, as 011's model table gives it.
+        /// The AVR-X7200W's latency in samples, as SydaTo's model table gives it.
         /// </summary>
         private const int SystemDelay = 127;
 

@@ -2,8 +2,8 @@
 // It reads the room file that ships beside StandInProcessor.dll and computes the impulse response
 // the processor reports for a channel heard at a listening position: the speaker's band, the
 // room's resonances, the channel's level and the time of flight, after the processor's own
-// latency (the sample that stands for time zero). 009's PositionMeasurement turns it into the
-// recording of its test sweep, which 001's AcousticMeasurement divides by that sweep again.
+// latency (the sample that stands for time zero). Calibration's PositionMeasurement turns it into the
+// recording of its test sweep, which Lanteno.AudioServer.Technologies.Measurement's AcousticMeasurement divides by that sweep again.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

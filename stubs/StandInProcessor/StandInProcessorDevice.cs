@@ -323,7 +323,7 @@ namespace StandInProcessor
 
         public bool SupportsSaveTargetCurve() { return false; }
 
-        // Every filter export format 009 has, so each can be chosen in the export dialog.
+        // Every filter export format Calibration has, so each can be chosen in the export dialog.
         public SaveFormat[] GetSaveFormats() { return ((SaveFormat[])Enum.GetValues(typeof(SaveFormat))).Where(f => f != SaveFormat.None).ToArray(); }
 
         public bool SupportsSaveFilters() { return true; }

@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Intel IPP 7.1 native libraries (ipps-7.1.dll, ippvm-7.1.dll, ippcore-7.1.dll)
- * that 005_AudioProcessing calls through IppLibrary and IppvmNative. It exports only the entry
+ * that AudioProcessing calls through IppLibrary and IppvmNative. It exports only the entry
  * points those declarations name, with IPP's signatures and status codes, and computes them for
  * real; the real DFT of any length hands on to FFTW (libfftw3f). Mono finds it through the dllmap
  * in AudioProcessing.dll.config.

@@ -24,7 +24,7 @@ namespace Lanteno.Tests
     }
 
     /// <summary>
-    /// The DSP-box driver (012) with its DP4000_PORT setting pointing at the stand-in box
+    /// The DSP-box driver (PHASE.DP4000.MultEQPro) with its DP4000_PORT setting pointing at the stand-in box
     /// (stubs/DspBoxPeer). The driver keeps one processor per process, so every test here uses
     /// the same box.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// 005's own classes over the native IPP stand-in (stubs/ipp, through AudioProcessing.dll.config).
+    /// AudioProcessing's own classes over the native IPP stand-in (stubs/ipp, through AudioProcessing.dll.config).
     /// </summary>
     public class DspTests
     {

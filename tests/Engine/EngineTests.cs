@@ -7,7 +7,7 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// The calibration engine (009) driven as the wizard drives it, against the stand-in processor
+    /// The calibration engine (Calibration) driven as the wizard drives it, against the stand-in processor
     /// (stubs/StandInProcessor) and its simulated room. Licensing is turned off by each test's own
     /// call where the job lies behind the licence.
     /// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// Measurement files and filter export (009) against the stand-in processor. Dialogs are
+    /// Measurement files and filter export (Calibration) against the stand-in processor. Dialogs are
     /// answered through FileDialogHelper; licensing is turned off by the test's own call (the
     /// licence refusal and the commit it stops are tests/Engine's). The engine keeps its measurements in static
     /// state, so these run in one collection with the other tests that drive it.

@@ -6,9 +6,9 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// The curve images of the report (002's SpectrumChart, made by LabelTemplate.CreateGraph as
-    /// 013's ReportGenerator makes it). The report itself cannot be written while the string tables
-    /// are blank (README, UI (013), Report).
+    /// The curve images of the report (App.Xml's SpectrumChart, made by LabelTemplate.CreateGraph as
+    /// App.Calibration's ReportGenerator makes it). The report itself cannot be written while the string tables
+    /// are blank (README, UI (App.Calibration), Report).
     /// </summary>
     public class ReportChartTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Lanteno.Tests
 {
     /// <summary>
-    /// The wizard (013) as the program joins it: the main window, its screens and the screens'
+    /// The wizard (App.Calibration) as the program joins it: the main window, its screens and the screens'
     /// context over the engine, with the stand-in processor. Where a job lies behind the licence,
     /// the test's own call turns the stand-in's licensing off.
     /// </summary>

@@ -1,4 +1,4 @@
-// This assembly's reader of its hidden string table (the class is not in the tree; 002's
+// This assembly's reader of its hidden string table (the class is not in the tree; App.Xml's
 // ResourceStrings, its neighbour, is internal to App.Xml). Written like that neighbour: the table
 // comes through the decoder from the assembly's embedded resource.
 namespace Support
