@@ -35,15 +35,15 @@ namespace AudioProcessing
                 return base.GetSamples();
             }
             float[] destination = new float[this.Length];
-            SetSamples22222222222222222222222222222222(destination);
+            CopySamplesTo(destination);
             return destination;
         }
 
-        public override void SetSamples22222222222222222222222222222222(float[] destination)
+        public override void CopySamplesTo(float[] destination)
         {
             if (buffers.Count<ISignal<float>>() == 0)
             {
-                base.SetSamples22222222222222222222222222222222(destination);
+                base.CopySamplesTo(destination);
             }
             else
             {

@@ -26,13 +26,13 @@ namespace AudioProcessing
         public override float[] GetSamples()
         {
             float[] destination = new float[this.Length];
-            SetSamples22222222222222222222222222222222(destination);
+            CopySamplesTo(destination);
             return destination;
         }
 
-        public override void SetSamples22222222222222222222222222222222(float[] destination)
+        public override void CopySamplesTo(float[] destination)
         {
-            base.SetSamples22222222222222222222222222222222(destination);
+            base.CopySamplesTo(destination);
             // The count of zero is skipped, so an empty set keeps the unscaled default, for
             // example an impulse stays one.
             int count = buffers.Count<ISignal<float>>();

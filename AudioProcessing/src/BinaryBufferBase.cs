@@ -102,7 +102,7 @@ namespace AudioProcessing
             }
         }
 
-        public void SetSamples22222222222222222222222222222222(TOutput[] buffer)
+        public void CopySamplesTo(TOutput[] buffer)
         {
             if (IsConstant)
             {

@@ -79,7 +79,7 @@ namespace AudioProcessing
             return null;
         }
 
-        public void SetSamples22222222222222222222222222222222(TOutput[] buffer)
+        public void CopySamplesTo(TOutput[] buffer)
         {
             if (values == null)
             {

@@ -145,11 +145,11 @@ namespace AudioProcessing
         public virtual float[] GetSamples()
         {
             float[] destination = new float[this.Length];
-            SetSamples22222222222222222222222222222222(destination);
+            CopySamplesTo(destination);
             return destination;
         }
 
-        public virtual void SetSamples22222222222222222222222222222222(float[] destination)
+        public virtual void CopySamplesTo(float[] destination)
         {
             // A longer destination is allowed; the fill below still covers its whole length.
             if (destination.Length < this.Length)

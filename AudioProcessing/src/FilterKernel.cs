@@ -73,11 +73,11 @@ namespace AudioProcessing
         public float[] GetSamples()
         {
             var copy = new float[Length];
-            SetSamples22222222222222222222222222222222(copy);
+            CopySamplesTo(copy);
             return copy;
         }
 
-        public void SetSamples22222222222222222222222222222222(float[] array)
+        public void CopySamplesTo(float[] array)
         {
             ComputeKernel(SamplingRate, array);
         }

@@ -20,7 +20,7 @@ namespace AudioProcessing
         protected override T[] BuildValues(ISignal<T> source)
         {
             T[] result = new T[this.length];
-            source.SetSamples22222222222222222222222222222222(result);
+            source.CopySamplesTo(result);
             return result;
         }
         /// <summary>

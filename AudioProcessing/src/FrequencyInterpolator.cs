@@ -229,7 +229,7 @@ namespace AudioProcessing
             // Pull the samples into a local copy. When extending, the extra
             // point repeats the last sample.
             float[] samples = new float[signalCount];
-            this._source.SetSamples22222222222222222222222222222222(samples);
+            this._source.CopySamplesTo(samples);
             if (extend)
             {
                 // The extra point takes the last real sample's value, so the last segment starts

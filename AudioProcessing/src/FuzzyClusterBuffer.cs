@@ -47,7 +47,7 @@ namespace AudioProcessing {
 		}
 
 		public bool ReceiveWeakEvent(Type managerType, object sender, EventArgs e) {
-			// Any change to the buffer set drops the cache; the next SetSamples call recombines
+			// Any change to the buffer set drops the cache; the next CopySamplesTo call recombines
 			// from scratch.
 			combinedSamples = null;
 			RaiseBufferChanged();
@@ -85,12 +85,12 @@ namespace AudioProcessing {
 				return SampledSignal.CreateImpulse(Length, SamplingRate).GetSamples();
 			} else {
 				float[] samples = new float[bufferSamples.First().Length];
-				SetSamples22222222222222222222222222222222(samples);
+				CopySamplesTo(samples);
 				return samples;
 			}
 		}
 
-		public void SetSamples22222222222222222222222222222222(float[] data) {
+		public void CopySamplesTo(float[] data) {
 			// Only data shorter than Length is rejected; longer arrays receive the first Length
 			// samples and keep the rest.
 			if (data.Length < Length) {

@@ -221,7 +221,7 @@ namespace AudioProcessing
         /// The buffer length given by the caller, not the stored Length, decides how many frequency
         /// points are rendered.
         /// </summary>
-        public void SetSamples22222222222222222222222222222222(float[] buffer)
+        public void CopySamplesTo(float[] buffer)
         {
             float[] numArray = Render(this.function, buffer.Length, this.SamplingRate);
             numArray.CopyTo(buffer, 0);
@@ -325,11 +325,11 @@ namespace AudioProcessing
         public float[] GetSamples()
         {
             float[] buffer = new float[this.length];
-            this.SetSamples22222222222222222222222222222222(buffer);
+            this.CopySamplesTo(buffer);
             return buffer;
         }
 
-        public unsafe void SetSamples22222222222222222222222222222222(float[] buffer)
+        public unsafe void CopySamplesTo(float[] buffer)
         {
             fixed (float* bufferPtr = buffer)
             {

@@ -28,9 +28,9 @@ namespace AudioProcessing
         T[] GetSamples();
 
         /// <summary>
-        /// Takes samples of the same element type that GetSamples returns, so one buffer can be
-        /// read back and written again.
+        /// Copies the samples into the given array, of the same element type that GetSamples
+        /// returns.
         /// </summary>
-        void SetSamples22222222222222222222222222222222(T[] samples);
+        void CopySamplesTo(T[] samples);
     }
 }

@@ -40,7 +40,7 @@ namespace AudioProcessing {
             // that length; zero or negative uses the source as is.
             if ((_N > 0)) {
                 values = new float[_N];
-                series.SetSamples22222222222222222222222222222222(values);
+                series.CopySamplesTo(values);
             }
             else {
                 values = series.GetSamples();

@@ -124,7 +124,7 @@ namespace AudioProcessing
         /// <param name="buffer">
         ///     The buffer to copy into.
         /// </param>
-        public void SetSamples22222222222222222222222222222222(T[] buffer)
+        public void CopySamplesTo(T[] buffer)
         {
             // A buffer longer than the samples is accepted, and only its leading elements are
             // overwritten.

@@ -134,7 +134,7 @@ namespace AudioProcessing {
             return copy;
         }
 
-        public void SetSamples22222222222222222222222222222222(float[] array) {
+        public void CopySamplesTo(float[] array) {
             // Samples are copied from this instance into the given array, never the other way;
             // only the shorter of the two lengths is copied.
             Array.Copy(data, array, Math.Min(array.Length, data.Length));

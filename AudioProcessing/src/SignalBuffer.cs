@@ -211,7 +211,7 @@ namespace AudioProcessing
         /// Writes at most Length values and never past the end of destination; any elements beyond
         /// Length keep their old contents.
         /// </summary>
-        public void SetSamples22222222222222222222222222222222(float[] destination)
+        public void CopySamplesTo(float[] destination)
         {
             Fill(bufferValue,
                                                                     destination,

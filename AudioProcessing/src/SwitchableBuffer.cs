@@ -137,14 +137,14 @@ namespace AudioProcessing
         /// Writes follow the same rule as reads: the assigned buffer if any, otherwise the
         /// construction-time one.
         /// </summary>
-        public void SetSamples22222222222222222222222222222222(T[] samples)
+        public void CopySamplesTo(T[] samples)
         {
             if (otherBuffer != null)
             {
-                otherBuffer.SetSamples22222222222222222222222222222222(samples);
+                otherBuffer.CopySamplesTo(samples);
                 return;
             }
-            baseBuffer.SetSamples22222222222222222222222222222222(samples);
+            baseBuffer.CopySamplesTo(samples);
         }
     }
 }

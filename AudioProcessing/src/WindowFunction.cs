@@ -652,7 +652,7 @@ namespace AudioProcessing
         public float[] GetSamples()
         {
             float[] samples = new float[this.length];
-            this.SetSamples22222222222222222222222222222222( samples );
+            this.CopySamplesTo( samples );
             return samples;
         }
 
@@ -660,7 +660,7 @@ namespace AudioProcessing
         /// Fills samples, which must hold at least Length items; padding positions are left
         /// untouched.
         /// </summary>
-        public void SetSamples22222222222222222222222222222222( float[] samples )
+        public void CopySamplesTo( float[] samples )
         {
             int sampleIndex = 0;
             int offset = 0;

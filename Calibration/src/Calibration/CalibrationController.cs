@@ -1738,7 +1738,7 @@ namespace Calibration
                                 float[] floats = new float[filterSize];
                                 for (int pos = 0; pos < positionCount; pos++)
                                 {
-                                    ChannelMeasurements.GetMeasurement(id, pos).Combined.SetSamples22222222222222222222222222222222(floats);
+                                    ChannelMeasurements.GetMeasurement(id, pos).Combined.CopySamplesTo(floats);
                                     Buffer.BlockCopy(floats, 0, bytes, 0, bytes.Length);
                                     mem.Write(bytes, 0, bytes.Length);
                                 }
