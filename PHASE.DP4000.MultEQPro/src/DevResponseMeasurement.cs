@@ -211,26 +211,26 @@ namespace PHASE.DP4000.MultEQPro
                 {
                     MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
                     // Polarity 0 means success. Any other polarity gives the reversed-polarity
-                    // code -2147220980.
-                    mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)(-2147220980));
+                    // code e_LANTENO_POLARITY.
+                    mresult = (byte)sp == (byte)0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
                 {
-                    mresult = unchecked((Win32Error)(-2147220989));
+                    mresult = Win32Error.e_LANTENO_MICINPUTTOOLOW;
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.Noise2HI)
                 {
-                    mresult = unchecked((Win32Error)(-2147220991));
+                    mresult = Win32Error.e_LANTENO_TOOMUCHNOISE;
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.SpeakerNotConnected)
                 {
-                    mresult = unchecked((Win32Error)(-2147220986));
+                    mresult = Win32Error.e_LANTENO_NOSPEAKERDETECTED;
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.SpeakerConnectedNoise2HI)
                 {
                     // In detection, a connected speaker with too much noise gets the same code as
                     // Noise2HI. Calibration gives it a different code.
-                    mresult = unchecked((Win32Error)(-2147220991));
+                    mresult = Win32Error.e_LANTENO_TOOMUCHNOISE;
                 }
 
                 // Cancellation is checked only after detection has finished. The position is
@@ -244,26 +244,26 @@ namespace PHASE.DP4000.MultEQPro
                     {
                         _positionNumber--;
                     }
-                    return unchecked((Win32Error)(-2147220984));
+                    return Win32Error.e_LANTENO_CANCELLED;
                 }
 
-                // With an inverted microphone, the polarity verdict is flipped: 0 and -2147220980
+                // With an inverted microphone, the polarity verdict is flipped: 0 and e_LANTENO_POLARITY
                 // swap places. Other codes are left as they are.
                 if (_lantenoMic.GetPolarityInverted() == true)
                 {
-                    if ((int)mresult == -2147220980)
+                    if (mresult == Win32Error.e_LANTENO_POLARITY)
                     {
                         mresult = (Win32Error)0;
                     }
                     else if (mresult == (Win32Error)0)
                     {
-                        mresult = unchecked((Win32Error)(-2147220980));
+                        mresult = Win32Error.e_LANTENO_POLARITY;
                     }
                 }
 
                 // A speaker that is not connected is reported with type 0, and the processor's
                 // detection result is not read.
-                if ((int)mresult == -2147220986)
+                if (mresult == Win32Error.e_LANTENO_NOSPEAKERDETECTED)
                 {
                     // 2.2.9.1 Detection Results
                     speakerType = 0;
@@ -294,7 +294,7 @@ namespace PHASE.DP4000.MultEQPro
             catch
             {
                 // Any exception during detection is returned as this code instead of being thrown.
-                return unchecked((Win32Error)(-2147220979));
+                return Win32Error.e_LANTENO_DETECTION_NOT_DONE;
             }
         }
 
@@ -315,25 +315,25 @@ namespace PHASE.DP4000.MultEQPro
             if (sc == MEQ_SpeakerConnectionStatus.SpeakerDetected)
             {
                 MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
-                mresult = (byte)sp == (byte)0 ? (Win32Error)0 : unchecked((Win32Error)(-2147220980));
+                mresult = (byte)sp == (byte)0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
             }
             else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
             {
-                mresult = unchecked((Win32Error)(-2147220989));
+                mresult = Win32Error.e_LANTENO_MICINPUTTOOLOW;
             }
             else if (sc == MEQ_SpeakerConnectionStatus.Noise2HI)
             {
-                mresult = unchecked((Win32Error)(-2147220991));
+                mresult = Win32Error.e_LANTENO_TOOMUCHNOISE;
             }
             else if (sc == MEQ_SpeakerConnectionStatus.SpeakerNotConnected)
             {
-                mresult = unchecked((Win32Error)(-2147220986));
+                mresult = Win32Error.e_LANTENO_NOSPEAKERDETECTED;
             }
             else if (sc == MEQ_SpeakerConnectionStatus.SpeakerConnectedNoise2HI)
             {
                 // A connected speaker with too much noise gets a code of its own here. In
                 // detection it shares the Noise2HI code.
-                mresult = unchecked((Win32Error)(-2147220982));
+                mresult = Win32Error.e_LANTENO_MAXLEVELREACHED;
             }
 
             // Cancellation is handled the same way as in detection: the position is stepped back
@@ -346,24 +346,24 @@ namespace PHASE.DP4000.MultEQPro
                 {
                     _positionNumber--;
                 }
-                return unchecked((Win32Error)(-2147220984));
+                return Win32Error.e_LANTENO_CANCELLED;
             }
 
             if (_lantenoMic.GetPolarityInverted() == true)
             {
-                if ((int)mresult == -2147220980)
+                if (mresult == Win32Error.e_LANTENO_POLARITY)
                 {
                     mresult = (Win32Error)0;
                 }
                 else if (mresult == (Win32Error)0)
                 {
-                    mresult = unchecked((Win32Error)(-2147220980));
+                    mresult = Win32Error.e_LANTENO_POLARITY;
                 }
             }
 
             // During calibration polarity is not reported. Both polarity results are folded into
             // 0, so the inversion step above cannot change the outcome.
-            if ((int)mresult == -2147220980 || (Win32Error)0 == mresult)
+            if (mresult == Win32Error.e_LANTENO_POLARITY || (Win32Error)0 == mresult)
             {
                 mresult = (Win32Error)0;
             }

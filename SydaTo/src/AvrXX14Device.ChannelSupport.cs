@@ -32,7 +32,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)8324 },
+					new ChannelLocation[]{ ChannelLocation.SBDER },
 					(int)AudyError.NOERROR						// Not use
 					);
 			}
@@ -49,7 +49,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)8324 },
+					new ChannelLocation[]{ ChannelLocation.SBDER },
 					(int)AudyError.NOERROR						// Not use
 					);
 			}
@@ -61,7 +61,7 @@ namespace SydaTo
 				// position empty. Without it the only choice is the single fixed location.
 				ci.supportedLocations = new ChannelLocation[]
 				{
-					(ChannelLocation)8324,
+					ChannelLocation.SBDER,
 					ChannelLocation.POSITION_UNUSED
 				};
 			}
@@ -86,7 +86,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1089 },
+					new ChannelLocation[]{ ChannelLocation.SHL },
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -103,7 +103,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1089 },
+					new ChannelLocation[]{ ChannelLocation.SHL },
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -112,7 +112,7 @@ namespace SydaTo
 			{
 				ci.supportedLocations = new ChannelLocation[]
 				{
-					(ChannelLocation)1089,
+					ChannelLocation.SHL,
 					ChannelLocation.POSITION_UNUSED
 				};
 			}
@@ -136,7 +136,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1092 },
+					new ChannelLocation[]{ ChannelLocation.SHR },
 					(int)AudyError.NOERROR		// Not use
 					);
 			}
@@ -153,7 +153,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1092 },
+					new ChannelLocation[]{ ChannelLocation.SHR },
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -162,7 +162,7 @@ namespace SydaTo
 			{
 				ci.supportedLocations = new ChannelLocation[]
 				{
-					(ChannelLocation)1092,
+					ChannelLocation.SHR,
 					ChannelLocation.POSITION_UNUSED
 				};
 			}
@@ -186,7 +186,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{(ChannelLocation)1058},
+					new ChannelLocation[]{CenterHeight},
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -203,7 +203,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{(ChannelLocation)1058},
+					new ChannelLocation[]{CenterHeight},
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -212,7 +212,7 @@ namespace SydaTo
 			{
 				ci.supportedLocations = new ChannelLocation[]
 				{
-					(ChannelLocation)1058,
+					CenterHeight,
 					ChannelLocation.POSITION_UNUSED
 				};
 			}
@@ -236,7 +236,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1154 },
+					new ChannelLocation[]{ TopSurround },
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -253,7 +253,7 @@ namespace SydaTo
 					null,							// Not use
 					null,							// Not use
 					null,							// Not use
-					new ChannelLocation[]{ (ChannelLocation)1154 },
+					new ChannelLocation[]{ TopSurround },
 					(int)AudyError.NOERROR			// Not use
 					);
 			}
@@ -262,7 +262,7 @@ namespace SydaTo
 			{
 				ci.supportedLocations = new ChannelLocation[]
 				{
-					(ChannelLocation)1154,
+					TopSurround,
 					ChannelLocation.POSITION_UNUSED
 				};
 			}
@@ -878,7 +878,7 @@ namespace SydaTo
 					}
 					else if (f.FHR == 0 && f.FHL == 1)
 					{
-						locations[6] = (ChannelLocation)1060;		// Front high L
+						locations[6] = ChannelLocation.FHR;
 					}
 
 					else if (f.TFR == 1 && f.TFL == 0)
@@ -887,7 +887,7 @@ namespace SydaTo
 					}
 					else if (f.TFR == 0 && f.TFL == 1)
 					{
-						locations[6] = (ChannelLocation)4132;	// TFL
+						locations[6] = ChannelLocation.TFR;
 					}
 
 					else if (f.TMR == 1 && f.TML == 0)
@@ -896,7 +896,7 @@ namespace SydaTo
 					}
 					else if (f.TMR == 0 && f.TML == 1)
 					{
-						locations[6] = (ChannelLocation)4164;	// TML
+						locations[6] = ChannelLocation.TMR;
 					}
 
 					else if (f.TRR == 1 && f.TRL == 0)
@@ -905,7 +905,7 @@ namespace SydaTo
 					}
 					else if (f.TRR == 0 && f.TRL == 1)
 					{
-						locations[6] = (ChannelLocation)4228;	// TRL
+						locations[6] = ChannelLocation.TRR;
 					}
 
 					else if (f.RHR == 1 && f.RHL == 0)
@@ -914,7 +914,7 @@ namespace SydaTo
 					}
 					else if (f.RHR == 0 && f.RHL == 1)
 					{
-						locations[6] = (ChannelLocation)1156;	// RHL
+						locations[6] = ChannelLocation.RHR;
 					}
 
 					else if (f.FDER == 1 && f.FDEL == 0)
@@ -923,7 +923,7 @@ namespace SydaTo
 					}
 					else if (f.FDER == 0 && f.FDEL == 1)
 					{
-						locations[6] = (ChannelLocation)8228;	// FDEL
+						locations[6] = ChannelLocation.FDER;
 					}
 
 					else if (f.SDER == 1 && f.SDEL == 0)
@@ -932,7 +932,7 @@ namespace SydaTo
 					}
 					else if (f.SDER == 0 && f.SDEL == 1)
 					{
-						locations[6] = (ChannelLocation)8260;	// SDEL
+						locations[6] = ChannelLocation.SDER;
 					}
 
 					else if (f.BDER == 1 && f.BDEL == 0)
@@ -941,7 +941,7 @@ namespace SydaTo
 					}
 					else if (f.BDER == 0 && f.BDEL == 1)
 					{
-						locations[6] = (ChannelLocation)8324;	// BDEL
+						locations[6] = ChannelLocation.SBDER;
 					}
 
 					else if( f.SHR == 1 && f.SHL == 0 )
@@ -950,7 +950,7 @@ namespace SydaTo
 					}
 					else if( f.SHR == 0 && f.SHL == 1 )
 					{
-						locations[6] = (ChannelLocation)1092;	// SHL
+						locations[6] = ChannelLocation.SHR;
 					}
 					else
 					{
@@ -968,7 +968,7 @@ namespace SydaTo
 					}
 					else if (f.FHR == 1 && f.FHL == 0)
 					{
-						locations[5] = (ChannelLocation)1057;	// Front high R
+						locations[5] = ChannelLocation.FHL;
 					}
 					else if (f.FHR == 0 && f.FHL == 1)
 					{
@@ -976,7 +976,7 @@ namespace SydaTo
 					}
 					else if (f.TFR == 1 && f.TFL == 0)
 					{
-						locations[5] = (ChannelLocation)4129;	// TFR
+						locations[5] = ChannelLocation.TFL;
 					}
 					else if (f.TFR == 0 && f.TFL == 1)
 					{
@@ -985,7 +985,7 @@ namespace SydaTo
 					}
 					else if (f.TMR == 1 && f.TML == 0)
 					{
-						locations[5] = (ChannelLocation)4161;	// TMR
+						locations[5] = ChannelLocation.TML;
 					}
 					else if (f.TMR == 0 && f.TML == 1)
 					{
@@ -994,7 +994,7 @@ namespace SydaTo
 					}
 					else if (f.TRR == 1 && f.TRL == 0)
 					{
-						locations[5] = (ChannelLocation)4225;	// TRR
+						locations[5] = ChannelLocation.TRL;
 					}
 
 					else if (f.TRR == 0 && f.TRL == 1)
@@ -1004,7 +1004,7 @@ namespace SydaTo
 					}
 					else if (f.RHR == 1 && f.RHL == 0)
 					{
-						locations[5] = (ChannelLocation)1153;  // RHR
+						locations[5] = ChannelLocation.RHL;
 					}
 					else if (f.RHR == 0 && f.RHL == 1)
 					{
@@ -1013,7 +1013,7 @@ namespace SydaTo
 					}
 					else if (f.FDER == 1 && f.FDEL == 0)
 					{
-						locations[5] = (ChannelLocation)8225;		// FDER
+						locations[5] = ChannelLocation.FDEL;
 					}
 					else if (f.FDER == 0 && f.FDEL == 1)
 					{
@@ -1022,7 +1022,7 @@ namespace SydaTo
 					}
 					else if (f.SDER == 1 && f.SDEL == 0)
 					{
-						locations[5] = (ChannelLocation)8257;		// SDER
+						locations[5] = ChannelLocation.SDEL;
 					}
 					else if (f.SDER == 0 && f.SDEL == 1)
 					{
@@ -1031,7 +1031,7 @@ namespace SydaTo
 					}
 					else if (f.BDER == 1 && f.BDEL == 0)
 					{
-						locations[5] = (ChannelLocation)8321;		// BDER
+						locations[5] = ChannelLocation.SBDEL;
 					}
 					else if (f.BDER == 0 && f.BDEL == 1)
 					{
@@ -1040,7 +1040,7 @@ namespace SydaTo
 					}
 					else if (f.SHR == 1 && f.SHL == 0)
 					{
-						locations[5] = (ChannelLocation)1089;	// SHR
+						locations[5] = ChannelLocation.SHL;
 					}
 					else if (f.SHR == 0 && f.SHL == 1)
 					{

@@ -26,94 +26,94 @@ namespace SydaTo
             for (i = 0; i < locations.Length; i++) {
                 // Locations not listed here set no flag and are ignored by the check.
                 switch(locations[i]) {
-                case (ChannelLocation)0x1000021:   // フロント・レフト
+                case ChannelLocation.LEFT_FRONT:
                     flg.FL = 1;
                     break;
-                case (ChannelLocation)0x3000022:   // フロント・センター
+                case ChannelLocation.CENTER_FRONT:
                     flg.C = 1;
                     break;
-                case (ChannelLocation)0x2000024:   // フロント・ライト
+                case ChannelLocation.RIGHT_FRONT:
                     flg.FR = 1;
                     break;
-                case (ChannelLocation)0x600004C:   // フロント・サラウンドA
+                case ChannelLocation.RIGHT_SURROUND_A:   // フロント・サラウンドA
                     flg.SRA = 1;
                     break;
-                case (ChannelLocation)0x8000084:   // フロント・サラウンドB
+                case ChannelLocation.RIGHT_BACK:   // フロント・サラウンドB
                     flg.SBR = 1;
                     break;
-                case (ChannelLocation)0x7000081:   // リア・サラウンドＢ
+                case ChannelLocation.LEFT_BACK:   // リア・サラウンドＢ
                     flg.SBL = 1;
                     break;
-                case (ChannelLocation)0x5000049:   // リア・サラウンドＡ
+                case ChannelLocation.LEFT_SURROUND_A:   // リア・サラウンドＡ
                     flg.SLA = 1;
                     break;
-                case (ChannelLocation)0x421:       // フロント・ハイ
+                case ChannelLocation.FHL:
                     flg.FHL = 1;
                     break;
-                case (ChannelLocation)0x424:       // フロント・ハイ
+                case ChannelLocation.FHR:
                     flg.FHR = 1;
                     break;
-                case (ChannelLocation)0x61:        // ワイド
+                case ChannelLocation.FWL:
                     flg.WL = 1;
                     break;
-                case (ChannelLocation)0x64:        // ワイド
+                case ChannelLocation.FWR:
                     flg.WR = 1;
                     break;
-                case (ChannelLocation)0x1021:       // TopFront_L   
+                case ChannelLocation.TFL:
                     flg.TFL = 1;
                     break;
-                case (ChannelLocation)0x1024:       // TopFront_R   
+                case ChannelLocation.TFR:
                     flg.TFR = 1;
                     break;
-                case (ChannelLocation)0x1041:       // TopMiddle_L  
+                case ChannelLocation.TML:
                     flg.TML = 1;
                     break;
-                case (ChannelLocation)0x1044:       // TopMiddle_R  
+                case ChannelLocation.TMR:
                     flg.TMR = 1;
                     break;
-                case (ChannelLocation)0x1081:       // TopRear_L    
+                case ChannelLocation.TRL:
                     flg.TRL = 1;
                     break;
-                case (ChannelLocation)0x1084:       // TopRear_R    
+                case ChannelLocation.TRR:
                     flg.TRR = 1;
                     break;
-                case (ChannelLocation)0x481:       // RearHigh_L    
+                case ChannelLocation.RHL:
                     flg.RHL = 1;
                     break;
-                case (ChannelLocation)0x484:       // RearHigh_R    
+                case ChannelLocation.RHR:
                     flg.RHR = 1;
                     break;
-                case (ChannelLocation)0x441:       // SurroundHeigh_L
+                case ChannelLocation.SHL:
                     flg.SHL = 1;
                     break;
-                case (ChannelLocation)0x444:       // SurroundHeigh_R
+                case ChannelLocation.SHR:
                     flg.SHR = 1;
                     break;
-                case (ChannelLocation)0x2021:       // Front Dolby_L   
+                case ChannelLocation.FDEL:
                     flg.FDEL = 1;
                     break;
-                case (ChannelLocation)0x2024:       // Front Dolby_R   
+                case ChannelLocation.FDER:
                     flg.FDER = 1;
                     break;
-                case (ChannelLocation)0x2081:       // Back Dolby_L    
+                case ChannelLocation.SBDEL:
                     flg.BDEL = 1;
                     break;
-                case (ChannelLocation)0x2084:       // Back Dolby_R    
+                case ChannelLocation.SBDER:
                     flg.BDER = 1;
                     break;
-                case (ChannelLocation)0x422:       // Center_Height
+                case CenterHeight:
                     flg.CH = 1;
                     break;
-                case (ChannelLocation)0x482:       // Top_Surround
+                case TopSurround:
                     flg.OH = 1;
                     break;
-                case (ChannelLocation)0x2041:       // Surround Dolby_L 
+                case ChannelLocation.SDEL:
                     flg.SDEL = 1;
                     break;
-                case (ChannelLocation)0x2044:       // Surround Dolby_R 
+                case ChannelLocation.SDER:
                     flg.SDER = 1;
                     break;
-                case (ChannelLocation)0x4000800:   // LFE
+                case ChannelLocation.SUBWOOFER:   // LFE
                     // Which subwoofer flag a location sets depends on sw_info. The same location
                     // can mark SW1, SW2, SW3 or nothing, so the flags follow the configured
                     // subwoofer mode, not the location alone.
@@ -121,34 +121,34 @@ namespace SydaTo
                         flg.SW1 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000801:   // Support SW2
+                case ChannelLocation.LEFT_SUBWOOFER:   // Support SW2
                     if (sw_info == 1 || sw_info == 4) {
                         flg.SW1 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000804:   // Support SW2
+                case ChannelLocation.RIGHT_SUBWOOFER:   // Support SW2
                     if (sw_info == 1 || sw_info == 4) {
                         flg.SW2 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000820:   // Support SW2
+                case ChannelLocation.FRONT_SUBWOOFER:   // Support SW2
                     if (sw_info == 2 || sw_info == 5) {
                         flg.SW1 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000880:   // Support SW2
+                case ChannelLocation.BACK_SUBWOOFER:   // Support SW2
                     if (sw_info == 2 || sw_info == 5) {
                         flg.SW2 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4200800:   // Support SW1 + SW2
+                case ChannelLocation.MAIN_SUBWOOFER:   // Support SW1 + SW2
                     if (sw_info == 3) {
                         flg.SW1 = 1;
                     }
                     break;
                 // In mode 3 this location is the second subwoofer. In modes 4 and 5 it is the
                 // third.
-                case (ChannelLocation)0x4100800:   // Support SW2 + SW3
+                case ChannelLocation.LFE_SUBWOOFER:   // Support SW2 + SW3
                     if (sw_info == 3) {
                         flg.SW2 = 1;
                     }
@@ -156,17 +156,17 @@ namespace SydaTo
                         flg.SW3 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000808:   // Support SW4
+                case ChannelLocation.SW1:   // Support SW4
                     if (sw_info == 6 || sw_info == 7) {
                         flg.SW1 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000810:   // Support SW4
+                case ChannelLocation.SW2:   // Support SW4
                     if (sw_info == 6 || sw_info == 7) {
                         flg.SW2 = 1;
                     }
                     break;
-                case (ChannelLocation)0x4000818:   // Support SW4
+                case ChannelLocation.SW3:   // Support SW4
                     if (sw_info == 7) {
                         flg.SW3 = 1;
                     }
@@ -888,44 +888,44 @@ namespace SydaTo
                 // for subeqht_info 1 and by "1+2+3" for subeqht_info 2.
                 System.Collections.Generic.Dictionary<ChannelLocation, string> d1 = new System.Collections.Generic.Dictionary<ChannelLocation, string>();
 
-                d1[(ChannelLocation)0x421] = "Left Front Height";
-                d1[(ChannelLocation)0x424] = "Right Front Height";
+                d1[ChannelLocation.FHL] = "Left Front Height";
+                d1[ChannelLocation.FHR] = "Right Front Height";
 
-                d1[(ChannelLocation)0x1021] = "Left Top Front";
-                d1[(ChannelLocation)0x1024] = "Right Top Front";
+                d1[ChannelLocation.TFL] = "Left Top Front";
+                d1[ChannelLocation.TFR] = "Right Top Front";
 
-                d1[(ChannelLocation)0x1041] = "Left Top Middle";
-                d1[(ChannelLocation)0x1044] = "Right Top Middle";
+                d1[ChannelLocation.TML] = "Left Top Middle";
+                d1[ChannelLocation.TMR] = "Right Top Middle";
 
-                d1[(ChannelLocation)0x1081] = "Left Top Rear";
-                d1[(ChannelLocation)0x1084] = "Right Top Rear";
+                d1[ChannelLocation.TRL] = "Left Top Rear";
+                d1[ChannelLocation.TRR] = "Right Top Rear";
 
-                d1[(ChannelLocation)0x481] = "Left Rear Height";
-                d1[(ChannelLocation)0x484] = "Right Rear Height";
+                d1[ChannelLocation.RHL] = "Left Rear Height";
+                d1[ChannelLocation.RHR] = "Right Rear Height";
 
-                d1[(ChannelLocation)0x2021] = "Front Dolby Left";
-                d1[(ChannelLocation)0x2024] = "Front Dolby Right";
-                d1[(ChannelLocation)0x2041] = "Surround Dolby Left";
-                d1[(ChannelLocation)0x2044] = "Surround Dolby Right";
-                d1[(ChannelLocation)0x2081] = "Back Dolby Left";
-                d1[(ChannelLocation)0x2084] = "Back Dolby Right";
+                d1[ChannelLocation.FDEL] = "Front Dolby Left";
+                d1[ChannelLocation.FDER] = "Front Dolby Right";
+                d1[ChannelLocation.SDEL] = "Surround Dolby Left";
+                d1[ChannelLocation.SDER] = "Surround Dolby Right";
+                d1[ChannelLocation.SBDEL] = "Back Dolby Left";
+                d1[ChannelLocation.SBDER] = "Back Dolby Right";
 
-                d1[(ChannelLocation)0x441] = "Left Surround Height";
-                d1[(ChannelLocation)0x444] = "Right Surround Height";
+                d1[ChannelLocation.SHL] = "Left Surround Height";
+                d1[ChannelLocation.SHR] = "Right Surround Height";
 
-                d1[(ChannelLocation)0x482] = "Top Surround";
+                d1[TopSurround] = "Top Surround";
 
-                d1[(ChannelLocation)0x422] = "Center Height";
+                d1[CenterHeight] = "Center Height";
 
-                d1[(ChannelLocation)0x4000800] = "Subwoofer";
+                d1[ChannelLocation.SUBWOOFER] = "Subwoofer";
                 if (subeqht_info == 1)
                 {
-                    d1[(ChannelLocation)0x4000800] = "Subwoofer 1+2";
+                    d1[ChannelLocation.SUBWOOFER] = "Subwoofer 1+2";
                     return d1;
                 }
                 else if (subeqht_info == 2)
                 {
-                    d1[(ChannelLocation)0x4000800] = "Subwoofer 1+2+3";
+                    d1[ChannelLocation.SUBWOOFER] = "Subwoofer 1+2+3";
                     return d1;
                 }
                 else
