@@ -83,7 +83,7 @@ namespace AudioProcessing
             {
                 // The peak is read straight from the decibel samples, so the result is in
                 // decibels.
-                IppLibrary.Max(pointer + startIndex, count, &result, Layout.Interleaved);
+                IppLibrary.Max(pointer + startIndex, count, &result, IppHintAlgorithm.Interleaved);
             }
             return result;
         }

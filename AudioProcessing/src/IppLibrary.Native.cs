@@ -7,8 +7,7 @@ namespace AudioProcessing
     /// The IPP signal-processing entry points the library calls (ipps-7.1.dll). One primitive is
     /// called under several names; each name is declared once here, pointing at the IPP entry
     /// point it stands for. In-place forms (_I) take the source first and the source-destination
-    /// second: Sub_I and Div_I compute pSrcDst - pSrc and pSrcDst / pSrc. The enums stand for
-    /// IPP's: Layout = IppHintAlgorithm, Grade = IppCmpOp, Trigger = IppRoundMode.
+    /// second: Sub_I and Div_I compute pSrcDst - pSrc and pSrcDst / pSrc.
     /// </summary>
     public unsafe partial class IppLibrary
     {
@@ -296,20 +295,20 @@ namespace AudioProcessing
         public static extern ErrorCode ippsMagnitude_32f(float* pSrcRe, float* pSrcIm, float* pDst, int len);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsConvert_32f32s_Sfs")]
-        public static extern ErrorCode Convert(float* pSrc, int* pDst, int len, Trigger rndMode, int scaleFactor);
+        public static extern ErrorCode Convert(float* pSrc, int* pDst, int len, IppRoundMode rndMode, int scaleFactor);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsConvert_32f32s_Sfs")]
-        public static extern ErrorCode ConvertToInt(float* pSrc, int* pDst, int len, Trigger rndMode, int scaleFactor);
+        public static extern ErrorCode ConvertToInt(float* pSrc, int* pDst, int len, IppRoundMode rndMode, int scaleFactor);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsConvert_64f32f")]
         public static extern ErrorCode ippsConvert_64f32f(double* pSrc, float* pDst, int len);
 
         // Thresholds and statistics
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsThreshold_32f_I")]
-        public static extern ErrorCode Threshold(float* pSrcDst, int len, float level, Grade relOp);
+        public static extern ErrorCode Threshold(float* pSrcDst, int len, float level, IppCmpOp relOp);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsThreshold_32f_I")]
-        public static extern ErrorCode ippsThreshold_32f_I(float* pSrcDst, int len, float level, Grade relOp);
+        public static extern ErrorCode ippsThreshold_32f_I(float* pSrcDst, int len, float level, IppCmpOp relOp);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMaxEvery_32f_I")]
         public static extern ErrorCode MaxVV(float* pSrc, float* pSrcDst, int len);
@@ -330,16 +329,16 @@ namespace AudioProcessing
         public static extern ErrorCode ippsMinMaxIndx_32f(float* pSrc, int len, float* pMin, int* pMinIndx, float* pMax, int* pMaxIndx);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode Sum(float* pSrc, int len, float* pSum, Layout hint = Layout.Planar);
+        public static extern ErrorCode Sum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode ippsSum_32f(float* pSrc, int len, float* pSum, Layout hint = Layout.Planar);
+        public static extern ErrorCode ippsSum_32f(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode vsum(float* pSrc, int len, float* pSum, Layout hint = Layout.Planar);
+        public static extern ErrorCode vsum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMean_32f")]
-        public static extern ErrorCode Mean(float* pSrc, int len, float* pMean, Layout hint);
+        public static extern ErrorCode Mean(float* pSrc, int len, float* pMean, IppHintAlgorithm hint);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDotProd_32f")]
         public static extern ErrorCode ippsDotProd_32f(float* pSrc1, float* pSrc2, int len, float* pDp);
@@ -352,7 +351,7 @@ namespace AudioProcessing
         public static extern ErrorCode RandomUniform(float* pDst, int len, float low, float high, uint* pSeed);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsTone_Direct_32f")]
-        public static extern ErrorCode vsma(float* pDst, int len, float magn, float rFreq, float* pPhase, Layout hint);
+        public static extern ErrorCode vsma(float* pDst, int len, float magn, float rFreq, float* pPhase, IppHintAlgorithm hint);
 
         // Sampling, convolution, IIR
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSampleUp_32f")]
@@ -378,10 +377,10 @@ namespace AudioProcessing
 
         // Real DFT of any length, CCS packing
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDFTInitAlloc_R_32f")]
-        public static extern ErrorCode CreateFftSpec(FftSpec** ppDFTSpec, int length, int flag, Layout hint);
+        public static extern ErrorCode CreateFftSpec(FftSpec** ppDFTSpec, int length, int flag, IppHintAlgorithm hint);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDFTInitAlloc_R_32f")]
-        public static extern ErrorCode DftInitAlloc(FftSpec** ppDFTSpec, int length, int flag, Layout hint);
+        public static extern ErrorCode DftInitAlloc(FftSpec** ppDFTSpec, int length, int flag, IppHintAlgorithm hint);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsDFTFwd_RToCCS_32f")]
         public static extern ErrorCode ForwardRealFft(float* pSrc, float* pDst, FftSpec* pDFTSpec, byte* pBuffer);
@@ -401,7 +400,7 @@ namespace AudioProcessing
         /// <summary>
         /// Max with an algorithm hint, as BandPeakDetector calls it; ippsMax_32f takes no hint.
         /// </summary>
-        public static ErrorCode Max(float* pSrc, int len, float* pMax, Layout hint)
+        public static ErrorCode Max(float* pSrc, int len, float* pMax, IppHintAlgorithm hint)
         {
             return Max(pSrc, len, pMax);
         }

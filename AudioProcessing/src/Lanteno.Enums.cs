@@ -134,7 +134,7 @@ namespace AudioProcessing
         CenterChannel,
     }
 
-    public enum Trigger
+    public enum IppRoundMode
     {
         OnRising,
         OnFalling,
@@ -258,7 +258,7 @@ namespace AudioProcessing
         Glyph26,
     }
 
-    public enum Layout
+    public enum IppHintAlgorithm
     {
         Planar,
         Packed,
@@ -641,7 +641,7 @@ namespace AudioProcessing
         Bucket11,
     }
 
-    public enum Grade
+    public enum IppCmpOp
     {
         Poor,
         Fair,

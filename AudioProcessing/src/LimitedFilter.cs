@@ -262,7 +262,7 @@ namespace AudioProcessing
                         valuesPtr,
                         values.Length,
                         upperLimit,
-                        Grade.Excellent);
+                        IppCmpOp.Excellent);
                 }
 
                 if (!float.IsNaN(lowerLimit))
@@ -271,7 +271,7 @@ namespace AudioProcessing
                         valuesPtr,
                         values.Length,
                         lowerLimit,
-                        Grade.Poor);
+                        IppCmpOp.Poor);
                 }
             }
         }
