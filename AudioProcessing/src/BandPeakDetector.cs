@@ -83,7 +83,7 @@ namespace AudioProcessing
             {
                 // The peak is read straight from the decibel samples, so the result is in
                 // decibels.
-                IppLibrary.Max(pointer + startIndex, count, &result, IppHintAlgorithm.Interleaved);
+                IppLibrary.Max(pointer + startIndex, count, &result, IppHintAlgorithm.ippAlgHintAccurate);
             }
             return result;
         }

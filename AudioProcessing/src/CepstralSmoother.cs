@@ -133,7 +133,7 @@ namespace AudioProcessing
                 {
                     // These integer bin indices are used to pick the neighbouring samples further
                     // down.
-                    IppLibrary.ConvertToInt(positionsPtr, indicesPtr, count, IppRoundMode.OnRising, 0);
+                    IppLibrary.ConvertToInt(positionsPtr, indicesPtr, count, IppRoundMode.ippRndZero, 0);
                 }
             }
 

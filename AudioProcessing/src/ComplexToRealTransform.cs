@@ -47,7 +47,7 @@ namespace AudioProcessing {
                 fixed (float* complexSample2 = other) {
                     FftSpec* pValue;
                     // The spec is sized by the real output length, not the number of bins.
-                    IppLibrary.CreateFftSpec(&pValue, bufferSize, 2, IppHintAlgorithm.Planar);
+                    IppLibrary.CreateFftSpec(&pValue, bufferSize, 2, IppHintAlgorithm.ippAlgHintNone);
                     IppLibrary.InverseRealFft(((float*)(complexSample)), complexSample2, pValue, null);
                     IppLibrary.FreeFftSpec(pValue);
                 }

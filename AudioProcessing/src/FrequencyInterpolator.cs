@@ -318,7 +318,7 @@ namespace AudioProcessing
                     // In-band frequencies take the floor of their bin as the left index.
                     // Frequencies past the band all fall in the final segment, which starts at
                     // lastIndex - 1.
-                    IppLibrary.Convert(binPositions_ptr, leftIndices_ptr, inBandCount, IppRoundMode.OnRising, 0);
+                    IppLibrary.Convert(binPositions_ptr, leftIndices_ptr, inBandCount, IppRoundMode.ippRndZero, 0);
                     IppLibrary.SetInt(lastIndex - 1, leftIndices_ptr + inBandCount, cutoffIndex - inBandCount);
                 }
             }

@@ -329,13 +329,13 @@ namespace AudioProcessing
         public static extern ErrorCode ippsMinMaxIndx_32f(float* pSrc, int len, float* pMin, int* pMinIndx, float* pMax, int* pMaxIndx);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode Sum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
+        public static extern ErrorCode Sum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.ippAlgHintNone);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode ippsSum_32f(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
+        public static extern ErrorCode ippsSum_32f(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.ippAlgHintNone);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsSum_32f")]
-        public static extern ErrorCode vsum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.Planar);
+        public static extern ErrorCode vsum(float* pSrc, int len, float* pSum, IppHintAlgorithm hint = IppHintAlgorithm.ippAlgHintNone);
 
         [SuppressUnmanagedCodeSecurity, DllImport("ipps-7.1.dll", EntryPoint = "ippsMean_32f")]
         public static extern ErrorCode Mean(float* pSrc, int len, float* pMean, IppHintAlgorithm hint);

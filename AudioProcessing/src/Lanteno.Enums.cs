@@ -136,9 +136,9 @@ namespace AudioProcessing
 
     public enum IppRoundMode
     {
-        OnRising,
-        OnFalling,
-        OnBoth,
+        ippRndZero,
+        ippRndNear,
+        ippRndFinancial,
     }
 
     public enum Envelope
@@ -260,9 +260,9 @@ namespace AudioProcessing
 
     public enum IppHintAlgorithm
     {
-        Planar,
-        Packed,
-        Interleaved,
+        ippAlgHintNone,
+        ippAlgHintFast,
+        ippAlgHintAccurate,
     }
 
     public enum Register
@@ -643,10 +643,10 @@ namespace AudioProcessing
 
     public enum IppCmpOp
     {
-        Poor,
-        Fair,
-        Good,
-        Great,
-        Excellent,
+        ippCmpLess,
+        ippCmpLessEq,
+        ippCmpEq,
+        ippCmpGreaterEq,
+        ippCmpGreater,
     }
 }

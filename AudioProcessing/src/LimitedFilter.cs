@@ -262,7 +262,7 @@ namespace AudioProcessing
                         valuesPtr,
                         values.Length,
                         upperLimit,
-                        IppCmpOp.Excellent);
+                        IppCmpOp.ippCmpGreater);
                 }
 
                 if (!float.IsNaN(lowerLimit))
@@ -271,7 +271,7 @@ namespace AudioProcessing
                         valuesPtr,
                         values.Length,
                         lowerLimit,
-                        IppCmpOp.Poor);
+                        IppCmpOp.ippCmpLess);
                 }
             }
         }

@@ -93,7 +93,7 @@ namespace AudioProcessing {
                     FftSpec* pValue;
                     // The spec is created for the exact buffer length and released right after the
                     // single forward transform.
-                    IppLibrary.CreateFftSpec(&pValue, buffer.Length, 2, IppHintAlgorithm.Planar);
+                    IppLibrary.CreateFftSpec(&pValue, buffer.Length, 2, IppHintAlgorithm.ippAlgHintNone);
                     IppLibrary.ForwardRealFft(complexSample, ((float*)(complexSample2)), pValue, null);
                     IppLibrary.FreeFftSpec(pValue);
                 }

@@ -32,7 +32,7 @@ namespace AudioProcessing
                         fixed (float* bufferPointer = buffer)
                         {
                             FftSpec* spec;
-                            ErrorCode initStatus = IppLibrary.DftInitAlloc(&spec, first.Length, 1, IppHintAlgorithm.Planar);
+                            ErrorCode initStatus = IppLibrary.DftInitAlloc(&spec, first.Length, 1, IppHintAlgorithm.ippAlgHintNone);
                             ErrorCode forwardStatus = IppLibrary.DftForward(firstPointer, bufferPointer, spec, null);
                             ErrorCode forwardStatus_bis = IppLibrary.DftForward(secondPointer, (float*)resultPointer, spec, null);
                             // The result array already holds the spectrum of the second signal,

@@ -383,7 +383,7 @@ namespace AudioProcessing {
                 float irMean = 0.0f;
                 // The mean of the first lfCutLimit samples is subtracted from the whole response
                 // to remove the DC offset, in place.
-                var count = IppLibrary.vsum(pIR, lfCutLimit, &irMean, IppHintAlgorithm.Interleaved);
+                var count = IppLibrary.vsum(pIR, lfCutLimit, &irMean, IppHintAlgorithm.ippAlgHintAccurate);
                 irMean /= lfCutLimit;
                 var count2 = IppLibrary.vsadd(-irMean, pIR, ir.Length);
                 // The envelope is decimated by 3, or by 6 for a subwoofer. Each point sums the

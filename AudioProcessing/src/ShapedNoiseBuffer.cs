@@ -148,8 +148,8 @@ namespace AudioProcessing
 								// that zeroes samples at or above clipLevel is never reached.
 								if (clipLevel <= 2f)
 								{
-									IppLibrary.Threshold(samplesPtr, this.Length, clipLevel - 0.01f, IppCmpOp.Excellent);
-									IppLibrary.Threshold(samplesPtr, this.Length, -clipLevel + 0.01f, IppCmpOp.Poor);
+									IppLibrary.Threshold(samplesPtr, this.Length, clipLevel - 0.01f, IppCmpOp.ippCmpGreater);
+									IppLibrary.Threshold(samplesPtr, this.Length, -clipLevel + 0.01f, IppCmpOp.ippCmpLess);
 								}
 								else
 								{

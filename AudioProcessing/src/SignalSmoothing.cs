@@ -15,7 +15,7 @@ namespace AudioProcessing {
             int valuesCount = 0;
                 foreach (var i in values) {
                     var windowSum = 0.0f;
-                    var tmp = IppLibrary.vsma(pMovingBuf, windowSize, 1.0f, i/samplingRate, &windowSum, IppHintAlgorithm.Interleaved);
+                    var tmp = IppLibrary.vsma(pMovingBuf, windowSize, 1.0f, i/samplingRate, &windowSum, IppHintAlgorithm.ippAlgHintAccurate);
                     var tmp2 = IppLibrary.vadd(pMovingBuf, prBuf, windowSize);
                     valuesCount++;
                 }

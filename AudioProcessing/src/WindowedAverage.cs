@@ -114,7 +114,7 @@ namespace AudioProcessing
 
             fixed (float* pValues = &values[start])
             {
-                ErrorCode status = IppLibrary.Mean(pValues, count, &mean, IppHintAlgorithm.Interleaved);
+                ErrorCode status = IppLibrary.Mean(pValues, count, &mean, IppHintAlgorithm.ippAlgHintAccurate);
             }
 
             // return computed value

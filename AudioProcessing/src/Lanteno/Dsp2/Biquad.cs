@@ -207,7 +207,7 @@ namespace Lanteno.Dsp2
 				result = IppvmNative.ippsDiv_32f_A11(pDst2, pDst3, pDst1, length);
 				// Rounding can leave the ratio slightly negative, so it is clamped at zero before
 				// the square root.
-				result = IppLibrary.ippsThreshold_32f_I(pDst1, length, 0f, IppCmpOp.Poor);
+				result = IppLibrary.ippsThreshold_32f_I(pDst1, length, 0f, IppCmpOp.ippCmpLess);
 				IppvmNative.ippsSqrt_32f_A11(pDst1, pDst2, length);
 			}
 			// The result is the linear magnitude |H| at each input frequency; the level argument
