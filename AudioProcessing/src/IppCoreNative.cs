@@ -18,7 +18,7 @@ namespace AudioProcessing
 		public unsafe static extern void ippAlignPtr(char* pointer, int alignBytes);
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippEnableCpu")]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern ErrorCode ippEnableCpu(Instruction cpu);
+		public static extern ErrorCode ippEnableCpu(IppCpuType cpu);
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippGetCpuClocks")]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern ulong ippGetCpuClocks();
@@ -30,7 +30,7 @@ namespace AudioProcessing
 		public unsafe static extern ErrorCode ippGetCpuFreqMhz(int* mhz);
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippGetCpuType")]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern Instruction ippGetCpuType();
+		public static extern IppCpuType ippGetCpuType();
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippGetEnabledCpuFeatures")]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern ulong ippGetEnabledCpuFeatures();
@@ -64,7 +64,7 @@ namespace AudioProcessing
 		public static extern ErrorCode ippInit();
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippInitCpu")]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern ErrorCode ippInitCpu(Instruction cpu);
+		public static extern ErrorCode ippInitCpu(IppCpuType cpu);
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippMessageCatalogCloseI18n")]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern ErrorCode ippMessageCatalogCloseI18n(MessageCatalog* catalog);
@@ -98,7 +98,7 @@ namespace AudioProcessing
 		public static extern ErrorCode ippStaticInit();
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippStaticInitCpu")]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern ErrorCode ippStaticInitCpu(Instruction cpu);
+		public static extern ErrorCode ippStaticInitCpu(IppCpuType cpu);
 		[DllImport("ippcore-7.1.dll", EntryPoint = "ippStatusToMessageIdI18n")]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern uint ippStatusToMessageIdI18n(ErrorCode status);

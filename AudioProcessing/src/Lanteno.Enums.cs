@@ -510,7 +510,7 @@ namespace AudioProcessing
     /// <summary>
     /// Values skip ranges such as 12 to 15, so a count of members is not the highest code plus one.
     /// </summary>
-    public enum Instruction
+    public enum IppCpuType
     {
         Code0 = 0,
         Code1 = 1,
