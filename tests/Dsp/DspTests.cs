@@ -16,7 +16,7 @@ namespace Lanteno.Tests
         public void DeconvolvedSweepRecordingIsTheDelayedImpulse()
         {
             const int n = 4096, delay = 100;
-            float[] sweep = SweepGenerator2.GenerateLogSweep(20f, 20000f, n, 48000f);
+            float[] sweep = LogSweepGenerator.GenerateLogSweep(20f, 20000f, n, 48000f);
             // The room: a delay of 100 samples and half the level, around the circle of n samples.
             float[] recording = Enumerable.Range(0, n).Select(i => 0.5f * sweep[(i - delay + n) % n]).ToArray();
 

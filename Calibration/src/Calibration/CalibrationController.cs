@@ -1663,7 +1663,7 @@ namespace Calibration
                         if (filtr.sampleRate != 0 && sampleRates[r] != filtr.sampleRate)
                         {
                             r_chj = filtr.Clone() as FIRFilter;
-                            FilterDesigner2.ApplyResampledFilter(r_chj, sampleRates[r], taps[r][0]);
+                            FilterResampler.ApplyResampledFilter(r_chj, sampleRates[r], taps[r][0]);
                         }
                         else
                             r_chj = filtr;
@@ -2059,7 +2059,7 @@ namespace Calibration
                             }
 
                             r_chj = filtr.Clone() as FIRFilter;
-                            FilterDesigner2.ApplyResampledFilter(r_chj, sampleRates[r], taplen);
+                            FilterResampler.ApplyResampledFilter(r_chj, sampleRates[r], taplen);
                         }
                         else
                         {

@@ -437,7 +437,7 @@ namespace Calibration
 			filter = filters[0];
 			if (filter != null)
 			{
-				float[] taps = FilterDesigner2.ResampleTaps(filter, 44100);
+				float[] taps = FilterResampler.ResampleTaps(filter, 44100);
 				// The loop counts down so the file holds taps in reverse order. When i exceeds
 				// taps.Length, a filler line is written.
 				for (int i = 890; i > 0; i--)
@@ -456,7 +456,7 @@ namespace Calibration
 			filter = filters[4];
 			if (filter != null)
 			{
-				float[] taps = FilterDesigner2.ResampleTaps(filter, 44100);
+				float[] taps = FilterResampler.ResampleTaps(filter, 44100);
 				for (int i = 512; i > 0; i--)
 				{
 					if (taps.Length < i)
@@ -473,7 +473,7 @@ namespace Calibration
 			filter = filters[6];
 			if (filter != null)
 			{
-				float[] taps = FilterDesigner2.ResampleTaps(filter, 44100);
+				float[] taps = FilterResampler.ResampleTaps(filter, 44100);
 				for (int i = 512; i > 0; i--)
 				{
 					if (taps.Length < i)
@@ -490,7 +490,7 @@ namespace Calibration
 			filter = filters[2];
 			if (filter != null)
 			{
-				float[] taps = FilterDesigner2.ResampleTaps(filter, 44100);
+				float[] taps = FilterResampler.ResampleTaps(filter, 44100);
 				for (int i = 890; i > 0; i--)
 				{
 					if (taps.Length < i)
@@ -507,7 +507,7 @@ namespace Calibration
 			filter = filters[3];
 			if (filter != null)
 			{
-				float[] taps = FilterDesigner2.ResampleTaps(filter, 1378);
+				float[] taps = FilterResampler.ResampleTaps(filter, 1378);
 				for (int i = 160; i > 0; i--)
 				{
 					if (taps.Length < i)
@@ -1343,7 +1343,7 @@ namespace Calibration
 										// rates are resampled.
 										if (sampleRates[r] != 48000)
 										{
-											taps = FilterDesigner2.ResampleTaps(filters[i], sampleRates[r]);
+											taps = FilterResampler.ResampleTaps(filters[i], sampleRates[r]);
 										}
 										// Filters shorter than tapLength are zero-padded and
 										// longer ones are truncated to tapLength.
@@ -1430,13 +1430,13 @@ namespace Calibration
 						case SaveFormat.TIConfigSolvimex:
 						{
 							FilterExporter.WriteTiConfig(fileName, FilterExporter.ToPaddedFixedPoint(taps), -1, true);
-							float[] taps44 = FilterDesigner2.ResampleTaps(filter, 44100);
+							float[] taps44 = FilterResampler.ResampleTaps(filter, 44100);
 							// This reuses the 48 kHz buffer for the 44.1 kHz taps. It relies on
 							// the resampled array holding at least designLength values.
 							Array.Copy(taps44, taps, filter.designLength);
 							string fileName44 = fileName.Insert(fileName.Length - 4, StringTable.LookupString(9984));
 							FilterExporter.WriteTiConfig(fileName44, FilterExporter.ToPaddedFixedPoint(taps), -1, true);
-							float[] resampled32 = FilterDesigner2.ResampleTaps(filter, 32000);
+							float[] resampled32 = FilterResampler.ResampleTaps(filter, 32000);
 							float[] taps32 = new float[filter.designLength];
 							Array.Copy(resampled32, taps32, filter.designLength);
 							string fileName32 = fileName.Insert(fileName.Length - 4, StringTable.LookupString(9993));
@@ -1449,7 +1449,7 @@ namespace Calibration
 						case SaveFormat.Lanteno_H:
 						{
 							FilterExporter.WriteEncodedHeader(fileName, taps, channel, 48000);
-							float[] taps44 = FilterDesigner2.ResampleTaps(filter, 44100);
+							float[] taps44 = FilterResampler.ResampleTaps(filter, 44100);
 							Array.Copy(taps44, taps, filter.designLength);
 							// This inserts two characters from the end rather than four, so the
 							// rate tag goes before a two-character extension such as ".h".
@@ -1460,17 +1460,17 @@ namespace Calibration
 						case SaveFormat.Float:
 						{
 							FilterExporter.WriteFloatFile(fileName, header, taps);
-							float[] resampled44 = FilterDesigner2.ResampleTaps(filter, 44100);
+							float[] resampled44 = FilterResampler.ResampleTaps(filter, 44100);
 							float[] taps44 = new float[filter.designLength];
 							Array.Copy(resampled44, taps44, filter.designLength);
 							string fileName44 = fileName.Insert(fileName.Length - 4, StringTable.LookupString(10000));
 							FilterExporter.WriteFloatFile(fileName44, header, taps44);
-							float[] resampled32 = FilterDesigner2.ResampleTaps(filter, 32000);
+							float[] resampled32 = FilterResampler.ResampleTaps(filter, 32000);
 							float[] taps32 = new float[filter.designLength];
 							Array.Copy(resampled32, taps32, filter.designLength);
 							string fileName32 = fileName.Insert(fileName.Length - 4, StringTable.LookupString(10007));
 							FilterExporter.WriteFloatFile(fileName32, header, taps32);
-							float[] resampled96 = FilterDesigner2.ResampleTaps(filter, 96000);
+							float[] resampled96 = FilterResampler.ResampleTaps(filter, 96000);
 							float[] taps96 = new float[filter.designLength];
 							Array.Copy(resampled96, taps96, filter.designLength);
 							string fileName96 = fileName.Insert(fileName.Length - 4, StringTable.LookupString(10012));
@@ -1493,7 +1493,7 @@ namespace Calibration
 							};
 							for (int k = 0; k < sampleRates.Length; k++)
 							{
-								float[] resampled = FilterDesigner2.ResampleTaps(filter, sampleRates[k]);
+								float[] resampled = FilterResampler.ResampleTaps(filter, sampleRates[k]);
 								float[] rateTaps = new float[filter.designLength];
 								Array.Copy(resampled, rateTaps, filter.designLength);
 								// Each extra rate file is named with the separator and the rate in

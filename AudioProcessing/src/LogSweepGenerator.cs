@@ -3,13 +3,13 @@ using Lanteno.Security;
 
 namespace AudioProcessing
 {
-	public class SweepGenerator2
+	public class LogSweepGenerator
 	{
-		public SweepGenerator2()
+		public LogSweepGenerator()
 		{
 		}
 
-		static SweepGenerator2()
+		static LogSweepGenerator()
 		{
 			SignatureVerification.VerifyCaller();
 		}

@@ -1,9 +1,9 @@
 namespace Calibration {
-	public class FilterDesigner2 {
-		public FilterDesigner2() {
+	public class FilterResampler {
+		public FilterResampler() {
 		}
 
-		static FilterDesigner2() {
+		static FilterResampler() {
 			Lanteno.Security.SignatureVerification.VerifyCaller();
 		}
 

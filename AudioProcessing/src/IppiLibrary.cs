@@ -4,7 +4,7 @@ namespace AudioProcessing {
     using global::System.Runtime.InteropServices;
     using global::System.Security;
 
-    public unsafe partial class IppLibrary2
+    public unsafe partial class IppiLibrary
     {
         /// <summary>
         /// Skips the unmanaged-code permission stack walk on each call, so the static constructor's
@@ -18,7 +18,7 @@ namespace AudioProcessing {
         /// Runs once, before any static member (including the extern) is first used; if it throws,
         /// every later use fails with TypeInitializationException.
         /// </summary>
-        static IppLibrary2()
+        static IppiLibrary()
         {
             SignatureVerification.VerifyCaller();
         }
