@@ -21,22 +21,22 @@ namespace AudioProcessing
 		/// </summary>
 		public unsafe static float[] GenerateLogSweep(float startFrequency, float endFrequency, int length, float samplingRate)
 		{
-			float duration = (float)(length - 1) / samplingRate;
+			float duration = (length - 1) / samplingRate;
 			float[] sweep = new float[length];
 			float[] phase = new float[length];
 			fixed (float* phasePtr = phase)
 			{
 				// The ramp runs 0..1 over the samples, so (end/start)^ramp goes from 1 to
 				// end/start.
-				IppLibrary.VectorSlope(phasePtr, length, 0f, 1f / (float)(length - 1));
+				IppLibrary.VectorSlope(phasePtr, length, 0f, 1f / (length - 1));
 				for (int i = 0; i < length; i++)
 				{
-					phasePtr[i] = (float)Math.Pow((double)(endFrequency / startFrequency), (double)phasePtr[i]);
+					phasePtr[i] = (float)Math.Pow(endFrequency / startFrequency, phasePtr[i]);
 				}
 				IppLibrary.AddC(-1f, phasePtr, length);
 				// The phase is 2π·T·f0/ln(f1/f0)·(ratio^t − 1), which is zero at t=0. For example,
 				// 20 Hz to 20 kHz gives ln(1000) ≈ 6.91.
-				IppLibrary.MulC(6.2831855f * duration * startFrequency / (float)Math.Log((double)(endFrequency / startFrequency)), phasePtr, length);
+				IppLibrary.MulC(6.2831855f * duration * startFrequency / (float)Math.Log(endFrequency / startFrequency), phasePtr, length);
 				fixed (float* sweepPtr = sweep)
 				{
 					IppvmNative.ippsSin_32f_A24(phasePtr, sweepPtr, length);
@@ -51,7 +51,7 @@ namespace AudioProcessing
 		/// </summary>
 		public unsafe static float[] GenerateLogSweepWithInverse(float startFrequency, float endFrequency, int length, float samplingRate)
 		{
-			float duration = (float)(length - 1) / samplingRate;
+			float duration = (length - 1) / samplingRate;
 			float[] sweep = new float[length];
 			float[] phase = new float[length];
 			float[] ramp = new float[length];
@@ -61,13 +61,13 @@ namespace AudioProcessing
 				{
 					fixed (float* rampPtr = ramp)
 					{
-						IppLibrary.VectorSlope(rampPtr, length, 0f, 1f / (float)(length - 1));
+						IppLibrary.VectorSlope(rampPtr, length, 0f, 1f / (length - 1));
 						// The sweep buffer temporarily holds the constant base until the sine
 						// overwrites it.
 						IppLibrary.Set(endFrequency / startFrequency, sweepPtr, length);
 						IppvmNative.ippsPow_32f_A24(sweepPtr, rampPtr, phasePtr, length);
 						IppLibrary.AddC(-1f, phasePtr, length);
-						IppLibrary.MulC(6.2831855f * duration * startFrequency / (float)Math.Log((double)(endFrequency / startFrequency)), phasePtr, length);
+						IppLibrary.MulC(6.2831855f * duration * startFrequency / (float)Math.Log(endFrequency / startFrequency), phasePtr, length);
 						IppvmNative.ippsSin_32f_A24(phasePtr, sweepPtr, length);
 					}
 				}

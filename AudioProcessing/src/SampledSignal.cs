@@ -259,9 +259,8 @@ namespace AudioProcessing {
             using (var str = new MemoryStream()) {
                 var stream = DeflateStreams.CreateCompressionStream(str);
                 using (var binWriter = new BinaryWriter(stream)) {
-                    foreach (double value in data) {
-                        float curr = (float)value;
-                        binWriter.Write(curr);
+                    foreach (float value in data) {
+                        binWriter.Write(value);
                     }
                     // Closing the writer flushes the compressor, so the buffer is complete before
                     // ToArray is called.

@@ -58,7 +58,7 @@ namespace AudioProcessing
 		{
 			get
 			{
-				return (int)Math.Floor((double)(this.StartFrequency * (float)this.Length / this.SamplingRate));
+				return (int)Math.Floor(this.StartFrequency * this.Length / this.SamplingRate);
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace AudioProcessing
 		{
 			get
 			{
-				return (int)Math.Ceiling((double)(this.EndFrequency * (float)this.Length / this.SamplingRate));
+				return (int)Math.Ceiling(this.EndFrequency * this.Length / this.SamplingRate);
 			}
 		}
 
@@ -111,7 +111,7 @@ namespace AudioProcessing
 				float rise = shape[startIndex] - floor;
 				for (int i = 0; i < startIndex; i++)
 				{
-					shape[i] = floor + rise * (float)i / (float)startIndex;
+					shape[i] = floor + rise * i / startIndex;
 				}
 				float sum;
 				IppLibrary.Sum(shapePtr, binCount, &sum);

@@ -212,7 +212,7 @@ namespace PHASE.DP4000.MultEQPro
                     MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
                     // Polarity 0 means success. Any other polarity gives the reversed-polarity
                     // code e_LANTENO_POLARITY.
-                    mresult = (byte)sp == (byte)0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
+                    mresult = (byte)sp == 0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
                 }
                 else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
                 {
@@ -315,7 +315,7 @@ namespace PHASE.DP4000.MultEQPro
             if (sc == MEQ_SpeakerConnectionStatus.SpeakerDetected)
             {
                 MEQ_SpeakerPolarity sp = _meqProcessor.MEQ.GetSpeakerPolarity();
-                mresult = (byte)sp == (byte)0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
+                mresult = (byte)sp == 0 ? (Win32Error)0 : Win32Error.e_LANTENO_POLARITY;
             }
             else if (sc == MEQ_SpeakerConnectionStatus.MicNotConnected)
             {

@@ -8,8 +8,8 @@ namespace Calibration {
 		}
 
 		internal static float[] ResampleTaps(Lanteno.MultEQ4.FIRFilter filter, int sampleRate) {
-			int c = AudioMath.NextPowerOfTwo((int) ((float) filter.taps.Length * (float) sampleRate / filter.sampleRate));
-			return AudioProcessing.ResampledBuffer.ResampleWithFft(filter.taps, (float) filter.sampleRate, (float) sampleRate, c, 1f);
+			int c = AudioMath.NextPowerOfTwo((int) ((float) filter.taps.Length * sampleRate / filter.sampleRate));
+			return AudioProcessing.ResampledBuffer.ResampleWithFft(filter.taps, filter.sampleRate, sampleRate, c, 1f);
 		}
 
 		internal static void ApplyResampledFilter
