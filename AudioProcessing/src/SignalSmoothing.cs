@@ -15,12 +15,12 @@ namespace AudioProcessing {
             int valuesCount = 0;
                 foreach (var i in values) {
                     var windowSum = 0.0f;
-                    var tmp = IppLibrary.vsma(pMovingBuf, windowSize, 1.0f, i/samplingRate, &windowSum, IppHintAlgorithm.ippAlgHintAccurate);
-                    var tmp2 = IppLibrary.vadd(pMovingBuf, prBuf, windowSize);
+                    IppLibrary.vsma(pMovingBuf, windowSize, 1.0f, i/samplingRate, &windowSum, IppHintAlgorithm.ippAlgHintAccurate);
+                    IppLibrary.vadd(pMovingBuf, prBuf, windowSize);
                     valuesCount++;
                 }
                 // An empty sequence divides by zero here.
-                var tmp1 = IppLibrary.vsdiv(valuesCount, prBuf, windowSize);
+                IppLibrary.vsdiv(valuesCount, prBuf, windowSize);
             }
             return result;
         }

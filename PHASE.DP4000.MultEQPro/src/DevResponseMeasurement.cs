@@ -151,9 +151,8 @@ namespace PHASE.DP4000.MultEQPro
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string xi = ex.Message;
                 return -2147220977;
             }
 
