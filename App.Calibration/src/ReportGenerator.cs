@@ -178,12 +178,14 @@ namespace App.Calibration {
 				speakerElement.AppendElement(StringTable.GetString(1632), format);
 				speakerElement.AppendElement(StringTable.GetString(1657), trimLevel);
 				string crossover;
+				// Crossovers are kept by position in the active channels, not by channel number.
+				int position = Array.IndexOf(options.Channels, num);
 				// Front speakers always get the fixed text; a zero crossover elsewhere gets the
 				// fallback text.
 				if (vSpeakerType == VSpeakerType.SPEAKER_LARGE) {
 					crossover = StringTable.GetString(1666);
-				} else if (options.GetCrossover(Array.IndexOf(options.Channels, num)) != 0) {
-					crossover = options.GetCrossover(Array.IndexOf(options.Channels, num)).ToString();
+				} else if (options.GetCrossover(position) != 0) {
+					crossover = options.GetCrossover(position).ToString();
 				} else {
 					crossover = StringTable.GetString(1673);
 				}
