@@ -219,7 +219,7 @@ namespace App.Ui
                 // The CheckBox is visible only while a link is set; without a link, the down arrow
                 // moves up into the CheckBox's place.
                 this.armCheckBox.Visible = (this.linkedIndicator == null) ? false : true;
-                if (this.armCheckBox.Visible)
+                if (this.linkedIndicator != null)
                 {
                     downArrowBox.Top = downArrowTop;
                 }
@@ -297,8 +297,13 @@ namespace App.Ui
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            RaiseStarted();
-            levelLabel.Text = StringTable.GetString(1967);
+            // The worker runs on a pool thread, so the label and the handlers are reached on the
+            // control's own thread.
+            Invoke(new MethodInvoker(delegate
+            {
+                RaiseStarted();
+                levelLabel.Text = StringTable.GetString(1967);
+            }));
 
             animating = true;
             // The loop runs at most seven steps of 300 ms, so one blink cycle lasts about 2.1 s
@@ -311,7 +316,7 @@ namespace App.Ui
                 worker.ReportProgress(0);
             }
             animating = false;
-            RaiseFinished();
+            Invoke(new MethodInvoker(RaiseFinished));
         }
 
         public event LevelChangedHandler LevelChanged;
@@ -366,6 +371,8 @@ namespace App.Ui
             }
             if (!worker.IsBusy)
             {
+                // An earlier Stop must not cut the new run short.
+                stopRequested = false;
                 worker.RunWorkerAsync();
             }
         }

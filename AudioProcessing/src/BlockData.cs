@@ -110,6 +110,7 @@ namespace AudioProcessing
             set
             {
                 downsampleFactor = value;
+                ClearCache();
                 RaisePropertyChangedFor(() => DownsampleFactor);
                 RaiseBufferChanged();
                 RaisePropertyChangedFor(() => Length);

@@ -33,10 +33,11 @@ namespace AudioProcessing
                         {
                             FftSpec* spec;
                             ErrorCode initStatus = IppLibrary.DftInitAlloc(&spec, first.Length, 1, IppHintAlgorithm.ippAlgHintNone);
+                            IppStatusException.ThrowIfError(initStatus);
                             ErrorCode forwardStatus = IppLibrary.DftForward(firstPointer, bufferPointer, spec, null);
                             ErrorCode forwardStatus_bis = IppLibrary.DftForward(secondPointer, (float*)resultPointer, spec, null);
                             // The result array already holds the spectrum of the second signal,
-                            // and the division writes into it in place. The status codes are not
+                            // and the division writes into it in place. Only the setup's status is
                             // checked.
                             ErrorCode divideStatus = IppLibrary.DivideInPlace((FloatPair*)bufferPointer, (FloatPair*)resultPointer, result.Length);
                             ErrorCode freeStatus = IppLibrary.DftFree(spec);

@@ -130,11 +130,11 @@ namespace SydaTo
         public virtual bool Initialize(bool reinitializeDetection)
         {
             AvrBrandElement.SetInstance(brand);
-            GetVersionInfo();
-            // The version strings are reset after GetVersionInfo, so they read "unavailable" from
-            // here on.
+            // The version strings are reset before GetVersionInfo, so they read "unavailable" only
+            // when the device does not answer.
             this.MainVersion = "unavailable";
             this.DSPVersion = "unavailable";
+            GetVersionInfo();
 
             // Detection is shown again only on request. A port number of -1 afterwards means no
             // device was chosen.

@@ -27,6 +27,8 @@ namespace Lanteno.Tests
             Assert.Equal(delay, peak);
             Assert.Equal(0.5f, impulse[peak], 2);
             Assert.True(impulse.Where((v, i) => i != peak).All(v => Math.Abs(v) < 0.05f));
+            // Signals too short for a transform are refused rather than divided as garbage.
+            Assert.Throws<IppStatusException>(() => ResponseCombiner.Combine(new float[0], new float[0]));
         }
 
         [Fact]

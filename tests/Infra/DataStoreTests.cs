@@ -26,6 +26,26 @@ namespace Lanteno.Tests
         }
 
         [Fact]
+        public void SavedStoreReadsBackAndAFileOfAnotherTypeIsRefused()
+        {
+            Lanteno.DataStore.DataStore store = new Lanteno.DataStore.DataStore();
+            store.Add(new NamedData(null, "Curve"));
+            Lanteno.DataStore.DataStore read = (Lanteno.DataStore.DataStore)SerializationFile.ReadFromStream(new System.IO.MemoryStream(Saved(store)));
+            Assert.Equal("Curve", read["Curve"].Name);
+
+            // A project never holds a string builder, so a file naming one is not read.
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(
+                () => SerializationFile.ReadFromStream(new System.IO.MemoryStream(Saved(new System.Text.StringBuilder("text")))));
+        }
+
+        private static byte[] Saved(object value)
+        {
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            SerializationFile.WriteToStream(value, stream);
+            return stream.ToArray();
+        }
+
+        [Fact]
         public void NameMustNotBeBlank()
         {
             Assert.Throws<ArgumentException>(() => new Lanteno.DataStore.NameImpl("  "));

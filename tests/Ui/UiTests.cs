@@ -628,6 +628,67 @@ namespace Lanteno.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void SignalIndicator_ToggleAfterStop_BlinksAgainAndReportsOnItsOwnThread()
+        {
+            UiThread.Run(SignalIndicator_ToggleAfterStop_BlinksAgainAndReportsOnItsOwnThreadOnUiThread);
+        }
+
+        private static void SignalIndicator_ToggleAfterStop_BlinksAgainAndReportsOnItsOwnThreadOnUiThread()
+        {
+            using (Form form = new Form())
+            using (App.Ui.SignalIndicator indicator = new App.Ui.SignalIndicator())
+            using (App.Ui.SignalIndicator linked = new App.Ui.SignalIndicator())
+            {
+                // Linked while its form is not yet shown: the down arrow keeps its designed place
+                // below the CheckBox.
+                form.Controls.Add(indicator);
+                Control downArrow = (Control)typeof(App.Ui.SignalIndicator).GetField("downArrowBox", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(indicator);
+                int designedTop = downArrow.Top;
+                indicator.LinkedIndicator = linked;
+                Assert.Equal(designedTop, downArrow.Top);
+
+                IntPtr handle = indicator.Handle;
+                // Under Mono this thread's Windows Forms context does not deliver the worker's
+                // completion in a full test run, and Toggle would wait for it for ever; the worker
+                // reports through a plain context instead.
+                System.Threading.SynchronizationContext previous = System.Threading.SynchronizationContext.Current;
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new System.Threading.SynchronizationContext());
+                try
+                {
+                    List<bool> offThread = new List<bool>();
+                    int finished = 0;
+                    indicator.Started += (sender, e) => offThread.Add(indicator.InvokeRequired);
+                    indicator.Finished += (sender, e) => { offThread.Add(indicator.InvokeRequired); finished++; };
+                    indicator.Toggle();
+                    indicator.Stop();
+                    WaitFor(() => finished == 1);
+                    System.Diagnostics.Stopwatch blink = System.Diagnostics.Stopwatch.StartNew();
+                    indicator.Toggle();
+                    WaitFor(() => finished == 2);
+
+                    // The second run blinks its full seven steps of 300 ms.
+                    Assert.True(blink.ElapsedMilliseconds > 1500, blink.ElapsedMilliseconds + " ms");
+                    Assert.Equal(new[] { false, false, false, false }, offThread);
+                }
+                finally
+                {
+                    System.Threading.SynchronizationContext.SetSynchronizationContext(previous);
+                }
+            }
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            System.Diagnostics.Stopwatch waited = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && waited.ElapsedMilliseconds < 10000)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
     }
 
     /// <summary>

@@ -55,10 +55,10 @@ namespace Calibration
         }
 
         /// <summary>
-        /// The defaults are +9 dB boost and -20 dB cut, stored as linear gains.
+        /// The defaults are +9 dB boost and -20 dB cut, in decibels like the device's limits.
         /// </summary>
-        private static float boostLimit = ArrayMath.DecibelsToLinear(9f);
-        private static float cutLimit = ArrayMath.DecibelsToLinear(-20f);
+        private static float boostLimit = 9f;
+        private static float cutLimit = -20f;
 
         /// <summary>
         /// The event is raised only when the value really changes. Instances copy the new value

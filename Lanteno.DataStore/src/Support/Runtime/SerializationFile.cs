@@ -28,7 +28,7 @@ namespace Support.Runtime
                 System.Xml.XmlDictionaryReader.CreateTextReader(stream, System.Xml.XmlDictionaryReaderQuotas.Max);
 
             System.Runtime.Serialization.NetDataContractSerializer formatter = new System.Runtime.Serialization.NetDataContractSerializer();
-
+            formatter.Binder = new ProjectTypeBinder();
 
             clientFrameworkAssembly = true;
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(FixAssemblyReferencesDuringLoad);
@@ -64,6 +64,51 @@ namespace Support.Runtime
                 }
             }
             return assembly;
+        }
+
+        /// <summary>
+        /// Binds only the types a project holds: those of the program and its plug-ins, and of the
+        /// framework only plain values, collections and the holders of Type and constructor
+        /// members. A file that names any other type is refused.
+        /// </summary>
+        sealed class ProjectTypeBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            static readonly string[] frameworkTypes = {
+                "System.String", "System.Decimal", "System.DateTime", "System.TimeSpan", "System.Guid", "System.Version",
+                "System.Nullable`1", "System.UnitySerializationHolder", "System.Reflection.MemberInfoSerializationHolder",
+                "System.Windows.Point", "System.Collections.Generic.List`1", "System.Collections.Generic.Dictionary`2",
+                "System.Collections.Generic.KeyValuePair`2", "System.Collections.Generic.GenericEqualityComparer`1",
+                "System.Collections.Generic.ObjectEqualityComparer`1", "System.Collections.Generic.EnumEqualityComparer`1",
+                "System.Collections.ObjectModel.Collection`1", "System.Collections.ObjectModel.ObservableCollection`1",
+                "System.Collections.ObjectModel.ReadOnlyCollection`1", "System.Collections.ObjectModel.ReadOnlyObservableCollection`1" };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                // "0" is the serializer's short name for mscorlib.
+                System.Reflection.Assembly assembly = assemblyName == "0" ? typeof(object).Assembly : System.Reflection.Assembly.Load(assemblyName);
+                Type type = assembly.GetType(typeName);
+                if (type == null || !IsProjectType(type))
+                {
+                    throw new System.Runtime.Serialization.SerializationException("A project does not hold the type " + typeName);
+                }
+                return type;
+            }
+
+            static bool IsProjectType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsProjectType(type.GetElementType());
+                }
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                {
+                    return IsProjectType(type.GetGenericTypeDefinition()) && Array.TrueForAll(type.GetGenericArguments(), IsProjectType);
+                }
+                string assemblyName = type.Assembly.GetName().Name;
+                bool framework = assemblyName == "mscorlib" || assemblyName == "WindowsBase" || assemblyName.StartsWith("System")
+                    || assemblyName.StartsWith("Presentation") || assemblyName.StartsWith("Microsoft");
+                return !framework || type.IsPrimitive || type.IsEnum || Array.IndexOf(frameworkTypes, type.FullName) >= 0;
+            }
         }
 
         public static void WriteToStream(Object obj, Stream stream)
